@@ -1,0 +1,59 @@
+/*
+ * Petrification buff: on begin it breaks the owner's AI, stops its movement coroutines, swaps in a
+ * stone material and freezes the animator. Every frame it then pins the action value to the amount
+ * captured at begin. Ending removes the fx, restores the old material and sets animator speed back
+ * to 1.
+ */
+using UnityEngine;
+
+public class BattleUnitBuff10100009 : BattleUnitBuffBase
+{
+    // ==========================================
+    //石化	时间式	  行动停止
+    GameObject fx;
+    //------------
+    float bactionNow;
+    //-------------
+    public override void Update()
+    {   //改写角色的Bction值 并且静止动作
+        ownerUnit.battleUnitBction.bctionTi = bactionNow;
+        ownerUnit.battleUnitAnimator.ani.speed = 0;
+        if (timerType == BattleUnitBuffTimerType.Time)
+        {
+            // Time-type countdown scaled by the scene's action rate; it replaces the base
+            // countdown, so the base rule that timers of 99 or more never run down does not apply
+            // here.
+            bufTimer -= Time.deltaTime * BattleSceneManager.Instance.bactionRate;
+            if (bufTimer <= 0)
+                BufEnd();
+        }
+    }
+    //---------------------------
+    //Initialize
+    public override void BufBegin()
+    {
+        ownerUnit.battleUnitAIModule.BreakAI();
+        ownerUnit.battleUnitMove.StopAllCoroutines();
+        fx = AddFx("shihua", ownerUnit.gameObject);
+        BattleUIContoller.instance.AddBuff(ownerUnit, BattleUnitBuff.shihua);
+        bactionNow = ownerUnit.battleUnitBction.bctionTi;
+        Material mat = BELTAZOResources.BELTAZOMaterial("met_stone");
+        ownerUnit.battleUnitEffect.SetNewMaterial(mat);
+        ownerUnit.GetComponent<Animator>().speed = 0.0f;
+    }
+    //---------------
+    //End
+    public override void BufEnd()
+    {
+        if (fx != null)
+            DestroyImmediate(fx);
+        //材质复原
+        ownerUnit.battleUnitEffect.SetOldMaterial();
+        ownerUnit.GetComponent<Animator>().speed = 1.0f;
+        Destroy(this);
+    }
+    public override void BufCancel()
+    {
+        BufEnd();
+    }
+}

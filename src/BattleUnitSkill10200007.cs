@@ -1,0 +1,10 @@
+/*
+ * Declares this skill with no overrides, so all behaviour comes from BattleUnitSkillBase.
+ */
+using UnityEngine;
+
+
+public class BattleUnitSkill10200007 : BattleUnitSkillBase
+{
+	
+}

@@ -1,0 +1,9 @@
+/*
+ * Skill with no overrides, so all its behaviour comes from BattleUnitSkillBase.
+ */
+using UnityEngine;
+
+public class BattleUnitSkill10400005 : BattleUnitSkillBase
+{
+
+}

@@ -1,0 +1,9 @@
+/*
+ * World-scene camera controller that adds nothing to PLPCameraControlS.
+ */
+using UnityEngine;
+
+public class WorldCameraController : PLPCameraControlS {
+
+
+}

@@ -1,0 +1,9 @@
+/*
+ * Empty subclass of PLPUnitAnimator that WorldUnitController adds to world units.
+ */
+using UnityEngine;
+
+public class WorldUnitAnimator : PLPUnitAnimator
+{
+
+}
