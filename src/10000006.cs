@@ -60,7 +60,7 @@ public class BattleUnitSkill10000006 : BattleUnitSkillBase
         for (int i = 0; i < bullet.targetObj.Count; i++)
         {
 
-            GameObject fx = Instantiate(BELTAZOResources.SAOFXObj("10000006_1")) as GameObject;
+            GameObject fx = Instantiate(PLPResources.SAOFXObj("10000006_1")) as GameObject;
             SetAttachUnit(fx, bullet.targetObj[i]);
             Destroy(fx, 2);
 

@@ -302,7 +302,7 @@ public class BattleCameraControlS : MonoBehaviour
         }
 
 
-        GameObject obj = BELTAZOResources.BELTAZOToolObj("CameraSkillShow");
+        GameObject obj = PLPResources.PLPToolObj("CameraSkillShow");
         obj.name = "CameraSkillShow";
         //--
         if (skillbase.fxEB.name == "EB_empty")

@@ -37,7 +37,7 @@ public class BattleUnitBuff10100009 : BattleUnitBuffBase
         fx = AddFx("shihua", ownerUnit.gameObject);
         BattleUIContoller.instance.AddBuff(ownerUnit, BattleUnitBuff.shihua);
         bactionNow = ownerUnit.battleUnitBction.bctionTi;
-        Material mat = BELTAZOResources.BELTAZOMaterial("met_stone");
+        Material mat = PLPResources.PLPMaterial("met_stone");
         ownerUnit.battleUnitEffect.SetNewMaterial(mat);
         ownerUnit.GetComponent<Animator>().speed = 0.0f;
     }

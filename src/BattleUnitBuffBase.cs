@@ -63,12 +63,12 @@ public class BattleUnitBuffBase : MonoBehaviour
     //AddFx
     public virtual GameObject AddFx(string fxname, GameObject attachto)
     {
-        GameObject fxpre = BELTAZOResources.SAOFXObj(fxname);
+        GameObject fxpre = PLPResources.SAOFXObj(fxname);
         if (fxpre == null)
             return null;
 
         GameObject obj = Instantiate(fxpre);
-        BELTAZOTempContainer.PutIn(obj);
+        PLPTempContainer.PutIn(obj);
         obj.SetActive(true);
 
         // Includes inactive children so every attach component follows the given object.

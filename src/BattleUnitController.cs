@@ -54,6 +54,7 @@ public class BattleUnitController : MonoBehaviour
     public int selectSkillIndex=-1;
 
     public BattleUnitStatus sta;
+    public static class State { public const BattleUnitStatus Stand = BattleUnitStatus.Wait; }
 
     public void Start()
     {

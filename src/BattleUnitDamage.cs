@@ -16,8 +16,8 @@ public class BattleUnitDamage{
 	public bool isbreak;
 	public bool isAvoid;
 
-	public delegate void BELTAZODelegate_DamageFunction(BattleUnitDamage damage);
-	public BELTAZODelegate_DamageFunction extraFunc;
+	public delegate void PLPDelegate_DamageFunction(BattleUnitDamage damage);
+	public PLPDelegate_DamageFunction extraFunc;
 
 	public BattleUnitDamage(int num, int type){
 		Num = num;

@@ -18,7 +18,7 @@ public class BattleUnitSkill10000000 : BattleUnitSkillBase
         StartCoroutine(base.InitialProperty());
         yield return null;
 
-        fxEC = BELTAZOResources.SAOFXObj("jitui");
+        fxEC = PLPResources.SAOFXObj("jitui");
     }
     //技能生效
     public override void SkillEC(BattleSkillBullet bullet)

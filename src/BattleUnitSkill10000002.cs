@@ -17,7 +17,7 @@ public class BattleUnitSkill10000002 : BattleUnitSkillBase
         StartCoroutine(base.InitialProperty());
         // Unlike most skills here, the effect is loaded before the first yield, while base
         // initialisation runs unawaited.
-        fxEC=BELTAZOResources.SAOFXObj("zhongji"); //获取释放粒子
+        fxEC=PLPResources.SAOFXObj("zhongji"); //获取释放粒子
         yield return null;
     }
     //返回技能范围内的目标

@@ -17,7 +17,7 @@ public class BattleUnitSkill10000003 : BattleUnitSkillBase
         StartCoroutine(base.InitialProperty());
         yield return null;
 
-        fxEC = BELTAZOResources.SAOFXObj("jushidaji");
+        fxEC = PLPResources.SAOFXObj("jushidaji");
     }
     #endregion
 }

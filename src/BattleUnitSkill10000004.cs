@@ -17,7 +17,7 @@ public class BattleUnitSkill10000004 : BattleUnitSkillBase
     {
         StartCoroutine(base.InitialProperty());
         yield return null;
-        fxEC = BELTAZOResources.SAOFXObj("10000004"); //获取释放粒子
+        fxEC = PLPResources.SAOFXObj("10000004"); //获取释放粒子
     }
 
     //返回范围内的目标

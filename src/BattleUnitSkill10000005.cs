@@ -16,7 +16,7 @@ public class BattleUnitSkill10000005 : BattleUnitSkillBase
     {
         // Waits for base initialisation to finish before loading the effect.
         yield return StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("10000005"); //获取释放粒子
+        fxEC = PLPResources.SAOFXObj("10000005"); //获取释放粒子
     }
 
     //返回技能范围内的目标

@@ -23,7 +23,7 @@ public class BattleUnitSkill10100007 : BattleUnitSkillBase
         // With no tiles in the area, the selection is dropped and false is returned.
         if (areafields.Count > 0)
         {
-            confirmSkill();
+            confirmSkill(null);
             return true;
         }
         else

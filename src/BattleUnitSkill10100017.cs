@@ -17,7 +17,7 @@ public class BattleUnitSkill10100017 : BattleUnitSkillBase
         // The base setup finishes first, so the effect and range settings below are not
         // overwritten by it.
         yield return StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("10100017");
+        fxEC = PLPResources.SAOFXObj("10100017");
         SetPlayRangeEc(true);
 
     }

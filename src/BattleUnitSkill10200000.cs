@@ -17,7 +17,7 @@ public class BattleUnitSkill10200000 : BattleUnitSkillBase
     {
         // Base setup is started but not waited for, and the heal effect is loaded right away.
         StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("zhiliao");
+        fxEC = PLPResources.SAOFXObj("zhiliao");
         yield return null;
     }
 

@@ -18,8 +18,8 @@ public class BattleUnitSkill10200001 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         StartCoroutine(base.InitialProperty());
-        fxEA = BELTAZOResources.SAOFXObj("EA_shui");
-        fxEB = BELTAZOResources.SAOFXObj("waterfrag");
+        fxEA = PLPResources.SAOFXObj("EA_shui");
+        fxEB = PLPResources.SAOFXObj("waterfrag");
         yield return null;
     }
 
@@ -49,7 +49,7 @@ public class BattleUnitSkill10200001 : BattleUnitSkillBase
         for (int i = 0; i < targetObjs.Count; i++)
         {
             GameObject PLPFX_110000 = Instantiate(fxEB);
-            BELTAZOTempContainer.PutIn(PLPFX_110000);
+            PLPTempContainer.PutIn(PLPFX_110000);
             // The name must match the lookup in GetSkillAreaTarget to block recasting on this
             // cell.
             PLPFX_110000.name = "waterfrag";

@@ -15,7 +15,7 @@ public class BattleUnitSkill10200002 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("zhiliao");
+        fxEC = PLPResources.SAOFXObj("zhiliao");
         yield return null;
     }
 

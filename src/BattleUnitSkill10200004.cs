@@ -13,7 +13,7 @@ public class BattleUnitSkill10200004 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("shuibaoshu");
+        fxEC = PLPResources.SAOFXObj("shuibaoshu");
         yield return null;
     }
 }

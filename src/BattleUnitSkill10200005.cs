@@ -87,8 +87,8 @@ public class BattleUnitSkill10200005 : BattleUnitSkillBase
 
         public override void BufBegin()
         {
-            tempo = Instantiate(BELTAZOResources.SAOFXObj("shuidun")) as GameObject;
-            BELTAZOTempContainer.PutIn(tempo);
+            tempo = Instantiate(PLPResources.SAOFXObj("shuidun")) as GameObject;
+            PLPTempContainer.PutIn(tempo);
             skillBase.SetAttachUnit(tempo, gameObject);
             ownerUnit.battleUnitEvent.delegate_CostDamage += ReduceDamage;
         }

@@ -12,7 +12,7 @@ public class BattleUnitSkill10200008 : BattleUnitSkillBase
 	
 	public override IEnumerator InitialProperty(){
 		yield return StartCoroutine(base.InitialProperty());
-		fxEC=BELTAZOResources.SAOFXObj("10200008");	
+		fxEC=PLPResources.SAOFXObj("10200008");	
 	}
 	
 }

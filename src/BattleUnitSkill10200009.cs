@@ -12,7 +12,7 @@ public class BattleUnitSkill10200009 : BattleUnitSkillBase
 	
 	public override IEnumerator InitialProperty(){
 		yield return StartCoroutine(base.InitialProperty());
-		fxEC=BELTAZOResources.SAOFXObj("10200009");	
+		fxEC=PLPResources.SAOFXObj("10200009");	
 	}
 
 }

@@ -13,10 +13,10 @@ public class BattleUnitSkill10300000 : BattleUnitSkillBase
 	public override IEnumerator InitialProperty()
 	{
 		StartCoroutine(base.InitialProperty());
-		fxEC = BELTAZOResources.SAOFXObj("mubiaoqiang_ec");
+		fxEC = PLPResources.SAOFXObj("mubiaoqiang_ec");
 		yield return null;
 		// The hit effect is set at once, but the other effect is loaded only after one frame.
-		fxEB = BELTAZOResources.SAOFXObj("mubiaoqiang_eb");
+		fxEB = PLPResources.SAOFXObj("mubiaoqiang_eb");
 		
 	}
 

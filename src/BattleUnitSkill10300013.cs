@@ -67,7 +67,7 @@ public class BattleUnitSkill10300013 : BattleUnitSkillBase
 		// The burst uses the buff's own skill, level and remaining timer. Example: a parameter of
 		// 20 with 3 rounds left gives 60.
 		dd.Num = (int)(buff.skillBase.SkillParam [buff.skillBase.Level] [0] * buff.bufTimer);
-		dd.Type = DamageType.Illusion;//伤害类型
+		dd.Type = global::DamageType.Illusion;//伤害类型
 		dd.attacker = gameObject;
 		dd.behiter = behit;
 		BattleSceneManager.HitEvent (dd);

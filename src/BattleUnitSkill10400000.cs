@@ -16,7 +16,7 @@ public class BattleUnitSkill10400000 : BattleUnitSkillBase
         // The base coroutine is started but not awaited, so fxEC is assigned in the same frame,
         // before any later steps of the base setup run.
         StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("shandianzhili_EC");
+        fxEC = PLPResources.SAOFXObj("shandianzhili_EC");
         yield return null;
     }
 

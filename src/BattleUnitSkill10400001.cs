@@ -12,7 +12,7 @@ public class BattleUnitSkill10400001 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         StartCoroutine(base.InitialProperty());
-        fxEA = BELTAZOResources.SAOFXObj("shenwei_EA");
+        fxEA = PLPResources.SAOFXObj("shenwei_EA");
         yield return null;
     }
 

@@ -10,6 +10,6 @@ public class BattleUnitSkill10400003 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("10400003");
+        fxEC = PLPResources.SAOFXObj("10400003");
     }
 }

@@ -11,7 +11,7 @@ public class BattleUnitSkill10400004 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("10400004");
+        fxEC = PLPResources.SAOFXObj("10400004");
     }
 
 }

@@ -35,7 +35,7 @@ public class BattleUnitSkill10400008 : BattleUnitSkillBase
             if (isShuimianOwn == true)
             {
                 print("眩晕几秒");
-                BattleUnitBuff10000016 buff = bullet.targetObj[i].AddComponent<BattleUnitBuff10000016>();
+                BattleUnitBuff10400008 buff = bullet.targetObj[i].AddComponent<BattleUnitBuff10400008>();
                 buff.bufTimer = SkillParam[Level][1];
                 buff.ownerUnit = bullet.targetObj[i].GetComponent<BattleUnitController>();
                 buff.skillBase = this;

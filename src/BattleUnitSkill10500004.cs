@@ -12,7 +12,7 @@ public class BattleUnitSkill10500004 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEB = BELTAZOResources.SAOFXObj("10500004");
+        fxEB = PLPResources.SAOFXObj("10500004");
     }
 
 

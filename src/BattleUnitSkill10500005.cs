@@ -9,6 +9,6 @@ public class BattleUnitSkill10500005 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEB = BELTAZOResources.SAOFXObj("10500005");
+        fxEB = PLPResources.SAOFXObj("10500005");
     }
 }

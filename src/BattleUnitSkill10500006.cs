@@ -12,7 +12,7 @@ public class BattleUnitSkill10500006 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEA = BELTAZOResources.SAOFXObj("10500006_1");
-        fxEC = BELTAZOResources.SAOFXObj("10500006_2");
+        fxEA = PLPResources.SAOFXObj("10500006_1");
+        fxEC = PLPResources.SAOFXObj("10500006_2");
     }
 }

@@ -13,7 +13,7 @@ public class ExplorMiscHelper : MonoBehaviour {
     public Color teleportColor;
     public Color enemyColor;
     void Start() {
-        BELTAZOTools.SetObjLayer(gameObject, "Terrain");
+        PLPTools.SetObjLayer(gameObject, "Terrain");
         // After the layer is set, the component removes itself in play mode or outside the Windows
         // editor.
         if (Application.isPlaying || Application.platform != RuntimePlatform.WindowsEditor) {

@@ -20,7 +20,7 @@ public class ExplorMysteryTeleport : MonoBehaviour {
     //类别：1.隐藏关卡 2.等 （暂时只用到1）
     public int type;
     public bool IsOK;
-    public BELTAZOExploAreaData areadata;
+    public PLPExploAreaData areadata;
     // Use this for initialization
     void Start() {
         
@@ -55,14 +55,14 @@ public class ExplorMysteryTeleport : MonoBehaviour {
             case 2:
                 break;
         }
-        areadata =  BELTAZOVersionContainer.Instance.GetExplorAreaDataById(ItemEffectID);
+        areadata =  PLPVersionContainer.Instance.GetExplorAreaDataById(ItemEffectID);
         if (areadata == null) {
             Debug.LogError("隐藏关卡信息配置错误");
         }
     }
     void AddFX() {
         //添加fx
-        GameObject prefrab = BELTAZOResources.BELTAZOToolObj("FX_scene_TeleportMysteryExplor");
+        GameObject prefrab = PLPResources.PLPToolObj("FX_scene_TeleportMysteryExplor");
         prefrab.SetActive(true);
         prefrab.transform.parent = this.transform;
         prefrab.transform.localPosition = Vector3.zero;
@@ -76,7 +76,7 @@ public class ExplorMysteryTeleport : MonoBehaviour {
         ExplorUnitController controller = other.GetComponent<ExplorUnitController>();
         if(controller != null) {
             //检查并载入地图
-            BELTAZOGameContainer.Instance.CreateMysteryExplorAreaMap(areadata,ExplorSceneManager.Instance.xinCount);
+            PLPGameContainer.Instance.CreateMysteryExplorAreaMap(areadata,ExplorSceneManager.Instance.xinCount);
             // Scene data is cleared only after the map is created, because the map creation reads
             // xinCount from the manager.
             ExplorSceneManager.Instance.ClearAllData();
@@ -91,7 +91,7 @@ public class ExplorMysteryTeleport : MonoBehaviour {
             return;
         }
         // Restores the count into whichever manager instance exists once loading completes.
-        ExplorSceneManager.Instance.xinCount = BELTAZOGameContainer.Instance.explorXin;
+        ExplorSceneManager.Instance.xinCount = PLPGameContainer.Instance.explorXin;
     }
 
 }

@@ -34,15 +34,15 @@ public class ExplorRecoveryPoint : MonoBehaviour {
         switch (reType)
         {
             case 1:
-                fxobj = BELTAZOResources.BELTAZOToolObj("RecoveryHp");
+                fxobj = PLPResources.PLPToolObj("RecoveryHp");
                 fxobj.transform.position = this.transform.position;
                 break;
             case 2:
-                fxobj = BELTAZOResources.BELTAZOToolObj("RecoveryMp");
+                fxobj = PLPResources.PLPToolObj("RecoveryMp");
                 fxobj.transform.position = this.transform.position;
                 break;
             case 3:
-                fxobj = BELTAZOResources.BELTAZOToolObj("RecoveryHMp");
+                fxobj = PLPResources.PLPToolObj("RecoveryHMp");
                 fxobj.transform.position = this.transform.position;
                 break;
             default:
@@ -106,7 +106,7 @@ public class ExplorRecoveryPoint : MonoBehaviour {
                     break;
             }
             if (prefabname != string.Empty) {
-                GameObject effectgameobj = BELTAZOResources.BELTAZOToolObj(prefabname);
+                GameObject effectgameobj = PLPResources.PLPToolObj(prefabname);
                 effectgameobj.transform.position = other.transform.position;
                 //效果消失时间。
                 Destroy(effectgameobj, 3);

@@ -70,9 +70,9 @@ public class ExplorUIPanelBag : MonoBehaviour
     /// The Use button acts on these; ItemIconClick sets currItemdata and ShowDetail sets
     /// currPetdata.
     /// </summary>
-    public BELTAZOItemData currItemdata;
-    public BELTAZOPetData currPetdata;
-    public BELTAZOPlayerData playerData;
+    public PLPItemData currItemdata;
+    public PLPPetData currPetdata;
+    public PLPPlayerData playerData;
 
 
     void Awake()
@@ -100,8 +100,8 @@ public class ExplorUIPanelBag : MonoBehaviour
         itemTemp = transform.FindChild("root/Area_Bag/mask/temp");
 		itemTemp.gameObject.SetActive(false);
 		// Use and discard act on whatever currItemBut and currItemdata hold at click time.
-		BELTAZOEventTriggerListener.Get (transform.FindChild ("root/Area_Bag/butuse").gameObject).onClick = UseItem;
-		BELTAZOEventTriggerListener.Get (transform.FindChild ("root/Area_Bag/butsell").gameObject).onClick = DelItem;
+		PLPEventTriggerListener.Get (transform.FindChild ("root/Area_Bag/butuse").gameObject).onClick = UseItem;
+		PLPEventTriggerListener.Get (transform.FindChild ("root/Area_Bag/butsell").gameObject).onClick = DelItem;
 
     }
 	void Start () {
@@ -178,7 +178,7 @@ public class ExplorUIPanelBag : MonoBehaviour
         {
             ExplorUIController.Instance.IsOpenUI = true;
         }
-		playerData = BELTAZOGameContainer.Instance.beltazoPlayerData;
+		playerData = PLPGameContainer.Instance.plpPlayerData;
 
         FillPetIcon();
         // The item grid is rebuilt a frame later by coroutine, while pet slots are built at once
@@ -203,7 +203,7 @@ public class ExplorUIPanelBag : MonoBehaviour
         {
             if (i < playerData.petsBattle.Count)
             {
-                BELTAZOPetData data = playerData.petsBattle[i];
+                PLPPetData data = playerData.petsBattle[i];
 
                 Transform s = Instantiate(petTemp);
                 s.gameObject.SetActive(true);
@@ -213,8 +213,8 @@ public class ExplorUIPanelBag : MonoBehaviour
 
                 s.SetParent(petGrid);
                 s.localScale = Vector3.one;
-                s.FindChild("icon").GetComponent<Image>().sprite = BELTAZOResources.BELTAZOSpriteByType("Icon_Role", data.ModelId);
-                s.FindChild("nature").GetComponent<Image>().sprite = BELTAZOResources.GetNatureSpriteById(data.Nature);
+                s.FindChild("icon").GetComponent<Image>().sprite = PLPResources.PLPSpriteByType("Icon_Role", data.ModelId);
+                s.FindChild("nature").GetComponent<Image>().sprite = PLPResources.GetNatureSpriteById(data.Nature);
                 s.FindChild("txtlv").GetComponent<Text>().text = "Lv" + data.Level;
 				// The team marker is keyed by the pet's index in petsBattle.
 				if(playerData.IsInCurrTeam(i)){
@@ -273,7 +273,7 @@ public class ExplorUIPanelBag : MonoBehaviour
 	IEnumerator SaveData()
     {
         yield return null;
-		BELTAZOGameContainer.Instance.gameSaveData.SaveData_Player();
+		PLPGameContainer.Instance.gameSaveData.SaveData_Player();
     }
 
 
@@ -297,7 +297,7 @@ public class ExplorUIPanelBag : MonoBehaviour
 		//非道具
 		if (currItemdata.Type == 2)
 		{	
-			PageTips.ShowTextTip(BELTAZOTextContainer.GetText("00000203"));
+			PageTips.ShowTextTip(PLPTextContainer.GetText("00000203"));
 			return;
 		}
 
@@ -342,7 +342,7 @@ public class ExplorUIPanelBag : MonoBehaviour
 			}
 			
 			//保存宠物数据
-			BELTAZOGameContainer.Instance.gameSaveData.SaveData_PetBattle();
+			PLPGameContainer.Instance.gameSaveData.SaveData_PetBattle();
 
 			//更新图标
 			ShowDetail(currPetdata);
@@ -367,7 +367,7 @@ public class ExplorUIPanelBag : MonoBehaviour
 				return;
 			}
 			if(!ExplorSceneManager.Instance.AddExplorTrap(currItemdata.Attr[0])){
-				PageTips.ShowTextTip(BELTAZOTextContainer.GetText("00000205"));
+				PageTips.ShowTextTip(PLPTextContainer.GetText("00000205"));
 				return;
 			}
 		}
@@ -376,11 +376,11 @@ public class ExplorUIPanelBag : MonoBehaviour
 			// Type 9 also goes through AddExplorTrap with Attr[0]; on success it starts closing
 			// the bag, and the unit is still consumed below.
 			if(ExplorSceneManager.Instance==null){
-				PageTips.ShowTextTip(BELTAZOTextContainer.GetText("00000206"));
+				PageTips.ShowTextTip(PLPTextContainer.GetText("00000206"));
 				return;
 			}
 			if(!ExplorSceneManager.Instance.AddExplorTrap(currItemdata.Attr[0])){
-				PageTips.ShowTextTip(BELTAZOTextContainer.GetText("00000205"));
+				PageTips.ShowTextTip(PLPTextContainer.GetText("00000205"));
 				return;
 			}
 
@@ -394,7 +394,7 @@ public class ExplorUIPanelBag : MonoBehaviour
 				// This item id only works in the exploration scene; it is consumed in
 				// ClickItemRetrunBigMap after the player confirms, not here.
 				if(ExplorSceneManager.Instance==null){
-					PageTips.ShowTextTip(BELTAZOTextContainer.GetText("00000206"));
+					PageTips.ShowTextTip(PLPTextContainer.GetText("00000206"));
 					return;
 				}
 				PageConfirm.ShowConfirm("确定要返回大地图",ClickItemRetrunBigMap,null);
@@ -403,11 +403,11 @@ public class ExplorUIPanelBag : MonoBehaviour
 
 			//收集品
 			if(currItemdata.Type == 4){
-				PageTips.ShowTextTip(BELTAZOTextContainer.GetText("00000207"));
+				PageTips.ShowTextTip(PLPTextContainer.GetText("00000207"));
 				return;
 			}
 
-			PageTips.ShowTextTip(BELTAZOTextContainer.GetText("00000206"));
+			PageTips.ShowTextTip(PLPTextContainer.GetText("00000206"));
 			return;
 		}
 		
@@ -426,16 +426,16 @@ public class ExplorUIPanelBag : MonoBehaviour
 	public void SortBag(){
 		// Sorts the stored list and rebuilds the grid from it; currItemIndex keeps the same slot
 		// position, not the same item.
-		BELTAZOGameContainer.Instance.beltazoPlayerData.SortBag();
+		PLPGameContainer.Instance.plpPlayerData.SortBag();
 		StartCoroutine("FillItemMov");
 	}
 	//点击返回大地图
 	public void ClickItemRetrunBigMap(GameObject o){
 		// Removes the whole entry whatever its Num, saves, sets explorResult to 3 and then leaves
 		// exploration.
-		BELTAZOGameContainer.Instance.beltazoPlayerData.itemData.Remove(currItemdata);
-		BELTAZOGameContainer.Instance.gameSaveData.SaveData_Player();
-		BELTAZOGameContainer.Instance.explorResult=3;
+		PLPGameContainer.Instance.plpPlayerData.itemData.Remove(currItemdata);
+		PLPGameContainer.Instance.gameSaveData.SaveData_Player();
+		PLPGameContainer.Instance.explorResult=3;
 		ExplorSceneManager.Instance.GotoWorld(null);
 	}
 	//扔掉道具
@@ -454,7 +454,7 @@ public class ExplorUIPanelBag : MonoBehaviour
 		
 		// Asks for confirmation; DelItemYes then removes one unit, so a stack is discarded one
 		// unit per confirmation.
-		PageConfirm.ShowConfirm(BELTAZOTextContainer.GetText("00000202"),DelItemYes,null);
+		PageConfirm.ShowConfirm(PLPTextContainer.GetText("00000202"),DelItemYes,null);
 	}
 
 	//确认扔掉
@@ -485,7 +485,7 @@ public class ExplorUIPanelBag : MonoBehaviour
 		// Reselects the same slot, or the one before it when that slot is now empty. If slot 4
 		// held the last unit of the fifth item, four items remain, slot 4 has no button, and slot
 		// 3 is picked.
-		if (BELTAZOGameContainer.Instance.beltazoPlayerData.itemData.Count > 0) {
+		if (PLPGameContainer.Instance.plpPlayerData.itemData.Count > 0) {
 			if(itemGrid.GetChild(currItemIndex).GetComponent<UIItemButton>()!=null)
 			{
 				ItemIconClick(itemGrid.GetChild(currItemIndex).gameObject);
@@ -518,10 +518,10 @@ public class ExplorUIPanelBag : MonoBehaviour
 			s.FindChild("num").gameObject.SetActive(false);
 			s.FindChild("lock").gameObject.SetActive(false);
 			
-			if(i<BELTAZOGameContainer.Instance.beltazoPlayerData.itemData.Count)
+			if(i<PLPGameContainer.Instance.plpPlayerData.itemData.Count)
 			{
 				UIItemButton uiitem = s.gameObject.AddComponent<UIItemButton>();
-                uiitem.Init(BELTAZOGameContainer.Instance.beltazoPlayerData.itemData[i]);
+                uiitem.Init(PLPGameContainer.Instance.plpPlayerData.itemData[i]);
 			}
 		}
 	}
@@ -543,7 +543,7 @@ public class ExplorUIPanelBag : MonoBehaviour
     /// 显示宠物详细信息
     /// </summary>
     /// <param name="data">Data.</param>
-    public void ShowDetail(BELTAZOPetData data)
+    public void ShowDetail(PLPPetData data)
     {
         currPetdata = data;
 
@@ -569,7 +569,7 @@ public class ExplorUIPanelBag : MonoBehaviour
             Destroy(modelRoot.GetChild(0).gameObject);
         }
 
-        GameObject petObj = BELTAZOResources.BELTAZOGetUnit(data.ModelId);
+        GameObject petObj = PLPResources.PLPGetUnit(data.ModelId);
 
         petObj.transform.parent = modelRoot;
         petObj.transform.localPosition = Vector3.zero;
@@ -577,7 +577,7 @@ public class ExplorUIPanelBag : MonoBehaviour
         petObj.transform.localRotation = Quaternion.identity;
         // The model goes on the FX layer; modelCamera renders into a new 256x256 texture, which
         // the RawImage displays.
-        BELTAZOTools.SetObjLayer(petObj, "FX");
+        PLPTools.SetObjLayer(petObj, "FX");
 
         RenderTexture rendText = new RenderTexture(256, 256, 1);
         modelCamera.targetTexture = rendText;
@@ -603,7 +603,7 @@ public class ExplorUIPanelBag : MonoBehaviour
 
 		// The panel is loaded by name, parented to the first Canvas found and stretched to fill it
 		// with zero offsets.
-		RectTransform panel = BELTAZOResources.PLPUIObj ("ExplorUIPanelBag");
+		RectTransform panel = PLPResources.PLPUIObj ("ExplorUIPanelBag");
 		panel.SetParent (canvas);
 		panel.localScale = Vector3.one;
 

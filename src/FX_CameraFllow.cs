@@ -1,12 +1,12 @@
 /*
- * While enabled, points the scene's BELTAZOCameraControlS at this object. It saves the camera's
+ * While enabled, points the scene's PLPCameraControlS at this object. It saves the camera's
  * previous target and gives it back when disabled.
  */
 using UnityEngine;
 
 public class FX_CameraFllow : MonoBehaviour {
 
-    BELTAZOCameraControlS ca;
+    PLPCameraControlS ca;
     Transform targettemp;
 	// Use this for initialization
 	void Start () {
@@ -29,7 +29,7 @@ public class FX_CameraFllow : MonoBehaviour {
         print("OnEnable");
         // Looked up again on every enable, so it follows whichever camera controller exists at
         // that moment.
-        ca=FindObjectOfType<BELTAZOCameraControlS>();
+        ca=FindObjectOfType<PLPCameraControlS>();
         if (ca != null)
         {
             targettemp=ca.targetObj;

@@ -30,9 +30,9 @@ public class PageConfirm : MonoBehaviour
     /// Wait while a page is open, then Yes or No after the matching button is clicked.
     /// </summary>
     public static PageConfirmResult confirmResult;
-    public BELTAZODelegate_UIButtonClick clickFuncYes;
+    public PLPDelegate_UIButtonClick clickFuncYes;
 
-    public BELTAZODelegate_UIButtonClick clickFuncNo;
+    public PLPDelegate_UIButtonClick clickFuncNo;
 
     /// <summary>
     /// Time scale to restore on hide; -1 means hideMe leaves Time.timeScale as it is.
@@ -64,7 +64,7 @@ public class PageConfirm : MonoBehaviour
         if (pageMain == null)
             return;
         if(pageObj == null)
-            pageObj = BELTAZOResources.PLPUIObj("Page_Confirm");
+            pageObj = PLPResources.PLPUIObj("Page_Confirm");
 
 
         // Anchors at both corners plus zero size delta and zero position make the page cover the
@@ -88,7 +88,7 @@ public class PageConfirm : MonoBehaviour
         confirmResult = PageConfirmResult.Wait;
     }
 
-    public static void ShowConfirm(string msg, BELTAZODelegate_UIButtonClick clickfuncYES, BELTAZODelegate_UIButtonClick clickfuncNO)
+    public static void ShowConfirm(string msg, PLPDelegate_UIButtonClick clickfuncYES, PLPDelegate_UIButtonClick clickfuncNO)
     {
         // Callbacks are stored only after the page is built, because ShowConfirm(msg) clears them
         // first.
@@ -110,7 +110,7 @@ public class PageConfirm : MonoBehaviour
         if (pageMain == null)
             return;
         if (pageObj == null)
-            pageObj = BELTAZOResources.PLPUIObj("Page_Confirm");
+            pageObj = PLPResources.PLPUIObj("Page_Confirm");
 
 
         pageObj.SetParent(pageMain.transform);
@@ -132,7 +132,7 @@ public class PageConfirm : MonoBehaviour
         confirmResult = PageConfirmResult.Wait;
     }
 
-    public static void ShowMessage(string msg, BELTAZODelegate_UIButtonClick clickfuncYES)
+    public static void ShowMessage(string msg, PLPDelegate_UIButtonClick clickfuncYES)
     {
         ShowMessage(msg);
         if (instance != null)
@@ -142,7 +142,7 @@ public class PageConfirm : MonoBehaviour
         }
     }
 
-    public static void ShowMessage_CapturePet(BattleUnitController data, BELTAZODelegate_UIButtonClick clickfuncYES)
+    public static void ShowMessage_CapturePet(BattleUnitController data, PLPDelegate_UIButtonClick clickfuncYES)
     {
         timescale = -1f;
 
@@ -150,7 +150,7 @@ public class PageConfirm : MonoBehaviour
         if (pageMain == null)
             return;
         if (pageObj == null)
-            pageObj = BELTAZOResources.PLPUIObj("Page_Confirm_CapturePet");
+            pageObj = PLPResources.PLPUIObj("Page_Confirm_CapturePet");
 
 
         pageObj.SetParent(pageMain.transform);
@@ -169,9 +169,9 @@ public class PageConfirm : MonoBehaviour
 
         // The icon comes from the item entry for the unit's Egg id; the level text reads, for
         // example, "Lv.5" for Level 5.
-        pageObj.FindChild("root/icon/icon").GetComponent<Image>().sprite = BELTAZOResources.BELTAZOSpriteByType("Icon_Item", BELTAZOVersionContainer.Instance.GetItemDataEntityById(data.battleUnitData.Egg).Icon);
+        pageObj.FindChild("root/icon/icon").GetComponent<Image>().sprite = PLPResources.PLPSpriteByType("Icon_Item", PLPVersionContainer.Instance.GetItemDataEntityById(data.battleUnitData.Egg).Icon);
         pageObj.FindChild("root/icon/lv").GetComponent<Text>().text = "Lv." + data.Level;
-        pageObj.FindChild("root/icon/nature").GetComponent<Image>().sprite = BELTAZOResources.GetNatureSpriteById(data.Nature);
+        pageObj.FindChild("root/icon/nature").GetComponent<Image>().sprite = PLPResources.GetNatureSpriteById(data.Nature);
 
         // Rich-text colour markup highlights the pet's name inside the fixed message.
         string msg = "恭喜你获得<color=#059735>" + data.Name + "</color>的蛋！返回家园即可孵化";
@@ -185,7 +185,7 @@ public class PageConfirm : MonoBehaviour
     }
 
 
-    public static void ShowInputText(int limit, BELTAZODelegate_UIButtonClick clickfuncYES)
+    public static void ShowInputText(int limit, PLPDelegate_UIButtonClick clickfuncYES)
     {
         timescale = -1f;
 
@@ -193,7 +193,7 @@ public class PageConfirm : MonoBehaviour
         if (pageMain == null)
             return;
         if (pageObj == null)
-            pageObj = BELTAZOResources.PLPUIObj("Page_InputText");
+            pageObj = PLPResources.PLPUIObj("Page_InputText");
 
 
         pageObj.SetParent(pageMain.transform);

@@ -45,7 +45,7 @@ public class PageTalkTip : MonoBehaviour
         }
 
         // A new tip is loaded on every call; nothing is reused or removed here.
-        pageObj = BELTAZOResources.PLPUIObj("Page_TalkTip");
+        pageObj = PLPResources.PLPUIObj("Page_TalkTip");
         pageObj.SetParent(uiContainer.FindChild("UITemp"));
         pageObj.localScale = new Vector3(1f, 1f, 1f);
         pageObj.anchorMin = Vector2.zero;
@@ -67,7 +67,7 @@ public class PageTalkTip : MonoBehaviour
         return instance;
     }
 
-    public static PageTalkTip ShowTalkTip(string txt, Transform worldPos, BELTAZOEventTriggerListener.VoidDelegate click)
+    public static PageTalkTip ShowTalkTip(string txt, Transform worldPos, PLPEventTriggerListener.VoidDelegate click)
     {
         PLPUIController uiController = GameObject.FindObjectOfType<PLPUIController>();
         if (uiController == null)
@@ -86,7 +86,7 @@ public class PageTalkTip : MonoBehaviour
             go.transform.SetSiblingIndex(0);
         }
 
-        pageObj = BELTAZOResources.PLPUIObj("Page_TalkTip");
+        pageObj = PLPResources.PLPUIObj("Page_TalkTip");
         pageObj.SetParent(uiContainer.FindChild("UITemp"));
         pageObj.localScale = new Vector3(1f, 1f, 1f);
         pageObj.anchorMin = Vector2.zero;
@@ -101,7 +101,7 @@ public class PageTalkTip : MonoBehaviour
         // A null click leaves root/click without a handler, the same as the first overload.
         if (click != null)
         {
-            BELTAZOEventTriggerListener.Get(pageObj.FindChild("root/click").gameObject).onClick = click;
+            PLPEventTriggerListener.Get(pageObj.FindChild("root/click").gameObject).onClick = click;
         }
 
         Text[] txts = pageObj.GetComponentsInChildren<Text>();

@@ -65,13 +65,13 @@ public class PanelBattle_BattleResult : MonoBehaviour {
 	/// goldNum must already hold the amount by the time the gold row appears, since the coroutine
 	/// reads it only then.
 	/// </summary>
-	public void ShowRealut(int resultype, List<PanelBattle_BattleResult_PetGain> petgains, List<BELTAZOItemData> itemgains)
+	public void ShowRealut(int resultype, List<PanelBattle_BattleResult_PetGain> petgains, List<PLPItemData> itemgains)
 	{
 		gameObject.SetActive(true);
 		StartCoroutine(ShowRealutMov(resultype, petgains, itemgains));
 	}
 
-	IEnumerator ShowRealutMov(int resultype, List<PanelBattle_BattleResult_PetGain> petgains, List<BELTAZOItemData> itemgains)
+	IEnumerator ShowRealutMov(int resultype, List<PanelBattle_BattleResult_PetGain> petgains, List<PLPItemData> itemgains)
 	{
 		battleResult = resultype;
 
@@ -170,11 +170,11 @@ public class PanelBattle_BattleResult : MonoBehaviour {
 		{
 			if(type == 1)
 			{
-				if(BELTAZOGameContainer.Instance.beltaZoExploAreaData.Id < 14900000)
-					BELTAZOGameContainer.Instance.beltazoPlayerData.UpdateExplorLog(BELTAZOGameContainer.Instance.beltaZoExploAreaData.Id);
+				if(PLPGameContainer.Instance.pLPExploAreaData.Id < 14900000)
+					PLPGameContainer.Instance.plpPlayerData.UpdateExplorLog(PLPGameContainer.Instance.pLPExploAreaData.Id);
 
-				BELTAZOGameContainer.Instance.AddBookData_ExplorClear(BELTAZOGameContainer.Instance.beltaZoExploAreaData.Id);
-				BELTAZOGameContainer.Instance.explorResult = 1;
+				PLPGameContainer.Instance.AddBookData_ExplorClear(PLPGameContainer.Instance.pLPExploAreaData.Id);
+				PLPGameContainer.Instance.explorResult = 1;
 			}
 		}
 	}
@@ -226,14 +226,14 @@ public class PanelBattle_BattleResult : MonoBehaviour {
 		txtlist.Add(tran);
 	}
 
-	public void AddItem(BELTAZOItemData item)
+	public void AddItem(PLPItemData item)
 	{
 		Transform tran = Instantiate(itemIns) as Transform;
 		tran.SetParent(itemRoot);
 		tran.localScale = Vector3.one;
-		tran.FindChild("obj/icon").GetComponent<Image>().sprite = BELTAZOResources.BELTAZOSpriteByType("Icon_Item", item.Icon);
+		tran.FindChild("obj/icon").GetComponent<Image>().sprite = PLPResources.PLPSpriteByType("Icon_Item", item.Icon);
 		// Names the egg after the battle unit whose id is in Attr[1].
-		tran.FindChild("obj/name").GetComponent<Text>().text = BELTAZOVersionContainer.Instance.GetBattleUnitDataById(item.Attr[1]).Name+"的蛋";
+		tran.FindChild("obj/name").GetComponent<Text>().text = PLPVersionContainer.Instance.GetBattleUnitDataById(item.Attr[1]).Name+"的蛋";
 
 		// Only item 75000000 writes its count; other clones keep the template's count text.
 		if(item.Id == 75000000)

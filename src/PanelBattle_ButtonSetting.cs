@@ -43,7 +43,7 @@ public class PanelBattle_ButtonSetting : MonoBehaviour {
 	{
 		// Both confirm answers reset Time.timeScale from the manager's speed; quitting also starts
 		// the loss ending.
-		PageConfirm.ShowConfirm(BELTAZOTextContainer.GetText("00002001"), QuitBattle, ContinueBattle);
+		PageConfirm.ShowConfirm(PLPTextContainer.GetText("00002001"), QuitBattle, ContinueBattle);
 	}
 
 	public void QuitBattle(GameObject o)
@@ -88,8 +88,8 @@ public class PanelBattle_ButtonSetting : MonoBehaviour {
 		if(BattleSceneManager.Instance.battleSpeed == 0)
 			BattleSceneManager.Instance.battleSpeed = 1;
 
-		BELTAZOGameContainer.Instance.beltazoConfig.battleSpeed = battleSpeed = BattleSceneManager.Instance.battleSpeed;
-		BELTAZOGameContainer.Instance.beltazoConfig.Save();
+		PLPGameContainer.Instance.plpConfig.battleSpeed = battleSpeed = BattleSceneManager.Instance.battleSpeed;
+		PLPGameContainer.Instance.plpConfig.Save();
 		transform.FindChild("ButSpeed/1").gameObject.SetActive(false);
 		transform.FindChild("ButSpeed/2").gameObject.SetActive(false);
 		transform.FindChild("ButSpeed/3").gameObject.SetActive(false);

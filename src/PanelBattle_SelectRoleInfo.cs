@@ -4,7 +4,7 @@
  * ShowMeEnemy and toggles, refreshes or rebuilds the ally panel through ShowMe. Update polls the
  * chosen units every frame to move the skill highlight, regrey skills when MP changes, refresh
  * enemy bars and keep the capture button in step with zhuabuItemAmount. Press and release
- * handlers, wired through BELTAZOEventTriggerListener, open tooltips and detail views. Skill,
+ * handlers, wired through PLPEventTriggerListener, open tooltips and detail views. Skill,
  * skip and capture presses go to the public delegates only while this panel's unit is the scene's
  * selected unit.
  */
@@ -85,8 +85,8 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
         for (int i = 1; i < 4; i++)
         {
             GameObject tempobj = transform.FindChild("root_e/skill" + i).gameObject;
-            BELTAZOEventTriggerListener.Get(tempobj).onDown = SkillDo_Enemy;
-            BELTAZOEventTriggerListener.Get(tempobj).onUp = SkillUp_Enemy;
+            PLPEventTriggerListener.Get(tempobj).onDown = SkillDo_Enemy;
+            PLPEventTriggerListener.Get(tempobj).onUp = SkillUp_Enemy;
         }
 
         hpenemy = transform.FindChild("root_e/hp").GetComponent<Image>();
@@ -95,10 +95,10 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
         transform.FindChild("root_e/hptip").gameObject.SetActive(false);
         hprate_enemy = transform.FindChild("root_e/hprate").GetComponent<Text>();
         mprate_enemy = transform.FindChild("root_e/mprate").GetComponent<Text>();
-        BELTAZOEventTriggerListener.Get(transform.FindChild("root_e/buthptip").gameObject).onDown = ShowHPTip_Enemy;
-        BELTAZOEventTriggerListener.Get(transform.FindChild("root_e/buthptip").gameObject).onUp = HideHPTip_Enemy;
-        BELTAZOEventTriggerListener.Get(transform.FindChild("root_e/butdetail").gameObject).onDown = ShowDetail_Enemy;
-        BELTAZOEventTriggerListener.Get(transform.FindChild("root_e/butdetail").gameObject).onUp = HideDetail_Enemy;
+        PLPEventTriggerListener.Get(transform.FindChild("root_e/buthptip").gameObject).onDown = ShowHPTip_Enemy;
+        PLPEventTriggerListener.Get(transform.FindChild("root_e/buthptip").gameObject).onUp = HideHPTip_Enemy;
+        PLPEventTriggerListener.Get(transform.FindChild("root_e/butdetail").gameObject).onDown = ShowDetail_Enemy;
+        PLPEventTriggerListener.Get(transform.FindChild("root_e/butdetail").gameObject).onUp = HideDetail_Enemy;
 
         zhuabuCounttxt = transform.FindChild("root/skill/zhuabu/Text").GetComponent<Text>();
         zhuabuBut = transform.FindChild("root/skill/zhuabu").GetComponent<Button>();
@@ -108,11 +108,11 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
         // Resets and then sums Num over every inventory entry with this Id, so several stacks add
         // into one total. Call at the start of each battle, before Update shows the count.
         zhuabuItemAmount = 0;
-        for (int i = 0; i < BELTAZOGameContainer.Instance.beltazoPlayerData.itemData.Count; i++)
+        for (int i = 0; i < PLPGameContainer.Instance.plpPlayerData.itemData.Count; i++)
         {
-            if (BELTAZOGameContainer.Instance.beltazoPlayerData.itemData[i].Id == 27000000)
+            if (PLPGameContainer.Instance.plpPlayerData.itemData[i].Id == 27000000)
             {
-                zhuabuItemAmount += BELTAZOGameContainer.Instance.beltazoPlayerData.itemData[i].Num;
+                zhuabuItemAmount += PLPGameContainer.Instance.plpPlayerData.itemData[i].Num;
             }
         }
     }
@@ -372,15 +372,15 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
         GameObject s0 = transform.FindChild("root/skill/skill0").gameObject;
         // Handlers are set with "=", so calling ShowMe many times replaces them instead of adding
         // duplicates.
-        BELTAZOEventTriggerListener.Get(s0).onDown = this.Skill;
-        BELTAZOEventTriggerListener.Get(s0).onUp = this.Skillup;
+        PLPEventTriggerListener.Get(s0).onDown = this.Skill;
+        PLPEventTriggerListener.Get(s0).onUp = this.Skillup;
         GameObject s00 = transform.FindChild("root/youxia/dianwo").gameObject;
-        BELTAZOEventTriggerListener.Get(s00).onDown = this.ShowHpTip;
-        BELTAZOEventTriggerListener.Get(s00).onUp = this.HideHpTip;
+        PLPEventTriggerListener.Get(s00).onDown = this.ShowHpTip;
+        PLPEventTriggerListener.Get(s00).onUp = this.HideHpTip;
 
         GameObject s000 = transform.FindChild("root/detail_but").gameObject;
-        BELTAZOEventTriggerListener.Get(s000).onDown = this.ShowDetailTip;
-        BELTAZOEventTriggerListener.Get(s000).onUp = this.HideDetailTip;
+        PLPEventTriggerListener.Get(s000).onDown = this.ShowDetailTip;
+        PLPEventTriggerListener.Get(s000).onUp = this.HideDetailTip;
 
         // Slots 1 to 3 mirror battleUnitSkillBases[1..3]; a unit with fewer entries has the extra
         // slots hidden. Slot 0 is never hidden. Each shown slot is reset to its normal look before
@@ -399,9 +399,9 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
                 tempgo.SetActive(true);
                 tempgo.transform.GetComponent<Image>().enabled = true;
                 tempgo.transform.FindChild("extraskill").gameObject.SetActive(false);
-                tempgo.transform.FindChild("icon").GetComponent<Image>().sprite = BELTAZOResources.PLPUIBattleSkillIconSprite(newunit.battleUnitSkillBases[i].Icon);
-                BELTAZOEventTriggerListener.Get(tempgo).onDown = this.Skill;
-                BELTAZOEventTriggerListener.Get(tempgo).onUp = this.Skillup;
+                tempgo.transform.FindChild("icon").GetComponent<Image>().sprite = PLPResources.PLPUIBattleSkillIconSprite(newunit.battleUnitSkillBases[i].Icon);
+                PLPEventTriggerListener.Get(tempgo).onDown = this.Skill;
+                PLPEventTriggerListener.Get(tempgo).onUp = this.Skillup;
                 tempgo.transform.FindChild("Text").GetComponent<Text>().text = newunit.battleUnitSkillBases[i].SkillName;
                 if (newunit.battleUnitSkillBases[i].SkillType == 5)
                 {
@@ -425,9 +425,9 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
         tempdatatrans.FindChild("Text (3)").GetComponent<Text>().text = (int)newunit.DefPnow + "";
         tempdatatrans.FindChild("Text (4)").GetComponent<Text>().text = (int)newunit.DefMnow + "";
         tempdatatrans.FindChild("lv/Text").GetComponent<Text>().text = newunit.Level + "";
-        tempdatatrans.FindChild("nature").GetComponent<Image>().sprite = BELTAZOResources.GetNatureSpriteById(newunit.Nature);
+        tempdatatrans.FindChild("nature").GetComponent<Image>().sprite = PLPResources.GetNatureSpriteById(newunit.Nature);
 
-        tempdatatrans.FindChild("iconmask/icon").GetComponent<Image>().sprite = BELTAZOResources.BELTAZOSpriteByType("Icon_Role", newunit.battleUnitData.ModelId);
+        tempdatatrans.FindChild("iconmask/icon").GetComponent<Image>().sprite = PLPResources.PLPSpriteByType("Icon_Role", newunit.battleUnitData.ModelId);
         // Runs last so greying is applied to the freshly built slots, based on whether this unit
         // is the active one.
         ResetButtonColorByTag();
@@ -451,8 +451,8 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
         enemyUnit = newunit;
         enmeypanle.SetBool("show", true);
         show_e = true;
-        transform.FindChild("root_e/iconmask/icon").GetComponent<Image>().sprite = BELTAZOResources.BELTAZOSpriteByType("Icon_Role", newunit.Icon);
-        transform.FindChild("root_e/nature").GetComponent<Image>().sprite = BELTAZOResources.GetNatureSpriteById(newunit.Nature);
+        transform.FindChild("root_e/iconmask/icon").GetComponent<Image>().sprite = PLPResources.PLPSpriteByType("Icon_Role", newunit.Icon);
+        transform.FindChild("root_e/nature").GetComponent<Image>().sprite = PLPResources.GetNatureSpriteById(newunit.Nature);
         transform.FindChild("root_e/lv/Text").GetComponent<Text>().text = newunit.Level + "";
         // Enemy slots 1 to 3 follow the same rule as the ally slots: indices past the skill array
         // are hidden.
@@ -461,7 +461,7 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
             if (i < enemyUnit.battleUnitSkillBases.Length)
             {
                 transform.FindChild("root_e/skill" + i).gameObject.SetActive(true);
-                transform.FindChild("root_e/skill" + i + "/icon").GetComponent<Image>().sprite = BELTAZOResources.PLPUIBattleSkillIconSprite(enemyUnit.battleUnitSkillBases[i].Icon);
+                transform.FindChild("root_e/skill" + i + "/icon").GetComponent<Image>().sprite = PLPResources.PLPUIBattleSkillIconSprite(enemyUnit.battleUnitSkillBases[i].Icon);
                 transform.FindChild("root_e/skill" + i + "/Text").GetComponent<Text>().text = enemyUnit.battleUnitSkillBases[i].SkillName;
             }
             else
@@ -552,8 +552,8 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
             tempdatatrans.FindChild("forceE").gameObject.SetActive(true);
         }
         tempdatatrans.FindChild("lv").GetComponent<Text>().text = "等级： <color=#ffffffff>" + enemyUnit.Level + "</color>";
-        tempdatatrans.FindChild("naturetext").GetComponent<Text>().text = "属性： <color=#ffffffff>" + BELTAZOTools.GetNatrueName(enemyUnit.Nature) + "</color>";
-        tempdatatrans.FindChild("natureicon").GetComponent<Image>().sprite = BELTAZOResources.GetNatureSpriteById(enemyUnit.Nature);
+        tempdatatrans.FindChild("naturetext").GetComponent<Text>().text = "属性： <color=#ffffffff>" + PLPTools.GetNatrueName(enemyUnit.Nature) + "</color>";
+        tempdatatrans.FindChild("natureicon").GetComponent<Image>().sprite = PLPResources.GetNatureSpriteById(enemyUnit.Nature);
         tempdatatrans.FindChild("Text (1)").GetComponent<Text>().text = "物理攻击： <color=#ffffffff>" + (int)enemyUnit.AckPnow + "</color>";
         tempdatatrans.FindChild("Text (2)").GetComponent<Text>().text = "魔法攻击： <color=#ffffffff>" + (int)enemyUnit.AckMnow + "</color>";
         tempdatatrans.FindChild("Text (3)").GetComponent<Text>().text = "物理防御： <color=#ffffffff>" + (int)enemyUnit.DefPnow + "</color>";
@@ -575,9 +575,9 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
     /// Set by another component; Skill, Skillup and Skip call them only after their own checks pass
     /// and only when they are not null.
     /// </summary>
-    public BELTAZODelegate_UIButtonClick delegateSkill0;
-    public BELTAZODelegate_UIButtonClick delegateSkill0up;
-    public BELTAZODelegate_UIButtonClick delegateSkip;
+    public PLPDelegate_UIButtonClick delegateSkill0;
+    public PLPDelegate_UIButtonClick delegateSkill0up;
+    public PLPDelegate_UIButtonClick delegateSkip;
     /// <summary>
     /// A skip goes ahead only for the scene's active unit and only while it is in the Ready state.
     /// </summary>
@@ -598,9 +598,9 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
     {
         // Capture is refused with a text tip when the inventory's entry count has reached
         // itemLimit, since a caught result would not fit. Otherwise BattleCaptrue takes over.
-        if (BELTAZOGameContainer.Instance.beltazoPlayerData.itemData.Count >= BELTAZOGameContainer.Instance.beltazoPlayerData.itemLimit)
+        if (PLPGameContainer.Instance.plpPlayerData.itemData.Count >= PLPGameContainer.Instance.plpPlayerData.itemLimit)
         {
-            PageTips.ShowTextTip(BELTAZOTextContainer.GetText(
+            PageTips.ShowTextTip(PLPTextContainer.GetText(
              "00002002"));
             return;
         }
@@ -641,8 +641,8 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
             tempdatatrans.FindChild("forceE").gameObject.SetActive(true);
         }
         tempdatatrans.FindChild("lv").GetComponent<Text>().text = "等级： <color=#ffffffff>" + newtUnit.Level + "</color>";
-        tempdatatrans.FindChild("naturetext").GetComponent<Text>().text = "属性： <color=#ffffffff>" + BELTAZOTools.GetNatrueName(newtUnit.Nature) + "</color>";
-        tempdatatrans.FindChild("natureicon").GetComponent<Image>().sprite = BELTAZOResources.GetNatureSpriteById(newtUnit.Nature);
+        tempdatatrans.FindChild("naturetext").GetComponent<Text>().text = "属性： <color=#ffffffff>" + PLPTools.GetNatrueName(newtUnit.Nature) + "</color>";
+        tempdatatrans.FindChild("natureicon").GetComponent<Image>().sprite = PLPResources.GetNatureSpriteById(newtUnit.Nature);
         tempdatatrans.FindChild("Text (1)").GetComponent<Text>().text = "物理攻击： <color=#ffffffff>" + (int)newtUnit.AckPnow + "</color>";
         tempdatatrans.FindChild("Text (2)").GetComponent<Text>().text = "魔法攻击： <color=#ffffffff>" + (int)newtUnit.AckMnow + "</color>";
         tempdatatrans.FindChild("Text (3)").GetComponent<Text>().text = "物理防御： <color=#ffffffff>" + (int)newtUnit.DefPnow + "</color>";

@@ -30,42 +30,42 @@ public class PanelExplor_RoadMap : MonoBehaviour {
 	void Awake(){
 		// Column spacing splits 760 over the best-path length, with a floor of 100. For example, 4
 		// floors gives 190 and 10 floors gives 100.
-		float offset=Mathf.Max(100f,760f/BELTAZOGameContainer.Instance.bestfloor.Count);
+		float offset=Mathf.Max(100f,760f/PLPGameContainer.Instance.bestfloor.Count);
 		int roadnum=0;
 		float roadoffset=getoffset(roadnum);
 
-		floorIns.name=""+BELTAZOGameContainer.Instance.explorFloorEnter.floorid;
+		floorIns.name=""+PLPGameContainer.Instance.explorFloorEnter.floorid;
 		allfloor.Add(new List<ExplorFloorInfo>());
 		pathedFloor.Add(new List<Transform>{floorIns});
-		BELTAZOGameContainer.Instance.explorFloorEnter.debugobj=floorIns.gameObject;
+		PLPGameContainer.Instance.explorFloorEnter.debugobj=floorIns.gameObject;
 		// Fetches floors for index 2 upward and stops at the first index with none. Because list 0
 		// was added empty above, each list lands at position index-1.
 		for(int i=2;i<100;i++){
-			List<ExplorFloorInfo> li=BELTAZOGameContainer.Instance.getfloorbyindex(i);
+			List<ExplorFloorInfo> li=PLPGameContainer.Instance.getfloorbyindex(i);
 			if(li.Count<1){
 				break;
 			}else{
-				if(i<=BELTAZOGameContainer.Instance.bestfloor.Count){
+				if(i<=PLPGameContainer.Instance.bestfloor.Count){
 					// Drops the best-path floor of this index, so only side floors remain to start
 					// routes.
-					li.Remove(BELTAZOGameContainer.Instance.bestfloor[i-1]);
+					li.Remove(PLPGameContainer.Instance.bestfloor[i-1]);
 				}
 			}
 			allfloor.Add(li);
 		}
 		// Best-path icons sit offset*i to the right and stay hidden until reached. The last one
 		// shows its boss marker.
-		for(int i=1;i<BELTAZOGameContainer.Instance.bestfloor.Count;i++){
+		for(int i=1;i<PLPGameContainer.Instance.bestfloor.Count;i++){
 			Transform tempF=Instantiate(floorIns);
 			tempF.SetParent(floorIns.parent);
 			tempF.localPosition=floorIns.localPosition+new Vector3(offset*i, 0f, 0f);
 			tempF.localScale = Vector3.one;
-			tempF.name=""+BELTAZOGameContainer.Instance.bestfloor[i].floorid;
-			tempF.FindChild("Text").GetComponent<Text>().text=BELTAZOGameContainer.Instance.bestfloor[i].sencename;
-			BELTAZOGameContainer.Instance.bestfloor[i].debugobj=tempF.gameObject;
+			tempF.name=""+PLPGameContainer.Instance.bestfloor[i].floorid;
+			tempF.FindChild("Text").GetComponent<Text>().text=PLPGameContainer.Instance.bestfloor[i].sencename;
+			PLPGameContainer.Instance.bestfloor[i].debugobj=tempF.gameObject;
 			tempF.gameObject.SetActive(false);
 			pathedFloor.Add(new List<Transform>{tempF});
-			if(i==BELTAZOGameContainer.Instance.bestfloor.Count-1){
+			if(i==PLPGameContainer.Instance.bestfloor.Count-1){
 				tempF.FindChild("boss").gameObject.SetActive(true);
 			}
 		}
@@ -117,7 +117,7 @@ public class PanelExplor_RoadMap : MonoBehaviour {
 	List<ExplorFloorInfo> GetRoadListByEnterFloor(List<ExplorFloorInfo> enterlis){
 		List<ExplorFloorInfo> finallis=new List<ExplorFloorInfo>();
 		finallis.AddRange(enterlis);
-		List<ExplorTeleportInfo> tlist=BELTAZOGameContainer.Instance.GetTeleByFloor(enterlis[enterlis.Count-1]);
+		List<ExplorTeleportInfo> tlist=PLPGameContainer.Instance.GetTeleByFloor(enterlis[enterlis.Count-1]);
 		for(int i=0;i<tlist.Count;i++){
 			if(tlist[i].gotofloor.floorIndex>enterlis[enterlis.Count-1].floorIndex){	
 				finallis.Add(tlist[i].gotofloor);
@@ -146,7 +146,7 @@ public class PanelExplor_RoadMap : MonoBehaviour {
 			Destroy(allroads[i].gameObject);
 		}
 		allroads=new List<Transform>();
-		foreach (ExplorTeleportInfo tele in BELTAZOGameContainer.Instance.teleportRoadList) {
+		foreach (ExplorTeleportInfo tele in PLPGameContainer.Instance.teleportRoadList) {
 			if(!ExplorSceneManager.Instance.explorArrivefloors.Contains(tele.thisfloor)){
 				continue;
 			}
@@ -191,7 +191,7 @@ public class PanelExplor_RoadMap : MonoBehaviour {
 	/// rightmost icon.
 	/// </summary>
 	public void ReposFloorIcon(){
-		float floorOffset=Mathf.Max(100f,760f/BELTAZOGameContainer.Instance.bestfloor.Count);
+		float floorOffset=Mathf.Max(100f,760f/PLPGameContainer.Instance.bestfloor.Count);
 		float mapWidth=0f;
 		for(int ii=0;ii<pathedFloor.Count;ii++){
 			float roadoffset=420f/pathedFloor[ii].Count;

@@ -31,8 +31,8 @@ public class ScreenShot : MonoBehaviour {
         }
     }
 
-    BELTAZODelegate_Screenshot actionF;
-    public static void TakeShot(BELTAZODelegate_Screenshot actionf)
+    PLPDelegate_Screenshot actionF;
+    public static void TakeShot(PLPDelegate_Screenshot actionf)
     {
         ScreenShot ss = Camera.main.GetComponent<ScreenShot>();
         if (ss == null)

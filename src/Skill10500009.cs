@@ -624,7 +624,7 @@ public class BattleUnitSkill11300005 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEA = BELTAZOResources.SAOFXObj("11300005_1");
+        fxEA = PLPResources.SAOFXObj("11300005_1");
     }
 }
 /// <summary>
@@ -639,8 +639,8 @@ public class BattleUnitSkill11300006 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEA = BELTAZOResources.SAOFXObj("11300006_1");
-        fxEC = BELTAZOResources.SAOFXObj("11300006_2");
+        fxEA = PLPResources.SAOFXObj("11300006_1");
+        fxEC = PLPResources.SAOFXObj("11300006_2");
     }
 }
 /// <summary>
@@ -654,8 +654,8 @@ public class BattleUnitSkill11400000 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEA = BELTAZOResources.SAOFXObj("11400000_1");
-        fxEC = BELTAZOResources.SAOFXObj("11400000_2");
+        fxEA = PLPResources.SAOFXObj("11400000_1");
+        fxEC = PLPResources.SAOFXObj("11400000_2");
     }
 }
 /// <summary>
@@ -669,8 +669,8 @@ public class BattleUnitSkill11400001 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEA = BELTAZOResources.SAOFXObj("11400001_1");
-        fxEC = BELTAZOResources.SAOFXObj("11400001_2");
+        fxEA = PLPResources.SAOFXObj("11400001_1");
+        fxEC = PLPResources.SAOFXObj("11400001_2");
     }
 }
 /// <summary>
@@ -684,7 +684,7 @@ public class BattleUnitSkill11400002 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("11400002");
+        fxEC = PLPResources.SAOFXObj("11400002");
     }
 }
 /// <summary>
@@ -710,7 +710,7 @@ public class BattleUnitSkill11500002 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("11500002");
+        fxEC = PLPResources.SAOFXObj("11500002");
     }
 }
 /// <summary>
@@ -724,7 +724,7 @@ public class BattleUnitSkill11500003 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("11500003");
+        fxEC = PLPResources.SAOFXObj("11500003");
     }
 }
 /// <summary>
@@ -738,7 +738,7 @@ public class BattleUnitSkill11500004 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEC = BELTAZOResources.SAOFXObj("11500004");
+        fxEC = PLPResources.SAOFXObj("11500004");
     }
 }
 /// <summary>
@@ -753,6 +753,6 @@ public class BattleUnitSkill11500005 : BattleUnitSkillBase
     public override IEnumerator InitialProperty()
     {
         yield return StartCoroutine(base.InitialProperty());
-        fxEA = BELTAZOResources.SAOFXObj("11500005_1");
+        fxEA = PLPResources.SAOFXObj("11500005_1");
     }
 }

@@ -82,10 +82,10 @@ public class SoundManager : MonoBehaviour
 		{
 	        _audio.Play();
 		}
-        // Init runs from Start, so BELTAZOGameContainer.Instance and its config have to exist by
+        // Init runs from Start, so PLPGameContainer.Instance and its config have to exist by
         // then.
-        _SEVolume = BELTAZOGameContainer.Instance.beltazoConfig.soundV;
-        _BGMVolume = BELTAZOGameContainer.Instance.beltazoConfig.musicV;
+        _SEVolume = PLPGameContainer.Instance.plpConfig.soundV;
+        _BGMVolume = PLPGameContainer.Instance.plpConfig.musicV;
         _audio.volume = _BGMVolume;
     }
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public class UIItemButton : MonoBehaviour {
 
-	public BELTAZOItemData itemdata;
+	public PLPItemData itemdata;
 	public int num;
 
 	/// <summary>
@@ -17,7 +17,7 @@ public class UIItemButton : MonoBehaviour {
 	/// 3. 显示并计算num
 	/// </summary>
 
-	public void Init(BELTAZOItemData data){
+	public void Init(PLPItemData data){
 		if (data == null) {
 			return;
 		}
@@ -26,7 +26,7 @@ public class UIItemButton : MonoBehaviour {
 		if (transform.FindChild ("lock") != null) {
 			transform.FindChild ("lock").gameObject.SetActive (false);
 		}
-		transform.FindChild ("icon").GetComponent<Image> ().sprite = BELTAZOResources.BELTAZOSpriteByType ("Icon_Item", data.Icon);
+		transform.FindChild ("icon").GetComponent<Image> ().sprite = PLPResources.PLPSpriteByType ("Icon_Item", data.Icon);
 
 		// Items with MaxNum 1 show no count and hold num 1.
 		if (itemdata.MaxNum > 1) {
@@ -53,13 +53,13 @@ public class UIItemButton : MonoBehaviour {
 		itemdata.Num--;
 		num--;
 		if (itemdata.Num == 0) {
-			BELTAZOGameContainer.Instance.beltazoPlayerData.itemData.Remove (itemdata);
-			BELTAZOGameContainer.Instance.gameSaveData.SaveData_Player ();
+			PLPGameContainer.Instance.plpPlayerData.itemData.Remove (itemdata);
+			PLPGameContainer.Instance.gameSaveData.SaveData_Player ();
 
 			return true;
 		} else {
 			transform.FindChild ("num").GetComponent<Text> ().text = num + ("");
-			BELTAZOGameContainer.Instance.gameSaveData.SaveData_Player ();
+			PLPGameContainer.Instance.gameSaveData.SaveData_Player ();
 			return false;
 		}
 
