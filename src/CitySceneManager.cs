@@ -78,6 +78,19 @@ public class CitySceneManager : MonoBehaviour
 
         Instance = this;
         cityCameraController = FindObjectOfType<CityCameraController>();
+        StartCoroutine(ChooseCity());
+    }
+
+    /// <summary>
+    /// On a first start the tables are still being copied when Awake runs, so the city is chosen
+    /// once the game container reports them loaded.
+    /// </summary>
+    IEnumerator ChooseCity()
+    {
+        while (!PLPGameContainer.Instance.isReady)
+        {
+            yield return null;
+        }
 
         // With cityData already set, the scene name comes from its first SceneName entry and
         // bornHome is false, letting InitMisc place the unit on the scene's target point.

@@ -33,6 +33,7 @@ public static class Player
         Application.streamingAssetsPath = FindStreamingAssets();
         Application.platform = RuntimePlatform.WindowsPlayer;
         Engine.SceneBuilder = SceneTable.Build;
+        Engine.PrefabBuilder = SceneTable.Prefab;
         Engine.BuildScenes = SceneTable.BuildOrder;
         SceneManager.Load(scene, LoadSceneMode.Single);
         Frames(1);

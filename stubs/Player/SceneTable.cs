@@ -56,6 +56,25 @@ public static class SceneTable
                 Child(root, "BattleCaptrue", typeof(BattleCaptrue));
                 Child(root, "Canvas", typeof(Canvas), typeof(GraphicRaycaster), typeof(BattleUIContoller));
                 break;
+            default:
+                // A city or floor scene: its markers and portals stand under "Misc".
+                Engine.NewSceneObject("Misc");
+                break;
+        }
+    }
+
+    /// <summary>Shapes of missing prefabs that the code indexes by child (the HUD's three team slots).</summary>
+    public static void Prefab(string path, GameObject prefab)
+    {
+        switch (path.Substring(path.LastIndexOf('/') + 1))
+        {
+            case "PanelCity_Main":
+            case "PanelWorld_UIMain":
+                for (int i = 0; i < 3; i++) prefab.transform.FindChild("root/playerbar/grid/" + i);
+                break;
+            case "ExplorUIPanelMain":
+                for (int i = 0; i < 3; i++) prefab.transform.FindChild("playerbar/grid/" + i);
+                break;
         }
     }
 

@@ -20,10 +20,13 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
         static float fixedAccumulator;
         static bool cloning;
+        static int fillDepth;
         static List<Component> deferred;
 
         /// <summary>The host's scene table: called with a scene's name after its blank contents are made.</summary>
         public static Action<string> SceneBuilder;
+        /// <summary>The host's shapes of missing prefabs: called with a placeholder prefab and its path.</summary>
+        public static Action<string, GameObject> PrefabBuilder;
         /// <summary>Scene names in build order; a scene's index is its place here.</summary>
         public static List<string> BuildScenes = new List<string>();
         /// <summary>Scene loads that wait for the end of a frame.</summary>
@@ -101,7 +104,7 @@ namespace UnityEngine
             c2.owner = go;
             go.components.Add(c2);
             if (c2 is MonoBehaviour mb) live.Add(mb);
-            if (go.placeholder && !cloning) FillPlaceholderFields(c2, 0);
+            if (go.placeholder && !cloning && fillDepth < 2) { fillDepth++; try { FillPlaceholderFields(c2); } finally { fillDepth--; } }
             if (deferred != null) deferred.Add(c2);
             else if (!cloning && go.activeInHierarchy) Activate(c2);
             return c2;
@@ -138,7 +141,7 @@ namespace UnityEngine
 
         static bool IsInspectorField(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.GetCustomAttributes(typeof(NonSerializedAttribute), false).Length > 0) return false;
             return f.IsPublic || f.GetCustomAttributes(typeof(SerializeField), true).Length > 0;
         }
 
@@ -150,16 +153,18 @@ namespace UnityEngine
         }
 
         /// <summary>Gives a component of a placeholder blank placeholders in its inspector fields.</summary>
-        static void FillPlaceholderFields(Component c, int depth)
+        static void FillPlaceholderFields(Component c)
         {
             if (c.GetType().Assembly == typeof(Engine).Assembly) return;
             foreach (FieldInfo f in OwnFields(c.GetType()))
             {
                 if (!IsInspectorField(f) || f.GetValue(c) != null) continue;
                 Type ft = f.FieldType;
-                if (ft.IsArray) { f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
+                if (ft.IsArray) { if (ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
-                if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || depth > 1) continue;
+                if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
+                // The game's own scripts in such fields are wired at run time by the code itself.
+                if (ft.Assembly != typeof(Engine).Assembly) continue;
                 if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                 {
                     Transform child = NewPlaceholderChild(c.transform, f.Name);
@@ -473,6 +478,7 @@ namespace UnityEngine
             if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType || v is Delegate || depth > 8) return v;
+            if (v is Array multi && multi.Rank > 1) return deep ? v : null;
             if (v is Array arr)
             {
                 Array copy = Array.CreateInstance(t.GetElementType(), arr.Length);
@@ -491,7 +497,7 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in dict) copy[e.Key] = CloneValue(e.Value, map, deep, depth + 1);
                 return copy;
             }
-            if (!deep && !t.IsSerializable) return null;
+            if (!deep && t.GetCustomAttributes(typeof(SerializableAttribute), false).Length == 0) return null;
             object inst = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
                 foreach (FieldInfo f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

@@ -167,13 +167,18 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             if (type == typeof(Object)) type = typeof(GameObject);
+            if (string.IsNullOrEmpty(path)) return null;
             string key = type.FullName + ":" + path;
             if (cache.TryGetValue(key, out Object found) && !Object.IsNull(found)) return found;
             string name = path.Substring(path.LastIndexOf('/') + 1);
+            if (name.Length == 0) return null;
             Object asset;
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 var go = new GameObject(name, true) { placeholder = true };
+                Type script = ScriptNamed(name);
+                if (script != null) go.AddComponent(script);
+                Engine.PrefabBuilder?.Invoke(path, go);
                 asset = type == typeof(GameObject) ? (Object)go : go.GetComponent(type);
             }
             else
@@ -184,6 +189,18 @@ namespace UnityEngine
             cache[key] = asset;
             return asset;
         }
+        /// <summary>A prefab named after a script of the game's carries that script, as its prefab would.</summary>
+        static Type ScriptNamed(string name)
+        {
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (asm == typeof(Resources).Assembly || asm.IsDynamic) continue;
+                Type t = asm.GetType(name, false);
+                if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract) return t;
+            }
+            return null;
+        }
+
         public static ResourceRequest LoadAsync<T>(string path) where T : Object
         {
             return new ResourceRequest { asset = Load<T>(path), isDone = true, progress = 1f };
