@@ -46,6 +46,9 @@ public static class Player
             string p = Path.Combine(dir.FullName, "src", "StreamingAssets");
             if (Directory.Exists(p)) return p;
         }
+        // Built elsewhere (an artifacts folder): the project's own folder, recorded at build time.
+        foreach (var a in typeof(Player).Assembly.GetCustomAttributes(typeof(System.Reflection.AssemblyMetadataAttribute), false))
+            if (a is System.Reflection.AssemblyMetadataAttribute m && m.Key == "StreamingAssets") return Path.GetFullPath(m.Value);
         return Path.GetFullPath("src/StreamingAssets");
     }
 
