@@ -1,6 +1,6 @@
 /*
- * Runs in the city only if an NPC with npcId 10000024 exists; otherwise it destroys its own
- * GameObject. Three coroutines run side by side. TutorialMov disables teleports, plays scenario
+ * Runs in the city only if an NPC with npcId 10000024 exists; otherwise it removes only this
+ * component. Three coroutines run side by side. TutorialMov disables teleports, plays scenario
  * 12100110, waits for the dialog to close, previews the goal with a camera and a move arrow, and
  * cleans everything up once the hatch panel opens. LockEgg puts the egg back if the player
  * discards it. NoticArrow places a pointer on the NPC's click page once.
@@ -29,7 +29,7 @@ public class PLPScenarioScript12100111 : PLPScenarioScriptBase
 		}
 		if (npc == null)
 		{
-			Destroy(this.gameObject);
+			Destroy(this);
 			return;
 		}
 		StartCoroutine(TutorialMov());

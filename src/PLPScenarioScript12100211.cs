@@ -32,9 +32,9 @@ public class PLPScenarioScript12100211:PLPScenarioScriptBase
 				break;
 			}
 		}
-		// If that NPC is missing, the whole game object is destroyed and no coroutine starts.
+		// If that NPC is missing, only this component is removed and no coroutine starts.
 		if (npc == null) {
-			GameObject.Destroy (gameObject);
+			GameObject.Destroy (this);
 			return;
 		}
 		playerunit = CitySceneManager.Instance.unit;

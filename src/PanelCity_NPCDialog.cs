@@ -124,6 +124,7 @@ public class PanelCity_NPCDialog : MonoBehaviour {
         {
             // Choices exist, so page1 shows the text together with the buttons.
             page1.gameObject.SetActive(true);
+            page2.gameObject.SetActive(false);
 
             page1.FindChild("Text").GetComponent<Text>().text = txttalk;
 
@@ -146,6 +147,7 @@ public class PanelCity_NPCDialog : MonoBehaviour {
         {
             // With no choices, page2 shows only the text.
             page2.gameObject.SetActive(true);
+            page1.gameObject.SetActive(false);
             page2.FindChild("Text").GetComponent<Text>().text = txttalk;
         }
 

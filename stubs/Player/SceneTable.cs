@@ -37,7 +37,8 @@ public static class SceneTable
                 Engine.NewSceneObject("SceneLoader", typeof(SceneLoader));
                 break;
             case "ExplorSceneLoader":
-                Engine.NewSceneObject("ExplorSceneManager", typeof(ExplorSceneManager));
+                // The floor's battle backdrop: the battle level the city also names (CitySceneManager.battleSceneName).
+                Engine.NewSceneObject("ExplorSceneManager", typeof(ExplorSceneManager)).GetComponent<ExplorSceneManager>().battleSceneName = "BattleLevel01_03";
                 Engine.NewSceneObject("ExplorCamera", typeof(ExplorCameraContoller));
                 Ui(typeof(ExplorUIController));
                 break;
@@ -74,6 +75,7 @@ public static class SceneTable
                 break;
             case "ExplorUIPanelMain":
                 for (int i = 0; i < 3; i++) prefab.transform.FindChild("playerbar/grid/" + i);
+                for (int i = 0; i < 3; i++) prefab.transform.FindChild("root/xin/" + i); // the three hearts (xinCount)
                 break;
         }
     }

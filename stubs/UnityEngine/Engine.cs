@@ -163,8 +163,14 @@ namespace UnityEngine
                 if (ft.IsArray) { if (ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
                 if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
-                // The game's own scripts in such fields are wired at run time by the code itself.
-                if (ft.Assembly != typeof(Engine).Assembly) continue;
+                // A field of one of the game's own scripts points at that script where the object's
+                // hierarchy already has it; the game wires the others itself.
+                if (ft.Assembly != typeof(Engine).Assembly)
+                {
+                    Component near = c.gameObject.GetComponentInParent(ft) ?? c.transform.root.gameObject.GetComponentsInChildren(ft, true).FirstOrDefault();
+                    if (near != null) f.SetValue(c, near);
+                    continue;
+                }
                 if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                 {
                     Transform child = NewPlaceholderChild(c.transform, f.Name);

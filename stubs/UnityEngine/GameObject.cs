@@ -123,6 +123,12 @@ namespace UnityEngine
                 if (!includeInactive && !go.activeInHierarchy && !go.isAsset) continue;
                 list.AddRange(go.components.Where(type.IsInstanceOfType));
             }
+            // A placeholder asked for the engine's own components it lacks (its labels) gets one.
+            if (list.Count == 0 && placeholder && type.Assembly == typeof(GameObject).Assembly)
+            {
+                Component c = Engine.AddForPlaceholder(this, type);
+                if (c != null) list.Add(c);
+            }
             return list.ToArray();
         }
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }

@@ -1,0 +1,317 @@
+// Issue 8: story scenarios. The city's opening rows are played through the player program; the
+// episodes that need scene-placed objects (an NPC, a guide marker, the floor under the city unit)
+// get those few objects built here.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ScenarioTests
+{
+    const string D = "Canvas/PanelCity_NPCDialog(Clone)";
+    const string G = D + "/root/page1/mask/scroll/grid";
+    const int City = 14900001;
+
+    static PLPScenarioContainer Container { get { return PLPScenarioContainer.Instance; } }
+    static PanelCity_NPCDialog Dialog { get { return PanelCity_NPCDialog.Instance; } }
+    static string Say(string path) { return Game.Find(path).GetComponent<Text>().text; }
+    static void Choose(int option) { Game.Play("send " + D + " HideClick " + G + "/" + option, "wait 0.5"); }
+
+    /// <summary>A new game whose saved story has these indexes completed, started again.</summary>
+    static string BootAfter(params int[] done)
+    {
+        string data = Game.Boot();
+        Game.PlayerData.completeScenario.AddRange(done);
+        PLPGameContainer.Instance.gameSaveData.SaveData_Player();
+        return Game.Boot("AreaCity", data);
+    }
+
+    /// <summary>Adds a row to the loaded table, as the shipped table would hold it.</summary>
+    static PLPScenarioData Row(int talkId, int pre, int index, string condition, string talk, string options = "", string functions = "")
+    {
+        var row = new PLPScenarioData(new PLPScenarioDataEntity { TalkId = talkId, IndexPre = pre, Index = index, NPCIcon = "", Condition = condition, NpcName = "Baker", Talk = talk, Options = options, Functions = functions });
+        PLPGameContainer.Instance.versionContainer.PLPScenarioData.Add(row);
+        Container.ReFreshScenario();
+        return row;
+    }
+
+    static List<int> SavedStory(string data)
+    {
+        var save = JObject.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "playerdata.txt")));
+        return save["completeScenario"].Select(t => (int)t).ToList();
+    }
+
+    // ---- jobs ----
+
+    [Fact]
+    public void EnteringTheCityStartsTheOpenRowOfItsCondition()
+    {
+        Game.Boot();
+        Assert.Equal(12100001, Container.runingScenario.TalkId);
+        Assert.True(Dialog.showing);
+        Assert.Equal(new[] { 12100001 }, Container.currentScenario.Select(r => r.TalkId));
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void DialogShowsSpeakerTextAndOptionsAndChainsOnTheChosenOne()
+    {
+        Game.Boot();
+        Assert.Equal("Elder", Say(D + "/root/name"));
+        Assert.Equal("Welcome to Maple Town, young tamer!", Say(D + "/root/page1/Text"));
+        Assert.Equal("Hello!", Say(G + "/0/Text"));
+        Assert.Equal("Not now", Say(G + "/1/Text"));
+        Choose(0);
+        Assert.Equal("Your partner looks strong. Explore the woods west of town.", Say(D + "/root/page1/Text"));
+        Assert.Equal("Thanks", Say(G + "/0/Text"));
+        Assert.False(Game.Find(G + "/1").activeSelf);
+        Assert.True(Dialog.showing);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void ScriptRowsOpenTheirPanelAndGiveTheirReward()
+    {
+        BootAfter(1);
+        Assert.Equal("Shopkeeper", Say(D + "/root/name"));
+        Choose(1);
+        Assert.Equal("Item Shop", Say("Canvas/MainCityUIPanelShop(Clone)/root/itemshop/shopname"));
+        Assert.Null(Container.scenarioPlayer.GetComponent<PLPScenarioScript121000041>());
+
+        string data = BootAfter(1, 2);
+        int pets = Game.PlayerData.petsStorage.Count;
+        Choose(0);
+        Game.Wait(0.5f);
+        Assert.Equal(pets + 1, Game.PlayerData.petsStorage.Count);
+        Assert.Contains(Game.PlayerData.petsStorage.Last().Id, new[] { 12300002, 12400003 });
+        Assert.Contains(3, SavedStory(data));
+        Assert.Null(Container.scenarioPlayer.GetComponent<PLPScenarioScript12100720>());
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void CompletionIsSavedAndASecondStartGoesOnFromIt()
+    {
+        string data = Game.Boot();
+        Choose(0);
+        Choose(0);
+        Choose(0);
+        Assert.Equal(new[] { 0, 1 }, SavedStory(data));
+        Assert.Equal(new[] { 12100011 }, Container.currentScenario.Select(r => r.TalkId));
+
+        Game.Boot("AreaCity", data);
+        Assert.Equal(12100011, Container.runingScenario.TalkId);
+        Assert.Equal("Shopkeeper", Say(D + "/root/name"));
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void ClickingANpcWithAChatBubbleStartsItsTalkInTheTimeWindow()
+    {
+        Game.Boot();
+        Row(99000001, 0, 901, "1,10000099,9999-01-01 00:00:00,9999-01-01 23:59:59", "Fresh bread today.");
+        CityUnitController unit = CitySceneManager.Instance.unit;
+        var npcObj = new GameObject("NPC_Baker");
+        new GameObject("UI").transform.SetParent(npcObj.transform, false);
+        npcObj.transform.position = unit.transform.position + new Vector3(10, 0, 0);
+        var npc = npcObj.AddComponent<CityNPCController>();
+        npc.npcId = 10000099;
+        npc.talk = new List<string> { "Bread!" };
+        npc.TalkTime = 1f;
+        npc.TalkTimeOn = 5f;
+        Game.Wait(1.5f);
+        Assert.True(npc.pageTalk.gameObject.activeSelf);
+        Assert.Same(npcObj.transform.FindChild("UI"), npc.pageTalk.transform.FindChild("root").GetComponent<UIFollowPos>().target);
+        Assert.False(npc.pageClick.gameObject.activeSelf);
+
+        npcObj.transform.position = unit.transform.position;
+        Game.Wait(0.2f);
+        Assert.True(npc.pageClick.gameObject.activeSelf);
+        Assert.False(npc.pageTalk.gameObject.activeSelf);
+        Game.Play("click Canvas/UITemp/Page_ClickTip(Clone)/root/tip/enter", "wait 0.5");
+        Assert.Equal(99000001, Container.runingScenario.TalkId);
+        Assert.Equal("Fresh bread today.", Say(D + "/root/page2/Text"));
+        Assert.Equal("Baker", Say(D + "/root/name"));
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void GuideMarkerShowsACaptionAndArrivingCompletesTheEpisode()
+    {
+        Game.Boot();
+        PLPScenarioData row = Row(12101011, 0, 902, "", "{s}\nWalk to the marker.");
+        Container.ScenarioStart(row);
+        Game.Wait(0.5f);
+        // The follow camera prefab carries FX_CameraFllow: the city camera looks at it until it goes.
+        PLPCameraControlS camera = CitySceneManager.Instance.cityCameraController;
+        Transform before = camera.targetObj;
+        GameObject cam = GameObject.Find("camerafllow(Clone)");
+        cam.AddComponent<FX_CameraFllow>();
+        Assert.Same(cam.transform, camera.targetObj);
+        Game.Wait(2.5f);
+        Assert.Same(before, camera.targetObj);
+        CityUnitController unit = CitySceneManager.Instance.unit;
+        Assert.Contains("Walk", Page_ScenarioTip.pageObj.FindChild("bg/Text").GetComponent<Text>().text);
+
+        FX_Guide_Trigger marker = UnityEngine.Object.FindObjectOfType<FX_Guide_Trigger>();
+        Assert.Same(Container.scenarioPlayer.gameObject, marker.scriptObj);
+        marker.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        unit.gameObject.tag = "Player";
+        unit.transform.position = marker.transform.position;
+        Game.Wait(0.2f);
+        Assert.Contains(902, Game.PlayerData.completeScenario);
+        Assert.Null(Page_ScenarioTip.pageObj);
+        Assert.True(marker == null);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void CityBattleEpisodeTalksThenStartsTheCityBattleWithItsEnemies()
+    {
+        BootAfter(1, 2, 3);
+        // The city scene's floor under the unit, which the unit's ground sensor reports.
+        var floor = new GameObject("floor");
+        floor.layer = LayerMask.NameToLayer("Terrain");
+        floor.AddComponent<PLPFieldFrag>().x = 5;
+        CityUnitController unit = CitySceneManager.Instance.unit;
+        unit.CF.changelandObj(floor);
+        Assert.Equal("Wild pets broke into town! Drive them off!", Say(D + "/root/page1/Text"));
+        Choose(0);
+        Game.Wait(1f);
+        ExplorEnemyPoint enemy = CitySceneManager.Instance.currExplorEnemy;
+        Assert.Equal(new[] { 12300002, 12100001 }, enemy.enmeyIDList);
+        Assert.Equal(2, enemy.enemyLevelMin);
+        Assert.Equal(3, enemy.enemyLevelMax);
+        Assert.True(CitySceneManager.Instance.SceneEnd);
+    }
+
+    // ---- rules ----
+
+    [Fact]
+    public void EachConditionTypeChecksItsTrigger()
+    {
+        Game.Boot();
+        PLPScenarioContainer c = Container;
+        Func<string, bool> judge = s => c.ScenarioCondition_Judge(s.Split(',').ToList());
+        c.ClearCondition(); c.npcId = 10000099;
+        Assert.True(judge("1,10000099,9999-01-01 00:00:00,9999-01-01 23:59:59"));
+        Assert.False(judge("1,10000099,9999-01-01 12:00:00,9999-01-01 13:00:00"));
+        Assert.False(judge("1,10000098,9999-01-01 00:00:00,9999-01-01 23:59:59"));
+        c.ClearCondition(); c.explorId = City; c.sceneIndex = 2;
+        Assert.True(judge("4,14900001,2"));
+        Assert.False(judge("4,14900001,1"));
+        Assert.False(judge("4,14000001,2"));
+        c.ClearCondition(); c.explorId = City; c.enemyId = new List<int> { 12300002 };
+        Assert.True(judge("3,14900001,12300002") && judge("7,14900001,12300002"));
+        Assert.False(judge("3,14900001,12100001") || judge("7,14000001,12300002"));
+        c.playerId = new List<int> { 12300024 };
+        Assert.True(judge("8,12300024"));
+        Assert.False(judge("8,12300002"));
+        PLPTaskData task = PLPGameContainer.Instance.plpTaskData[0];
+        task.State = 0;
+        Assert.False(judge("9," + task.Id));
+        task.State = 1;
+        Assert.True(judge("9," + task.Id));
+        Assert.False(judge("0,1"));
+
+        // The triggers raise only rows whose conditions are all of their type.
+        Row(99000002, 0, 903, "9," + task.Id, "Task done!");
+        Row(99000003, 0, 904, "8,12300024;9," + task.Id, "Mixed.");
+        c.ScenarioCondition_StartBattlePlayerPet(new List<int> { 12300024 });
+        Assert.NotEqual(99000003, c.runingScenario.TalkId);
+        c.ScenarioCondition_TaskComplete();
+        Assert.Equal(99000002, c.runingScenario.TalkId);
+        c.ScenarioCondition_OutBattle(14000001, new List<int> { 12300002 });
+        c.ScenarioCondition_EnterExplor(City, 2);
+        Assert.Equal(99000002, c.runingScenario.TalkId);
+    }
+
+    [Fact]
+    public void OpenRowsAreThoseWithACompletedIndexPreAndAnOpenIndex()
+    {
+        Game.Boot();
+        Game.PlayerData.completeScenario = new List<int> { 0, 1, 2 };
+        Container.ReFreshScenario();
+        // 12100021 is open (IndexPre 2, Index 3); its chained row 12100720 has no condition.
+        Assert.Equal(new[] { 12100021 }, Container.currentScenario.Select(r => r.TalkId));
+        Game.PlayerData.completeScenario = new List<int> { 0, 1, 2, 3 };
+        Container.ReFreshScenario();
+        Assert.Equal(new[] { 12100713 }, Container.currentScenario.Select(r => r.TalkId));
+        // Negative indexes are never recorded.
+        Container.ScenarioStart(Row(99000004, 4, -1, "4,1,1", "Again and again."));
+        Container.ScenarioComplete();
+        Assert.DoesNotContain(-1, Game.PlayerData.completeScenario);
+    }
+
+    [Fact]
+    public void EachFunctionCodeDoesItsPart()
+    {
+        Game.Boot();
+        Row(99000010, 0, 910, "", "Pick one.", "a,b,c,d,e", "1,99000011;2;7,121000043;8;3");
+        Row(99000011, 0, 910, "", "Chained, no options.", "", "2");
+        PLPScenarioContainer c = Container;
+        Action open = () => { c.ScenarioStart(c.GetScenarioDataById(99000010)); Game.Wait(0.2f); };
+        Action<int> press = i => Game.Play("send " + D + " Click_Scenar " + G + "/" + i, "wait 0.2");
+
+        open(); Choose(0);                       // 1: chains to another row, shown on page2 alone
+        Assert.Equal(99000011, c.runingScenario.TalkId);
+        Assert.Equal("Chained, no options.", Say(D + "/root/page2/Text"));
+        Assert.False(Game.Find(D + "/root/page1").activeSelf);
+        Assert.True(Dialog.showing);
+        Game.Play("click " + D + "/root/click", "wait 0.2");   // a row without options: a tap is option 0
+        Assert.False(Dialog.showing);
+
+        open(); press(4);                        // 3 (like 4 and 5): nothing
+        Assert.True(Dialog.showing);
+        Assert.Equal(99000010, c.runingScenario.TalkId);
+        press(1);                                // 2: ends the talk
+        Assert.False(Dialog.showing);
+
+        open(); Choose(2);                       // 7: runs its script (121000043 opens the storage panel)
+        Assert.NotNull(CityUIController.Instance.panelPublic_StorageOperate);
+        Assert.DoesNotContain(910, Game.PlayerData.completeScenario);
+
+        open(); Choose(3);                       // 8: completes the scenario
+        Assert.Contains(910, Game.PlayerData.completeScenario);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void EveryScriptRowOfTheShippedTableFindsItsClass()
+    {
+        var rows = Newtonsoft.Json.JsonConvert.DeserializeObject<List<PLPScenarioDataEntity>>(
+            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "src", "StreamingAssets", "PLPScenarioData.txt")))
+            .Select(e => new PLPScenarioData(e)).ToList();
+        var ids = rows.Where(r => r.Talk.StartsWith("{s}")).Select(r => r.TalkId.ToString())
+            .Concat(rows.SelectMany(r => r.Functions).Where(f => f[0] == "7").Select(f => f[1])).ToList();
+        Assert.Contains("121000041", ids);
+        foreach (string id in ids)
+            Assert.True(Types.GetType("PLPScenarioScript" + id, "Assembly-CSharp") != null, id);
+
+        string[] all = { "121000041", "121000042", "121000043", "121000044", "121000045", "121000046", "121000047", "121000048",
+            "12100007", "12100027", "12100033", "12100035", "12100036", "12100037", "12100046", "12100111", "12100113", "12100115",
+            "12100205", "12100211", "12100213", "12100311", "12100317", "12100611", "12100614", "12100713", "12100720",
+            "12101011", "12102011", "12102111", "12102212", "12102411", "12102511" };
+        Assert.Equal(33, all.Length);
+        foreach (string id in all)
+            Assert.True(typeof(MonoBehaviour).IsAssignableFrom(Types.GetType("PLPScenarioScript" + id, "Assembly-CSharp")), id);
+    }
+
+    [Fact]
+    public void GuideScriptsWithoutTheirNpcRemoveOnlyThemselves()
+    {
+        Game.Boot();
+        foreach (int id in new[] { 12100111, 12100211 })
+        {
+            Container.ScenarioStart(Row(id, 0, 920, "", "{s}"));
+            Game.Frames(3);
+            Assert.True(Container.scenarioPlayer != null, id + " destroyed the scenario player");
+            Assert.Null(Container.scenarioPlayer.GetComponent(Types.GetType("PLPScenarioScript" + id, "Assembly-CSharp")));
+        }
+        Assert.Empty(Game.Errors());
+    }
+}
