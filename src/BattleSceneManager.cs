@@ -393,16 +393,16 @@ public class BattleSceneManager : MonoBehaviour {
             // starts.
             PLPGameContainer.Instance.plpPlayerData.UpdatePetLog(unitdata.Id);
             PLPGameContainer.Instance.gameSaveData.SaveData_Player();
-            // The unit data is rebuilt by pointtype: only type 2 passes 2 as the third argument,
-            // types 0 and 1 pass 0 as the first build did, and any other type keeps the first
-            // build.
+            // The unit data is rebuilt by pointtype: a normal point (0) passes 0 for the enemy
+            // scaling, a boss point (1) passes 1 for the boss multipliers, and an elite point (2)
+            // passes 2, which keeps the plain levelled stats; any other type keeps the first build.
             switch (currEnmeyPoint.pointtype)
             {
                 case 0:
                     unitdata = new BattleUnitData(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(currEnmeyPoint.enmeyIDList[i]), enmeyLv, 0);
                     break;
                 case 1:
-                    unitdata = new BattleUnitData(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(currEnmeyPoint.enmeyIDList[i]), enmeyLv, 0);
+                    unitdata = new BattleUnitData(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(currEnmeyPoint.enmeyIDList[i]), enmeyLv, 1);
                     break;
                 case 2:
                     unitdata = new BattleUnitData(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(currEnmeyPoint.enmeyIDList[i]), enmeyLv, 2);

@@ -734,9 +734,10 @@ public class BattleUnitController : MonoBehaviour
         
         sta = BattleUnitStatus.Dead;
 
-        // Death costs the stored pet with this Id 5 hunger, which lowers its attack next battle
-        // once hunger is under 30.
-        PLPGameContainer.Instance.plpPlayerData.GetBattlePLPPetDataById(battleUnitData.Id).HungerValue -= 5;
+        // A fallen pet of the player loses 5 hunger, which lowers its attack next battle once
+        // hunger is under 30.
+        if (gameObject.layer == LayerMask.NameToLayer("Player"))
+            ((PLPPetData)battleUnitData).HungerValue -= 5;
     }
 
     public int Id;

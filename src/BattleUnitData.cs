@@ -68,8 +68,8 @@ public class BattleUnitData
     }
 
     /// <summary>
-    /// enemytype 0 applies the enemy attack scaling and 1 applies the boss multipliers; any other
-    /// value keeps plain levelled stats.
+    /// enemytype 0 applies the enemy attack scaling, 1 the boss multipliers and 2 the elite
+    /// multipliers; any other value keeps plain levelled stats.
     /// </summary>
     public BattleUnitData(BattleUnitDataEntity unitdata, int level,int enemytype)
     {
@@ -81,6 +81,10 @@ public class BattleUnitData
         if (enemytype == 1)
         {
             BossValue();
+        }
+        if (enemytype == 2)
+        {
+            ElitValue();
         }
     }
 
@@ -170,7 +174,7 @@ public class BattleUnitData
     }
 
     /// <summary>
-    /// Same pattern with the Elite settings; no constructor shown here calls it.
+    /// Same pattern with the Elite settings; the constructor calls it for enemytype 2.
     /// </summary>
     public void ElitValue()
     {

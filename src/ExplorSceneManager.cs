@@ -523,12 +523,12 @@ public class ExplorSceneManager : MonoBehaviour
 
         // Copies the scene camera's angle into the exploration camera and then destroys the scene
         // camera, so only the exploration camera remains.
-        Transform cameratr = GameObject.Find("Main Camera").transform;
+        GameObject cameratr = GameObject.Find("Main Camera");
 		if (cameratr!=null)
 		{
-			explorCameraContoller.ResetCameraAngle(cameratr);
+			explorCameraContoller.ResetCameraAngle(cameratr.transform);
+			Destroy(cameratr);
 		}
-        Destroy(cameratr.gameObject);
 
 		GameObject go = GameObject.Find("Misc/Point_Teleport_"+explorScenePort);
 		if (go!=null)
@@ -1247,7 +1247,7 @@ public class ExplorSceneManager : MonoBehaviour
                     }
 
                     if (j > -1)
-                        result.enmeyIDList.Add(PLPGameContainer.Instance.pLPExploAreaData.EnemyList[j].enemyId);
+                        result.enmeyIDList.Add(thisFloorEnemy[j].enemyId);
                     break;
                 case 2:
                     if (PLPGameContainer.Instance.pLPExploAreaData.WorldAreaData != null)
@@ -1260,7 +1260,7 @@ public class ExplorSceneManager : MonoBehaviour
                     }
 
                     if (j > -1)
-                        result.enmeyIDList.Add(PLPGameContainer.Instance.pLPExploAreaData.EliteList[j].enemyId);
+                        result.enmeyIDList.Add(thisFloorElite[j].enemyId);
                     break;
             }
         }

@@ -807,6 +807,7 @@ public class PLPGameContainer : MonoBehaviour
             // Index 0 of SceneName is a prefix, so the variant is drawn from indices 1 to Count -
             // 1, and several floors can get the same scene; floorid is simply the creation order.
             int floorname = UnityEngine.Random.Range(1, pLPExploAreaData.SceneName.Count);
+            finfo.sceneIndex = int.Parse(pLPExploAreaData.SceneName[floorname]);
             finfo.sencename = pLPExploAreaData.SceneName[0] + pLPExploAreaData.SceneName[floorname];
 
             //创建地图传送

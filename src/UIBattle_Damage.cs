@@ -141,7 +141,7 @@ public class UIBattle_Damage : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
 
         RectTransform temp = PLPResources.PLPUIObj("damage");
-        temp.SetParent(BattleUIContoller.instance.canvas.FindChild("damage"));
+        temp.SetParent(BattleUIContoller.instance.canvas.FindChild("DamageSet"));
         temp.localPosition = BattleTools.WorldToScreen(o.GetComponent<BattleUnitController>().battleUnitBodyPart.UI.position);
         temp.localScale = Vector3.one;
         temp.localRotation = Quaternion.identity;

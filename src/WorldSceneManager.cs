@@ -207,6 +207,12 @@ public class WorldSceneManager : MonoBehaviour
         // waitForCompletProc is the progress value of the loading screen, from 0 to 1, and it is
         // raised stage by stage below.
         SceneLoader.waitForCompletProc = 0;
+        // On a first start the tables are still being copied when Start runs, so the map is built
+        // once the game container reports them loaded.
+        while (!PLPGameContainer.Instance.isReady)
+        {
+            yield return null;
+        }
         worldCameraController = FindObjectOfType<WorldCameraController>();
         WorldAreaPoint[] WorldAreaPoints = FindObjectsOfType<WorldAreaPoint>();
         for (int i = 0; i < WorldAreaPoints.Length; i++)

@@ -39,6 +39,22 @@ public class ScenarioTests
         return row;
     }
 
+    /// <summary>The city scene's ground under the unit, a terrain piece that its ground sensor
+    /// (the prefab's trigger box on CF) reports.</summary>
+    static CityUnitController Ground()
+    {
+        CityUnitController unit = CitySceneManager.Instance.unit;
+        var floor = new GameObject("ground");
+        floor.layer = LayerMask.NameToLayer("Terrain");
+        floor.transform.position = unit.transform.position - new Vector3(0, 0.5f, 0);
+        floor.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
+        floor.AddComponent<PLPFieldFrag>().x = 5;
+        unit.CF.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        unit.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        Game.Wait(0.2f);
+        return unit;
+    }
+
     static List<int> SavedStory(string data)
     {
         var save = JObject.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "playerdata.txt")));
@@ -68,7 +84,7 @@ public class ScenarioTests
         Choose(0);
         Assert.Equal("Your partner looks strong. Explore the woods west of town.", Say(D + "/root/page1/Text"));
         Assert.Equal("Thanks", Say(G + "/0/Text"));
-        Assert.False(Game.Find(G + "/1").activeSelf);
+        Assert.False(Dialog.butGrid.FindChild("1").gameObject.activeSelf);
         Assert.True(Dialog.showing);
         Assert.Empty(Game.Errors());
     }
@@ -114,7 +130,7 @@ public class ScenarioTests
     {
         Game.Boot();
         Row(99000001, 0, 901, "1,10000099,9999-01-01 00:00:00,9999-01-01 23:59:59", "Fresh bread today.");
-        CityUnitController unit = CitySceneManager.Instance.unit;
+        CityUnitController unit = Ground();
         var npcObj = new GameObject("NPC_Baker");
         new GameObject("UI").transform.SetParent(npcObj.transform, false);
         npcObj.transform.position = unit.transform.position + new Vector3(10, 0, 0);
@@ -143,6 +159,7 @@ public class ScenarioTests
     public void GuideMarkerShowsACaptionAndArrivingCompletesTheEpisode()
     {
         Game.Boot();
+        Ground();
         PLPScenarioData row = Row(12101011, 0, 902, "", "{s}\nWalk to the marker.");
         Container.ScenarioStart(row);
         Game.Wait(0.5f);
@@ -173,12 +190,7 @@ public class ScenarioTests
     public void CityBattleEpisodeTalksThenStartsTheCityBattleWithItsEnemies()
     {
         BootAfter(1, 2, 3);
-        // The city scene's floor under the unit, which the unit's ground sensor reports.
-        var floor = new GameObject("floor");
-        floor.layer = LayerMask.NameToLayer("Terrain");
-        floor.AddComponent<PLPFieldFrag>().x = 5;
-        CityUnitController unit = CitySceneManager.Instance.unit;
-        unit.CF.changelandObj(floor);
+        Assert.Equal(5, Ground().fragNow.x);
         Assert.Equal("Wild pets broke into town! Drive them off!", Say(D + "/root/page1/Text"));
         Choose(0);
         Game.Wait(1f);
@@ -260,7 +272,7 @@ public class ScenarioTests
         open(); Choose(0);                       // 1: chains to another row, shown on page2 alone
         Assert.Equal(99000011, c.runingScenario.TalkId);
         Assert.Equal("Chained, no options.", Say(D + "/root/page2/Text"));
-        Assert.False(Game.Find(D + "/root/page1").activeSelf);
+        Assert.False(Dialog.page1.gameObject.activeSelf);
         Assert.True(Dialog.showing);
         Game.Play("click " + D + "/root/click", "wait 0.2");   // a row without options: a tap is option 0
         Assert.False(Dialog.showing);
@@ -283,9 +295,8 @@ public class ScenarioTests
     [Fact]
     public void EveryScriptRowOfTheShippedTableFindsItsClass()
     {
-        var rows = Newtonsoft.Json.JsonConvert.DeserializeObject<List<PLPScenarioDataEntity>>(
-            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "src", "StreamingAssets", "PLPScenarioData.txt")))
-            .Select(e => new PLPScenarioData(e)).ToList();
+        Game.Boot();
+        List<PLPScenarioData> rows = PLPGameContainer.Instance.versionContainer.PLPScenarioData;
         var ids = rows.Where(r => r.Talk.StartsWith("{s}")).Select(r => r.TalkId.ToString())
             .Concat(rows.SelectMany(r => r.Functions).Where(f => f[0] == "7").Select(f => f[1])).ToList();
         Assert.Contains("121000041", ids);

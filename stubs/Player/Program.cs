@@ -68,6 +68,9 @@ public static class Player
             case "key": Keys(w[1]); break;
             case "click": Click(arg); break;
             case "send": Send(w); break;
+            case "mouse": MouseOver(arg); break;
+            case "press": Input.SetMouseButton(0, true); Frames(1); break;
+            case "release": Input.SetMouseButton(0, false); Frames(1); break;
             case "dump":
                 GameObject from = w.Length > 1 ? Find(arg) : null;
                 if (w.Length == 1 || from != null) Console.Write(Engine.Dump(from));
@@ -78,8 +81,24 @@ public static class Player
 
     static GameObject Find(string path)
     {
-        GameObject go = Engine.FindByPath(path);
+        GameObject go = path.Contains("[") ? FindNth(path) : Engine.FindByPath(path);
         if (go == null) Console.WriteLine("? no live object at " + path);
+        return go;
+    }
+
+    /// <summary>A path whose parts may pick one of several active children of the same name by
+    /// its place among them, from 0: "grid/goodtemp(Clone)[3]/root/buybut".</summary>
+    static GameObject FindNth(string path)
+    {
+        string[] parts = path.Split('/');
+        GameObject go = Engine.FindByPath(parts[0]);
+        for (int i = 1; i < parts.Length && go != null; i++)
+        {
+            string name = parts[i];
+            int n = 0, b = name.LastIndexOf('[');
+            if (b > 0 && name.EndsWith("]")) { n = int.Parse(name.Substring(b + 1, name.Length - b - 2)); name = name.Substring(0, b); }
+            go = go.transform.Cast<Transform>().Select(t => t.gameObject).Where(g => g.name == name && g.activeSelf).Skip(n).FirstOrDefault();
+        }
         return go;
     }
 
@@ -104,6 +123,18 @@ public static class Player
         Input.SetMouseButton(0, false);
         Engine.Message(go, "OnMouseUp", null);
         Engine.Message(go, "OnMouseUpAsButton", null);
+        Frames(1);
+    }
+
+    /// <summary>Moves the mouse off the UI to the screen point of a world object, as the main
+    /// camera sees it, then a frame.</summary>
+    static void MouseOver(string path)
+    {
+        GameObject go = Find(path);
+        if (go == null) return;
+        if (Camera.main == null) { Console.WriteLine("? no main camera"); return; }
+        Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
+        EventSystem.SimulatePointerExit();
         Frames(1);
     }
 

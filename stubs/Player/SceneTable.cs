@@ -4,6 +4,7 @@
 // object is a placeholder and everything else is the blank scene's camera and light.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -24,22 +25,39 @@ public static class SceneTable
         switch (scene)
         {
             case "AreaCity":
-                Engine.NewSceneObject("CitySceneManager", typeof(CitySceneManager)).GetComponent<CitySceneManager>().citySceneName = HomeCityScene;
-                Engine.NewSceneObject("CityCamera", typeof(CityCameraController));
+                CitySceneManager city = Engine.NewSceneObject("CitySceneManager", typeof(CitySceneManager)).GetComponent<CitySceneManager>();
+                city.citySceneName = HomeCityScene;
+                // The battle level is parked in a container of its own: a battle start deactivates
+                // the manager's object and shows the container.
+                city.battleSceneContainer = Engine.NewSceneObject("battleSceneContainer");
+                // The city camera is the main camera (ScreenShot.TakeShot reads Camera.main).
+                Engine.NewSceneObject("CityCamera", typeof(CityCameraController)).GetComponent<CityCameraController>().mainCa.tag = "MainCamera";
                 Ui(typeof(CityUIController));
                 break;
             case "AreaWorld":
                 Engine.NewSceneObject("WorldSceneManager", typeof(WorldSceneManager));
-                Engine.NewSceneObject("WorldCamera", typeof(WorldCameraController));
+                // The camera follows the unit: no animator camera object is wired (only
+                // BeginAnimatorCameraObj sets one).
+                Engine.NewSceneObject("WorldCamera", typeof(WorldCameraController)).GetComponent<WorldCameraController>().animatorCameraObj = null;
                 Ui(typeof(WorldUIController));
+                // The unit's start point (GameObject.Find), and the world areas' exploration points
+                // on the tiles whose pieces carry their ids (src/StreamingAssets/Terrain/make_terrain.py).
+                Engine.NewSceneObject("ExplorPlayer");
+                WorldArea(13000000, new[] { 14900001, 14000000 }, new[] { new Vector3(0f, 0f, 0f), new Vector3(-5f, 0f, 0f) });
+                WorldArea(13000001, new[] { 14000003 }, new[] { new Vector3(5f, 0f, 5f) });
                 break;
             case "SceneLoader":
                 Engine.NewSceneObject("SceneLoader", typeof(SceneLoader));
                 break;
             case "ExplorSceneLoader":
                 // The floor's battle backdrop: the battle level the city also names (CitySceneManager.battleSceneName).
-                Engine.NewSceneObject("ExplorSceneManager", typeof(ExplorSceneManager)).GetComponent<ExplorSceneManager>().battleSceneName = "BattleLevel01_03";
-                Engine.NewSceneObject("ExplorCamera", typeof(ExplorCameraContoller));
+                ExplorSceneManager explor = Engine.NewSceneObject("ExplorSceneManager", typeof(ExplorSceneManager)).GetComponent<ExplorSceneManager>();
+                explor.battleSceneName = "BattleLevel01_03";
+                // The backdrop's container is a root of its own: ComeToFight deactivates the
+                // manager's object and then shows the container.
+                explor.battleSceneContainer = Engine.NewSceneObject("battleSceneContainer");
+                // Its camera is the main camera once Init / InitFromBattleScene destroy every "Main Camera".
+                Engine.NewSceneObject("ExplorCamera", typeof(ExplorCameraContoller)).GetComponent<ExplorCameraContoller>().mainCa.tag = "MainCamera";
                 Ui(typeof(ExplorUIController));
                 break;
             case "BattleLevel01_03":
@@ -52,10 +70,25 @@ public static class SceneTable
                     {
                         GameObject tile = Child(field.gameObject, "field" + x + "_" + y, typeof(BattleFieldFrag), typeof(BoxCollider));
                         tile.transform.localPosition = new Vector3(x, 0f, y);
+                        tile.GetComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1f); // a flat floor tile
                     }
-                Child(root, "BattleCamera", typeof(BattleCameraControlS));
+                // The level's own camera is the battle camera: tagged MainCamera (BattleSceneManager
+                // raycasts from Camera.main), under the root that holds its show/hide Animator and
+                // CameraTarget. The city sets the whole BattleScene hierarchy to the BattleScene
+                // layer, so the tiles answer movLayer; pets stand on Player, enemies on Enemy.
+                GameObject cam = Engine.RootObjects.Last(r => r.name == "Main Camera");
+                cam.name = "BattleCamera";
+                cam.transform.SetParent(root.transform, false);
+                BattleCameraControlS battleCam = cam.AddComponent<BattleCameraControlS>();
+                battleCam.movLayer = LayerMask.GetMask("BattleScene");
+                battleCam.roleLayer = LayerMask.GetMask("Player");
+                battleCam.monsterLayer = LayerMask.GetMask("Enemy");
+                battleCam.uiLayer = LayerMask.GetMask("UI");
                 Child(root, "BattleCaptrue", typeof(BattleCaptrue));
-                Child(root, "Canvas", typeof(Canvas), typeof(GraphicRaycaster), typeof(BattleUIContoller));
+                // The battle UI is a root of the level (its panels hide themselves), so the start
+                // menu's button keeps the BattleStart layer; its canvas is itself (DamageSet, HPSet).
+                GameObject ui = Engine.NewSceneObject("BattleCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(BattleUIContoller));
+                ui.GetComponent<BattleUIContoller>().canvas = (RectTransform)ui.transform;
                 break;
             default:
                 // A city or floor scene: its markers and portals stand under "Misc".
@@ -72,10 +105,37 @@ public static class SceneTable
             case "PanelCity_Main":
             case "PanelWorld_UIMain":
                 for (int i = 0; i < 3; i++) prefab.transform.FindChild("root/playerbar/grid/" + i);
+                // The world HUD prefab carries its panel script under another name.
+                if (prefab.name == "PanelWorld_UIMain") prefab.AddComponent<WorldUIPanelMain>();
                 break;
             case "ExplorUIPanelMain":
                 for (int i = 0; i < 3; i++) prefab.transform.FindChild("playerbar/grid/" + i);
                 for (int i = 0; i < 3; i++) prefab.transform.FindChild("root/xin/" + i); // the three hearts (xinCount)
+                break;
+            case "EB_empty":
+            case "10500005":
+                // A skill's bullet effect starts at its caster (SetAttachUnit) and flies from there.
+                // The blank effect carries no bullet of its own, so it flies at the 0.5 a step that
+                // SkillEB gives such an effect.
+                if (!path.StartsWith("FXSkill/")) break;
+                prefab.AddComponent<BattleSkillFXAttach>().isAttached = false;
+                prefab.AddComponent<BattleSkillBullet>().moveSpeed = 0.5f;
+                break;
+            case "guaiwuchusheng":
+                prefab.AddComponent<BattleSkillFXAttach>(); // an enemy's entrance effect, pinned to it
+                break;
+            case "PanelBattle_StartMenu":
+                // The start button is a collider that the menu raycasts on the BattleStart layer.
+                GameObject button = prefab.transform.FindChild("button").gameObject;
+                button.AddComponent<BoxCollider>();
+                button.layer = LayerMask.NameToLayer("BattleStart");
+                break;
+            case "PLPPlayerUnit":
+                // The portrait camera is a child of the unit that follows it (Camera2Face.player);
+                // it leaves the unit and outlives scene loads only until the unit is gone.
+                GameObject face = prefab.transform.FindChild("playercamera").gameObject;
+                face.AddComponent<Camera>();
+                face.AddComponent<Camera2Face>().player = prefab.transform;
                 break;
         }
     }
@@ -84,6 +144,19 @@ public static class SceneTable
     {
         Engine.NewSceneObject("Canvas", typeof(Canvas), typeof(GraphicRaycaster), controller);
         if (GameObject.Find("EventSystem") == null) Engine.NewSceneObject("EventSystem", typeof(EventSystem));
+    }
+
+    /// <summary>A WorldAreaPoint with its WorldExplorPoint children, as the world scene places them.</summary>
+    static void WorldArea(int areaId, int[] explorIds, Vector3[] at)
+    {
+        GameObject area = Engine.NewSceneObject("WorldArea" + areaId, typeof(WorldAreaPoint));
+        area.GetComponent<WorldAreaPoint>().worldAreaId = areaId;
+        for (int i = 0; i < explorIds.Length; i++)
+        {
+            GameObject point = Child(area, "explorId" + explorIds[i], typeof(WorldExplorPoint));
+            point.GetComponent<WorldExplorPoint>().explorId = explorIds[i];
+            point.transform.position = at[i];
+        }
     }
 
     static GameObject Child(GameObject parent, string name, params Type[] components)

@@ -22,6 +22,8 @@ namespace UnityEngine
         static bool cloning;
         static int fillDepth;
         static List<Component> deferred;
+        /// <summary>The game's scripts that its code has added with AddComponent.</summary>
+        internal static readonly HashSet<Type> codeAddedScripts = new HashSet<Type>();
 
         /// <summary>The host's scene table: called with a scene's name after its blank contents are made.</summary>
         public static Action<string> SceneBuilder;
@@ -39,7 +41,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in roots.ToList()) DestroyNow(g);
             roots.Clear(); live.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); invokes.Clear();
-            pendingLoads.Clear(); fixedAccumulator = 0f;
+            pendingLoads.Clear(); fixedAccumulator = 0f; codeAddedScripts.Clear();
             Time.Reset(); Input.Reset(); SceneManager.Reset(); Resources.Reset(); Physics.Reset();
         }
 
@@ -81,7 +83,7 @@ namespace UnityEngine
         }
 
         // ---- components ----
-        internal static Component AddComponent(GameObject go, Type type)
+        internal static Component AddComponent(GameObject go, Type type, bool byCode = false)
         {
             if (type == typeof(Transform)) return go.transform;
             if (type == typeof(RectTransform))
@@ -104,7 +106,9 @@ namespace UnityEngine
             c2.owner = go;
             go.components.Add(c2);
             if (c2 is MonoBehaviour mb) live.Add(mb);
-            if (go.placeholder && !cloning && fillDepth < 2) { fillDepth++; try { FillPlaceholderFields(c2); } finally { fillDepth--; } }
+            // A game script that the code adds at run time was never on the prefab: nothing wires
+            // its references, only its lists are made.
+            if (go.placeholder && !cloning && fillDepth < 2) { fillDepth++; try { FillPlaceholderFields(c2, byCode && deferred == null); } finally { fillDepth--; } }
             if (deferred != null) deferred.Add(c2);
             else if (!cloning && go.activeInHierarchy) Activate(c2);
             return c2;
@@ -128,6 +132,9 @@ namespace UnityEngine
         internal static Component AddForPlaceholder(GameObject go, Type type)
         {
             if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
+            // A game script that the code adds with AddComponent is not conjured on request, so a
+            // check such as GetComponent<ShopGood>() != null on a placeholder answers as the prefab would.
+            if (codeAddedScripts.Contains(type)) return null;
             return AddComponent(go, type);
         }
 
@@ -153,7 +160,7 @@ namespace UnityEngine
         }
 
         /// <summary>Gives a component of a placeholder blank placeholders in its inspector fields.</summary>
-        static void FillPlaceholderFields(Component c)
+        static void FillPlaceholderFields(Component c, bool listsOnly = false)
         {
             if (c.GetType().Assembly == typeof(Engine).Assembly) return;
             foreach (FieldInfo f in OwnFields(c.GetType()))
@@ -162,7 +169,7 @@ namespace UnityEngine
                 Type ft = f.FieldType;
                 if (ft.IsArray) { if (ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
-                if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
+                if (listsOnly || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
                 // A field of one of the game's own scripts points at that script where the object's
                 // hierarchy already has it; the game wires the others itself.
                 if (ft.Assembly != typeof(Engine).Assembly)

@@ -74,7 +74,12 @@ namespace UnityEngine
 
         // ---- components ----
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
+        public Component AddComponent(Type type)
+        {
+            // A game script the code adds itself is one its prefabs don't carry (see AddForPlaceholder).
+            if (type.Assembly != typeof(GameObject).Assembly) Engine.codeAddedScripts.Add(type);
+            return Engine.AddComponent(this, type, type.Assembly != typeof(GameObject).Assembly);
+        }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type)

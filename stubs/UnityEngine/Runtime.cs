@@ -177,7 +177,7 @@ namespace UnityEngine
             {
                 var go = new GameObject(name, true) { placeholder = true };
                 Type script = ScriptNamed(name);
-                if (script != null) go.AddComponent(script);
+                if (script != null) Engine.AddComponent(go, script); // the prefab's own script, wired
                 Engine.PrefabBuilder?.Invoke(path, go);
                 asset = type == typeof(GameObject) ? (Object)go : go.GetComponent(type);
             }
@@ -198,6 +198,14 @@ namespace UnityEngine
                 Type t = asm.GetType(name, false);
                 if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract) return t;
             }
+            // "PanelPublic_StorageOperate_eat" carries PanelPublicStorageOperateEat.
+            if (name.Contains("_"))
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    if (asm == typeof(Resources).Assembly || asm.IsDynamic) continue;
+                    Type t = asm.GetTypes().FirstOrDefault(x => string.Equals(x.Name, name.Replace("_", ""), StringComparison.OrdinalIgnoreCase));
+                    if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract) return t;
+                }
             return null;
         }
 

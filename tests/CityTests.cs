@@ -1,0 +1,279 @@
+// Issue 4: the city hub and the shared panels, opened as the city HUD and the NPC dialog's buttons
+// open them, played through the player's script lines.
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class CityTests
+{
+    const string Hud = "Canvas/PanelCity_Main(Clone)/root/";
+    const string Dialog = "Canvas/PanelCity_NPCDialog(Clone)";
+    const string Shop = "Canvas/MainCityUIPanelShop(Clone)/root/";
+    const string Goods = Shop + "itemshop/goodarea/area/area/goodarea/goodtemp(Clone)";
+    const string Hatch = "Canvas/PanelCity_Hatch(Clone)";
+
+    static PLPPlayerData P { get { return Game.PlayerData; } }
+    static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
+    static JToken Saved(string data, string file) { return JToken.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), file))); }
+
+    /// <summary>The city scene's ground under the unit, which its ground sensor (the prefab's
+    /// trigger box on CF) reports.</summary>
+    static CityUnitController Ground()
+    {
+        CityUnitController unit = CitySceneManager.Instance.unit;
+        var floor = new GameObject("ground");
+        floor.layer = LayerMask.NameToLayer("Terrain");
+        floor.transform.position = unit.transform.position - new Vector3(0, 0.5f, 0);
+        floor.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
+        unit.CF.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        unit.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        Game.Wait(0.3f);
+        return unit;
+    }
+
+    /// <summary>Stored pets from the cheat keys (Left Shift + 1..n).</summary>
+    static void CheatPets(int n)
+    {
+        for (int i = 1; i <= n; i++) Game.Play("key LeftShift+Alpha" + i);
+        Game.Wait(0.2f);
+    }
+
+    [Fact]
+    public void Job1_HudShowsTheCityAndItsButtonsOpenThePanels_AndTheUnitJumpsAndRecordsWhereItLands()
+    {
+        string data = Game.Boot();
+        Assert.Equal("Maple Town", Text(Hud + "areaname"));
+        Assert.Equal("300", Text(Hud + "goldnum"));
+        Assert.Equal(PLPGameContainer.Instance.GetCurrentTime().ToString("HH:mm"), Text(Hud + "time"));
+        Assert.Equal("Lv1", Text(Hud + "playerbar/grid/0/iconbg/lv"));
+        Assert.Equal(1f, Game.Find(Hud + "playerbar/grid/0/hpbg/hp").GetComponent<Image>().fillAmount);
+        Assert.Null(Game.Find(Hud + "playerbar/grid/1")); // one pet in the team: the other slots hide
+
+        // The weather and time tips show while pressed.
+        GameObject weather = Game.Find(Hud + "weathericon"), tip = Game.Find(Hud + "weathericon").transform.parent.FindChild("tip").gameObject;
+        EventSystem.SimulatePointerDown(weather);
+        Assert.True(tip.activeSelf);
+        Assert.Equal(PLPGameContainer.Instance.currWorldAreaData.CurrWeatherData.Des, tip.GetComponentInChildren<Text>().text);
+        EventSystem.SimulatePointerUp(weather);
+        Assert.False(tip.activeSelf);
+        GameObject clock = Game.Find(Hud + "time"), clockTip = clock.transform.parent.FindChild("tiptime").gameObject;
+        EventSystem.SimulatePointerDown(clock);
+        Assert.Equal(PLPGameContainer.Instance.GetCurrentTime().ToString("yyyy-MM-dd HH:mm"), clockTip.GetComponentInChildren<Text>().text);
+        EventSystem.SimulatePointerUp(clock);
+
+        Game.Play("click " + Hud + "roleicon", "click " + Hud + "playerbar/grid/0", "send Canvas/PanelCity_Main(Clone) OpenSetting", "wait 0.5");
+        Assert.NotNull(Game.Find("Canvas/ExplorUIPanelBag(Clone)"));
+        Assert.NotNull(Game.Find("Canvas/PanelPublic_TeamConfig(Clone)"));
+        Assert.NotNull(Game.Find("Canvas/PanelPublic_Setting(Clone)"));
+
+        CitySceneManager.Instance.unit.transform.position += new Vector3(3, 0, 2);
+        CityUnitController unit = Ground(); // lands: the city position is recorded
+        Assert.Equal(14900001, P.explorAreaId);
+        Assert.Equal(unit.transform.position.x, P.unitPosCity[0], 1);
+        Assert.Equal(unit.transform.position.z, P.unitPosCity[2], 1);
+        float y0 = unit.transform.position.y;
+        Game.Play("key Space", "frames 5");
+        Assert.True(unit.transform.position.y > y0 + 0.3f);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void Job2_BuyingAGoodPaysItsPriceStacksTheItemLogsTheGoodAndSaves()
+    {
+        string data = Game.Boot();
+        Game.Play("send " + Dialog + " Click_Shop_HP", "wait 0.5");
+        Assert.Equal("Item Shop", Text(Shop + "itemshop/shopname"));
+        Assert.Equal(new[] { "Capture Ball", "Small Potion", "Ether", "Return Scroll" },
+            Game.Find(Goods).transform.parent.Cast<Transform>().Select(t => t.FindChild("root/name").GetComponent<Text>().text));
+        Game.Play("click " + Goods + "[1]/root/buybut", "click " + Goods + "[1]/root/buybut", "wait 0.5");
+        Assert.Equal(300 - 60 - 60, P.goldNum);
+        PLPItemData potion = P.itemData.Single(i => i.Id == 27010000);
+        Assert.Equal(2, potion.Num); // stacked in one slot
+        Assert.Equal(46000101, P.goodLog[0]);
+        Assert.Equal(180, (int)Saved(data, "playerdata.txt")["goldNum"]);
+        Assert.Equal("180", Text(Shop + "gold/Text"));
+        Game.Play("click " + Goods + "[0]/root/buybut", "wait 0.5"); // 250: too little gold
+        Assert.Equal(180, P.goldNum);
+        Assert.Null(P.itemData.FirstOrDefault(i => i.Id == 27000000));
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void Job3_SellingABagItemTakesItOutAndPaysItsSellPrice()
+    {
+        Game.Boot();
+        Game.Play("send " + Dialog + " Click_Shop_HP", "wait 0.5", "click " + Goods + "[1]/root/buybut", "wait 0.5");
+        int gold = P.goldNum;
+        string slot = Shop + "itemshop/bagarea/mask/scroll/grid/0";
+        Game.Play("click " + slot, "click " + Shop + "itemshop/butsell", "wait 1");
+        Assert.DoesNotContain(P.itemData, i => i.Id == 27010000);
+        Assert.Equal(gold + 30, P.goldNum);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void Job4_PetShopSellsTheMarkedStoredPetsForTheirTotal()
+    {
+        string data = Game.Boot();
+        CheatPets(3);
+        Game.Play("send " + Dialog + " Click_Shop_HP", "send Canvas/MainCityUIPanelShop(Clone) OpenPetShop", "wait 0.5");
+        string grid = Shop + "petshop/pet/petarea/area/grid/";
+        PLPPetData a = P.petsStorage[0], b = P.petsStorage[2];
+        Game.Play("click " + grid + "0/sell", "click " + grid + "2/sell");
+        int total = PLPFunctionContainer.GetPetPrice(a.Level, a.Rarity) + PLPFunctionContainer.GetPetPrice(b.Level, b.Rarity);
+        Assert.Equal(total + "", Text(Shop + "petshop/pet/sellprice"));
+        Game.Play("click " + Shop + "petshop/pet/butsell", "send Canvas/Page_Confirm(Clone) ClickYes", "wait 1");
+        Assert.Single(P.petsStorage);
+        Assert.DoesNotContain(a, P.petsStorage);
+        Assert.Equal(300 + total, P.goldNum);
+        Assert.Single((JArray)Saved(data, "petsstorage.txt"));
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void Job5_AnEggHatchesIntoAStoredPet()
+    {
+        string data = Game.Boot();
+        P.goldNum = 1000;
+        Game.Play("send " + Dialog + " Click_Shop_Sundry", "wait 0.5",
+            "click " + Goods + "[3]/root/buybut", "click " + Goods + "[0]/root/buybut", "wait 0.5",
+            "click " + Shop + "close", "send " + Dialog + " Click_Hatch", "wait 0.5");
+        Assert.Equal("Mossback", Text(Hatch + "/itemIns(Clone)/obj/name"));
+        int gold = P.goldNum, price = PLPFunctionContainer.GetHatchPrice(1, PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002).Rarity);
+        Game.Play("click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " Tip_Confim_OK", "wait 0.5");
+        Assert.Equal(gold - price, P.goldNum);
+        PLPHatchSlotData slot = P.hatchSlot[0];
+        Assert.False(slot.isEmpty);
+        Assert.Equal(12300002, slot.petId);
+        Assert.DoesNotContain(P.itemData, i => i.Id == 27020001);
+        Assert.False((bool)Saved(data, "hatchslot.txt")[0]["isEmpty"]);
+        // Running: the catalyst finishes it.
+        slot.endTime = System.DateTime.Now.AddHours(1);
+        Game.Play("wait 0.2");
+        Assert.StartsWith("00:59", Text(Hatch + "/itemIns(Clone)/obj/time/time"));
+        Game.Play("click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " Tip_Speed_OK", "wait 0.2");
+        Assert.DoesNotContain(P.itemData, i => i.Id == 27050006);
+        Assert.True(slot.endTime <= System.DateTime.Now);
+        Game.Play("click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " PickUpEgg", "wait 0.5");
+        Assert.True(P.hatchSlot[0].isEmpty);
+        Assert.Equal(12300002, P.petsStorage.Single().Id);
+        Assert.Equal(12300002, (int)Saved(data, "petsstorage.txt")[0]["Id"]);
+        Assert.True((bool)Saved(data, "hatchslot.txt")[0]["isEmpty"]);
+        Assert.Empty(Game.Errors());
+    }
+
+    /// <summary>Presses a prefab-bound button of the open panel of type T (its OnClick method).</summary>
+    static void Send<T>(string method) where T : Component { Game.Play("send Canvas/" + Object.FindObjectOfType<T>().name + " " + method, "wait 0.2"); }
+    static void Click(GameObject go) { Game.Play("click " + PathOf(go.transform)); }
+    static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+    [Fact]
+    public void Job6_EvolutionUsesTheChosenItemsAndReplacesThePetWithItsTarget()
+    {
+        string data = Game.Boot();
+        var pet = new PLPPetData();
+        pet.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300024), 10);
+        foreach (var s in pet.Skill) s[1] = PLPVersionContainer.Instance.GetBattleSkillDataById(s[0]).LevelLimit;
+        P.AddPetData(pet);
+        P.AddItem(new PLPItemData(new System.Collections.Generic.List<int> { 27000002, 2 }));
+        Game.Play("send " + Dialog + " Click_Evolve", "wait 0.5");
+        Send<PanelCity_Evolution>("UseItem");
+        var crystal = Object.FindObjectsOfType<PanelPublic_EvolutionItem>().Single(i => i.itemData.Id == 27000002);
+        Assert.Equal(60f, crystal.evolveRate);
+        Click(crystal.gameObject);
+        Send<PanelCity_Evolution>("SelectSecItem");
+        Click(crystal.gameObject); // 60 + 60: sure to succeed
+        Send<PanelCity_Evolution>("ClickEvolveOK");
+        Game.Wait(3);
+        PLPPetData evolved = P.petsStorage.Single();
+        Assert.Equal(12300025, evolved.Id);
+        Assert.DoesNotContain(P.itemData, i => i.Id == 27000002);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void Job7_StorageMovesPetsBetweenTeamAndStorageAndSpendsPotentialPoints()
+    {
+        string data = Game.Boot();
+        CheatPets(1);
+        PLPPetData stored = P.petsStorage[0];
+        stored.ExecAdd = 2;
+        Game.Play("send " + Dialog + " Click_Storage", "wait 0.5");
+        var panel = Object.FindObjectOfType<PanelPublic_StorageOperate>();
+        Assert.Equal(2, panel.petAreaGrid.childCount);
+        Transform battleBut = panel.petAreaGrid.Cast<Transform>().Single(t => t.GetComponent<UIPetButton>().data != stored);
+        Assert.Equal("战队中", battleBut.FindChild("status").GetComponent<Text>().text);
+        Click(panel.petAreaGrid.Cast<Transform>().Single(t => t.GetComponent<UIPetButton>().data == stored).gameObject);
+        Assert.Same(stored, panel.currPetData);
+        Send<PanelPublic_StorageOperate>("SetPet2Battle");
+        Assert.Contains(stored, P.petsBattle);
+        Assert.Equal(2, ((JArray)Saved(data, "petsbattle.txt")).Count);
+        Send<PanelPublic_StorageOperate>("SetPet2Storage");
+        Assert.Contains(stored, P.petsStorage);
+        Assert.Single((JArray)Saved(data, "petsbattle.txt"));
+
+        float str = stored.Str, con = stored.Con;
+        string grid = PathOf(panel.transform) + "/root/data2/grid/";
+        Game.Play("click " + grid + "Str/add", "click " + grid + "Str/add", "click " + grid + "Str/cut", "click " + grid + "Con/add", "click " + grid + "Con/add");
+        Send<PanelPublic_StorageOperate>("OkExecDian");
+        Assert.Equal(str + 1, stored.Str);
+        Assert.Equal(con + 1, stored.Con);
+        Assert.Equal(0, stored.ExecAdd);
+        Assert.Equal(0, (int)Saved(data, "petsstorage.txt")[0]["ExecAdd"]);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void Job8_FeedingRaisesMoodAndHungerByTheFoodAndSavesOnClose()
+    {
+        string data = Game.Boot();
+        PLPPetData pet = P.petsBattle[0];
+        pet.MoodValue = 50; pet.HungerValue = 50;
+        P.AddItem(new PLPItemData(new System.Collections.Generic.List<int> { 27040000, 2 }));
+        Game.Play("send " + Dialog + " Click_Storage", "wait 0.5");
+        Send<PanelPublic_StorageOperate>("WeiyangPet");
+        Send<PanelPublicStorageOperateEat>("UseItem");
+        Assert.Equal(60, pet.MoodValue);
+        Assert.Equal(80, pet.HungerValue);
+        Assert.Equal(1, P.itemData.Single(i => i.Id == 27040000).Num);
+        Send<PanelPublicStorageOperateEat>("ClosePanel");
+        Assert.Equal(60, (int)Saved(data, "petsbattle.txt")[0]["MoodValue"]);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void Job11_TasksListProgressSendThePlayerOnAndPayFinishedRewards()
+    {
+        string data = Game.Boot();
+        Game.Play("send " + Dialog + " Click_Task", "wait 0.5");
+        var panel = Object.FindObjectOfType<PanelPublic_Task>();
+        PLPTaskData first = PLPGameContainer.Instance.plpTaskData.First(t => t.Type == 0 && t.State == 0);
+        string row = PathOf(panel.taskGrid) + "/0/";
+        Assert.Equal(first.PlanNow + "/" + first.Plan, Text(row + "jindu"));
+        Game.Play("click " + row + "butgoto", "wait 0.5"); // Collector I: to the hatchery
+        Assert.NotNull(Object.FindObjectOfType<PanelCity_Hatch>());
+
+        first.State = 1; // finished: its 200 gold can be claimed
+        panel.Init();
+        Game.Play("wait 0.2", "click " + row + "butget", "wait 0.5");
+        Assert.Equal(500, P.goldNum);
+        Assert.Equal(2, first.State);
+        Assert.Equal(500, (int)Saved(data, "playerdata.txt")["goldNum"]);
+        Assert.Equal(2, (int)((JArray)Saved(data, "taskdata.txt")).First(t => (int)t["Id"] == first.Id)["State"]);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void Job12_SettingsShowTheBooksProgress()
+    {
+        Game.Boot();
+        Game.Play("send Canvas/PanelCity_Main(Clone) OpenSetting", "wait 0.5");
+        var panel = Object.FindObjectOfType<PanelPublic_Setting>();
+        Assert.Contains(panel.GetComponentsInChildren<Text>(), t => t.text.Contains("/"));
+        Assert.Empty(Game.Errors());
+    }
+}
