@@ -494,7 +494,7 @@ public class PLPTools : MonoBehaviour {
 
                     if (newenemylist[i].enemyId == effectlist[j][0])
                     {
-                        newenemylist[i].bornRate = newenemylist[i].bornRate * (effectlist[j][1] / 100.0f);
+                        newenemylist[i] = new PLPExplorEnemyPointEntity { sceneIndex = enemylist[i].sceneIndex, enemyId = enemylist[i].enemyId, babyRate = enemylist[i].babyRate, bornRate = enemylist[i].bornRate * (effectlist[j][1] / 100.0f) };
                         break;
                     }
                 }

@@ -1,36 +1,432 @@
-// Issue 7: the battle, reached from the city's scenario battle (script 12100713).
+// Issue 7: the battle, reached from the city's battle episode (scenario script 12100713), played
+// with the player's mouse, press, release, click and send lines.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class BattleTests
 {
-    [Fact]
-    public void Explore()
+    const string Tile = "battleSceneContainer/BattleScene/BattleField/field";
+    const string Role = "BattleCanvas/PanelBattle_SelectRoleInfo(Clone)";
+    const string Dialog = "Canvas/PanelCity_NPCDialog(Clone)";
+    static BattleSceneManager M { get { return BattleSceneManager.Instance; } }
+    static BattleUnitController Pet { get { return M.battleUnitsPlayer[0]; } }
+    static List<BattleUnitController> Enemies { get { return Object.FindObjectsOfType<BattleUnitController>().Where(u => u.tag == "Enemy" || u.tag == "Born").ToList(); } }
+    static string At(BattleUnitController u) { return Tile + u.battleUnitfragBase.X + "_" + u.battleUnitfragBase.Y; }
+
+    /// <summary>A game whose story reached the city battle: entering the city runs episode
+    /// 12100713, "Fight!" starts the battle; returns the data folder at the start menu.</summary>
+    static string Open()
     {
-        Game.Boot();
-        GameObject ground = new GameObject("ground");
-        ground.layer = LayerMask.NameToLayer("Terrain");
-        CitySceneManager.Instance.unit.ChangLandObj(ground.AddComponent<PLPFieldFrag>().gameObject);
-        var sc = PLPScenarioContainer.Instance;
-        sc.ScenarioStart(sc.GetScenarioDataById(12100713));
-        Game.Wait(1);
-        PanelCity_NPCDialog.Instance.Hide();
-        Game.Wait(3);
-        System.Console.WriteLine(Engine.Dump(null));
-        Game.Play("mouse Sproutling", "press", "mouse battleSceneContainer/BattleScene/BattleField/field1_3", "frames 5", "release");
+        string data = Game.Boot();
+        Game.PlayerData.completeScenario.AddRange(new[] { 1, 2, 3 });
+        PLPGameContainer.Instance.gameSaveData.SaveData_Player();
+        Game.Boot("AreaCity", data);
+        // The city floor under the unit (the battle start reads the cell it stands on).
+        CityUnitController unit = CitySceneManager.Instance.unit;
+        var floor = new GameObject("ground") { layer = LayerMask.NameToLayer("Terrain") };
+        floor.transform.position = unit.transform.position - new Vector3(0, 0.5f, 0);
+        floor.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
+        floor.AddComponent<PLPFieldFrag>();
+        unit.CF.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        Game.Wait(0.2f);
+        Random.InitState(7);
+        Game.Play("send " + Dialog + " HideClick " + Dialog + "/root/page1/mask/scroll/grid/0");
+        Game.Until(() => M.battleUnitsPlayer.Count == 1 && Enemies.Count == 2 && Pet.battleUnitfragBase != null, 10f);
+        Game.Wait(1.5f);
+        return data;
+    }
+
+    static void Begin()
+    {
         Game.Play("mouse BattleCanvas/PanelBattle_StartMenu(Clone)/button", "press", "release");
-        Game.Wait(3);
-        foreach (var u in BattleSceneManager.Instance.battleUnits) System.Console.WriteLine("UNIT " + u.name + " " + u.tag + " " + u.transform.position + " " + u.sta + " hp " + u.HPnow);
-        BattleSceneManager.Instance.battleUIContoller.panelBattle_ButtonSetting.AutoPlay();
-        foreach (var u in BattleSceneManager.Instance.battleUnits) foreach (var sk in u.battleUnitSkillBases) { var s0 = sk; sk.delegate_SkillEB = b => System.Console.WriteLine("EB " + s0.GetType().Name + " n" + b.targetObj.Count + " at " + b.transform.position + " -> " + b.targetPart.position + " sp " + b.moveSpeed + " act " + b.gameObject.activeInHierarchy); }
-        for (int k = 0; k < 8 && !BattleSceneManager.Instance.battleEnd; k++) { Game.Wait(10); foreach (var u in BattleSceneManager.Instance.battleUnits) System.Console.WriteLine("T" + k + " " + u.name + " " + u.transform.position + " " + u.sta + " hp " + u.HPnow + " mp " + u.MPnow + " r " + u.roundCount + " b " + u.battleUnitBction.bctionTi + " rate " + BattleSceneManager.Instance.bactionRate + " act " + BattleSceneManager.Instance.actionUnit); }
-        Game.Wait(2);
-        System.Console.WriteLine("RESULT " + BattleSceneManager.Instance.battleResult + " t=" + Time.time);
-        System.Console.WriteLine(Engine.Dump(Game.Find("BattleCanvas/PanelBattle_BattleResult(Clone)")));
-        foreach (var u in BattleSceneManager.Instance.battleUnits) System.Console.WriteLine("UNIT " + u.name + " " + u.tag + " " + u.transform.position + " " + u.sta + " hp " + u.HPnow);
+        Game.Until(() => M.initialized, 10f);
+    }
+
+    static void PetsRound() { Game.Until(() => M.actionUnit == Pet && Pet.sta == BattleUnitStatus.Ready, 30f); }
+
+    /// <summary>Puts an enemy on a cell through the battle's own repel event.</summary>
+    static BattleUnitController EnemyAt(int x, int y)
+    {
+        BattleUnitController e = Enemies[0];
+        BattleSceneManager.RepelEvent(e.gameObject, M.battleField.field[x, y]);
+        Game.Frames(12);
+        return e;
+    }
+
+    [Fact]
+    public void TheBattleLaysItsFieldTheTeamAndTheEnemiesAndShowsTheStartMenu()
+    {
+        string data = Open();
+        Assert.Equal(24, M.battleField.field.Cast<BattleFieldFrag>().Count(f => f != null));
+        List<int> pos = Game.PlayerData.teamBattlePos[Game.PlayerData.teamIndex][0];
+        Assert.Same(M.battleField.field[pos[0], pos[1]], Pet.battleUnitfragBase);
+        Assert.Equal(new[] { 12100001, 12300002 }, Enemies.Select(e => e.Id).OrderBy(i => i));
+        foreach (BattleUnitController e in Enemies)
+        {
+            Assert.True(e.battleUnitfragBase.X >= 4 && e.Level >= 2 && e.Level <= 3);
+            var plain = new BattleUnitData(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(e.Id), e.Level);
+            Assert.True(e.AckP < plain.AckP);   // a normal point's enemy hits softer
+            Assert.Contains(e.Id, Game.PlayerData.petLog);
+        }
+        Assert.True(Game.Find("BattleCanvas/PanelBattle_StartMenu(Clone)").activeSelf);
+        Assert.Contains(12100001, JObject.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "playerdata.txt")))["petLog"].Select(t => (int)t));
         Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void APetDraggedOntoAFreeFrontCellMovesThereAndElsewhereGoesBack()
+    {
+        Open();
+        Game.Play("mouse Sproutling", "press", "mouse " + Tile + "1_3", "frames 5", "release");
+        Assert.Same(M.battleField.field[1, 3], Pet.battleUnitfragBase);
+        Assert.Equal(M.battleField.field[1, 3].transform.position, Pet.transform.position);
+        Game.Play("mouse Sproutling", "press", "mouse " + Tile + "3_0", "frames 5", "release");
+        Assert.Equal(M.battleField.field[1, 3].transform.position, Pet.transform.position);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void ReleasingOnTheStartButtonBringsTheEnemiesInAndSelectsThePet()
+    {
+        Open();
+        Game.Play("mouse BattleCanvas/PanelBattle_StartMenu(Clone)/button", "press", "release", "frames 1");
+        Assert.True(BattleCaptrue.Instance.gamestart);
+        Assert.False(M.battleUIContoller.panelBattle_StartMenu.gameObject.activeSelf);
+        Assert.True(Game.Find("BattleCanvas/PanelBattle_ButtonSetting(Clone)").activeSelf);
+        Assert.Same(Pet, M.battleUIContoller.panelBattle_SelectRoleInfo.selectUnit);
+        Assert.False(M.initialized);   // the enemies' entrance plays first
+        Game.Until(() => M.initialized, 5f);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void EachUnitActsWhenItsBarFillsAndAgainAfterItsRound()
+    {
+        Open();
+        Begin();
+        PetsRound();
+        Assert.Equal(0f, M.bactionRate);   // the other bars wait for this round
+        Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
+        Assert.NotSame(Pet, M.actionUnit);
+        // Its bar starts again; the top bar brings the next unit's round forward at once.
+        Assert.True(Pet.battleUnitBction.bctionLeft > 0 && M.actionUnit != null);
+        Assert.Equal(1, Pet.roundCount);
+        Game.Until(() => M.actionUnit == Pet, 60f);   // and its next round comes
+        Assert.All(M.battleUnits, u => Assert.True(u.roundCount >= 1));
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void ClickingShowsAUnitAndAFreeCellInRangeMovesThePetThere()
+    {
+        Open();
+        Begin();
+        PetsRound();
+        BattleUnitController e = Enemies[0];
+        Game.Play("mouse " + At(e), "press", "release");
+        Assert.Same(e, M.battleUIContoller.panelBattle_SelectRoleInfo.enemyUnit);
+        BattleFieldFrag from = Pet.battleUnitfragBase;
+        BattleFieldFrag to = M.battleField.field.Cast<BattleFieldFrag>().First(f => f.objs.Count == 0 && Mathf.Abs(f.X - from.X) + Mathf.Abs(f.Y - from.Y) == 2);
+        Game.Play("mouse " + Tile + to.X + "_" + to.Y, "press", "release", "wait 2");
+        Assert.Same(to, Pet.battleUnitfragBase);
+        Assert.Equal(to.transform.position.x, Pet.transform.position.x, 2);
+        Assert.Equal(BattleUnitStatus.Ready, Pet.sta);   // the selected unit may still act
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void ASkillIsChosenAimedAndReleasedAndItsHitIsPaidShownAndTaken()
+    {
+        Open();
+        Begin();
+        PetsRound();
+        BattleFieldFrag f = Pet.battleUnitfragBase;
+        BattleUnitController e = EnemyAt(f.X + 1, f.Y);
+        float hp = e.HPnow, mp = Pet.MPnow;
+        Game.Play("click " + Role + "/root/skill/skill1");   // Vine Lash
+        Assert.Equal(1, Pet.selectSkillIndex);
+        Assert.Contains(e.gameObject, Pet.battleUnitSkillBases[1].targetObjs);
+        Assert.True(e.battleUnitfragBase.skillrangeobj.Count > 0);
+        Game.Play("mouse " + At(e), "press", "release");
+        Assert.Equal(BattleUnitStatus.Skilling, Pet.sta);
+        Assert.Equal(mp - 4, Pet.MPnow, 2);
+        BattleUnitDamage taken = null;
+        e.battleUnitEvent.delegate_CostDamage = d => taken = d;
+        Game.Until(() => taken != null, 5f);   // the bullet hit at its DamageTime
+        Assert.Same(Pet.gameObject, taken.attacker);
+        Assert.Equal(hp - taken.Num, e.HPnow, 2);
+        Assert.True(taken.Num > 0 || taken.isAvoid);
+        Assert.True(M.battleUIContoller.canvas.FindChild("DamageSet").childCount > 0);
+        Game.Until(() => Pet.sta == BattleUnitStatus.Wait, 5f);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void EnemiesActByThemselvesAndAutoAndSpeedAreSaved()
+    {
+        string data = Open();
+        Begin();
+        BattleUnitController e = Enemies[0];
+        Game.Until(() => e.roundCount > 0, 30f);   // its round ran without any input
+        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");
+        Assert.Equal(2, M.battleSpeed);
+        Assert.Equal(2f, Time.timeScale);
+        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed", "send BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");
+        Assert.Equal(1, M.battleSpeed);
+        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) AutoPlay");
+        Assert.True(M.autoPlay);
+        JObject config = JObject.Parse(File.ReadAllText(Directory.GetFiles(Game.SaveFolder(data), "plpConfig.txt").Single()));
+        Assert.True((bool)config["battleAutoPlay"]);
+        Assert.Equal(1, (int)config["battleSpeed"]);
+        int rounds = Pet.roundCount;
+        Game.Until(() => Pet.roundCount > rounds, 40f);   // the AI played the pet's round
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void SkipEndsTheActingUnitsRound()
+    {
+        Open();
+        Begin();
+        PetsRound();
+        Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
+        Assert.Equal(BattleUnitStatus.Wait, Pet.sta);
+        Assert.Equal(1, Pet.roundCount);
+        Assert.Empty(Game.Errors());
+    }
+
+    static void GiveBalls(int n)
+    {
+        var item = new PLPItemData();
+        item.Init(PLPGameContainer.Instance.versionContainer.GetItemDataEntityById(27000000));
+        item.Num = n;
+        Game.PlayerData.itemData.Add(item);
+    }
+
+    [Fact]
+    public void CaptureUsesABallOnThePetsRoundAndAWinningRollGivesTheEgg()
+    {
+        string data = Open();
+        GiveBalls(2);
+        Begin();
+        BattleUnitController e = Enemies[0];
+        e.battleUnitData.ResCap = new List<int> { -1 };   // any roll wins
+        PetsRound();
+        Game.Play("send " + Role + " CaptureStart", "mouse " + At(e), "press", "release");
+        Game.Wait(1.5f);
+        Assert.Equal(1, Game.PlayerData.itemData.Single(i => i.Id == 27000000).Num);
+        PLPItemData egg = Game.PlayerData.itemData.Single(i => i.Id == e.battleUnitData.Egg);
+        Assert.Equal(new[] { e.Id, e.Level }, egg.Attr.Skip(egg.Attr.Count - 2));
+        Assert.Contains(egg, M.gainitems);
+        Assert.Equal(BattleUnitStatus.Dead, e.sta);
+        Assert.Contains(e.battleUnitData.Egg.ToString(), File.ReadAllText(Path.Combine(Game.SaveFolder(data), "playerdata.txt")));
+        PageConfirm.instance.ClickYes();   // the message's ok closes it and ends the round
+        Assert.Equal(BattleUnitStatus.Wait, Pet.sta);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void TheLastEnemysDeathWinsSharesExpAndShowsTheResultThenGoesBackToTheCity()
+    {
+        string data = Open();
+        Begin();
+        PLPPetData pet = (PLPPetData)Pet.battleUnitData;
+        int gold = Game.PlayerData.goldNum, exp = M.totalExp, gainGold = M.totalGold, hunger = pet.HungerValue;
+        foreach (BattleUnitController e in Enemies)
+            BattleSceneManager.HitEvent(new BattleUnitDamage(99999, 0) { attacker = Pet.gameObject, behiter = e.gameObject });
+        Game.Wait(3f);
+        Assert.Equal(1, M.battleResult);
+        Assert.Equal(gold + gainGold, Game.PlayerData.goldNum);
+        Assert.Equal(hunger - 1, pet.HungerValue);
+        Assert.True(pet.petExp == exp || pet.Level > 1);
+        Assert.Contains(Game.PlayerData.killLog, k => k[0] == 12100001);
+        Assert.True(Game.Find("BattleCanvas/PanelBattle_BattleResult(Clone)").activeSelf);
+        Assert.Contains(Game.Find("BattleCanvas/PanelBattle_BattleResult(Clone)").GetComponentsInChildren<Text>(), t => t.text.Contains(pet.petName));
+        JArray saved = JArray.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "petsbattle.txt")));
+        Assert.Equal(pet.petExp, (int)saved[0]["petExp"]);
+        Game.Play("send BattleCanvas/PanelBattle_BattleResult(Clone) ClickBack2Explor", "wait 2");
+        Assert.False(CitySceneManager.Instance.battleSceneContainer.activeSelf);
+        Assert.True(CitySceneManager.Instance.gameObject.activeSelf);
+        Assert.False(CitySceneManager.Instance.SceneEnd);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void QuittingAfterTheConfirmCountsAsALoss()
+    {
+        Open();
+        Begin();
+        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) ResetBattle");
+        PageConfirm.instance.ClickYes();
+        Game.Wait(2f);
+        Assert.Equal(2, M.battleResult);
+        Assert.True(Game.Find("BattleCanvas/PanelBattle_BattleResult(Clone)").activeSelf);
+        Game.Play("send BattleCanvas/PanelBattle_BattleResult(Clone) ClickQuit", "wait 2");
+        Assert.True(CitySceneManager.Instance.gameObject.activeSelf);
+        Assert.Empty(Game.Errors());
+    }
+
+    // ---- rules ----
+
+    [Fact]
+    public void TheLastPetsDeathLosesAndEveryDeathCostsOnlyAPetHunger()
+    {
+        Open();
+        Begin();
+        PLPPetData pet = (PLPPetData)Pet.battleUnitData;
+        int hunger = pet.HungerValue;
+        BattleUnitController e = Enemies[0];
+        BattleSceneManager.HitEvent(new BattleUnitDamage(99999, 0) { attacker = Pet.gameObject, behiter = e.gameObject });
+        Assert.Equal(hunger, pet.HungerValue);   // an enemy's death is no pet's
+        BattleSceneManager.HitEvent(new BattleUnitDamage(99999, 0) { attacker = e.gameObject, behiter = Pet.gameObject });
+        Assert.Equal(hunger - 5, pet.HungerValue);
+        Game.Wait(2f);
+        Assert.Equal(2, M.battleResult);
+        Assert.Equal(1, pet.HpNow);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void DamageFollowsTheSkillTypeCritAvoidAndNature()
+    {
+        Open();
+        Begin();
+        BattleUnitController a = Pet, d = Enemies.Single(u => u.Id == 12100001);   // wood onto fire
+        BattleUnitSkillBase phys = a.battleUnitSkillBases[0];                        // Scratch, type 1 nature 0
+        a.Critnow = 0; a.HitRate = 1e6f;
+        float p = a.AckPnow;
+        BattleUnitDamage hit = phys.BattleUnitDamage(d.gameObject, 1, 100);
+        Assert.Equal((int)(p * p / (p + d.DefPnow)), hit.Num);
+        Assert.Equal(0, hit.Type);
+        Assert.Equal(0, hit.NatureValue);
+        a.Critnow = 1;
+        BattleUnitDamage crit = phys.BattleUnitDamage(d.gameObject, 1, 100);
+        Assert.Equal(1, crit.Type);
+        Assert.Equal((int)(p * p / (p + d.DefPnow) * 1.5f), crit.Num);
+        a.Critnow = 0; a.HitRate = 0;
+        BattleUnitDamage miss = phys.BattleUnitDamage(d.gameObject, 1, 100);
+        Assert.True(miss.isAvoid || miss.Num > 0);
+        Assert.True(miss.Num == 0 == miss.isAvoid);
+        // Nature: a fire skill onto wood adds a fifth; a magic skill reads AckM and DefM.
+        BattleUnitController fire = d, wood = a;
+        BattleUnitSkillBase ember = fire.battleUnitSkillBases[1];
+        fire.Critnow = 0; fire.HitRate = 1e6f;
+        float m = fire.AckMnow * 1.2f;
+        BattleUnitDamage magic = ember.BattleUnitDamage(wood.gameObject, 1, 120);
+        Assert.Equal((int)(m * m / (m + wood.DefMnow)), magic.Num);
+        Assert.Equal((int)Mathf.Max(1f, m * m / (m + wood.DefMnow) * 0.2f), magic.NatureValue);
+        float hp = wood.HPnow;
+        BattleSceneManager.HitEvent(magic);
+        Assert.Equal(hp - magic.Num - magic.NatureValue, wood.HPnow, 2);
+        // A heal (type 3) adds its AckM share, capped at full HP.
+        BattleTools.AddSkillComp(10200002, wood.gameObject);
+        BattleUnitSkillBase mend = wood.GetComponent<BattleUnitSkill10200002>();
+        BattleUnitDamage heal = mend.BattleUnitDamage(wood.gameObject, 1, 100);
+        Assert.Equal(2, heal.Type);
+        Assert.Equal((int)wood.AckMnow, heal.Num);
+        BattleSceneManager.HitEvent(heal);
+        Assert.Equal(Mathf.Min(wood.HPMax, hp - magic.Num - magic.NatureValue + heal.Num), wood.HPnow, 2);
+    }
+
+    [Fact]
+    public void AStunLastsItsSecondsAndAMoveBoostItsRounds()
+    {
+        Open();
+        Begin();
+        BattleUnitController u = Enemies[0];
+        BattleTools.AddSkillComp(10000005, Pet.gameObject);
+        BattleTools.AddSkillComp(10000004, Pet.gameObject);
+        Game.Frames(2);
+        var stun = u.gameObject.AddComponent<BattleUnitBuff10000005>();
+        stun.Init("Buff_10000005", "", Pet.GetComponent<BattleUnitSkill10000005>().SkillParam[0][1], 0);
+        stun.ownerUnit = u;
+        Game.Frames(1);
+        Assert.True(u.battleUnitBction.isStop);
+        Assert.False(u.battleUnitBction.AddBction(1f));
+        Game.Wait(3.2f);
+        Assert.False(u.battleUnitBction.isStop);
+        Assert.Null(u.GetComponent<BattleUnitBuff10000005>());
+        float range = u.MovRangenow;
+        var boost = u.gameObject.AddComponent<BattleUnitSkill10000004.BattleUnitBuff10000004>();
+        boost.skillBase = Pet.GetComponent<BattleUnitSkill10000004>();
+        boost.ownerUnit = u; boost.bufTimer = 2; boost.timerType = BattleUnitBuffTimerType.Round;
+        Game.Frames(1);
+        Assert.Equal(range + 2, u.MovRangenow);
+        u.battleUnitEvent.delegateRoundEnd();
+        Assert.Equal(range + 2, u.MovRangenow);
+        u.battleUnitEvent.delegateRoundEnd();
+        Assert.Equal(range, u.MovRangenow);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void ABarFillsInThirtyLessATenthOfBctionSeconds()
+    {
+        Open();
+        BattleUnitBction bar = Pet.battleUnitBction;
+        bar.ReSetBction();
+        Pet.Bctionnow = 250;
+        Assert.False(bar.AddBction(4.9f));
+        Assert.True(bar.AddBction(0.1f));
+        bar.ReSetBction();
+        Pet.Bctionnow = 100;
+        Assert.False(bar.AddBction(19.9f));
+        Assert.True(bar.AddBction(0.1f));
+        bar.isBorn = true;
+        Assert.False(bar.AddBction(100f));
+    }
+
+    [Fact]
+    public void TheCaptureRollFollowsLostHpAndAFullBagRefusesToStart()
+    {
+        Open();
+        Begin();
+        BattleUnitController e = Enemies[0];
+        e.battleUnitData.ResCap = new List<int> { 0, 1000 };   // the roll needs more than 1000 at full HP
+        GiveBalls(1);
+        BattleCaptrue.Instance.captruePet = e;
+        BattleCaptrue.Instance.CaptureRoundStart();
+        Game.Wait(1.5f);
+        Assert.NotEqual(BattleUnitStatus.Dead, e.sta);
+        Assert.DoesNotContain(Game.PlayerData.itemData, i => i.Id == 27000000);   // the ball is used all the same
+        PageConfirm.instance.ClickYes();
+        while (Game.PlayerData.itemData.Count < Game.PlayerData.itemLimit) GiveBalls(1);
+        Game.Play("send " + Role + " CaptureStart");
+        Assert.False(BattleCaptrue.Instance.capureing);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void SurvivorsShareTheExpAndLevelUp()
+    {
+        Open();
+        Begin();
+        PLPPetData pet = (PLPPetData)Pet.battleUnitData;
+        int level = pet.Level;
+        M.totalExp = PLPFunctionContainer.ExpByLevel(pet.Level, pet.Rarity) * 3;
+        M.battleUnits.RemoveAll(u => u.tag != "Player");
+        M.StartCoroutine(M.BattleEnd_Win());
+        Game.Wait(1f);
+        Assert.True(pet.Level > level);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void EveryShippedSkillFindsItsClass()
+    {
+        foreach (JToken row in JArray.Parse(File.ReadAllText(Path.Combine(FindAssets(), "PLPSkillData.txt"))))
+            Assert.NotNull(Types.GetType("BattleUnitSkill" + (int)row["Id"], "Assembly-CSharp"));
+    }
+
+    static string FindAssets()
+    {
+        for (var dir = new DirectoryInfo(System.AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            if (Directory.Exists(Path.Combine(dir.FullName, "src", "StreamingAssets"))) return Path.Combine(dir.FullName, "src", "StreamingAssets");
+        return Application.streamingAssetsPath;
     }
 }

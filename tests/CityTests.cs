@@ -237,11 +237,12 @@ public class CityTests
         Game.Play("send " + Dialog + " Click_Storage", "wait 0.5");
         Send<PanelPublic_StorageOperate>("WeiyangPet");
         Send<PanelPublicStorageOperateEat>("UseItem");
-        Assert.Equal(60, pet.MoodValue);
-        Assert.Equal(80, pet.HungerValue);
+        Assert.Contains(pet.LikeFood, f => f[0] == 27040000); // liked: half again, 10 -> 15 and 30 -> 45
+        Assert.Equal(65, pet.MoodValue);
+        Assert.Equal(95, pet.HungerValue);
         Assert.Equal(1, P.itemData.Single(i => i.Id == 27040000).Num);
         Send<PanelPublicStorageOperateEat>("ClosePanel");
-        Assert.Equal(60, (int)Saved(data, "petsbattle.txt")[0]["MoodValue"]);
+        Assert.Equal(65, (int)Saved(data, "petsbattle.txt")[0]["MoodValue"]);
         Assert.Empty(Game.Errors());
     }
 
@@ -257,8 +258,9 @@ public class CityTests
         Game.Play("click " + row + "butgoto", "wait 0.5"); // Collector I: to the hatchery
         Assert.NotNull(Object.FindObjectOfType<PanelCity_Hatch>());
 
-        first.State = 1; // finished: its 200 gold can be claimed
+        CheatPets(3); // three kinds of pets: Collector I is done, its 200 gold can be claimed
         panel.Init();
+        Assert.Equal(1, first.State);
         Game.Play("wait 0.2", "click " + row + "butget", "wait 0.5");
         Assert.Equal(500, P.goldNum);
         Assert.Equal(2, first.State);
@@ -275,5 +277,57 @@ public class CityTests
         var panel = Object.FindObjectOfType<PanelPublic_Setting>();
         Assert.Contains(panel.GetComponentsInChildren<Text>(), t => t.text.Contains("/"));
         Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void Job10_TeamConfigSwitchesTeamsAndSavesTheChoice()
+    {
+        string data = Game.Boot();
+        Game.Play("click " + Hud + "playerbar/grid/0", "wait 0.5");
+        Send<PanelPublic_TeamConfig>("TeamR");
+        Assert.Equal(1, P.teamIndex);
+        Assert.Equal(1, (int)Saved(data, "playerdata.txt")["teamIndex"]);
+        Send<PanelPublic_TeamConfig>("TeamL");
+        Send<PanelPublic_TeamConfig>("TeamL"); // stays at the first team
+        Assert.Equal(0, P.teamIndex);
+        Assert.Equal(0, (int)Saved(data, "playerdata.txt")["teamIndex"]);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void Job13_ReturnFromABattleBringsTheCityBack()
+    {
+        Game.Boot();
+        CitySceneManager city = CitySceneManager.Instance;
+        city.SceneEnd = true; // a battle is running: the city is hidden
+        city.unit.gameObject.SetActive(false);
+        CityUIController.Instance.gameObject.SetActive(false);
+        city.InitFromBattleScene(1);
+        Game.Wait(0.2f);
+        Assert.False(city.SceneEnd);
+        Assert.False(city.battleSceneContainer.activeSelf);
+        Assert.True(city.unit.gameObject.activeSelf);
+        Assert.NotNull(Game.Find("Canvas/PanelCity_Main(Clone)"));
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void Rules_AFullBagRefusesAnUnstackableGoodAndPickupIsRefusedPastStorageMax()
+    {
+        Game.Boot();
+        P.goldNum = 5000;
+        while (P.itemData.Count < P.itemLimit) P.AddItem(new PLPItemData(new System.Collections.Generic.List<int> { 27020003, 1 }));
+        Game.Play("send " + Dialog + " Click_Shop_Sundry", "wait 0.5", "click " + Goods + "[3]/root/buybut", "wait 0.2");
+        Assert.Equal(5000, P.goldNum); // Mossback Egg: no room
+        Game.Play("click " + Goods + "[0]/root/buybut", "wait 0.2");
+        Assert.Equal(5000, P.goldNum); // Hatch Catalyst stacks, but no slot holds one yet
+
+        P.hatchSlot[0] = new PLPHatchSlotData { petId = 12300002, petLv = 1, isEmpty = false, startTime = System.DateTime.Now, endTime = System.DateTime.Now };
+        int max = PLPGameContainer.Instance.plpUtilityContainer.GetIntByName("StorageMax");
+        var pet = P.petsBattle[0];
+        while (P.petsStorage.Count <= max) P.AddPetData(pet);
+        Game.Play("click " + Shop + "close", "send " + Dialog + " Click_Hatch", "wait 0.5", "click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " PickUpEgg", "wait 0.2");
+        Assert.Equal(max + 1, P.petsStorage.Count);
+        Assert.False(P.hatchSlot[0].isEmpty);
     }
 }

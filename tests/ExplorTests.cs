@@ -39,7 +39,7 @@ public class ExplorTests
 
     /// <summary>A floor scene's field: 16 x 16 unit tiles (tops at y 0) on the Terrain layer; enemies and the boss
     /// may stand from x 12 on (out of reach of the portals), traps, springs and pick-ups on x 5..9,
-    /// and Misc holds portals 1..3 at x 0 facing east and a board. The prefabs get what theirs hold:
+    /// and Misc holds portals 1..3 at x 0, z 2 / 8 / 14 facing east, and a board. The prefabs get what theirs hold:
     /// the explorer's ground sensor and Player tag, trap triggers, the joystick's wiring.</summary>
     static void BuildFloors()
     {
@@ -63,7 +63,7 @@ public class ExplorTests
                     f.canTrap = f.canRecover = f.canPick = x >= 5 && x <= 9;
                 }
             Transform misc = GameObject.Find("Misc").transform;
-            for (int i = 1; i <= 3; i++) Point(misc, "Point_Teleport_" + i, new Vector3(0, 0.5f, 4 * i));
+            for (int i = 1; i <= 3; i++) Point(misc, "Point_Teleport_" + i, new Vector3(0, 0.5f, 6 * i - 4));
             Point(misc, "Point_board_1", new Vector3(3, 0.5f, 15));
         };
         GameObject unit = Resources.Load<GameObject>("ExplorUnit/PLPPlayerUnit");
@@ -84,6 +84,15 @@ public class ExplorTests
             string name = path.Substring(path.LastIndexOf('/') + 1);
             if (name.StartsWith("ExplorTrap_") || name == "point_grave" || name == "mappoint") go.AddComponent<SphereCollider>().isTrigger = true;
             if (name == "point_grave") go.AddComponent<ExplorGravePoint>();
+            if (name == "ExplorTrap_RecoveryHMP") go.transform.FindChild("fx").gameObject.AddComponent<ParticleSystem>();   // its magic circle
+            if (name == "PanelExplor_Grave")   // the cell template is the first child of each grid
+            {
+                var g = go.GetComponent<PanelExplor_Grave>();
+                g.graveIns.SetParent(g.graveRoot); g.graveIns.SetSiblingIndex(0);
+                g.bagIns.SetParent(g.bagRoot); g.bagIns.SetSiblingIndex(0);
+            }
+            // A pet model stands on its feet: the capsule ExplorEnemyController.Awake gives one that has none.
+            if (path.StartsWith("BattleUnit/")) { var c = go.GetComponent<CapsuleCollider>(); c.center = new Vector3(0, 0.8f, 0); c.height = 1.6f; }
             if (name == "mappoint") { go.AddComponent<ExplorMapPoint>(); go.transform.FindChild("enter").gameObject.AddComponent<BoxCollider>().isTrigger = true; }
         };
     }
@@ -117,7 +126,7 @@ public class ExplorTests
         Assert.NotNull(Game.Find("Field"));
         Vector3 at = m.explorUnit.transform.position;
         Assert.Equal(1.1f, at.x, 1);
-        Assert.Equal(4f, at.z, 1);
+        Assert.Equal(2f, at.z, 1);
         Assert.NotNull(m.explorUnit.fragNow);
         // Groups of this floor's lists (EnemyList / EliteList for scene 1), traps and pick-ups of floor 1.
         Assert.NotEmpty(m.explorEnemyPoints);
@@ -160,7 +169,7 @@ public class ExplorTests
         Game.Until(() => m.battleSceneContainer.activeSelf, 5f);
         Assert.False(m.explorUnit.gameObject.activeSelf);
         Assert.False(enemy.gameObject.activeSelf);
-        Assert.Equal(24, m.battleFieldObjs.Count);
+        Assert.InRange(m.battleFieldObjs.Count, 12, 24);   // the 6 x 4 tiles around, less those past the field's edge
         Assert.Equal(group.enmeyIDList, m.currExplorEnemyPoint_list);
         Game.Until(() => Game.Find("tempTerrain") != null, 5f); // BattleSceneManager.BattleStart built its field
 
@@ -224,7 +233,7 @@ public class ExplorTests
         Assert.Equal("Cave2", m.floorInfo.sencename);
         Assert.Equal(2, m.floorInfo.floorIndex);
         Assert.Equal(1.1f, m.explorUnit.transform.position.x, 1);
-        Assert.Equal(4f, m.explorUnit.transform.position.z, 1);   // at Cave2's portal 1, the far end of the road
+        Assert.Equal(2f, m.explorUnit.transform.position.z, 1);   // at Cave2's portal 1, the far end of the road
         Assert.Equal(new[] { cave1, m.floorInfo }, m.explorArrivefloors);
         // Cave2's portal 2 leads to the boss floor: hidden while the boss trigger (15100001) is unused.
         Assert.Null(Game.Find("Misc/Point_Teleport_2"));
@@ -253,6 +262,407 @@ public class ExplorTests
         Assert.Equal("Cave1", M.floorInfo.sencename);
         Assert.Equal(2, M.xinCount);
         Assert.True(m == null);
+        Assert.Empty(Errors());
+    }
+
+    /// <summary>Clicks a UI object as the player's "click" does.</summary>
+    static void Click(Transform t)
+    {
+        Input.SetMouseButton(0, true);
+        UnityEngine.EventSystems.EventSystem.SimulateClick(t.gameObject);
+        Game.Frames(1);
+        Input.SetMouseButton(0, false);
+        Game.Frames(1);
+    }
+
+    /// <summary>Puts every fixed trap and pick-up of the map on the entrance floor, as a roll might.</summary>
+    static void AllOnEntrance(PLPGameContainer c)
+    {
+        foreach (var t in c.allTrap.Concat(c.allPick)) t.floorId = c.explorFloorEnter.floorid;
+    }
+
+    static ExplorTrapData Trap(PLPGameContainer c, int organId, ExplorFloorInfo floor)
+    {
+        PLPTrapData type = PLPVersionContainer.Instance.GetTrapDataById(organId);
+        var t = new ExplorTrapData(new ExplorTrapDataEntity { floorId = floor.floorid, traptypeName = type.ModelID }, type);
+        c.allTrap.Add(t);
+        return t;
+    }
+
+    // ---- 4. Pick-ups and pick boxes ----
+    [Fact]
+    public void APickUpsTipRunsTheFiveSecondBarAndAddsTheItemAndFoodGoesToTheFoodLog()
+    {
+        var m = Enter(MossyWoods, map: AllOnEntrance);
+        ExplorTrap_PickUp apple = All<ExplorTrap_PickUp>().First(p => p.itemId == 27040000);
+        WalkTo(apple.transform.position);
+        Assert.True(apple.pageClick.gameObject.activeSelf);
+        Click(apple.pageClick.transform.FindChild("root/tip/enter"));
+        Assert.True(m.explorUnit.explorUnitMove.actionPicking);
+        Game.Wait(4f);
+        Assert.Equal(0, Count(27040000));
+        Game.Wait(1.5f);
+        Assert.Equal(1, Count(27040000));
+        Assert.Contains(27040000, Game.PlayerData.foodLog);
+        Assert.Equal(1, apple.trapData.isuse);
+        Assert.False(m.explorUnit.explorUnitMove.actionPicking);
+        Assert.Empty(Errors());
+    }
+
+    [Fact]
+    public void APickBoxGivesItsItemsAndGoldRecordsItAndSaves()
+    {
+        string data = Game.NewDataFolder();
+        var m = Enter(EmberCave, data: data);
+        var box = new GameObject("ExplorTrap_PickBox");
+        box.AddComponent<SphereCollider>().isTrigger = true;
+        box.transform.position = new Vector3(3, 0, 6);
+        new GameObject("UI").transform.SetParent(box.transform);
+        var bar = new GameObject("progress", typeof(RectTransform));
+        bar.transform.SetParent(box.transform);
+        new GameObject("proc", typeof(RectTransform), typeof(Image)).transform.SetParent(bar.transform);
+        bar.SetActive(false);
+        var pb = box.AddComponent<ExplorTrap_PickBox>();
+        pb.floorId = m.floorInfo.floorid;
+        pb.itemId = new List<int> { 27999999, 27010000 };
+        pb.itemAmount = new List<int> { 50, 2 };
+        Game.Frames(2);
+        WalkTo(box.transform.position);
+        Click(pb.pageClick.transform.FindChild("root/tip/enter"));
+        Game.Wait(5.5f);
+        Assert.Equal(350, Game.PlayerData.goldNum);
+        Assert.Equal(2, Count(27010000));
+        Assert.Contains(pb.trapData, Game.PlayerData.pickBox);
+        string saves = Game.SaveFolder(data);
+        Assert.Equal(350, (int)JObject.Parse(File.ReadAllText(Path.Combine(saves, "playerdata.txt")))["goldNum"]);
+        var boxes = JArray.Parse(File.ReadAllText(Path.Combine(saves, "pickupbox.txt")));
+        Assert.Contains(boxes, b => (int)b["floorId"] == m.floorInfo.floorid && (int)b["isuse"] == 1);
+        Game.Wait(2.5f);
+        Assert.True(box == null);
+        Assert.Empty(Errors());
+    }
+
+    // ---- 5. Recovery and bonfire ----
+    [Fact]
+    public void ARecoverySpringHealsTheTeamByItsEffectOnce()
+    {
+        // One spring 15000000 (HP by 100) on the entrance floor.
+        var m = Enter(MossyWoods, map: c => { AllOnEntrance(c); c.allTrap.RemoveAll(t => t.trapData.OrganId == 15000000 && t != c.allTrap.First(f => f.trapData.OrganId == 15000000)); });
+        var spring = All<ExplorTrap_RecoveryHMP>().First();
+        Vector3 at = spring.transform.position;
+        Assert.Equal(1, spring.reType);
+        Pet.HpNow = 10;
+        Pet.MpNow = 1;
+        WalkTo(spring.transform.position, 8f);
+        Assert.Equal(Mathf.Min(110, Pet.HP), Pet.HpNow);
+        Assert.Equal(1, Pet.MpNow);
+        Assert.Equal(1, spring.trapData.isuse);
+        Pet.HpNow = 10;
+        WalkTo(new Vector3(3, 0, 3));
+        WalkTo(at, 2f);
+        Assert.Equal(10, Pet.HpNow);                            // once: the spring is used up and gone
+        Assert.True(spring == null);
+        Assert.Empty(Errors());
+    }
+
+    /// <summary>Bonfire rule: heals OrganEffect each full second inside its radius, not outside, and
+    /// burns out Duration seconds of exploration time after it was lit.</summary>
+    [Fact]
+    public void ABonfireFromTheBagHealsEachSecondInsideItsRadiusUntilItsDurationRunsOut()
+    {
+        var m = Enter(EmberCave);
+        WalkTo(new Vector3(3, 0, 5));
+        Assert.True(m.AddExplorTrap(15200000));
+        Assert.False(m.AddExplorTrap(15200000));   // one per tile
+        var fire = All<ExplorTrap_Bonfire>().Single();
+        Assert.Equal(2f, fire.sphereCollider.radius);
+        Pet.HpNow = 10; Pet.MpNow = 10;
+        Game.Wait(1.2f);
+        Assert.Equal(30, Pet.HpNow);
+        Assert.Equal(30, Pet.MpNow);
+        Game.Wait(1f);
+        Assert.Equal(50, Pet.HpNow);
+        WalkTo(new Vector3(3, 0, 12), 2.5f);   // outside the radius
+        Assert.Equal(50, Pet.HpNow);
+        m.explorTimer += 121f;
+        Game.Frames(2);
+        Assert.True(fire == null);
+        Assert.Empty(Errors());
+    }
+
+    // ---- 6. Door, boss trigger, guide board, warning board ----
+    [Fact]
+    public void ADoorTriggerKeepsAPortalHiddenUntilClicked()
+    {
+        ExplorTrapData door = null;
+        var m = Enter(EmberCave, map: c => door = Trap(c, 15100000, c.explorFloorEnter));
+        var trigger = All<ExplorTrap_DoorTrigger>().Single();
+        Assert.Equal("Point_Teleport_2", trigger.targetTel.name);
+        Assert.False(trigger.targetTel.gameObject.activeSelf);
+        WalkTo(trigger.transform.position);
+        Click(trigger.pageClick.transform.FindChild("root/tip/enter"));
+        Game.Until(() => trigger.targetTel.gameObject.activeSelf, 10f);
+        Game.Until(() => !m.SceneEnd, 5f);
+        Assert.Equal(1, door.isuse);
+        Assert.Empty(Errors());
+    }
+
+    [Fact]
+    public void TheBossTriggerKeepsTheRoadToTheBossFloorHiddenUntilClicked()
+    {
+        var m = Enter(EmberCave);
+        WalkTo(Game.Find("Misc/Point_Teleport_2").transform.position);
+        Game.Until(() => m.floorInfo.sencename == "Cave2" && !SceneLoader.loading && !m.SceneEnd, 20f);
+        Game.Wait(0.5f);
+        var trigger = All<ExplorTrap_BossTrigger>().Single();
+        Assert.Same(C.explorFloorBoss, trigger.targetTel.thisfloor);
+        Assert.False(trigger.targetTelObj.gameObject.activeSelf);
+        WalkTo(trigger.transform.position);
+        Click(trigger.pageClick.transform.FindChild("root/tip/enter"));
+        Game.Until(() => trigger.targetTelObj.gameObject.activeSelf, 10f);
+        Game.Until(() => !m.SceneEnd, 5f);
+        Assert.Equal(1, trigger.trapData.isuse);
+        Assert.NotNull(Game.Find("Canvas/Page_Confirm(Clone)"));   // the way to the boss is open
+        Assert.Empty(Errors());
+    }
+
+    [Fact]
+    public void AGuideBoardTakesATypedNoteAndShowsIt()
+    {
+        ExplorTrapData rec = null;
+        var m = Enter(EmberCave, map: c => rec = Trap(c, 15300000, c.explorFloorEnter));
+        var board = All<ExplorTrap_Guideboard>().Single();
+        WalkTo(board.transform.position);
+        Assert.True(board.pageClick.gameObject.activeSelf);
+        Click(board.pageClick.transform.FindChild("root/tip/enter"));
+        PageConfirm.instance.GetComponentInChildren<InputField>().text = "boss";   // a note of up to 4 characters
+        PageConfirm.instance.ClickYes();
+        Game.Frames(2);
+        Assert.Equal("boss", rec.trapParam);
+        Assert.True(board.pageTalk.gameObject.activeSelf);
+        Assert.Contains(board.pageTalk.GetComponentsInChildren<Text>(), t => t.text == "boss");
+        Assert.Empty(Errors());
+    }
+
+    [Fact]
+    public void AWarningBoardShowsItsMessageWhenTheExplorerEnters()
+    {
+        var m = Enter(EmberCave);
+        var go = new GameObject("warning");
+        go.AddComponent<SphereCollider>().isTrigger = true;
+        go.transform.position = new Vector3(3, 0, 10);
+        var board = go.AddComponent<ExplorTrap_WarningBoard>();
+        board.msg = "Lava below";
+        WalkTo(go.transform.position);
+        Assert.NotNull(board.pageTip);
+        Assert.Contains(board.pageTip.GetComponentsInChildren<Text>(), t => t.text == "Lava below");
+        Assert.Empty(Errors());
+    }
+
+    // ---- 7. Boss ----
+    [Fact]
+    public void TheBossGroupStandsOnTheLastFloorAndBeatingItCompletesTheArea()
+    {
+        var m = Enter(EmberCave, map: c => c.allTrap.ForEach(t => t.isuse = t.trapData.OrganId == 15100001 ? 1 : t.isuse));
+        WalkTo(Game.Find("Misc/Point_Teleport_2").transform.position);
+        Game.Until(() => m.floorInfo.sencename == "Cave2" && !SceneLoader.loading && !m.SceneEnd, 20f);
+        WalkTo(Game.Find("Misc/Point_Teleport_2").transform.position);
+        Game.Until(() => m.floorInfo == C.explorFloorBoss && !SceneLoader.loading && !m.SceneEnd, 20f);
+        Assert.Equal("Ember Cave Boss层", Game.Find("Canvas/ExplorUIPanelMain(Clone)/root/areaname").GetComponent<Text>().text);
+        var boss = m.explorEnemyPoints.Single(p => p.pointtype == 1);
+        Assert.Equal(new List<int> { 12000001, 12100002 }, boss.enmeyIDList);
+        m.SetCurrExplorEnemyPoint(boss.explorEnemyControllers[0]);
+        m.ComeToFight();
+        Game.Until(() => m.battleSceneContainer.activeSelf, 5f);
+        // The won battle's result panel on a boss point.
+        var result = BattleUIContoller.instance.panelBattle_BattleResult;
+        result.SetExplorLog(1);
+        Assert.Equal(1, C.explorResult);
+        Assert.Contains(Game.PlayerData.explorLog, l => l[0] == EmberCave);
+        Assert.Empty(Errors());
+    }
+
+    // ---- 8. Grave ----
+    [Fact]
+    public void LosingTheLastHeartLeavesTheBagInAGraveThatStandsOnThatFloorNextTime()
+    {
+        string data = Game.NewDataFolder();
+        var m = Enter(EmberCave, data: data);
+        GiveItem(27010000, 3);
+        GiveItem(27040000, 2);
+        WalkTo(new Vector3(4, 0, 6));
+        m.xinCount = 0;                       // the last heart went in the battle just lost
+        m.InitFromBattleScene(2);
+        Assert.Empty(Game.PlayerData.itemData);
+        Assert.Equal(new[] { 27010000, 27040000 }, Game.PlayerData.itemGraveData.Select(i => i.Id));
+        Assert.Equal(1, Game.PlayerData.graveFloor);
+        Assert.Equal(EmberCave, Game.PlayerData.graveExplorId);
+        Assert.Equal(4f, Game.PlayerData.gravePosition[0], 1);
+        Assert.Equal(2, C.explorResult);
+        Yes();   // the message's ok: to the world map
+        Game.Until(() => M == null, 10f);
+
+        m = Enter(EmberCave, data: data);
+        Assert.NotNull(m.graveGo);
+        Assert.True((m.graveGo.transform.position - new Vector3(4, 0, 6)).magnitude < 0.05f);
+        Assert.Equal(2, Game.PlayerData.itemGraveData.Count);
+        Assert.Empty(Errors());
+    }
+
+    /// <summary>Grave rules: take one merges into a bag stack up to MaxNum and the rest stays; take all;
+    /// move a bag item in; give one up; closing saves.</summary>
+    [Fact]
+    public void TheGravePanelTakesMergesUpToMaxNumMovesAndGivesUpAndSavesOnClose()
+    {
+        string data = Game.NewDataFolder();
+        var m = Enter(EmberCave, data: data);
+        GiveItem(27010000, 97);
+        foreach (int id in new[] { 27000000, 27000002, 27000032, 27010001, 27020000, 27020001, 27020002, 27020003, 27020004, 27020005, 27080000 }) GiveItem(id, 1);
+        Game.PlayerData.itemGraveData = new List<PLPItemData> { new PLPItemData(new List<int> { 27010000, 5 }), new PLPItemData(new List<int> { 27040000, 2 }) };
+        m.PointGraveGet(null);
+        Game.Frames(3);
+        var panel = PanelExplor_Grave.panelobj.GetComponent<PanelExplor_Grave>();
+        Assert.True(ExplorUIController.Instance.IsOpenUI);
+        panel.IconGraveClick(panel.graveRoot.GetChild(1).gameObject);
+        panel.Click_PickUp();                                   // the bag is full (12): only the stack tops up
+        Assert.Equal(99, Count(27010000));
+        Assert.Equal(3, Game.PlayerData.itemGraveData[0].Num);
+        panel.Click_PickUpAll();
+        Assert.Equal(0, Count(27040000));                       // no room for the apples either
+        Game.Frames(2);
+        panel.IconBagClick(panel.bagRoot.GetChild(12).gameObject);  // the bonfire kit goes to the grave
+        panel.Click_Mov();
+        Assert.Equal(0, Count(27080000));
+        panel.Click_PickUpAll();                                // now one entry fits: the last grave entry, the kit
+        Assert.Equal(1, Count(27080000));
+        Assert.Equal(new[] { 27010000, 27040000 }, Game.PlayerData.itemGraveData.Select(i => i.Id));
+        Game.Frames(2);
+        panel.IconBagClick(panel.bagRoot.GetChild(1).gameObject);
+        panel.Click_GiveUp();
+        Yes();
+        Assert.Equal(0, Count(27010000));
+        panel.ClosePanel();
+        Assert.False(ExplorUIController.Instance.IsOpenUI);
+        var saved = JObject.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "playerdata.txt")));
+        Assert.Equal(2, ((JArray)saved["itemGraveData"]).Count);
+        Assert.Empty(Errors());
+    }
+
+    // ---- 9. Road map ----
+    [Fact]
+    public void AMapPointsEnterOpensTheRoadMapWithTheVisitedFloors()
+    {
+        var m = Enter(EmberCave);
+        var point = All<ExplorMapPoint>().Single();
+        WalkTo(point.transform.position + Vector3.right * 0.5f);
+        Transform enter = point.transform.FindChild("enter");
+        Input.mousePosition = Camera.main.WorldToScreenPoint(enter.position);
+        Input.SetMouseButton(0, true); Game.Frames(1);
+        Input.SetMouseButton(0, false); Game.Frames(1);
+        var map = m.explorUIContoller.panelExplor_RoadMap;
+        Assert.True(map.isShow && map.gameObject.activeSelf);
+        Assert.True(ExplorUIController.Instance.IsOpenUI);
+        Transform icon = map.floorIns.parent.FindChild("" + m.floorInfo.floorid);
+        Assert.True(icon.gameObject.activeSelf && icon.FindChild("now").gameObject.activeSelf);
+        Assert.False(map.floorIns.parent.FindChild("" + C.explorFloorBoss.floorid).gameObject.activeSelf);
+        Assert.Single(map.allroads);                 // Cave1 -> Cave2, drawn half way
+        map.ClosePanel();
+        Assert.False(ExplorUIController.Instance.IsOpenUI);
+        Assert.Empty(Errors());
+    }
+
+    // ---- 10. Bag ----
+    [Fact]
+    public void TheBagUsesAPotionOnTheSelectedPetAndSaves()
+    {
+        string data = Game.NewDataFolder();
+        var m = Enter(EmberCave, floor: false, data: data);
+        GiveItem(27010000, 2);
+        Pet.HpNow = 10;
+        Game.Play("click Canvas/ExplorUIPanelMain(Clone)/root/roleicon", "frames 3");
+        var bag = ExplorUIPanelBag.panelobj.GetComponent<ExplorUIPanelBag>();
+        Assert.Same(Pet, bag.currPetdata);
+        Click(bag.itemGrid.GetChild(0));
+        Assert.Equal(27010000, bag.currItemdata.Id);
+        Click(bag.transform.FindChild("root/Area_Bag/butuse"));
+        Assert.Equal(Mathf.Min(210, Pet.HP), Pet.HpNow);
+        Assert.Equal(1, Count(27010000));
+        var saved = JObject.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "playerdata.txt")));
+        Assert.Equal(new[] { 27010000, 1 }, saved["itemdata"][0].ToObject<int[]>());
+        Assert.Empty(Errors());
+    }
+
+    /// <summary>Bag rules by item type: an egg (2) and food (4) are not used, a potion on a full pet
+    /// is refused, a bonfire kit (8) places its trap, butsell drops one after the confirm, SortBag
+    /// sorts, and the return scroll (27000001) leaves for the world map after its confirm.</summary>
+    [Fact]
+    public void BagUseFollowsTheItemType()
+    {
+        var m = Enter(EmberCave);
+        GiveItem(27020001, 1); GiveItem(27040000, 1); GiveItem(27010000, 1); GiveItem(27080000, 1); GiveItem(27000001, 1);
+        ExplorUIPanelBag.ShowPanel();
+        Game.Frames(3);
+        var bag = ExplorUIPanelBag.panelobj.GetComponent<ExplorUIPanelBag>();
+        System.Action<int> use = slot => { bag.ItemIconClick(bag.itemGrid.GetChild(slot).gameObject); bag.UseItem(null); Game.Frames(3); };
+        use(0); use(1); use(2);
+        Assert.Equal(1, Count(27020001));
+        Assert.Equal(1, Count(27040000));
+        Assert.Equal(1, Count(27010000));   // HP already full
+        use(3);
+        Assert.Equal(0, Count(27080000));
+        Assert.Single(All<ExplorTrap_Bonfire>());
+        bag.ItemIconClick(bag.itemGrid.GetChild(0).gameObject);
+        bag.DelItem(null);
+        Yes();
+        Game.Frames(3);
+        Assert.Equal(0, Count(27020001));
+        bag.SortBag();
+        Game.Frames(3);
+        var ids = Game.PlayerData.itemData.Select(i => i.Id).ToList();
+        Assert.Equal(ids.OrderBy(i => i), ids);
+        bag.ItemIconClick(bag.itemGrid.GetChild(ids.IndexOf(27000001)).gameObject);
+        bag.UseItem(null);
+        Assert.Equal(1, Count(27000001));
+        Yes();
+        Assert.Equal(0, Count(27000001));
+        Assert.Equal(3, C.explorResult);
+        Game.Until(() => M == null, 10f);
+        Assert.Empty(Errors());
+    }
+
+    // ---- 11. Leave ----
+    [Fact]
+    public void ReturnBigMapHealsClearsTheMapSavesAndGoesToTheWorldMap()
+    {
+        string data = Game.NewDataFolder();
+        var m = Enter(EmberCave, floor: false, data: data);
+        Pet.HpNow = 1;
+        m.explorUIContoller.explorUiPanelMain.ReturnBigMap(null);
+        Assert.Equal(2, C.explorResult);
+        Yes();
+        Game.Until(() => M == null && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "AreaWorld", 15f);
+        Assert.Equal(Pet.HP, Pet.HpNow);
+        Assert.Empty(C.allfloor);
+        Assert.Empty(C.allFloorEnemy);
+        Assert.Equal("[]", File.ReadAllText(Path.Combine(Game.SaveFolder(data), "plpfloors.txt")));
+        Assert.Empty(Errors());
+    }
+
+    // ---- rules the jobs rest on ----
+    /// <summary>Groups are rolled one per density block of this floor, from this floor's lists; the
+    /// weather's SpawnEffect scales the draw (Rain: Puddlefin x2) without changing the area's table.</summary>
+    [Fact]
+    public void EnemyGroupRollsFollowDensityAndWeather()
+    {
+        var m = Enter(MossyWoods);
+        var tiles = m.explorEnemyPoints.Where(p => p.pointtype != 1).Select(p => PLPTools.str2int(p.thisIndex)).ToList();
+        Assert.Contains(new[] { 8, 9, 10 }, d => tiles.Select(t => (t[0] / d) * 100 + t[2] / d).Distinct().Count() == tiles.Count);
+        var area = C.pLPExploAreaData;
+        var rain = PLPVersionContainer.Instance.GetWeatherDataById(36000002);
+        int puddle = 0;
+        for (int i = 0; i < 3000; i++) if (area.EnemyList[PLPTools.CreateEnemyRandomIndex(1, area.EnemyList, rain)].enemyId == 12200001) puddle++;
+        Assert.All(area.EnemyList.Where(e => e.enemyId == 12200001), e => Assert.Equal(20f, e.bornRate));
+        Assert.InRange(puddle / 3000f, 0.28f, 0.39f);    // 40 of 120, against 20 of 100 in sunshine
         Assert.Empty(Errors());
     }
 }

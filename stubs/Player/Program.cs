@@ -71,6 +71,8 @@ public static class Player
             case "mouse": MouseOver(arg); break;
             case "press": Input.SetMouseButton(0, true); Frames(1); break;
             case "release": Input.SetMouseButton(0, false); Frames(1); break;
+            case "touch": EventSystem.SimulatePointerExit(); Input.SetTouch(0, new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture))); Frames(1); break;
+            case "untouch": Input.EndTouch(0); Frames(1); break;
             case "dump":
                 GameObject from = w.Length > 1 ? Find(arg) : null;
                 if (w.Length == 1 || from != null) Console.Write(Engine.Dump(from));

@@ -57,7 +57,10 @@ public static class SceneTable
                 // manager's object and then shows the container.
                 explor.battleSceneContainer = Engine.NewSceneObject("battleSceneContainer");
                 // Its camera is the main camera once Init / InitFromBattleScene destroy every "Main Camera".
-                Engine.NewSceneObject("ExplorCamera", typeof(ExplorCameraContoller)).GetComponent<ExplorCameraContoller>().mainCa.tag = "MainCamera";
+                ExplorCameraContoller explorCamera = Engine.NewSceneObject("ExplorCamera", typeof(ExplorCameraContoller)).GetComponent<ExplorCameraContoller>();
+                explorCamera.mainCa.tag = "MainCamera";
+                // No cut-scene camera is set: with one, FixedUpdate follows only it (PLPCameraControlS).
+                explorCamera.animatorCameraObj = null;
                 Ui(typeof(ExplorUIController));
                 break;
             case "BattleLevel01_03":
@@ -123,6 +126,11 @@ public static class SceneTable
                 break;
             case "guaiwuchusheng":
                 prefab.AddComponent<BattleSkillFXAttach>(); // an enemy's entrance effect, pinned to it
+                break;
+            case "PanelCity_Evolution":
+                // The item page's template stands in its own grid (Init_PageItem clears the
+                // template's siblings), not beside the panel's root.
+                prefab.transform.FindChild("itemInsMain").SetParent(prefab.transform.FindChild("root/page_item/Area_item/grid"), false);
                 break;
             case "PanelBattle_StartMenu":
                 // The start button is a collider that the menu raycasts on the BattleStart layer.

@@ -524,12 +524,15 @@ namespace UnityEngine
         {
             Time.BeginFrame(dt);
             fixedAccumulator += Time.deltaTime;
+            float frameDelta = Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
+                Time.deltaTime = Time.fixedDeltaTime;
                 ForEachActive(mb => Call(mb, "FixedUpdate"));
                 Physics.Step(Time.fixedDeltaTime);
             }
+            Time.deltaTime = frameDelta;
             foreach (MonoBehaviour mb in live.ToList())
                 if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled && mb.awoken) { mb.started = true; Call(mb, "Start"); }
             ForEachActive(mb => { if (mb.started) Call(mb, "Update"); });

@@ -128,8 +128,8 @@ namespace UnityEngine
                 if (!includeInactive && !go.activeInHierarchy && !go.isAsset) continue;
                 list.AddRange(go.components.Where(type.IsInstanceOfType));
             }
-            // A placeholder asked for the engine's own components it lacks (its labels) gets one.
-            if (list.Count == 0 && placeholder && type.Assembly == typeof(GameObject).Assembly)
+            // A placeholder asked for labels or images it lacks (UI graphics) gets one.
+            if (list.Count == 0 && placeholder && typeof(UI.Graphic).IsAssignableFrom(type))
             {
                 Component c = Engine.AddForPlaceholder(this, type);
                 if (c != null) list.Add(c);

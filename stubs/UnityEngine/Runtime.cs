@@ -11,7 +11,8 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float deltaTime { get; private set; }
+        // Inside FixedUpdate and the physics messages it is fixedDeltaTime, as in Unity (Engine.Tick).
+        public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
@@ -60,9 +61,31 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         public static Vector3 mousePosition;
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { throw new IndexOutOfRangeException("Index out of bounds."); }
+        static readonly List<Touch> fingers = new List<Touch>();
+        public static Touch[] touches { get { return fingers.ToArray(); } }
+        public static int touchCount { get { return fingers.Count; } }
+        public static Touch GetTouch(int index) { return fingers[index]; }
+
+        /// <summary>The host puts a finger down at a screen point, or moves the one that is down.</summary>
+        public static void SetTouch(int fingerId, Vector2 position)
+        {
+            int i = fingers.FindIndex(t => t.fingerId == fingerId);
+            if (i < 0) { fingers.Add(new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Began, tapCount = 1 }); return; }
+            Touch t0 = fingers[i];
+            t0.deltaPosition = position - t0.position;
+            t0.position = position;
+            t0.phase = TouchPhase.Moved;
+            fingers[i] = t0;
+        }
+        /// <summary>The host lifts a finger: it is seen as Ended for one frame.</summary>
+        public static void EndTouch(int fingerId)
+        {
+            int i = fingers.FindIndex(t => t.fingerId == fingerId);
+            if (i < 0) return;
+            Touch t0 = fingers[i];
+            t0.phase = TouchPhase.Ended;
+            fingers[i] = t0;
+        }
 
         public static bool GetKey(KeyCode k) { return held.Contains(k); }
         public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
@@ -86,8 +109,13 @@ namespace UnityEngine
             if (!pressed && held.Remove(k)) up.Add(k);
         }
         public static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
-        internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void Reset() { held.Clear(); EndFrame(); mousePosition = Vector3.zero; }
+        internal static void EndFrame()
+        {
+            down.Clear(); up.Clear();
+            fingers.RemoveAll(t => t.phase == TouchPhase.Ended);
+            for (int i = 0; i < fingers.Count; i++) { Touch t = fingers[i]; t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; fingers[i] = t; }
+        }
+        internal static void Reset() { held.Clear(); fingers.Clear(); EndFrame(); mousePosition = Vector3.zero; }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
