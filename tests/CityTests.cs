@@ -247,6 +247,32 @@ public class CityTests
     }
 
     [Fact]
+    public void Job9_TrainingConsumesAStoredPetOfTheSameNatureForExecPoints()
+    {
+        string data = Game.Boot();
+        var unit = PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002);
+        PLPPetData trained = new PLPPetData(), fodder = new PLPPetData();
+        trained.Init(unit, 3); fodder.Init(unit, 5);
+        trained.PoteAdd = 50;
+        P.AddPetData(trained); P.AddPetData(fodder);
+        Game.Play("send " + Dialog + " Click_Storage", "wait 0.5");
+        var storage = Object.FindObjectOfType<PanelPublic_StorageOperate>();
+        Click(storage.petAreaGrid.Cast<Transform>().Single(t => t.GetComponent<UIPetButton>().data == trained).gameObject);
+        Send<PanelPublic_StorageOperate>("ExecPet");
+        var exec = Object.FindObjectOfType<PanelPublicStorageOperateExec>();
+        Assert.Same(fodder, exec.petData.Single());
+        Click(exec.petGrid.GetChild(0).gameObject);
+        Send<PanelPublicStorageOperateExec>("ClickOkBut");
+        Game.Wait(2.5f);
+        int add = PLPFunctionContainer.GetExecAdd(5, 2, fodder.Rarity);
+        Assert.Equal(add, trained.ExecAdd);
+        Assert.Equal(50 - add, trained.PoteAdd);
+        Assert.DoesNotContain(fodder, P.petsStorage);
+        Assert.Equal(add, (int)((JArray)Saved(data, "petsstorage.txt")).Single()["ExecAdd"]);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
     public void Job11_TasksListProgressSendThePlayerOnAndPayFinishedRewards()
     {
         string data = Game.Boot();
@@ -270,32 +296,66 @@ public class CityTests
     }
 
     [Fact]
-    public void Job12_SettingsShowTheBooksProgress()
+    public void Job12_SettingsShowTheBooksProgressAndSwapTheirOnOffButtons()
     {
         Game.Boot();
+        PLPGameContainer.Instance.GetBookItemById(1000).finishAmount = 3;
+        int areas = PLPVersionContainer.Instance.PLPExplorAreaData.Count(a => a.Id < 14900000);
         Game.Play("send Canvas/PanelCity_Main(Clone) OpenSetting", "wait 0.5");
-        var panel = Object.FindObjectOfType<PanelPublic_Setting>();
-        Assert.Contains(panel.GetComponentsInChildren<Text>(), t => t.text.Contains("/"));
+        string page = "Canvas/PanelPublic_Setting(Clone)/root/";
+        Assert.Equal("3/" + PLPVersionContainer.Instance.PLPUnitData.Count, Text(page + "page1/mask/scroll/grid/shoujipet/jindu"));
+        PLPBookItemData explored = PLPGameContainer.Instance.GetBookItemById(1001);
+        Assert.Equal(explored == null ? "0%" : ((float)explored.finishAmount / areas).ToString("0%"), Text(page + "page1/mask/scroll/grid/sousuo/jindu"));
+        GameObject on = Game.Find(page + "page2/yinyue/on"), off = Game.Find(page + "page2/yinyue/off");
+        Game.Play("click " + page + "page2/yinyue/on");
+        Assert.False(on.activeSelf);
+        Assert.True(off.activeSelf);
+        Game.Play("click " + page + "page2/yinyue/off");
+        Assert.True(on.activeSelf);
+        Assert.False(off.activeSelf);
         Assert.Empty(Game.Errors());
     }
 
     [Fact]
-    public void Job10_TeamConfigSwitchesTeamsAndSavesTheChoice()
+    public void Job10_TeamConfigFillsAndEmptiesTheTeamArrangesTheFormationAndSwitchesTeams()
     {
         string data = Game.Boot();
+        var pet = new PLPPetData();
+        pet.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002), 1);
+        P.petsBattle.Add(pet);
         Game.Play("click " + Hud + "playerbar/grid/0", "wait 0.5");
+        var panel = Object.FindObjectOfType<PanelPublic_TeamConfig>();
+        Click(panel.petGrid.GetChild(1).gameObject);
+        Assert.Same(pet, panel.currPetData);
+        Send<PanelPublic_TeamConfig>("Click2Team");
+        Assert.Equal(new[] { 0, 1, -1 }, P.teamBattle[0]);
+        Assert.Equal(1, (int)Saved(data, "playerdata.txt")["teamBattle"][0][1]);
+        Send<PanelPublic_TeamConfig>("ClickOutTeam");
+        Assert.Equal(-1, (int)Saved(data, "playerdata.txt")["teamBattle"][0][1]);
+        Send<PanelPublic_TeamConfig>("Click2Team");
+
+        // The formation: the first slot's icon (cell 12) dragged onto cell 03, the cells laid out
+        // 120 apart as the prefab places them.
+        Send<PanelPublic_TeamConfig>("GotoRaid");
+        string page = PathOf(panel.transform) + "/root/Area_Page2/";
+        for (int i = 0; i < 2; i++)
+            for (int j = 0; j < 4; j++) Game.Find(page + i + j).transform.localPosition = new Vector3(j * 120 - 180, i * 120 - 60, 0);
+        Input.mousePosition = new Vector3(640 + 180, 360 - 60, 0); // over cell 03
+        Game.Play("click " + page + "12");
+        Assert.Equal(new[] { 0, 3 }, P.teamBattlePos[0][0]);
+        Assert.Equal(3, (int)Saved(data, "playerdata.txt")["teamBattlePos"][0][0][1]);
+        Assert.True(Game.Find(page + "03/icon").activeSelf);
+
         Send<PanelPublic_TeamConfig>("TeamR");
-        Assert.Equal(1, P.teamIndex);
         Assert.Equal(1, (int)Saved(data, "playerdata.txt")["teamIndex"]);
-        Send<PanelPublic_TeamConfig>("TeamL");
-        Send<PanelPublic_TeamConfig>("TeamL"); // stays at the first team
+        Send<PanelPublic_TeamConfig>("ClosePanel"); // team 2 is empty: back to the first, and the HUD shows both pets
         Assert.Equal(0, P.teamIndex);
-        Assert.Equal(0, (int)Saved(data, "playerdata.txt")["teamIndex"]);
+        Assert.NotNull(Game.Find(Hud + "playerbar/grid/1"));
         Assert.Empty(Game.Errors());
     }
 
     [Fact]
-    public void Job13_ReturnFromABattleBringsTheCityBack()
+    public void Job13_AnotherCityLoadsItsOwnScene_AndAReturnFromABattleBringsTheCityBack()
     {
         Game.Boot();
         CitySceneManager city = CitySceneManager.Instance;
@@ -308,6 +368,16 @@ public class CityTests
         Assert.False(city.battleSceneContainer.activeSelf);
         Assert.True(city.unit.gameObject.activeSelf);
         Assert.NotNull(Game.Find("Canvas/PanelCity_Main(Clone)"));
+
+        // The world map's city marker sets cityData (WorldUIPanelMain.ShowHomeInfo), GotoHome loads the city.
+        PLPGameContainer.Instance.cityData = PLPVersionContainer.Instance.GetExplorAreaDataById(14900002);
+        SceneLoader.LoadLevel("AreaCity");
+        Game.Until(() => CitySceneManager.Instance != null && CitySceneManager.Instance != city && CitySceneManager.Instance.isReady, 10f);
+        Assert.Equal("EmberPort", CitySceneManager.Instance.citySceneName);
+        Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("EmberPort").isLoaded);
+        Assert.Equal("Ember Port", Text(Hud + "areaname"));
+        Ground();
+        Assert.Equal(14900002, P.explorAreaId);
         Assert.Empty(Game.Errors());
     }
 

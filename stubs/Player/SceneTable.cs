@@ -14,7 +14,7 @@ public static class SceneTable
     public static readonly List<string> BuildOrder = new List<string>
     {
         "AreaCity", "AreaWorld", "SceneLoader", "ExplorSceneLoader", "BattleLevel01_03",
-        "MapleTown", "Forest1", "Forest2", "Forest3", "Cave1", "Cave2", "Cave3"
+        "MapleTown", "Forest1", "Forest2", "Forest3", "Cave1", "Cave2", "Cave3", "EmberPort"
     };
 
     /// <summary>The city scene that the home city's area row names.</summary>
