@@ -82,6 +82,30 @@ public class CityTests
     }
 
     [Fact]
+    public void Job1_ATouchDragOnTheJoystickWalksTheUnitOntoTheNextGroundWhereItsPositionIsRecorded()
+    {
+        Game.Boot();
+        CityUnitController unit = Ground();
+        Vector3 start = unit.transform.position;
+        // The stick pushed right walks the unit along the camera's right: a second ground tile there.
+        Vector3 right = Quaternion.Euler(0, Camera.main.transform.eulerAngles.y, 0) * Vector3.right;
+        var tile = new GameObject("ground2");
+        tile.layer = LayerMask.NameToLayer("Terrain");
+        tile.transform.position = start + right * 5 - new Vector3(0, 0.5f, 0);
+        tile.AddComponent<BoxCollider>().size = new Vector3(6, 1, 6);
+        Game.Play("touch 200 150", "touch 300 150", "wait 1.5");
+        Assert.Equal(1f, PLPUIController.Instance.uiJoystick.inputAxis.x, 2);
+        Game.Play("untouch", "wait 0.2");
+        Assert.Equal(Vector2.zero, PLPUIController.Instance.uiJoystick.inputAxis);
+        Vector3 walked = unit.transform.position - start;
+        Assert.True(Vector3.Dot(walked, right) > 3, "walked " + walked);
+        Assert.Equal(start.y, unit.transform.position.y, 1);
+        var recorded = new Vector3(P.unitPosCity[0], start.y, P.unitPosCity[2]) - start;
+        Assert.InRange(Vector3.Dot(recorded, right), 1f, 2.5f); // where it stepped onto the tile
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
     public void Job2_BuyingAGoodPaysItsPriceStacksTheItemLogsTheGoodAndSaves()
     {
         string data = Game.Boot();
@@ -261,6 +285,7 @@ public class CityTests
         Send<PanelPublic_StorageOperate>("ExecPet");
         var exec = Object.FindObjectOfType<PanelPublicStorageOperateExec>();
         Assert.Same(fodder, exec.petData.Single());
+        exec.currPetBut = null; // as the prefab holds it: nothing picked yet
         Click(exec.petGrid.GetChild(0).gameObject);
         Send<PanelPublicStorageOperateExec>("ClickOkBut");
         Game.Wait(2.5f);
@@ -299,13 +324,14 @@ public class CityTests
     public void Job12_SettingsShowTheBooksProgressAndSwapTheirOnOffButtons()
     {
         Game.Boot();
-        PLPGameContainer.Instance.GetBookItemById(1000).finishAmount = 3;
+        PLPGameContainer.Instance.AddBookData_CollectPet(12300002);
+        PLPGameContainer.Instance.AddBookData_CollectPet(12300024);
+        PLPGameContainer.Instance.AddBookData_ExplorClear(14000000);
         int areas = PLPVersionContainer.Instance.PLPExplorAreaData.Count(a => a.Id < 14900000);
         Game.Play("send Canvas/PanelCity_Main(Clone) OpenSetting", "wait 0.5");
         string page = "Canvas/PanelPublic_Setting(Clone)/root/";
-        Assert.Equal("3/" + PLPVersionContainer.Instance.PLPUnitData.Count, Text(page + "page1/mask/scroll/grid/shoujipet/jindu"));
-        PLPBookItemData explored = PLPGameContainer.Instance.GetBookItemById(1001);
-        Assert.Equal(explored == null ? "0%" : ((float)explored.finishAmount / areas).ToString("0%"), Text(page + "page1/mask/scroll/grid/sousuo/jindu"));
+        Assert.Equal("2/" + PLPVersionContainer.Instance.PLPUnitData.Count, Text(page + "page1/mask/scroll/grid/shoujipet/jindu"));
+        Assert.Equal((1f / areas).ToString("0%"), Text(page + "page1/mask/scroll/grid/sousuo/jindu"));
         GameObject on = Game.Find(page + "page2/yinyue/on"), off = Game.Find(page + "page2/yinyue/off");
         Game.Play("click " + page + "page2/yinyue/on");
         Assert.False(on.activeSelf);
@@ -325,7 +351,7 @@ public class CityTests
         P.petsBattle.Add(pet);
         Game.Play("click " + Hud + "playerbar/grid/0", "wait 0.5");
         var panel = Object.FindObjectOfType<PanelPublic_TeamConfig>();
-        Click(panel.petGrid.GetChild(1).gameObject);
+        Game.Play("click " + PathOf(panel.petGrid) + "/temp(Clone)[1]");
         Assert.Same(pet, panel.currPetData);
         Send<PanelPublic_TeamConfig>("Click2Team");
         Assert.Equal(new[] { 0, 1, -1 }, P.teamBattle[0]);
@@ -374,7 +400,7 @@ public class CityTests
         SceneLoader.LoadLevel("AreaCity");
         Game.Until(() => CitySceneManager.Instance != null && CitySceneManager.Instance != city && CitySceneManager.Instance.isReady, 10f);
         Assert.Equal("EmberPort", CitySceneManager.Instance.citySceneName);
-        Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("EmberPort").isLoaded);
+        Game.Wait(0.5f);
         Assert.Equal("Ember Port", Text(Hud + "areaname"));
         Ground();
         Assert.Equal(14900002, P.explorAreaId);

@@ -105,6 +105,10 @@ public static class SceneTable
     {
         switch (path.Substring(path.LastIndexOf('/') + 1))
         {
+            case "Panel_Joystick":
+                // The joystick panel carries its controller, with the reach its code names (100 px).
+                prefab.AddComponent<ZENTATROJoystickController>().offsetRange = 100f;
+                break;
             case "PanelCity_Main":
             case "PanelWorld_UIMain":
                 for (int i = 0; i < 3; i++) prefab.transform.FindChild("root/playerbar/grid/" + i);
