@@ -469,6 +469,8 @@ public class PLPTools : MonoBehaviour {
     /// </summary>
     public static int CreateEnemyRandomIndex(int sceneIndex,List<PLPExplorEnemyPointEntity> enemylist,PLPWeatherData weatherdata)
     {
+        if (enemylist.Count < 1)
+            return -1;
         
         List<PLPExplorEnemyPointEntity> newenemylist = new  List<PLPExplorEnemyPointEntity>();
 

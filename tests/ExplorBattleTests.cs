@@ -95,21 +95,98 @@ public class ExplorBattleTests
         Game.Wait(2f);
     }
 
+    /// <summary>Walks portal 2 of Cave1, then of Cave2 (its boss trigger already used), to the boss floor.</summary>
+    static void ToBossFloor()
+    {
+        foreach (string floor in new[] { "Cave2", "Cave3" })
+        {
+            M.explorUnit.transform.position = Game.Find("Misc/Point_Teleport_2").transform.position + Vector3.up * 0.6f;
+            Game.Until(() => M.floorInfo.sencename == floor && !SceneLoader.loading && !M.SceneEnd, 20f);
+            Game.Wait(0.5f);
+        }
+    }
+
+    static void UseBossTrigger(PLPGameContainer c) { c.allTrap.ForEach(t => t.isuse = t.trapData.OrganId == 15100001 ? 1 : t.isuse); }
+
     [Fact]
     public void AGroupMetOnTheFloorIsFoughtAndWonAndTheFloorComesBackWithoutIt()
     {
         var m = Enter();
         ExplorEnemyPoint group = Meet(m.explorEnemyPoints.First(p => p.pointtype != 1));
-        int gold = Game.PlayerData.goldNum, exp = Game.PlayerData.petsBattle[0].petExp, level = Game.PlayerData.petsBattle[0].Level;
+        ExplorEnemyController enemy = group.explorEnemyControllers[0];
+        PLPPetData pet = Game.PlayerData.petsBattle[0];
+        int gold = Game.PlayerData.goldNum + B.totalGold, exp = pet.petExp + B.totalExp, level = pet.Level;
+        Assert.True(B.totalGold > 0 && B.totalExp > 0);
         Win();
         Assert.Equal(1, B.battleResult);
-        Assert.Empty(group.enmeyIDList);
+        Assert.Equal(gold, Game.PlayerData.goldNum);
+        Assert.True(pet.petExp == exp || pet.Level > level);
         Game.Play("send " + Result + " ClickBack2Explor", "wait 2");
-        Assert.True(m.explorUnit.gameObject.activeSelf);
+        // The floor is back, the beaten group empty and its enemy gone.
+        Assert.True(m.explorUnit.gameObject.activeSelf && m.gameObject.activeSelf);
         Assert.False(m.battleSceneContainer.activeSelf);
         Assert.False(m.SceneEnd);
-        Assert.True(Game.PlayerData.goldNum > gold);
-        Assert.True(Game.PlayerData.petsBattle[0].petExp > exp || Game.PlayerData.petsBattle[0].Level > level);
+        Assert.Empty(group.enmeyIDList);
+        Assert.True(group.enemyPointEntity.timeDefeat > 0);
+        Assert.Empty(group.explorEnemyControllers);
+        Assert.True(enemy == null || !enemy.enabled);
+        Assert.Equal(0, C.explorResult);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void ALostBattleInExplorationCostsAHeartAndTheGroupStays()
+    {
+        var m = Enter();
+        ExplorEnemyPoint group = Meet(m.explorEnemyPoints.First(p => p.pointtype != 1));
+        var ids = group.enmeyIDList.ToList();
+        BattleUnitController pet = B.battleUnitsPlayer[0];
+        BattleSceneManager.HitEvent(new BattleUnitDamage(99999, 0) { attacker = Enemies[0].gameObject, behiter = pet.gameObject });
+        Game.Until(() => Game.Find(Result) != null && Game.Find(Result).activeSelf, 5f);
+        Game.Wait(2f);
+        Assert.Equal(2, B.battleResult);
+        Assert.Equal(2, m.xinCount);
+        Game.Play("send " + Result + " ClickBack2Explor", "wait 2");
+        Assert.True(m.explorUnit.gameObject.activeSelf);
+        Assert.Equal(2, Enumerable.Range(0, 3).Count(i => Game.Find("Canvas/ExplorUIPanelMain(Clone)/root/xin/" + i + "/you") != null));
+        Assert.Equal(ids, group.enmeyIDList);
+        Assert.Empty(Game.Errors());
+    }
+
+    /// <summary>The boss floor entered first, so the battle level (its BattleCanvas a root of that
+    /// scene) is loaded after it: a floor teleport's single scene load would destroy that UI.</summary>
+    [Fact]
+    public void BeatingTheBossInABattleCompletesTheArea()
+    {
+        var m = Enter(c => c.explorFloorEnter = c.explorFloorBoss);
+        Assert.Equal("Cave3", m.floorInfo.sencename);
+        ExplorEnemyPoint boss = Meet(m.explorEnemyPoints.Single(p => p.pointtype == 1));
+        Assert.Equal(new List<int> { 12000001, 12100002 }, boss.enmeyIDList);
+        Assert.Equal(0, C.explorResult);
+        Win();
+        Assert.Equal(1, B.battleResult);
+        Assert.Equal(1, C.explorResult);
+        Assert.Contains(Game.PlayerData.explorLog, l => l[0] == EmberCave && l[1] == 1);
+        Assert.Contains(C.plpBookData, b => b.itemId == EmberCave && b.finishAmount == 1);   // the book: area cleared once
+        Transform panel = B.battleUIContoller.panelBattle_BattleResult.transform;
+        Assert.True(panel.FindChild("root/Buttoncontinue").gameObject.activeSelf);
+        Assert.False(panel.FindChild("root/Buttonexplor").gameObject.activeSelf);
+        Game.Play("send " + Result + " ClickBack2Explor", "wait 2");
+        Assert.True(m.explorUnit.gameObject.activeSelf);
+        Assert.Empty(Game.Errors());
+    }
+
+    /// <summary>Entered from the world map (its weather's roll) with every group elite: Cave3 has no
+    /// EliteList entries, so its groups roll nothing instead of indexing an empty list.</summary>
+    [Fact]
+    public void AnEliteRollOnAFloorWithoutElitesUnderWeatherLeavesTheGroupEmpty()
+    {
+        var m = Enter(c => { UseBossTrigger(c); PLPUtilityContainer.Instance.plpUtilityData.First(u => u.Name == "EliteListDensity").Float = 100; });
+        ToBossFloor();
+        Assert.NotNull(m.currWeatherData);
+        Assert.Contains(m.explorEnemyPoints, p => p.pointtype == 1);
+        Assert.All(m.explorEnemyPoints.Where(p => p.pointtype != 1), p => Assert.Empty(p.enmeyIDList));
+        Assert.Equal(-1, PLPTools.CreateEnemyRandomIndex(3, new List<PLPExplorEnemyPointEntity>(), m.currWeatherData));
         Assert.Empty(Game.Errors());
     }
 }
