@@ -285,7 +285,6 @@ public class CityTests
         Send<PanelPublic_StorageOperate>("ExecPet");
         var exec = Object.FindObjectOfType<PanelPublicStorageOperateExec>();
         Assert.Same(fodder, exec.petData.Single());
-        exec.currPetBut = null; // as the prefab holds it: nothing picked yet
         Click(exec.petGrid.GetChild(0).gameObject);
         Send<PanelPublicStorageOperateExec>("ClickOkBut");
         Game.Wait(2.5f);

@@ -109,6 +109,10 @@ public static class SceneTable
                 // The joystick panel carries its controller, with the reach its code names (100 px).
                 prefab.AddComponent<ZENTATROJoystickController>().offsetRange = 100f;
                 break;
+            case "PanelPublic_StorageOperate_exec":
+                // Nothing is picked in the prefab yet.
+                prefab.GetComponent<PanelPublicStorageOperateExec>().currPetBut = null;
+                break;
             case "PanelCity_Main":
             case "PanelWorld_UIMain":
                 for (int i = 0; i < 3; i++) prefab.transform.FindChild("root/playerbar/grid/" + i);
