@@ -84,9 +84,9 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type)
         {
-            foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
-            if (placeholder) return Engine.AddForPlaceholder(this, type);
-            return null;
+            Component c = FindComponent(type);
+            if (c == null && placeholder) return Engine.AddForPlaceholder(this, type);
+            return c;
         }
         public Component GetComponent(string type)
         {
