@@ -93,8 +93,14 @@ public static class SceneTable
                 GameObject ui = Engine.NewSceneObject("BattleCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(BattleUIContoller));
                 ui.GetComponent<BattleUIContoller>().canvas = (RectTransform)ui.transform;
                 break;
+            case "MapleTown":
+            case "EmberPort":
+                // A city scene: its markers and portals stand under "Misc", its NPCs beside them.
+                Engine.NewSceneObject("Misc");
+                CityNpcs(scene);
+                break;
             default:
-                // A city or floor scene: its markers and portals stand under "Misc".
+                // A floor scene: its markers and portals stand under "Misc".
                 Engine.NewSceneObject("Misc");
                 break;
         }
@@ -154,6 +160,11 @@ public static class SceneTable
                 face.AddComponent<Camera2Face>().player = prefab.transform;
                 break;
         }
+    }
+
+    /// <summary>The NPCs that a city scene places (CityNPCController with its npcId).</summary>
+    static void CityNpcs(string scene)
+    {
     }
 
     static void Ui(Type controller)
