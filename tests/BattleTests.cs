@@ -11,7 +11,7 @@ using Xunit;
 public class BattleTests
 {
     const string Tile = "battleSceneContainer/BattleScene/BattleField/field";
-    const string Role = "BattleCanvas/PanelBattle_SelectRoleInfo(Clone)";
+    const string Role = "battleSceneContainer/BattleCanvas/PanelBattle_SelectRoleInfo(Clone)";
     const string Dialog = "Canvas/PanelCity_NPCDialog(Clone)";
     static BattleSceneManager M { get { return BattleSceneManager.Instance; } }
     static BattleUnitController Pet { get { return M.battleUnitsPlayer[0]; } }
@@ -26,14 +26,6 @@ public class BattleTests
         Game.PlayerData.completeScenario.AddRange(new[] { 1, 2, 3 });
         PLPGameContainer.Instance.gameSaveData.SaveData_Player();
         Game.Boot("AreaCity", data);
-        // The city floor under the unit (the battle start reads the cell it stands on).
-        CityUnitController unit = CitySceneManager.Instance.unit;
-        var floor = new GameObject("ground") { layer = LayerMask.NameToLayer("Terrain") };
-        floor.transform.position = unit.transform.position - new Vector3(0, 0.5f, 0);
-        floor.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
-        floor.AddComponent<PLPFieldFrag>();
-        unit.CF.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        Game.Wait(0.2f);
         Random.InitState(7);
         Game.Play("send " + Dialog + " HideClick " + Dialog + "/root/page1/mask/scroll/grid/0");
         Game.Until(() => M.battleUnitsPlayer.Count == 1 && Enemies.Count == 2 && Pet.battleUnitfragBase != null, 10f);
@@ -43,7 +35,7 @@ public class BattleTests
 
     static void Begin()
     {
-        Game.Play("mouse BattleCanvas/PanelBattle_StartMenu(Clone)/button", "press", "release");
+        Game.Play("mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release");
         Game.Until(() => M.initialized, 10f);
     }
 
@@ -73,7 +65,7 @@ public class BattleTests
             Assert.True(e.AckP < plain.AckP);   // a normal point's enemy hits softer
             Assert.Contains(e.Id, Game.PlayerData.petLog);
         }
-        Assert.True(Game.Find("BattleCanvas/PanelBattle_StartMenu(Clone)").activeSelf);
+        Assert.True(Game.Find("battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)").activeSelf);
         Assert.Contains(12100001, JObject.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "playerdata.txt")))["petLog"].Select(t => (int)t));
         Assert.Empty(Game.Errors());
     }
@@ -94,10 +86,10 @@ public class BattleTests
     public void ReleasingOnTheStartButtonBringsTheEnemiesInAndSelectsThePet()
     {
         Open();
-        Game.Play("mouse BattleCanvas/PanelBattle_StartMenu(Clone)/button", "press", "release", "frames 1");
+        Game.Play("mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release", "frames 1");
         Assert.True(BattleCaptrue.Instance.gamestart);
         Assert.False(M.battleUIContoller.panelBattle_StartMenu.gameObject.activeSelf);
-        Assert.True(Game.Find("BattleCanvas/PanelBattle_ButtonSetting(Clone)").activeSelf);
+        Assert.True(Game.Find("battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone)").activeSelf);
         Assert.Same(Pet, M.battleUIContoller.panelBattle_SelectRoleInfo.selectUnit);
         Assert.False(M.initialized);   // the enemies' entrance plays first
         Game.Until(() => M.initialized, 5f);
@@ -173,12 +165,12 @@ public class BattleTests
         Begin();
         BattleUnitController e = Enemies[0];
         Game.Until(() => e.roundCount > 0, 30f);   // its round ran without any input
-        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");
         Assert.Equal(2, M.battleSpeed);
         Assert.Equal(2f, Time.timeScale);
-        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed", "send BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed", "send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");
         Assert.Equal(1, M.battleSpeed);
-        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) AutoPlay");
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) AutoPlay");
         Assert.True(M.autoPlay);
         JObject config = JObject.Parse(File.ReadAllText(Directory.GetFiles(Game.SaveFolder(data), "plpConfig.txt").Single()));
         Assert.True((bool)config["battleAutoPlay"]);
@@ -245,11 +237,11 @@ public class BattleTests
         Assert.Equal(hunger - 1, pet.HungerValue);
         Assert.True(pet.petExp == exp || pet.Level > 1);
         Assert.Contains(Game.PlayerData.killLog, k => k[0] == 12100001);
-        Assert.True(Game.Find("BattleCanvas/PanelBattle_BattleResult(Clone)").activeSelf);
-        Assert.Contains(Game.Find("BattleCanvas/PanelBattle_BattleResult(Clone)").GetComponentsInChildren<Text>(), t => t.text.Contains(pet.petName));
+        Assert.True(Game.Find("battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone)").activeSelf);
+        Assert.Contains(Game.Find("battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone)").GetComponentsInChildren<Text>(), t => t.text.Contains(pet.petName));
         JArray saved = JArray.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "petsbattle.txt")));
         Assert.Equal(pet.petExp, (int)saved[0]["petExp"]);
-        Game.Play("send BattleCanvas/PanelBattle_BattleResult(Clone) ClickBack2Explor", "wait 2");
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone) ClickBack2Explor", "wait 2");
         Assert.False(CitySceneManager.Instance.battleSceneContainer.activeSelf);
         Assert.True(CitySceneManager.Instance.gameObject.activeSelf);
         Assert.False(CitySceneManager.Instance.SceneEnd);
@@ -261,12 +253,12 @@ public class BattleTests
     {
         Open();
         Begin();
-        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) ResetBattle");
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) ResetBattle");
         PageConfirm.instance.ClickYes();
         Game.Wait(2f);
         Assert.Equal(2, M.battleResult);
-        Assert.True(Game.Find("BattleCanvas/PanelBattle_BattleResult(Clone)").activeSelf);
-        Game.Play("send BattleCanvas/PanelBattle_BattleResult(Clone) ClickQuit", "wait 2");
+        Assert.True(Game.Find("battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone)").activeSelf);
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone) ClickQuit", "wait 2");
         Assert.True(CitySceneManager.Instance.gameObject.activeSelf);
         Assert.Empty(Game.Errors());
     }

@@ -20,18 +20,12 @@ public class CityTests
     static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
     static JToken Saved(string data, string file) { return JToken.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), file))); }
 
-    /// <summary>The city scene's ground under the unit, which its ground sensor (the prefab's
-    /// trigger box on CF) reports.</summary>
+    /// <summary>The unit, landed on the city scene's ground, which its ground sensor reports.</summary>
     static CityUnitController Ground()
     {
         CityUnitController unit = CitySceneManager.Instance.unit;
-        var floor = new GameObject("ground");
-        floor.layer = LayerMask.NameToLayer("Terrain");
-        floor.transform.position = unit.transform.position - new Vector3(0, 0.5f, 0);
-        floor.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
-        unit.CF.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        unit.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Game.Wait(0.3f);
+        Assert.NotNull(unit.fragNow);
         return unit;
     }
 
@@ -87,12 +81,8 @@ public class CityTests
         Game.Boot();
         CityUnitController unit = Ground();
         Vector3 start = unit.transform.position;
-        // The stick pushed right walks the unit along the camera's right: a second ground tile there.
+        // The stick pushed right walks the unit along the camera's right, onto the next ground piece 2 away.
         Vector3 right = Quaternion.Euler(0, Camera.main.transform.eulerAngles.y, 0) * Vector3.right;
-        var tile = new GameObject("ground2");
-        tile.layer = LayerMask.NameToLayer("Terrain");
-        tile.transform.position = start + right * 5 - new Vector3(0, 0.5f, 0);
-        tile.AddComponent<BoxCollider>().size = new Vector3(6, 1, 6);
         Game.Play("touch 200 150", "touch 300 150", "wait 1.5");
         Assert.Equal(1f, PLPUIController.Instance.uiJoystick.inputAxis.x, 2);
         Game.Play("untouch", "wait 0.2");

@@ -1,7 +1,8 @@
 // Issue 6: exploration. The dungeon scene, its floors, portals, enemies, traps, pick-ups, grave,
-// road map and bag, entered as the world map's ExplorArea_Enter does. The floor scenes are blank,
-// so the tests that need field tiles, portals or boards build the few objects a floor would hold
-// when the floor scene loads, and give the missing prefabs the colliders their prefabs carry.
+// road map and bag, entered as the world map's ExplorArea_Enter does. The floor scenes of the
+// player's scene table hold 16 x 16 tiles (enemies and the boss from x 12, traps, springs and
+// pick-ups on x 5..9), portals 1..3 at x 0, z 2 / 8 / 14, a board, the woods' mystery portal, and
+// on Cave1 a pick box and a warning board.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -22,12 +23,10 @@ public class ExplorTests
     static List<string> Errors() { return Game.Errors().Where(e => e.Contains(" at Explor") || e.Contains(" at PanelExplor") || e.Contains(" at FX_Fly2Pos")).ToList(); }
 
     /// <summary>Starts in the city, builds the area's map and loads the exploration scene through
-    /// SceneLoader, as WorldSceneManager.ExplorArea_Enter does; with floor set, the floor scenes hold
-    /// a field of tiles and portals.</summary>
-    static ExplorSceneManager Enter(int areaId, bool floor = true, string data = null, System.Action<PLPGameContainer> map = null)
+    /// SceneLoader, as WorldSceneManager.ExplorArea_Enter does.</summary>
+    static ExplorSceneManager Enter(int areaId, string data = null, System.Action<PLPGameContainer> map = null)
     {
         Game.Boot("AreaCity", data);
-        if (floor) BuildFloors();
         C.CreateExplorAreaMap(C.versionContainer.GetExplorAreaDataById(areaId));
         if (map != null) map(C);
         SceneLoader.LoadLevel("ExplorSceneLoader", null);
@@ -35,74 +34,6 @@ public class ExplorTests
         Game.Until(() => M != null && M.explorUnit != null && !SceneLoader.loading && !M.SceneEnd, 20f);
         Game.Wait(0.5f);
         return M;
-    }
-
-    /// <summary>A floor scene's field: 16 x 16 unit tiles (tops at y 0) on the Terrain layer; enemies and the boss
-    /// may stand from x 12 on (out of reach of the portals), traps, springs and pick-ups on x 5..9,
-    /// and Misc holds portals 1..3 at x 0, z 2 / 8 / 14 facing east, and a board. The prefabs get what theirs hold:
-    /// the explorer's ground sensor and Player tag, trap triggers, the joystick's wiring.</summary>
-    static void BuildFloors()
-    {
-        var table = Engine.SceneBuilder;
-        Engine.SceneBuilder = s =>
-        {
-            table(s);
-            if (!s.StartsWith("Cave") && !s.StartsWith("Forest")) return;
-            var field = new GameObject("Field");
-            for (int x = 0; x < 16; x++)
-                for (int z = 0; z < 16; z++)
-                {
-                    var t = new GameObject("grass_field_grass_01 (" + (x * 16 + z) + ")");
-                    t.layer = LayerMask.NameToLayer("Terrain");
-                    t.transform.SetParent(field.transform);
-                    t.transform.position = new Vector3(x, 0, z);
-                    t.AddComponent<BoxCollider>().center = new Vector3(0, -0.5f, 0); // walked on at y 0
-                    var f = t.AddComponent<ExplorFieldFrag>();
-                    f.canMove = true;
-                    f.canEnmey = f.canBoss = x >= 12;
-                    f.canTrap = f.canRecover = f.canPick = x >= 5 && x <= 9;
-                }
-            Transform misc = GameObject.Find("Misc").transform;
-            for (int i = 1; i <= 3; i++) Point(misc, "Point_Teleport_" + i, new Vector3(0, 0.5f, 6 * i - 4));
-            Point(misc, "Point_board_1", new Vector3(3, 0.5f, 15));
-        };
-        GameObject unit = Resources.Load<GameObject>("ExplorUnit/PLPPlayerUnit");
-        unit.tag = "Player";
-        GameObject cf = unit.transform.FindChild("CF").gameObject;
-        BoxCollider sensor = cf.GetComponent<BoxCollider>();
-        sensor.isTrigger = true;
-        sensor.size = Vector3.one * 0.3f;
-        GameObject joy = Resources.Load<GameObject>("UI/Panel_Joystick");
-        joy.GetComponent<ZENTATROJoystickArrow>().zentatroJoystickController = joy.GetComponent<ZENTATROJoystickController>();
-        // The enemy's mover is a script the code adds (ExplorEnemyController.Awake), not one its
-        // battle-unit prefab carries: let the engine know before the first enemy asks for it.
-        Object.DestroyImmediate(new GameObject().AddComponent<ExplorEnemyMove>().gameObject);
-        var prefabs = Engine.PrefabBuilder;
-        Engine.PrefabBuilder = (path, go) =>
-        {
-            prefabs(path, go);
-            string name = path.Substring(path.LastIndexOf('/') + 1);
-            if (name.StartsWith("ExplorTrap_") || name == "point_grave" || name == "mappoint") go.AddComponent<SphereCollider>().isTrigger = true;
-            if (name == "point_grave") go.AddComponent<ExplorGravePoint>();
-            if (name == "ExplorTrap_RecoveryHMP") go.transform.FindChild("fx").gameObject.AddComponent<ParticleSystem>();   // its magic circle
-            if (name == "PanelExplor_Grave")   // the cell template is the first child of each grid
-            {
-                var g = go.GetComponent<PanelExplor_Grave>();
-                g.graveIns.SetParent(g.graveRoot); g.graveIns.SetSiblingIndex(0);
-                g.bagIns.SetParent(g.bagRoot); g.bagIns.SetSiblingIndex(0);
-            }
-            // A pet model stands on its feet: the capsule ExplorEnemyController.Awake gives one that has none.
-            if (path.StartsWith("BattleUnit/")) { var c = go.GetComponent<CapsuleCollider>(); c.center = new Vector3(0, 0.8f, 0); c.height = 1.6f; }
-            if (name == "mappoint") { go.AddComponent<ExplorMapPoint>(); go.transform.FindChild("enter").gameObject.AddComponent<BoxCollider>().isTrigger = true; }
-        };
-    }
-
-    static void Point(Transform misc, string name, Vector3 pos)
-    {
-        var p = new GameObject(name);
-        p.transform.SetParent(misc);
-        p.transform.position = pos;
-        p.transform.rotation = Quaternion.Euler(0, 90, 0);
     }
 
     /// <summary>Walks the explorer onto a spot (the joystick is a touch device) and lets physics run.</summary>
@@ -131,7 +62,7 @@ public class ExplorTests
         // Groups of this floor's lists (EnemyList / EliteList for scene 1), traps and pick-ups of floor 1.
         Assert.NotEmpty(m.explorEnemyPoints);
         Assert.All(m.explorEnemyPoints.SelectMany(p => p.enmeyIDList), id => Assert.Contains(id, new[] { 12100001, 12300002, 12100002 }));
-        Assert.Equal(C.allTrap.Count(t => t.floorId == m.floorInfo.floorid), All<ExplorTrap_Base>().Count(t => !(t is ExplorTrap_PickUp)));
+        Assert.Equal(C.allTrap.Count(t => t.floorId == m.floorInfo.floorid), All<ExplorTrap_Base>().Count(t => !(t is ExplorTrap_PickUp) && !(t is ExplorTrap_PickBox)));
         Assert.Equal(C.allPick.Count(t => t.floorId == m.floorInfo.floorid), All<ExplorTrap_PickUp>().Length);
         // Portal 1 is the way in (Enter), portal 2 the road to Cave2, portal 3 leads nowhere.
         Assert.Equal("Point_Teleport_1", m.explorEnterPoint.name);
@@ -250,10 +181,7 @@ public class ExplorTests
     public void AMysteryPortalBuildsTheHiddenAreaAndEntersItWithTheHeartsKept()
     {
         var m = Enter(MossyWoods);
-        var p = new GameObject("Point_Mystery_0");
-        p.transform.SetParent(Game.Find("Misc").transform);
-        p.transform.position = new Vector3(3, 0.5f, 12);
-        p.AddComponent<ExplorMysteryTeleport>().Init(C.pLPExploAreaData.ExplorConnect[0]);
+        GameObject p = Game.Find("Misc/Point_Mystery_0");
         m.xinCount = 2;
         WalkTo(p.transform.position);
         Game.Until(() => M != null && M != m && M.explorUnit != null && !SceneLoader.loading && !M.SceneEnd, 20f);
@@ -314,20 +242,9 @@ public class ExplorTests
     {
         string data = Game.NewDataFolder();
         var m = Enter(EmberCave, data: data);
-        var box = new GameObject("ExplorTrap_PickBox");
-        box.AddComponent<SphereCollider>().isTrigger = true;
-        box.transform.position = new Vector3(3, 0, 6);
-        new GameObject("UI").transform.SetParent(box.transform);
-        var bar = new GameObject("progress", typeof(RectTransform));
-        bar.transform.SetParent(box.transform);
-        new GameObject("proc", typeof(RectTransform), typeof(Image)).transform.SetParent(bar.transform);
-        bar.SetActive(false);
-        var pb = box.AddComponent<ExplorTrap_PickBox>();
-        pb.floorId = m.floorInfo.floorid;
-        pb.itemId = new List<int> { 27999999, 27010000 };
-        pb.itemAmount = new List<int> { 50, 2 };
-        Game.Frames(2);
-        WalkTo(box.transform.position);
+        var pb = Object.FindObjectOfType<ExplorTrap_PickBox>();
+        Assert.Equal(m.floorInfo.floorid, pb.floorId);
+        WalkTo(pb.transform.position);
         Click(pb.pageClick.transform.FindChild("root/tip/enter"));
         Game.Wait(5.5f);
         Assert.Equal(350, Game.PlayerData.goldNum);
@@ -338,7 +255,7 @@ public class ExplorTests
         var boxes = JArray.Parse(File.ReadAllText(Path.Combine(saves, "pickupbox.txt")));
         Assert.Contains(boxes, b => (int)b["floorId"] == m.floorInfo.floorid && (int)b["isuse"] == 1);
         Game.Wait(2.5f);
-        Assert.True(box == null);
+        Assert.True(pb == null);
         Assert.Empty(Errors());
     }
 
@@ -448,12 +365,8 @@ public class ExplorTests
     public void AWarningBoardShowsItsMessageWhenTheExplorerEnters()
     {
         var m = Enter(EmberCave);
-        var go = new GameObject("warning");
-        go.AddComponent<SphereCollider>().isTrigger = true;
-        go.transform.position = new Vector3(3, 0, 10);
-        var board = go.AddComponent<ExplorTrap_WarningBoard>();
-        board.msg = "Lava below";
-        WalkTo(go.transform.position);
+        var board = Object.FindObjectOfType<ExplorTrap_WarningBoard>();
+        WalkTo(board.transform.position);
         Assert.NotNull(board.pageTip);
         Assert.Contains(board.pageTip.GetComponentsInChildren<Text>(), t => t.text == "Lava below");
         Assert.Empty(Errors());
@@ -576,7 +489,7 @@ public class ExplorTests
     public void TheBagUsesAPotionOnTheSelectedPetAndSaves()
     {
         string data = Game.NewDataFolder();
-        var m = Enter(EmberCave, floor: false, data: data);
+        var m = Enter(EmberCave, data: data);
         GiveItem(27010000, 2);
         Pet.HpNow = 10;
         Game.Play("click Canvas/ExplorUIPanelMain(Clone)/root/roleicon", "frames 3");
@@ -635,7 +548,7 @@ public class ExplorTests
     public void ReturnBigMapHealsClearsTheMapSavesAndGoesToTheWorldMap()
     {
         string data = Game.NewDataFolder();
-        var m = Enter(EmberCave, floor: false, data: data);
+        var m = Enter(EmberCave, data: data);
         Pet.HpNow = 1;
         m.explorUIContoller.explorUiPanelMain.ReturnBigMap(null);
         Assert.Equal(2, C.explorResult);

@@ -39,20 +39,10 @@ public class ScenarioTests
         return row;
     }
 
-    /// <summary>The city scene's ground under the unit, a terrain piece that its ground sensor
-    /// (the prefab's trigger box on CF) reports.</summary>
+    /// <summary>The unit, standing on the city scene's ground piece that its ground sensor reports.</summary>
     static CityUnitController Ground()
     {
-        CityUnitController unit = CitySceneManager.Instance.unit;
-        var floor = new GameObject("ground");
-        floor.layer = LayerMask.NameToLayer("Terrain");
-        floor.transform.position = unit.transform.position - new Vector3(0, 0.5f, 0);
-        floor.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
-        floor.AddComponent<PLPFieldFrag>().x = 5;
-        unit.CF.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        unit.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        Game.Wait(0.2f);
-        return unit;
+        return CitySceneManager.Instance.unit;
     }
 
     static List<int> SavedStory(string data)
@@ -163,11 +153,10 @@ public class ScenarioTests
         PLPScenarioData row = Row(12101011, 0, 902, "", "{s}\nWalk to the marker.");
         Container.ScenarioStart(row);
         Game.Wait(0.5f);
-        // The follow camera prefab carries FX_CameraFllow: the city camera looks at it until it goes.
+        // The follow camera: the city camera looks at it until it goes.
         PLPCameraControlS camera = CitySceneManager.Instance.cityCameraController;
-        Transform before = camera.targetObj;
+        Transform before = CitySceneManager.Instance.unit.transform;
         GameObject cam = GameObject.Find("camerafllow(Clone)");
-        cam.AddComponent<FX_CameraFllow>();
         Assert.Same(cam.transform, camera.targetObj);
         Game.Wait(2.5f);
         Assert.Same(before, camera.targetObj);
@@ -176,8 +165,6 @@ public class ScenarioTests
 
         FX_Guide_Trigger marker = UnityEngine.Object.FindObjectOfType<FX_Guide_Trigger>();
         Assert.Same(Container.scenarioPlayer.gameObject, marker.scriptObj);
-        marker.gameObject.AddComponent<SphereCollider>().isTrigger = true;
-        unit.gameObject.tag = "Player";
         unit.transform.position = marker.transform.position;
         Game.Wait(0.2f);
         Assert.Contains(902, Game.PlayerData.completeScenario);

@@ -65,7 +65,9 @@ public class StartTests
         Game.Frames(2);
         Assert.Equal("09:00", Hud("time"));
         File.Delete(Path.Combine(Game.SaveFolder(data), "PLPWorldAreaData.txt"));
-        Game.Wait(61f);                                                   // the weather is checked about once a real minute
+        Game.Wait(59f);                                                   // the weather is checked about once a minute
+        Game.PlayerData.gameInstallTime = DateTime.Now.AddMinutes(-54);   // 09:00 again, however long those frames took
+        Game.Wait(2f);
         Assert.True(File.Exists(Path.Combine(Game.SaveFolder(data), "PLPWorldAreaData.txt")));
         Assert.Equal(PLPVersionContainer.Instance.PLPWorldAreaData.Count, Game.Log.Count(l => l.Contains(" 天气：")));
     }

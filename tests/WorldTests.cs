@@ -36,19 +36,10 @@ public class WorldTests
     }
 
     /// <summary>A new game in the city, whose teleport confirm takes the player to the map through
-    /// the loader; the terrain pieces and the unit get the colliders of their prefabs first.</summary>
+    /// the loader.</summary>
     static void FromCity()
     {
         Game.Boot();
-        foreach (string n in new[] { "world_grass", "world_road", "world_town", "world_forest", "world_hill", "world_cave", "world_mountain" })
-        {
-            GameObject piece = Resources.Load<GameObject>("TerrainField/" + n);
-            piece.layer = LayerMask.NameToLayer("Terrain");
-            piece.AddComponent<BoxCollider>();
-        }
-        BoxCollider cf = Resources.Load<GameObject>("ExplorUnit/PLPPlayerUnit").transform.FindChild("CF").gameObject.AddComponent<BoxCollider>();
-        cf.isTrigger = true;
-        cf.size = Vector3.one * 0.3f;
         Game.Play("send CitySceneManager Teleport", "send Canvas/Page_Confirm(Clone) ClickYes");
         Game.Until(() => SceneLoader.loading, 5f);
         UntilWorld();

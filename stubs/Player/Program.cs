@@ -73,6 +73,7 @@ public static class Player
             case "release": Input.SetMouseButton(0, false); Frames(1); break;
             case "touch": EventSystem.SimulatePointerExit(); Input.SetTouch(0, new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture))); Frames(1); break;
             case "untouch": Input.EndTouch(0); Frames(1); break;
+            case "walk": Walk(w[1], w.Length > 2 ? float.Parse(w[2], CultureInfo.InvariantCulture) : 10f); break;
             case "dump":
                 GameObject from = w.Length > 1 ? Find(arg) : null;
                 if (w.Length == 1 || from != null) Console.Write(Engine.Dump(from));
@@ -137,6 +138,31 @@ public static class Player
         if (Camera.main == null) { Console.WriteLine("? no main camera"); return; }
         Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
         EventSystem.SimulatePointerExit();
+        Frames(1);
+    }
+
+    /// <summary>Walks the player's unit with the joystick (a finger held at 200, 150 and pushed
+    /// toward the object, as the main camera turns the stick) until it stands over the object,
+    /// another scene takes over or the seconds pass; then lifts the finger.</summary>
+    static void Walk(string path, float seconds)
+    {
+        GameObject target = Find(path);
+        PLPUnitController unit = UnityEngine.Object.FindObjectOfType<PLPUnitController>();
+        if (target == null || unit == null) { if (unit == null) Console.WriteLine("? no unit to walk"); return; }
+        Vector2 origin = new Vector2(200f, 150f);
+        EventSystem.SimulatePointerExit();
+        Input.SetTouch(0, origin);
+        Frames(1);
+        for (float t = 0f; t < seconds && target != null && unit != null && unit.gameObject.activeInHierarchy && Camera.main != null; t += FrameStep)
+        {
+            Vector3 d = target.transform.position - unit.transform.position;
+            d.y = 0f;
+            if (d.magnitude < 0.15f) break;
+            Vector3 stick = Quaternion.Euler(0f, -Camera.main.transform.eulerAngles.y, 0f) * d.normalized;
+            Input.SetTouch(0, origin + new Vector2(stick.x, stick.z) * 100f);
+            Frames(1);
+        }
+        Input.EndTouch(0);
         Frames(1);
     }
 

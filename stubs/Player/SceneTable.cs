@@ -88,20 +88,24 @@ public static class SceneTable
                 battleCam.monsterLayer = LayerMask.GetMask("Enemy");
                 battleCam.uiLayer = LayerMask.GetMask("UI");
                 Child(root, "BattleCaptrue", typeof(BattleCaptrue));
-                // The battle UI is a root of the level (its panels hide themselves), so the start
-                // menu's button keeps the BattleStart layer; its canvas is itself (DamageSet, HPSet).
+                // The battle UI stands beside BattleScene (its panels hide themselves), so the
+                // re-layering of BattleScene leaves the start menu's button on the BattleStart layer;
+                // its canvas is itself (DamageSet, HPSet). It goes with the level into the container
+                // that shows it and that an exploration keeps through its floors' loads.
                 GameObject ui = Engine.NewSceneObject("BattleCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(BattleUIContoller));
                 ui.GetComponent<BattleUIContoller>().canvas = (RectTransform)ui.transform;
+                GameObject container = GameObject.Find("/battleSceneContainer");
+                if (container != null) ui.transform.SetParent(container.transform, false);
                 break;
             case "MapleTown":
             case "EmberPort":
                 // A city scene: its markers and portals stand under "Misc", its NPCs beside them.
                 Engine.NewSceneObject("Misc");
+                CityGround();
                 CityNpcs(scene);
                 break;
             default:
-                // A floor scene: its markers and portals stand under "Misc".
-                Engine.NewSceneObject("Misc");
+                Floor(scene);
                 break;
         }
     }
@@ -109,11 +113,56 @@ public static class SceneTable
     /// <summary>Shapes of missing prefabs that the code indexes by child (the HUD's three team slots).</summary>
     public static void Prefab(string path, GameObject prefab)
     {
-        switch (path.Substring(path.LastIndexOf('/') + 1))
+        string name = path.Substring(path.LastIndexOf('/') + 1);
+        if (path.StartsWith("TerrainField/world_"))
+        {
+            // A world terrain piece is solid ground that the unit lands on.
+            prefab.layer = LayerMask.NameToLayer("Terrain");
+            prefab.AddComponent<BoxCollider>();
+        }
+        if (path.StartsWith("BattleUnit/"))
+        {
+            // A pet model stands on its feet in its capsule.
+            CapsuleCollider capsule = prefab.GetComponent<CapsuleCollider>();
+            capsule.center = new Vector3(0f, 0.8f, 0f);
+            capsule.height = 1.6f;
+        }
+        // A floor's traps, springs and pick-ups, the grave and the board's map point are met through a trigger.
+        if (name.StartsWith("ExplorTrap_") || name == "point_grave" || name == "mappoint" || name == "Guide_MoveTarget")
+            prefab.AddComponent<SphereCollider>().isTrigger = true;
+        switch (name)
         {
             case "Panel_Joystick":
-                // The joystick panel carries its controller, with the reach its code names (100 px).
+                // The joystick panel carries its controller, with the reach its code names (100 px),
+                // and the arrow that shows it.
                 prefab.AddComponent<ZENTATROJoystickController>().offsetRange = 100f;
+                prefab.GetComponent<ZENTATROJoystickArrow>().zentatroJoystickController = prefab.GetComponent<ZENTATROJoystickController>();
+                break;
+            case "point_grave":
+                prefab.AddComponent<ExplorGravePoint>();
+                break;
+            case "mappoint":
+                prefab.AddComponent<ExplorMapPoint>();
+                prefab.transform.FindChild("enter").gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                break;
+            case "ExplorTrap_RecoveryHMP":
+                prefab.transform.FindChild("fx").gameObject.AddComponent<ParticleSystem>(); // its magic circle
+                break;
+            case "PanelExplor_Grave":
+                // The cell templates are the first child of each grid.
+                PanelExplor_Grave grave = prefab.GetComponent<PanelExplor_Grave>();
+                grave.graveIns.SetParent(grave.graveRoot);
+                grave.graveIns.SetSiblingIndex(0);
+                grave.bagIns.SetParent(grave.bagRoot);
+                grave.bagIns.SetSiblingIndex(0);
+                break;
+            case "PanelPublic_TeamConfig":
+                // The pet page's skill icons carry their buttons.
+                for (int i = 0; i < 4; i++) prefab.transform.FindChild("root/Area_Page1/skillArea/" + i).gameObject.AddComponent<UISkillButton>();
+                break;
+            case "camerafllow":
+                // The story's follow camera: the city camera looks at it until it goes.
+                prefab.AddComponent<FX_CameraFllow>();
                 break;
             case "PanelPublic_StorageOperate_exec":
                 // Nothing is picked in the prefab yet.
@@ -147,8 +196,12 @@ public static class SceneTable
                 prefab.transform.FindChild("itemInsMain").SetParent(prefab.transform.FindChild("root/page_item/Area_item/grid"), false);
                 break;
             case "PanelBattle_StartMenu":
-                // The start button is a collider that the menu raycasts on the BattleStart layer.
-                GameObject button = prefab.transform.FindChild("button").gameObject;
+                // The start button is a collider in front of the menu's own camera, which the menu
+                // raycasts on the BattleStart layer.
+                PanelBattle_StartMenu menu = prefab.GetComponent<PanelBattle_StartMenu>();
+                menu.startCa = prefab.transform.FindChild("Camera").gameObject.AddComponent<Camera>();
+                GameObject button = prefab.transform.FindChild("Camera/button").gameObject;
+                button.transform.localPosition = new Vector3(2f, 1f, 5f); // up to the right, off the field
                 button.AddComponent<BoxCollider>();
                 button.layer = LayerMask.NameToLayer("BattleStart");
                 break;
@@ -158,8 +211,77 @@ public static class SceneTable
                 GameObject face = prefab.transform.FindChild("playercamera").gameObject;
                 face.AddComponent<Camera>();
                 face.AddComponent<Camera2Face>().player = prefab.transform;
+                // The unit is the player; its ground sensor CF is a small trigger box at its feet.
+                prefab.tag = "Player";
+                BoxCollider sensor = prefab.transform.FindChild("CF").gameObject.AddComponent<BoxCollider>();
+                sensor.isTrigger = true;
+                sensor.size = Vector3.one * 0.3f;
                 break;
         }
+    }
+
+    /// <summary>A city scene's ground: ten by ten field pieces of 4 x 4 (tops at y 0) on the Terrain
+    /// layer, around the point where a new game sets the unit down (the camera target, 0, 1, -10).</summary>
+    static void CityGround()
+    {
+        GameObject ground = Engine.NewSceneObject("Ground");
+        for (int x = 0; x < 10; x++)
+            for (int z = 0; z < 10; z++)
+            {
+                GameObject piece = Child(ground, "ground_" + x + "_" + z, typeof(BoxCollider), typeof(PLPFieldFrag));
+                piece.layer = LayerMask.NameToLayer("Terrain");
+                piece.transform.position = new Vector3(x * 4 - 20, -0.5f, z * 4 - 30);
+                piece.GetComponent<BoxCollider>().size = new Vector3(4f, 1f, 4f);
+                PLPFieldFrag frag = piece.GetComponent<PLPFieldFrag>();
+                frag.x = x;
+                frag.z = z;
+            }
+    }
+
+    /// <summary>A floor scene (Forest1-3, Cave1-3): 16 x 16 unit tiles (tops at y 0) on the Terrain
+    /// layer, where enemies and the boss stand from x 12 on and traps, springs and pick-ups on x 5..9;
+    /// under Misc the portals 1..3 at x 0, z 2 / 8 / 14 facing east and a board, and on the woods'
+    /// floors the mystery portal to the area that Mossy Woods connects. Cave1 holds a pick box
+    /// and a warning board.</summary>
+    static void Floor(string scene)
+    {
+        GameObject field = Engine.NewSceneObject("Field");
+        for (int x = 0; x < 16; x++)
+            for (int z = 0; z < 16; z++)
+            {
+                GameObject tile = Child(field, "grass_field_grass_01 (" + (x * 16 + z) + ")", typeof(BoxCollider), typeof(ExplorFieldFrag));
+                tile.layer = LayerMask.NameToLayer("Terrain");
+                tile.transform.position = new Vector3(x, 0f, z);
+                tile.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f);
+                ExplorFieldFrag frag = tile.GetComponent<ExplorFieldFrag>();
+                frag.obj = null; // nothing stands on it yet
+                frag.canMove = true;
+                frag.canEnmey = frag.canBoss = x >= 12;
+                frag.canTrap = frag.canRecover = frag.canPick = x >= 5 && x <= 9;
+            }
+        GameObject misc = Engine.NewSceneObject("Misc");
+        for (int i = 1; i <= 3; i++) Point(misc, "Point_Teleport_" + i, new Vector3(0f, 0.5f, 6 * i - 4));
+        Point(misc, "Point_board_1", new Vector3(3f, 0.5f, 15f));
+        if (scene.StartsWith("Forest")) Point(misc, "Point_Mystery_0", new Vector3(3f, 0.5f, 12f));
+        if (scene != "Cave1") return;
+        GameObject box = Engine.NewSceneObject("ExplorTrap_PickBox", typeof(SphereCollider), typeof(ExplorTrap_PickBox));
+        box.GetComponent<SphereCollider>().isTrigger = true;
+        box.transform.position = new Vector3(3f, 0f, 6f);
+        ExplorTrap_PickBox pick = box.GetComponent<ExplorTrap_PickBox>();
+        pick.floorId = 0; // the area's first floor
+        pick.itemId = new List<int> { 27999999, 27010000 };
+        pick.itemAmount = new List<int> { 50, 2 };
+        GameObject warning = Engine.NewSceneObject("ExplorTrap_WarningBoard", typeof(SphereCollider), typeof(ExplorTrap_WarningBoard));
+        warning.GetComponent<SphereCollider>().isTrigger = true;
+        warning.transform.position = new Vector3(3f, 0f, 10f);
+        warning.GetComponent<ExplorTrap_WarningBoard>().msg = "Lava below";
+    }
+
+    static void Point(GameObject misc, string name, Vector3 at)
+    {
+        GameObject point = Child(misc, name);
+        point.transform.position = at;
+        point.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
     }
 
     /// <summary>The NPCs that a city scene places (CityNPCController with its npcId).</summary>

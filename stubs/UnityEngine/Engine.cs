@@ -22,8 +22,8 @@ namespace UnityEngine
         static bool cloning;
         static int fillDepth;
         static List<Component> deferred;
-        /// <summary>The game's scripts that its code has added with AddComponent.</summary>
-        internal static readonly HashSet<Type> codeAddedScripts = new HashSet<Type>();
+        /// <summary>For each game assembly, the scripts that its code adds with AddComponent&lt;T&gt;.</summary>
+        static readonly Dictionary<Assembly, HashSet<Type>> codeAddedScripts = new Dictionary<Assembly, HashSet<Type>>();
 
         /// <summary>The host's scene table: called with a scene's name after its blank contents are made.</summary>
         public static Action<string> SceneBuilder;
@@ -41,7 +41,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in roots.ToList()) DestroyNow(g);
             roots.Clear(); live.Clear(); destroyQueue.Clear(); timedDestroys.Clear(); invokes.Clear();
-            pendingLoads.Clear(); fixedAccumulator = 0f; codeAddedScripts.Clear();
+            pendingLoads.Clear(); fixedAccumulator = 0f;
             Time.Reset(); Input.Reset(); SceneManager.Reset(); Resources.Reset(); Physics.Reset();
         }
 
@@ -134,8 +134,27 @@ namespace UnityEngine
             if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
             // A game script that the code adds with AddComponent is not conjured on request, so a
             // check such as GetComponent<ShopGood>() != null on a placeholder answers as the prefab would.
-            if (codeAddedScripts.Contains(type)) return null;
+            if (CodeAddedScripts(type.Assembly).Contains(type)) return null;
             return AddComponent(go, type);
+        }
+
+        /// <summary>The scripts that an assembly's code adds with AddComponent&lt;T&gt;, read from the
+        /// generic method instances that it references, so the answer does not hang on call order.</summary>
+        static HashSet<Type> CodeAddedScripts(Assembly assembly)
+        {
+            HashSet<Type> set;
+            if (codeAddedScripts.TryGetValue(assembly, out set)) return set;
+            set = codeAddedScripts[assembly] = new HashSet<Type>();
+            for (int row = 1; ; row++)
+            {
+                MethodBase m;
+                try { m = assembly.ManifestModule.ResolveMethod(0x2B000000 | row); }
+                catch (ArgumentOutOfRangeException) { break; }
+                catch (ArgumentException) { continue; }   // an instance over a generic parameter
+                if (m.Name == "AddComponent" && m.DeclaringType == typeof(GameObject) && m.IsGenericMethod && m.GetGenericArguments()[0].Assembly == assembly)
+                    set.Add(m.GetGenericArguments()[0]);
+            }
+            return set;
         }
 
         internal static Transform NewPlaceholderChild(Transform parent, string name)
@@ -584,6 +603,8 @@ namespace UnityEngine
             sb.Append(new string(' ', depth * 2)).Append(g.name).Append(" [");
             sb.Append(string.Join(", ", g.components.Where(c => !(c is Transform) || c is RectTransform).Select(c => c.GetType().Name)));
             sb.Append("]");
+            // A world object shows where it stands (x, y, z).
+            if (!(g.transform is RectTransform)) sb.Append(" @").Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", g.transform.position.x, g.transform.position.y, g.transform.position.z));
             foreach (Component c in g.components)
             {
                 PropertyInfo p = c.GetType().Name == "Text" ? c.GetType().GetProperty("text") : null;

@@ -76,8 +76,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
-            // A game script the code adds itself is one its prefabs don't carry (see AddForPlaceholder).
-            if (type.Assembly != typeof(GameObject).Assembly) Engine.codeAddedScripts.Add(type);
             return Engine.AddComponent(this, type, type.Assembly != typeof(GameObject).Assembly);
         }
 
