@@ -395,7 +395,7 @@ public class BattleSceneManager : MonoBehaviour {
             PLPGameContainer.Instance.gameSaveData.SaveData_Player();
             // The unit data is rebuilt by pointtype: a normal point (0) passes 0 for the enemy
             // scaling, a boss point (1) passes 1 for the boss multipliers, and an elite point (2)
-            // passes 2, which keeps the plain levelled stats; any other type keeps the first build.
+            // passes 2 for the elite multipliers; any other type keeps the first build.
             switch (currEnmeyPoint.pointtype)
             {
                 case 0:

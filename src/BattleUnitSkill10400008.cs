@@ -1,8 +1,8 @@
 /*
  * Applies the base skill's hit, then stuns targets that already carry a buff with bufType 0. For
  * each target it scans BattleUnitBuffManager.unitBuffs and stops at the first match. Only then
- * does it attach a BattleUnitBuff10000016, timed by SkillParam[Level][1]. The
- * BattleUnitBuff10400008 class below sets its owner's battleUnitBction.isStop and shows a status
+ * does it attach a BattleUnitBuff10400008, timed by SkillParam[Level][1]. That class, below,
+ * sets its owner's battleUnitBction.isStop and shows a status
  * icon when it begins. BufEnd clears the flag, removes the effect and destroys the component, and
  * cancelling takes the same path.
  */

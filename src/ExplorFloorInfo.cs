@@ -279,9 +279,10 @@ public class PLPGameSaveData : MonoBehaviour
 
     public void SaveData_ALL()
     {
-        // Saves the container's floors, teleports and enemy points, then the player record.
+        // Saves the container's floors, teleports and enemy points, then the player record and pets.
         SaveData_Explor(PLPGameContainer.Instance.allfloor, PLPGameContainer.Instance.allteleport, PLPGameContainer.Instance.allFloorEnemy);
         SaveData_Player();
+        SaveData_Pet();
     }
 
     public void SaveData_World(List<PLPWorldAreaData> data)

@@ -67,7 +67,7 @@ public class MainCityUIPanelShop : MonoBehaviour {
 	/// </summary>
 	public List<PLPPetData> petstorageShow = new List<PLPPetData>();	// 可出售宠物
 	/// <summary>
-	/// Ids of the pets marked for sale; it is rebuilt empty on every FillPet.
+	/// petstorageShow indexes of the pets marked for sale; it is rebuilt empty on every FillPet.
 	/// </summary>
 	public List<int> petstorageSell = new List<int>();	// 出售名单
 
@@ -314,8 +314,8 @@ public class MainCityUIPanelShop : MonoBehaviour {
 
 
 	/// <summary>
-	/// Plays the coin effect and credits the gold only at the end, after about half a second, so
-	/// the displayed gold starts rolling once the coin has landed.
+	/// Plays the coin effect and credits and saves the gold only at the end, after about half a
+	/// second, so the displayed gold starts rolling once the coin has landed.
 	/// </summary>
 	IEnumerator SellItemAni(int price,int oldinex){
 		FX_UIImage_ClickScale.ShowFx (transform.FindChild ("root/itemshop/sellbg").GetComponent<Image> ());
@@ -349,6 +349,7 @@ public class MainCityUIPanelShop : MonoBehaviour {
 
 		// Only the real gold changes here; Update then rolls the displayed value up to it.
 		PLPGameContainer.Instance.plpPlayerData.goldNum += price;
+		PLPGameContainer.Instance.gameSaveData.SaveData_Player ();
 	}
 
 	/// <summary>
@@ -667,11 +668,11 @@ public class MainCityUIPanelShop : MonoBehaviour {
 		// pet to the sale list or removes it, and petsellgold is kept as a running total.
 		if (o.transform.FindChild ("ok").gameObject.activeSelf) {
 			o.transform.FindChild ("ok").gameObject.SetActive (false);
-			petstorageSell.Remove (petstorageShow [index].Id);
+			petstorageSell.Remove (index);
 			petsellgold -= PLPFunctionContainer.GetPetPrice (petstorageShow[index].Level, petstorageShow[index].Rarity);
 		} else {
 			o.transform.FindChild ("ok").gameObject.SetActive (true);
-			petstorageSell.Add (petstorageShow [index].Id);
+			petstorageSell.Add (index);
 			petsellgold += PLPFunctionContainer.GetPetPrice (petstorageShow[index].Level, petstorageShow[index].Rarity);
 		}
 
@@ -691,10 +692,9 @@ public class MainCityUIPanelShop : MonoBehaviour {
 
 	public void ClickSellPetYes(GameObject o){
 		for (int i = 0; i < petstorageSell.Count; i++) {
-			// Removes the first storage entry whose Id matches and stops, so each marked id
-			// removes one pet at most.
+			// Removes the storage entry that is the marked pet itself and stops.
 			for (int j = 0; j < PLPGameContainer.Instance.plpPlayerData.petsStorage.Count; j++) {
-				if (petstorageSell [i] == PLPGameContainer.Instance.plpPlayerData.petsStorage [j].Id) {
+				if (petstorageShow [petstorageSell [i]] == PLPGameContainer.Instance.plpPlayerData.petsStorage [j]) {
 					PLPGameContainer.Instance.plpPlayerData.petsStorage.RemoveAt (j);
 					break;
 				}

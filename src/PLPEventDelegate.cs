@@ -1,5 +1,6 @@
 /*
- * An empty MonoBehaviour; its Start and Update do nothing.
+ * The game's shared callback delegate types, and an empty MonoBehaviour whose Start and Update
+ * do nothing.
  */
 using UnityEngine;
 

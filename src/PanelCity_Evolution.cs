@@ -1131,6 +1131,8 @@ public class PanelCity_Evolution : MonoBehaviour
         int pindex = PLPGameContainer.Instance.plpPlayerData.petsStorage.IndexOf(currPetData);
         PLPGameContainer.Instance.plpPlayerData.petsStorage.RemoveAt(pindex);
         PLPGameContainer.Instance.plpPlayerData.petsStorage.Insert(pindex, temppet);
+        PLPGameContainer.Instance.gameSaveData.SaveData_Petstorage();
+        PLPGameContainer.Instance.gameSaveData.SaveData_Player();
         // ClickFilter_all rebuilds the grid while storageSelect still holds the old index, so no
         // icon is auto-selected; the details are then cleared and storageSelect reset, leaving no
         // pet selected.
@@ -1182,6 +1184,7 @@ public class PanelCity_Evolution : MonoBehaviour
         txtEvolveRate.text = "0%";
         page_item.FindChild("but_itemmain/Text").GetComponent<Text>().text = PLPTextContainer.GetText("00004304");
         page_item.FindChild("but_itemsec/Text").GetComponent<Text>().text = PLPTextContainer.GetText("00004305");
+        PLPGameContainer.Instance.gameSaveData.SaveData_Player();
         isplaying = false;
     }
 

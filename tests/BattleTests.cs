@@ -188,18 +188,6 @@ public class BattleTests
         Assert.Empty(Game.Errors());
     }
 
-    [Fact]
-    public void SkipEndsTheActingUnitsRound()
-    {
-        Open();
-        Begin();
-        PetsRound();
-        Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
-        Assert.Equal(BattleUnitStatus.Wait, Pet.sta);
-        Assert.Equal(1, Pet.roundCount);
-        Assert.Empty(Game.Errors());
-    }
-
     static void GiveBalls(int n)
     {
         var item = new PLPItemData();
@@ -308,10 +296,11 @@ public class BattleTests
         BattleUnitDamage crit = phys.BattleUnitDamage(d.gameObject, 1, 100);
         Assert.Equal(1, crit.Type);
         Assert.Equal((int)(p * p / (p + d.DefPnow) * 1.5f), crit.Num);
-        a.Critnow = 0; a.HitRate = 0;
-        BattleUnitDamage miss = phys.BattleUnitDamage(d.gameObject, 1, 100);
-        Assert.True(miss.isAvoid || miss.Num > 0);
-        Assert.True(miss.Num == 0 == miss.isAvoid);
+        Assert.False(hit.isAvoid || crit.isAvoid);
+        a.Critnow = 0; a.HitRate = 0;   // the hit chance falls to its floor
+        var rolls = Enumerable.Range(0, 100).Select(i => phys.BattleUnitDamage(d.gameObject, 1, 100)).ToList();
+        Assert.All(rolls, r => Assert.Equal(r.isAvoid ? 0 : hit.Num, r.Num));
+        Assert.InRange(rolls.Count(r => r.isAvoid), 50, 90);
         // Nature: a fire skill onto wood adds a fifth; a magic skill reads AckM and DefM.
         BattleUnitController fire = d, wood = a;
         BattleUnitSkillBase ember = fire.battleUnitSkillBases[1];
@@ -365,20 +354,26 @@ public class BattleTests
     }
 
     [Fact]
-    public void ABarFillsInThirtyLessATenthOfBctionSeconds()
+    public void AFasterBarGivesItsUnitMoreRounds()
     {
         Open();
-        BattleUnitBction bar = Pet.battleUnitBction;
-        bar.ReSetBction();
+        Begin();
+        PetsRound();   // every bar waits for this round: all start again from empty
         Pet.Bctionnow = 250;
-        Assert.False(bar.AddBction(4.9f));
-        Assert.True(bar.AddBction(0.1f));
-        bar.ReSetBction();
-        Pet.Bctionnow = 100;
-        Assert.False(bar.AddBction(19.9f));
-        Assert.True(bar.AddBction(0.1f));
-        bar.isBorn = true;
-        Assert.False(bar.AddBction(100f));
+        foreach (BattleUnitController e in Enemies) e.Bctionnow = 125;
+        foreach (BattleUnitController u in M.battleUnits) u.battleUnitBction.ReSetBction();
+        int[] rounds = Enemies.Select(e => e.roundCount).ToArray();
+        int petRounds = Pet.roundCount;
+        for (int i = 1; i <= 3; i++)   // the pet's rounds come at 5, 10 and 15 s of bar time
+        {
+            Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
+            Assert.Same(Pet, M.actionUnit);
+            Assert.Equal(petRounds + i, Pet.roundCount);
+        }
+        Assert.Equal(rounds, Enemies.Select(e => e.roundCount));
+        Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
+        Assert.Contains(M.actionUnit, Enemies);   // 17.5 s: the enemies' bars, before the pet's 20
+        Assert.Empty(Game.Errors());
     }
 
     [Fact]
@@ -387,13 +382,18 @@ public class BattleTests
         Open();
         Begin();
         BattleUnitController e = Enemies[0];
-        e.battleUnitData.ResCap = new List<int> { 0, 1000 };   // the roll needs more than 1000 at full HP
-        GiveBalls(1);
-        BattleCaptrue.Instance.captruePet = e;
-        BattleCaptrue.Instance.CaptureRoundStart();
-        Game.Wait(1.5f);
+        e.battleUnitData.ResCap = new List<int> { -1000, 1000 };   // the roll needs over 1000 at full HP, over -500 at a quarter
+        GiveBalls(2);
+        PetsRound();
+        Game.Play("send " + Role + " CaptureStart", "mouse " + At(e), "press", "release", "wait 1.5");
         Assert.NotEqual(BattleUnitStatus.Dead, e.sta);
-        Assert.DoesNotContain(Game.PlayerData.itemData, i => i.Id == 27000000);   // the ball is used all the same
+        Assert.Equal(1, Game.PlayerData.GetItemNumById(27000000));   // the ball is used all the same
+        PageConfirm.instance.ClickYes();
+        BattleSceneManager.HitEvent(new BattleUnitDamage((int)(e.HP * 0.75f), 0) { attacker = Pet.gameObject, behiter = e.gameObject });
+        PetsRound();
+        Game.Play("send " + Role + " CaptureStart", "mouse " + At(e), "press", "release", "wait 1.5");
+        Assert.Equal(BattleUnitStatus.Dead, e.sta);
+        Assert.Contains(Game.PlayerData.itemData, i => i.Id == e.battleUnitData.Egg);
         PageConfirm.instance.ClickYes();
         while (Game.PlayerData.itemData.Count < Game.PlayerData.itemLimit) GiveBalls(1);
         Game.Play("send " + Role + " CaptureStart");
@@ -407,12 +407,19 @@ public class BattleTests
         Open();
         Begin();
         PLPPetData pet = (PLPPetData)Pet.battleUnitData;
+        // A second team pet that stayed out of the battle: no survivor, so no share.
+        var bench = new PLPPetData();
+        bench.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002), 1);
+        Game.PlayerData.petsBattle.Add(bench);
+        Game.PlayerData.teamBattle[Game.PlayerData.teamIndex][1] = Game.PlayerData.petsBattle.Count - 1;
         int level = pet.Level;
-        M.totalExp = PLPFunctionContainer.ExpByLevel(pet.Level, pet.Rarity) * 3;
+        M.totalExp = PLPFunctionContainer.ExpByLevel(level, pet.Rarity) + PLPFunctionContainer.ExpByLevel(level + 1, pet.Rarity) - pet.petExp + 5;
         M.battleUnits.RemoveAll(u => u.tag != "Player");
         M.StartCoroutine(M.BattleEnd_Win());
         Game.Wait(1f);
-        Assert.True(pet.Level > level);
+        Assert.Equal(level + 2, pet.Level);   // the one pet that fought takes it all: two levels and 5 over
+        Assert.Equal(5, pet.petExp);
+        Assert.Equal(0, bench.petExp);
         Assert.Empty(Game.Errors());
     }
 

@@ -129,7 +129,7 @@ public class CityTests
     [Fact]
     public void Job3_SellingABagItemTakesItOutAndPaysItsSellPrice()
     {
-        Game.Boot();
+        string data = Game.Boot();
         Game.Play("send " + Dialog + " Click_Shop_HP", "wait 0.5", "click " + Goods + "[1]/root/buybut", "wait 0.5");
         int gold = P.goldNum;
         string slot = Shop + "itemshop/bagarea/mask/scroll/grid/0";
@@ -137,25 +137,31 @@ public class CityTests
         Assert.DoesNotContain(P.itemData, i => i.Id == 27010000);
         Assert.Equal(gold + 30, P.goldNum);
         Assert.Empty(Game.Errors());
+        Game.Boot(data: data); // a restart keeps the sale
+        Assert.Equal(gold + 30, P.goldNum);
+        Assert.DoesNotContain(P.itemData, i => i.Id == 27010000);
     }
 
     [Fact]
     public void Job4_PetShopSellsTheMarkedStoredPetsForTheirTotal()
     {
         string data = Game.Boot();
-        CheatPets(3);
+        CheatPets(2);
+        Game.Play("key LeftShift+Alpha1", "wait 0.2"); // a second pet of the first species, levelled
+        P.petsStorage[2].LevelUp(500);
         Game.Play("send " + Dialog + " Click_Shop_HP", "send Canvas/MainCityUIPanelShop(Clone) OpenPetShop", "wait 0.5");
         string grid = Shop + "petshop/pet/petarea/area/grid/";
-        PLPPetData a = P.petsStorage[0], b = P.petsStorage[2];
-        Game.Play("click " + grid + "0/sell", "click " + grid + "2/sell");
+        PLPPetData kept = P.petsStorage[0], a = P.petsStorage[1], b = P.petsStorage[2];
+        Game.Play("click " + grid + "1/sell", "click " + grid + "2/sell");
         int total = PLPFunctionContainer.GetPetPrice(a.Level, a.Rarity) + PLPFunctionContainer.GetPetPrice(b.Level, b.Rarity);
         Assert.Equal(total + "", Text(Shop + "petshop/pet/sellprice"));
         Game.Play("click " + Shop + "petshop/pet/butsell", "send Canvas/Page_Confirm(Clone) ClickYes", "wait 1");
-        Assert.Single(P.petsStorage);
-        Assert.DoesNotContain(a, P.petsStorage);
+        Assert.Same(kept, P.petsStorage.Single()); // the marked pet goes, not its species' first
         Assert.Equal(300 + total, P.goldNum);
-        Assert.Single((JArray)Saved(data, "petsstorage.txt"));
         Assert.Empty(Game.Errors());
+        Game.Boot(data: data); // a restart keeps the sale
+        Assert.Equal(300 + total, P.goldNum);
+        Assert.Equal(1, P.petsStorage.Single().Level);
     }
 
     [Fact]
@@ -203,7 +209,7 @@ public class CityTests
         pet.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300024), 10);
         foreach (var s in pet.Skill) s[1] = PLPVersionContainer.Instance.GetBattleSkillDataById(s[0]).LevelLimit;
         P.AddPetData(pet);
-        P.AddItem(new PLPItemData(new System.Collections.Generic.List<int> { 27000002, 2 }));
+        P.AddItem(new PLPItemData(new System.Collections.Generic.List<int> { 27000002, 3 }));
         Game.Play("send " + Dialog + " Click_Evolve", "wait 0.5");
         Send<PanelCity_Evolution>("UseItem");
         var crystal = Object.FindObjectsOfType<PanelPublic_EvolutionItem>().Single(i => i.itemData.Id == 27000002);
@@ -215,8 +221,11 @@ public class CityTests
         Game.Wait(3);
         PLPPetData evolved = P.petsStorage.Single();
         Assert.Equal(12300025, evolved.Id);
-        Assert.DoesNotContain(P.itemData, i => i.Id == 27000002);
+        Assert.Equal(1, P.GetItemNumById(27000002));
         Assert.Empty(Game.Errors());
+        Game.Boot(data: data); // a restart keeps the new form and the crystal left
+        Assert.Equal(12300025, P.petsStorage.Single().Id);
+        Assert.Equal(1, P.GetItemNumById(27000002));
     }
 
     [Fact]
