@@ -244,8 +244,9 @@ public class PLPGameSaveData : MonoBehaviour
 
         if (!PLPResources.ExistFile("bookdata.txt"))  //是否是第一次游戏
         {
-            // The collection book starts as an empty JSON list.
+            // The collection book starts with the starter pet's kind.
             List<PLPBookItemDataEntity> bookdata = new List<PLPBookItemDataEntity>();
+            bookdata.Add(new PLPBookItemDataEntity(new PLPBookItemData { Id = 1000, itemValue = new List<int> { 12300024 }, finishAmount = 1 }));
             PLPResources.WriteText2Disc(Newtonsoft.Json.JsonConvert.SerializeObject(bookdata), "bookdata.txt");
 
         }

@@ -931,11 +931,13 @@ public class PLPPlayerData : MonoBehaviour
     }
 
     /// <summary>
-    /// New pets go to storage; callers check StorageMax and save storage themselves.
+    /// New pets go to storage and their kind into the collection book; callers check StorageMax
+    /// and save storage themselves.
     /// </summary>
     public void AddPetData(PLPPetData data)
     {
         petsStorage.Add(data);
+        PLPGameContainer.Instance.AddBookData_CollectPet(data.Id);
     }
 
     /// <summary>

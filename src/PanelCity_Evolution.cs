@@ -1131,6 +1131,7 @@ public class PanelCity_Evolution : MonoBehaviour
         int pindex = PLPGameContainer.Instance.plpPlayerData.petsStorage.IndexOf(currPetData);
         PLPGameContainer.Instance.plpPlayerData.petsStorage.RemoveAt(pindex);
         PLPGameContainer.Instance.plpPlayerData.petsStorage.Insert(pindex, temppet);
+        PLPGameContainer.Instance.AddBookData_CollectPet(temppet.Id);
         PLPGameContainer.Instance.gameSaveData.SaveData_Petstorage();
         PLPGameContainer.Instance.gameSaveData.SaveData_Player();
         // ClickFilter_all rebuilds the grid while storageSelect still holds the old index, so no

@@ -332,13 +332,14 @@ public class CityTests
     public void Job12_SettingsShowTheBooksProgressAndSwapTheirOnOffButtons()
     {
         Game.Boot();
-        PLPGameContainer.Instance.AddBookData_CollectPet(12300002);
-        PLPGameContainer.Instance.AddBookData_CollectPet(12300024);
+        CheatPets(3);
+        Game.Play("key LeftShift+Alpha1", "wait 0.2");   // a kind owned twice counts once
+        int kinds = P.petsBattle.Concat(P.petsStorage).Select(p => p.Id).Distinct().Count();
         PLPGameContainer.Instance.AddBookData_ExplorClear(14000000);
         int areas = PLPVersionContainer.Instance.PLPExplorAreaData.Count(a => a.Id < 14900000);
         Game.Play("send Canvas/PanelCity_Main(Clone) OpenSetting", "wait 0.5");
         string page = "Canvas/PanelPublic_Setting(Clone)/root/";
-        Assert.Equal("2/" + PLPVersionContainer.Instance.PLPUnitData.Count, Text(page + "page1/mask/scroll/grid/shoujipet/jindu"));
+        Assert.Equal(kinds + "/" + PLPVersionContainer.Instance.PLPUnitData.Count, Text(page + "page1/mask/scroll/grid/shoujipet/jindu"));
         Assert.Equal((1f / areas).ToString("0%"), Text(page + "page1/mask/scroll/grid/sousuo/jindu"));
         GameObject on = Game.Find(page + "page2/yinyue/on"), off = Game.Find(page + "page2/yinyue/off");
         Game.Play("click " + page + "page2/yinyue/on");

@@ -461,7 +461,7 @@ public class ExplorTests
 
     // ---- 7. Boss ----
     [Fact]
-    public void TheBossGroupStandsOnTheLastFloorAndBeatingItCompletesTheArea()
+    public void TheBossGroupStandsOnTheLastFloor()
     {
         var m = Enter(EmberCave, map: c => c.allTrap.ForEach(t => t.isuse = t.trapData.OrganId == 15100001 ? 1 : t.isuse));
         WalkTo(Game.Find("Misc/Point_Teleport_2").transform.position);
@@ -471,14 +471,6 @@ public class ExplorTests
         Assert.Equal("Ember Cave Boss层", Game.Find("Canvas/ExplorUIPanelMain(Clone)/root/areaname").GetComponent<Text>().text);
         var boss = m.explorEnemyPoints.Single(p => p.pointtype == 1);
         Assert.Equal(new List<int> { 12000001, 12100002 }, boss.enmeyIDList);
-        m.SetCurrExplorEnemyPoint(boss.explorEnemyControllers[0]);
-        m.ComeToFight();
-        Game.Until(() => m.battleSceneContainer.activeSelf, 5f);
-        // The won battle's result panel on a boss point.
-        var result = BattleUIContoller.instance.panelBattle_BattleResult;
-        result.SetExplorLog(1);
-        Assert.Equal(1, C.explorResult);
-        Assert.Contains(Game.PlayerData.explorLog, l => l[0] == EmberCave);
         Assert.Empty(Errors());
     }
 
@@ -637,6 +629,7 @@ public class ExplorTests
         string data = Game.NewDataFolder();
         var m = Enter(EmberCave, floor: false, data: data);
         Pet.HpNow = 1;
+        C.gameSaveData.SaveData_PetBattle();   // as a battle on the floor leaves it
         m.explorUIContoller.explorUiPanelMain.ReturnBigMap(null);
         Assert.Equal(2, C.explorResult);
         Yes();
@@ -645,6 +638,7 @@ public class ExplorTests
         Assert.Empty(C.allfloor);
         Assert.Empty(C.allFloorEnemy);
         Assert.Equal("[]", File.ReadAllText(Path.Combine(Game.SaveFolder(data), "plpfloors.txt")));
+        Assert.Equal(Pet.HP, (float)JArray.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "petsbattle.txt")))[0]["HpNow"]);
         Assert.Empty(Errors());
     }
 

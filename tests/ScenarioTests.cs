@@ -208,38 +208,40 @@ public class ScenarioTests
     {
         Game.Boot();
         PLPScenarioContainer c = Container;
-        Func<string, bool> judge = s => c.ScenarioCondition_Judge(s.Split(',').ToList());
-        c.ClearCondition(); c.npcId = 10000099;
-        Assert.True(judge("1,10000099,9999-01-01 00:00:00,9999-01-01 23:59:59"));
-        Assert.False(judge("1,10000099,9999-01-01 12:00:00,9999-01-01 13:00:00"));
-        Assert.False(judge("1,10000098,9999-01-01 00:00:00,9999-01-01 23:59:59"));
-        c.ClearCondition(); c.explorId = City; c.sceneIndex = 2;
-        Assert.True(judge("4,14900001,2"));
-        Assert.False(judge("4,14900001,1"));
-        Assert.False(judge("4,14000001,2"));
-        c.ClearCondition(); c.explorId = City; c.enemyId = new List<int> { 12300002 };
-        Assert.True(judge("3,14900001,12300002") && judge("7,14900001,12300002"));
-        Assert.False(judge("3,14900001,12100001") || judge("7,14000001,12300002"));
-        c.playerId = new List<int> { 12300024 };
-        Assert.True(judge("8,12300024"));
-        Assert.False(judge("8,12300002"));
         PLPTaskData task = PLPGameContainer.Instance.plpTaskData[0];
         task.State = 0;
-        Assert.False(judge("9," + task.Id));
-        task.State = 1;
-        Assert.True(judge("9," + task.Id));
-        Assert.False(judge("0,1"));
-
-        // The triggers raise only rows whose conditions are all of their type.
-        Row(99000002, 0, 903, "9," + task.Id, "Task done!");
-        Row(99000003, 0, 904, "8,12300024;9," + task.Id, "Mixed.");
-        c.ScenarioCondition_StartBattlePlayerPet(new List<int> { 12300024 });
-        Assert.NotEqual(99000003, c.runingScenario.TalkId);
+        // A row of each type a trigger raises; the trigger with another argument raises none.
+        Row(99000001, 0, 901, "1,10000099,9999-01-01 00:00:00,9999-01-01 23:59:59", "Hello.");
+        Row(99000002, 0, 902, "1,10000098,9999-01-01 12:00:00,9999-01-01 13:00:00", "Noon only.");
+        Row(99000003, 0, 903, "4,14000001,2", "Entered.");
+        Row(99000004, 0, 904, "3,14000001,12300002", "Beaten.");
+        Row(99000005, 0, 905, "7,14000001,12100001", "Met.");
+        Row(99000006, 0, 906, "8,12300024", "Led.");
+        Row(99000007, 0, 907, "9," + task.Id, "Task done!");
+        Row(99000008, 0, 908, "8,12300002;9," + task.Id, "Mixed.");
+        PLPScenarioData before = c.runingScenario;
+        c.ScenarioCondition_ClickNpc(10000098);   // outside its hours
+        c.ScenarioCondition_EnterExplor(14000001, 1);
+        c.ScenarioCondition_OutBattle(14000001, new List<int> { 12100001 });
+        c.ScenarioCondition_StartBattle(14000002, new List<int> { 12100001 });
+        c.ScenarioCondition_StartBattlePlayerPet(new List<int> { 12300002 });
         c.ScenarioCondition_TaskComplete();
-        Assert.Equal(99000002, c.runingScenario.TalkId);
-        c.ScenarioCondition_OutBattle(14000001, new List<int> { 12300002 });
-        c.ScenarioCondition_EnterExplor(City, 2);
-        Assert.Equal(99000002, c.runingScenario.TalkId);
+        task.State = 1;
+        c.ScenarioCondition_StartBattlePlayerPet(new List<int> { 12300002 });   // the mixed row needs every condition of type 8
+        Assert.Same(before, c.runingScenario);
+        Func<Action, int> raised = trigger => { trigger(); return c.runingScenario.TalkId; };
+        Assert.Equal(99000001, raised(() => c.ScenarioCondition_ClickNpc(10000099)));
+        Assert.Equal(99000003, raised(() => c.ScenarioCondition_EnterExplor(14000001, 2)));
+        Assert.Equal(99000004, raised(() => c.ScenarioCondition_OutBattle(14000001, new List<int> { 12300002 })));
+        Assert.Equal(99000005, raised(() => c.ScenarioCondition_StartBattle(14000001, new List<int> { 12100001 })));
+        Assert.Equal(99000006, raised(() => c.ScenarioCondition_StartBattlePlayerPet(new List<int> { 12300024 })));
+        Assert.Equal(99000007, raised(c.ScenarioCondition_TaskComplete));
+        // No trigger sets a pet or an amount: types 5 and 6 are judged from what is set.
+        Func<string, bool> judge = s => c.ScenarioCondition_Judge(s.Split(',').ToList());
+        c.ClearCondition(); c.npcId = 10000099; c.petId = 12300024; c.petAmount = 3;
+        Assert.True(judge("5,10000099,12300024") && judge("6,10000099,3") && judge("6,10000099,2"));
+        Assert.False(judge("5,10000099,12300002") || judge("5,10000098,12300024") || judge("6,10000099,4") || judge("6,10000098,3"));
+        Assert.False(judge("0,1"));
     }
 
     [Fact]
