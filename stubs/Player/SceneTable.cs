@@ -99,8 +99,14 @@ public static class SceneTable
                 break;
             case "MapleTown":
             case "EmberPort":
-                // A city scene: its markers and portals stand under "Misc", its NPCs beside them.
-                Engine.NewSceneObject("Misc");
+                // A city scene: its camera looks down at the town square, where a new game sets the
+                // unit down (the camera's target); the portal to the world map stands under "Misc",
+                // its NPCs beside them.
+                GameObject view = Engine.RootObjects.Last(r => r.name == "Main Camera");
+                view.transform.position = TownSquare + new Vector3(0f, 8f, -8f);
+                view.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+                Child(view, "target").transform.position = TownSquare;
+                Point(Engine.NewSceneObject("Misc"), "Point_Teleport_1", TownSquare + new Vector3(0f, 0f, -16f));
                 CityGround();
                 CityNpcs(scene);
                 break;
@@ -127,8 +133,9 @@ public static class SceneTable
             capsule.center = new Vector3(0f, 0.8f, 0f);
             capsule.height = 1.6f;
         }
-        // A floor's traps, springs and pick-ups, the grave and the board's map point are met through a trigger.
-        if (name.StartsWith("ExplorTrap_") || name == "point_grave" || name == "mappoint" || name == "Guide_MoveTarget")
+        // A floor's traps, springs and pick-ups, the grave, the board's map point, the story's guide
+        // marker and the city's portal are met through a trigger.
+        if (name.StartsWith("ExplorTrap_") || name == "point_grave" || name == "mappoint" || name == "Guide_MoveTarget" || name == "FX_scene_TeleportCity")
             prefab.AddComponent<SphereCollider>().isTrigger = true;
         switch (name)
         {
@@ -220,8 +227,11 @@ public static class SceneTable
         }
     }
 
+    /// <summary>The middle of a city scene.</summary>
+    static readonly Vector3 TownSquare = new Vector3(97f, 0f, 122f);
+
     /// <summary>A city scene's ground: ten by ten field pieces of 4 x 4 (tops at y 0) on the Terrain
-    /// layer, around the point where a new game sets the unit down (the camera target, 0, 1, -10).</summary>
+    /// layer around the town square.</summary>
     static void CityGround()
     {
         GameObject ground = Engine.NewSceneObject("Ground");
@@ -230,7 +240,7 @@ public static class SceneTable
             {
                 GameObject piece = Child(ground, "ground_" + x + "_" + z, typeof(BoxCollider), typeof(PLPFieldFrag));
                 piece.layer = LayerMask.NameToLayer("Terrain");
-                piece.transform.position = new Vector3(x * 4 - 20, -0.5f, z * 4 - 30);
+                piece.transform.position = TownSquare + new Vector3(x * 4 - 20, -0.5f, z * 4 - 20);
                 piece.GetComponent<BoxCollider>().size = new Vector3(4f, 1f, 4f);
                 PLPFieldFrag frag = piece.GetComponent<PLPFieldFrag>();
                 frag.x = x;
