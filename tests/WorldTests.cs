@@ -1,9 +1,8 @@
 // Issue 5: world map. A new game started on the map, its terrain streamed around the unit, the
 // areas' weather and popups as the unit lands on their pieces, entering an exploration area, going
 // home and the HUD buttons; then the rules of the map generation (fixed RoadMap and random maps).
-// The terrain pieces and the unit are blank placeholders and the joystick is a touch device, so the
-// tests that need the unit to land give the prefabs the colliders theirs carry (the pieces on the
-// Terrain layer, the unit's CF ground sensor) and set the unit down on a piece by hand.
+// The unit lands on the terrain pieces (solid ground on the Terrain layer, as the player's prefab
+// shapes give them); it is walked with the joystick or set down on a piece.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -122,7 +121,7 @@ public class WorldTests
         Assert.True(Panel.regionAni.GetBool("show"));
         Assert.Equal("Mossy Woods", Text("regionInfo/Text"));
         Assert.Null(Game.Find("WorldCamera/mainCa/weather/srcfx"));   // sunny has no screen effect
-        StepOn(5, 5);
+        Game.Play("walk WorldArea13000001/explorId14000003", "wait 0.3");   // over the road to the hills' cave
         Assert.Equal("Ember Hills", Text("root/areaname"));
         Assert.Equal(36000003, W.currworldAreaData.CurrWeatherData.Id);
         Assert.NotNull(Game.Find("WorldCamera/mainCa/weather/srcfx"));

@@ -73,7 +73,11 @@ public static class Player
             case "release": Input.SetMouseButton(0, false); Frames(1); break;
             case "touch": EventSystem.SimulatePointerExit(); Input.SetTouch(0, new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture))); Frames(1); break;
             case "untouch": Input.EndTouch(0); Frames(1); break;
-            case "walk": Walk(w[1], w.Length > 2 ? float.Parse(w[2], CultureInfo.InvariantCulture) : 10f); break;
+            case "walk":
+                float s;
+                bool timed = float.TryParse(w[w.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out s) && w.Length > 2;
+                Walk(timed ? arg.Substring(0, arg.LastIndexOf(' ')).Trim() : arg, timed ? s : 10f);
+                break;
             case "dump":
                 GameObject from = w.Length > 1 ? Find(arg) : null;
                 if (w.Length == 1 || from != null) Console.Write(Engine.Dump(from));
