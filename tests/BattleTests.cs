@@ -233,6 +233,10 @@ public class BattleTests
         Assert.False(CitySceneManager.Instance.battleSceneContainer.activeSelf);
         Assert.True(CitySceneManager.Instance.gameObject.activeSelf);
         Assert.False(CitySceneManager.Instance.SceneEnd);
+        // The episode's follow-up: its last talk completes index 4, kept for the next start.
+        Assert.Equal("Well fought! The town is safe again.", Game.Find(Dialog + "/root/page1/Text").GetComponent<Text>().text);
+        Game.Play("send " + Dialog + " HideClick " + Dialog + "/root/page1/mask/scroll/grid/0", "wait 1");
+        Assert.Contains(4, JObject.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "playerdata.txt")))["completeScenario"].Select(t => (int)t));
         Assert.Empty(Game.Errors());
     }
 
@@ -248,6 +252,9 @@ public class BattleTests
         Assert.True(Game.Find("battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone)").activeSelf);
         Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone) ClickQuit", "wait 2");
         Assert.True(CitySceneManager.Instance.gameObject.activeSelf);
+        Assert.Equal("They were too strong. Rest and try again.", Game.Find(Dialog + "/root/page1/Text").GetComponent<Text>().text);
+        Game.Play("send " + Dialog + " HideClick " + Dialog + "/root/page1/mask/scroll/grid/0", "wait 1");
+        Assert.DoesNotContain(4, Game.PlayerData.completeScenario);   // the episode comes again
         Assert.Empty(Game.Errors());
     }
 

@@ -112,12 +112,13 @@ public class ExplorBattleTests
         Assert.Empty(Game.Errors());
     }
 
-    /// <summary>The boss floor entered first, so the battle level (its BattleCanvas a root of that
-    /// scene) is loaded after it: a floor teleport's single scene load would destroy that UI.</summary>
+    /// <summary>The boss floor reached through two floor loads: the battle level, UI and all, is
+    /// kept in its container.</summary>
     [Fact]
     public void BeatingTheBossInABattleCompletesTheArea()
     {
-        var m = Enter(c => c.explorFloorEnter = c.explorFloorBoss);
+        var m = Enter(UseBossTrigger);
+        ToBossFloor();
         Assert.Equal("Cave3", m.floorInfo.sencename);
         ExplorEnemyPoint boss = Meet(m.explorEnemyPoints.Single(p => p.pointtype == 1));
         Assert.Equal(new List<int> { 12000001, 12100002 }, boss.enmeyIDList);
