@@ -165,6 +165,18 @@ public static class SceneTable
     /// <summary>The NPCs that a city scene places (CityNPCController with its npcId).</summary>
     static void CityNpcs(string scene)
     {
+        if (scene != HomeCityScene) return;
+        // The breeder where the hatching guide looks (12100111) and the rancher where the ranch
+        // guide looks (12100211), each with the "UI" child that its click tip follows.
+        int[] ids = { 10000024, 10000023 };
+        Vector3[] at = { new Vector3(96f, 0f, 130f), new Vector3(97f, 0f, 117.5f) };
+        for (int i = 0; i < ids.Length; i++)
+        {
+            GameObject npc = Engine.NewSceneObject("NPC_" + ids[i]);
+            npc.transform.position = at[i];
+            Child(npc, "UI");
+            npc.AddComponent<CityNPCController>().npcId = ids[i];
+        }
     }
 
     static void Ui(Type controller)
