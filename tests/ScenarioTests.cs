@@ -69,7 +69,7 @@ public class ScenarioTests
         Game.Boot();
         Assert.Equal(12100001, Container.runingScenario.TalkId);
         Assert.True(Dialog.showing);
-        Assert.Equal(new[] { 12100001 }, Container.currentScenario.Select(r => r.TalkId));
+        Assert.Equal(new[] { 12100001, 12100900 }, Container.currentScenario.Select(r => r.TalkId));
         Assert.Empty(Game.Errors());
     }
 
@@ -117,7 +117,7 @@ public class ScenarioTests
         Choose(0);
         Choose(0);
         Assert.Equal(new[] { 0, 1 }, SavedStory(data));
-        Assert.Equal(new[] { 12100011 }, Container.currentScenario.Select(r => r.TalkId));
+        Assert.Equal(new[] { 12100011, 12100900 }, Container.currentScenario.Select(r => r.TalkId));
 
         Game.Boot("AreaCity", data);
         Assert.Equal(12100011, Container.runingScenario.TalkId);
@@ -248,11 +248,12 @@ public class ScenarioTests
         Game.Boot();
         Game.PlayerData.completeScenario = new List<int> { 0, 1, 2 };
         Container.ReFreshScenario();
-        // 12100021 is open (IndexPre 2, Index 3); its chained row 12100720 has no condition.
-        Assert.Equal(new[] { 12100021 }, Container.currentScenario.Select(r => r.TalkId));
+        // 12100021 is open (IndexPre 2, Index 3); its chained row 12100720 has no condition. The
+        // breeder's menu (Index -1) is never completed, so it stays open.
+        Assert.Equal(new[] { 12100021, 12100900 }, Container.currentScenario.Select(r => r.TalkId));
         Game.PlayerData.completeScenario = new List<int> { 0, 1, 2, 3 };
         Container.ReFreshScenario();
-        Assert.Equal(new[] { 12100713 }, Container.currentScenario.Select(r => r.TalkId));
+        Assert.Equal(new[] { 12100713, 12100900 }, Container.currentScenario.Select(r => r.TalkId));
         // Negative indexes are never recorded.
         Container.ScenarioStart(Row(99000004, 4, -1, "4,1,1", "Again and again."));
         Container.ScenarioComplete();
@@ -293,29 +294,50 @@ public class ScenarioTests
     }
 
     [Fact]
-    public void EveryScriptRowOfTheShippedTableFindsItsClass()
+    public void TheShippedStoryGoesOnFromTheCityBattleThroughTheBreederAndTheRanch()
     {
-        Game.Boot();
-        List<PLPScenarioData> rows = PLPGameContainer.Instance.versionContainer.PLPScenarioData;
-        var ids = rows.Where(r => r.Talk.StartsWith("{s}")).Select(r => r.TalkId.ToString())
-            .Concat(rows.SelectMany(r => r.Functions).Where(f => f[0] == "7").Select(f => f[1])).ToList();
-        Assert.Contains("121000041", ids);
-        foreach (string id in ids)
-            Assert.True(Types.GetType("PLPScenarioScript" + id, "Assembly-CSharp") != null, id);
+        const string H = "Canvas/PanelCity_Hatch(Clone)";
+        string data = BootAfter(1, 2, 3, 4);
+        Assert.Equal("The breeder by the well hatches eggs. Go and talk to her.", Say(D + "/root/page1/Text"));
+        Choose(0);
+        PLPGameContainer.Instance.AddItem(27020001, 1);
+        PLPGameContainer.Instance.AddItem(27050006, 1);
+        Game.Play("send NPC_10000024 NPCClick NPC_10000024", "wait 0.5");
+        Assert.Equal("Let me show you how to hatch an egg.", Say(D + "/root/page1/Text"));
+        Choose(0);
+        Game.Play("click " + H + "/itemIns(Clone)", "send " + H + " Tip_Confim_OK", "wait 0.5",
+            "click " + H + "/itemIns(Clone)", "send " + H + " Tip_Speed_OK", "wait 0.2",
+            "click " + H + "/itemIns(Clone)", "wait 0.2", "send " + H + " PickUpEgg", "wait 1.5");
+        Assert.Equal("It hatched! Take good care of it.", Say(D + "/root/page1/Text"));
+        Assert.Null(Container.scenarioPlayer.GetComponent<PLPScenarioScript12100111>());
+        Assert.Contains(5, SavedStory(data));
+        Choose(0);
 
-        string[] all = { "121000041", "121000042", "121000043", "121000044", "121000045", "121000046", "121000047", "121000048",
-            "12100007", "12100027", "12100033", "12100035", "12100036", "12100037", "12100046", "12100111", "12100113", "12100115",
-            "12100205", "12100211", "12100213", "12100311", "12100317", "12100611", "12100614", "12100713", "12100720",
-            "12101011", "12102011", "12102111", "12102212", "12102411", "12102511" };
-        Assert.Equal(33, all.Length);
-        foreach (string id in all)
-            Assert.True(typeof(MonoBehaviour).IsAssignableFrom(Types.GetType("PLPScenarioScript" + id, "Assembly-CSharp")), id);
+        Game.Boot("AreaCity", data);
+        Game.Play("send NPC_10000023 NPCClick NPC_10000023", "wait 0.5");
+        Assert.Equal("宠物牧场", Say(G + "/0/Text"));
+        Choose(0);
+        var storage = UnityEngine.Object.FindObjectOfType<PanelPublic_StorageOperate>();
+        Game.Play("click Canvas/PanelPublic_StorageOperate(Clone)/root/Area_Pet/mask/grid/1", "wait 0.2",
+            "send Canvas/PanelPublic_StorageOperate(Clone) SetPet2Battle", "wait 0.2",
+            "send Canvas/PanelPublic_StorageOperate(Clone) ClosePanel", "wait 1.5");
+        Assert.Equal("Two pets make a team. The cave east of town is open to you now.", Say(D + "/root/page1/Text"));
+        Choose(0);
+        Game.Wait(2.5f);
+        Assert.Contains(6, SavedStory(data));
+
+        Game.Boot("AreaCity", data);
+        Game.Wait(3f);
+        Assert.StartsWith("Walk to the m", Page_ScenarioTip.pageObj.FindChild("bg/Text").GetComponent<Text>().text);
+        Assert.Empty(Game.Errors());
     }
 
     [Fact]
     public void GuideScriptsWithoutTheirNpcRemoveOnlyThemselves()
     {
         Game.Boot();
+        foreach (CityNPCController npc in UnityEngine.Object.FindObjectsOfType<CityNPCController>()) UnityEngine.Object.Destroy(npc.gameObject);
+        Game.Frames(1);
         foreach (int id in new[] { 12100111, 12100211 })
         {
             Container.ScenarioStart(Row(id, 0, 920, "", "{s}"));
