@@ -253,7 +253,8 @@ public class ScenarioTests
         Assert.Equal(new[] { 12100021, 12100900 }, Container.currentScenario.Select(r => r.TalkId));
         Game.PlayerData.completeScenario = new List<int> { 0, 1, 2, 3 };
         Container.ReFreshScenario();
-        Assert.Equal(new[] { 12100713, 12100900 }, Container.currentScenario.Select(r => r.TalkId));
+        // After the gift both the city battle and the first exploration episode are open.
+        Assert.Equal(new[] { 12100713, 12100900, 12100007 }, Container.currentScenario.Select(r => r.TalkId));
         // Negative indexes are never recorded.
         Container.ScenarioStart(Row(99000004, 4, -1, "4,1,1", "Again and again."));
         Container.ScenarioComplete();
