@@ -244,8 +244,9 @@ public class PLPGameSaveData : MonoBehaviour
 
         if (!PLPResources.ExistFile("bookdata.txt"))  //是否是第一次游戏
         {
-            // The collection book starts as an empty JSON list.
+            // The collection book starts with the starter pet's kind.
             List<PLPBookItemDataEntity> bookdata = new List<PLPBookItemDataEntity>();
+            bookdata.Add(new PLPBookItemDataEntity(new PLPBookItemData { Id = 1000, itemValue = new List<int> { 12300024 }, finishAmount = 1 }));
             PLPResources.WriteText2Disc(Newtonsoft.Json.JsonConvert.SerializeObject(bookdata), "bookdata.txt");
 
         }
@@ -279,9 +280,10 @@ public class PLPGameSaveData : MonoBehaviour
 
     public void SaveData_ALL()
     {
-        // Saves the container's floors, teleports and enemy points, then the player record.
+        // Saves the container's floors, teleports and enemy points, then the player record and pets.
         SaveData_Explor(PLPGameContainer.Instance.allfloor, PLPGameContainer.Instance.allteleport, PLPGameContainer.Instance.allFloorEnemy);
         SaveData_Player();
+        SaveData_Pet();
     }
 
     public void SaveData_World(List<PLPWorldAreaData> data)

@@ -11,7 +11,7 @@ using Xunit;
 public class BattleTests
 {
     const string Tile = "battleSceneContainer/BattleScene/BattleField/field";
-    const string Role = "BattleCanvas/PanelBattle_SelectRoleInfo(Clone)";
+    const string Role = "battleSceneContainer/BattleCanvas/PanelBattle_SelectRoleInfo(Clone)";
     const string Dialog = "Canvas/PanelCity_NPCDialog(Clone)";
     static BattleSceneManager M { get { return BattleSceneManager.Instance; } }
     static BattleUnitController Pet { get { return M.battleUnitsPlayer[0]; } }
@@ -26,14 +26,6 @@ public class BattleTests
         Game.PlayerData.completeScenario.AddRange(new[] { 1, 2, 3 });
         PLPGameContainer.Instance.gameSaveData.SaveData_Player();
         Game.Boot("AreaCity", data);
-        // The city floor under the unit (the battle start reads the cell it stands on).
-        CityUnitController unit = CitySceneManager.Instance.unit;
-        var floor = new GameObject("ground") { layer = LayerMask.NameToLayer("Terrain") };
-        floor.transform.position = unit.transform.position - new Vector3(0, 0.5f, 0);
-        floor.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
-        floor.AddComponent<PLPFieldFrag>();
-        unit.CF.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        Game.Wait(0.2f);
         Random.InitState(7);
         Game.Play("send " + Dialog + " HideClick " + Dialog + "/root/page1/mask/scroll/grid/0");
         Game.Until(() => M.battleUnitsPlayer.Count == 1 && Enemies.Count == 2 && Pet.battleUnitfragBase != null, 10f);
@@ -43,7 +35,7 @@ public class BattleTests
 
     static void Begin()
     {
-        Game.Play("mouse BattleCanvas/PanelBattle_StartMenu(Clone)/button", "press", "release");
+        Game.Play("mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release");
         Game.Until(() => M.initialized, 10f);
     }
 
@@ -73,7 +65,7 @@ public class BattleTests
             Assert.True(e.AckP < plain.AckP);   // a normal point's enemy hits softer
             Assert.Contains(e.Id, Game.PlayerData.petLog);
         }
-        Assert.True(Game.Find("BattleCanvas/PanelBattle_StartMenu(Clone)").activeSelf);
+        Assert.True(Game.Find("battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)").activeSelf);
         Assert.Contains(12100001, JObject.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "playerdata.txt")))["petLog"].Select(t => (int)t));
         Assert.Empty(Game.Errors());
     }
@@ -94,10 +86,10 @@ public class BattleTests
     public void ReleasingOnTheStartButtonBringsTheEnemiesInAndSelectsThePet()
     {
         Open();
-        Game.Play("mouse BattleCanvas/PanelBattle_StartMenu(Clone)/button", "press", "release", "frames 1");
+        Game.Play("mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release", "frames 1");
         Assert.True(BattleCaptrue.Instance.gamestart);
         Assert.False(M.battleUIContoller.panelBattle_StartMenu.gameObject.activeSelf);
-        Assert.True(Game.Find("BattleCanvas/PanelBattle_ButtonSetting(Clone)").activeSelf);
+        Assert.True(Game.Find("battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone)").activeSelf);
         Assert.Same(Pet, M.battleUIContoller.panelBattle_SelectRoleInfo.selectUnit);
         Assert.False(M.initialized);   // the enemies' entrance plays first
         Game.Until(() => M.initialized, 5f);
@@ -173,30 +165,18 @@ public class BattleTests
         Begin();
         BattleUnitController e = Enemies[0];
         Game.Until(() => e.roundCount > 0, 30f);   // its round ran without any input
-        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");
         Assert.Equal(2, M.battleSpeed);
         Assert.Equal(2f, Time.timeScale);
-        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed", "send BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed", "send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");
         Assert.Equal(1, M.battleSpeed);
-        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) AutoPlay");
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) AutoPlay");
         Assert.True(M.autoPlay);
         JObject config = JObject.Parse(File.ReadAllText(Directory.GetFiles(Game.SaveFolder(data), "plpConfig.txt").Single()));
         Assert.True((bool)config["battleAutoPlay"]);
         Assert.Equal(1, (int)config["battleSpeed"]);
         int rounds = Pet.roundCount;
         Game.Until(() => Pet.roundCount > rounds, 40f);   // the AI played the pet's round
-        Assert.Empty(Game.Errors());
-    }
-
-    [Fact]
-    public void SkipEndsTheActingUnitsRound()
-    {
-        Open();
-        Begin();
-        PetsRound();
-        Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
-        Assert.Equal(BattleUnitStatus.Wait, Pet.sta);
-        Assert.Equal(1, Pet.roundCount);
         Assert.Empty(Game.Errors());
     }
 
@@ -245,11 +225,11 @@ public class BattleTests
         Assert.Equal(hunger - 1, pet.HungerValue);
         Assert.True(pet.petExp == exp || pet.Level > 1);
         Assert.Contains(Game.PlayerData.killLog, k => k[0] == 12100001);
-        Assert.True(Game.Find("BattleCanvas/PanelBattle_BattleResult(Clone)").activeSelf);
-        Assert.Contains(Game.Find("BattleCanvas/PanelBattle_BattleResult(Clone)").GetComponentsInChildren<Text>(), t => t.text.Contains(pet.petName));
+        Assert.True(Game.Find("battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone)").activeSelf);
+        Assert.Contains(Game.Find("battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone)").GetComponentsInChildren<Text>(), t => t.text.Contains(pet.petName));
         JArray saved = JArray.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "petsbattle.txt")));
         Assert.Equal(pet.petExp, (int)saved[0]["petExp"]);
-        Game.Play("send BattleCanvas/PanelBattle_BattleResult(Clone) ClickBack2Explor", "wait 2");
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone) ClickBack2Explor", "wait 2");
         Assert.False(CitySceneManager.Instance.battleSceneContainer.activeSelf);
         Assert.True(CitySceneManager.Instance.gameObject.activeSelf);
         Assert.False(CitySceneManager.Instance.SceneEnd);
@@ -261,12 +241,12 @@ public class BattleTests
     {
         Open();
         Begin();
-        Game.Play("send BattleCanvas/PanelBattle_ButtonSetting(Clone) ResetBattle");
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) ResetBattle");
         PageConfirm.instance.ClickYes();
         Game.Wait(2f);
         Assert.Equal(2, M.battleResult);
-        Assert.True(Game.Find("BattleCanvas/PanelBattle_BattleResult(Clone)").activeSelf);
-        Game.Play("send BattleCanvas/PanelBattle_BattleResult(Clone) ClickQuit", "wait 2");
+        Assert.True(Game.Find("battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone)").activeSelf);
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone) ClickQuit", "wait 2");
         Assert.True(CitySceneManager.Instance.gameObject.activeSelf);
         Assert.Empty(Game.Errors());
     }
@@ -308,10 +288,11 @@ public class BattleTests
         BattleUnitDamage crit = phys.BattleUnitDamage(d.gameObject, 1, 100);
         Assert.Equal(1, crit.Type);
         Assert.Equal((int)(p * p / (p + d.DefPnow) * 1.5f), crit.Num);
-        a.Critnow = 0; a.HitRate = 0;
-        BattleUnitDamage miss = phys.BattleUnitDamage(d.gameObject, 1, 100);
-        Assert.True(miss.isAvoid || miss.Num > 0);
-        Assert.True(miss.Num == 0 == miss.isAvoid);
+        Assert.False(hit.isAvoid || crit.isAvoid);
+        a.Critnow = 0; a.HitRate = 0;   // the hit chance falls to its floor
+        var rolls = Enumerable.Range(0, 100).Select(i => phys.BattleUnitDamage(d.gameObject, 1, 100)).ToList();
+        Assert.All(rolls, r => Assert.Equal(r.isAvoid ? 0 : hit.Num, r.Num));
+        Assert.InRange(rolls.Count(r => r.isAvoid), 50, 90);
         // Nature: a fire skill onto wood adds a fifth; a magic skill reads AckM and DefM.
         BattleUnitController fire = d, wood = a;
         BattleUnitSkillBase ember = fire.battleUnitSkillBases[1];
@@ -365,20 +346,26 @@ public class BattleTests
     }
 
     [Fact]
-    public void ABarFillsInThirtyLessATenthOfBctionSeconds()
+    public void AFasterBarGivesItsUnitMoreRounds()
     {
         Open();
-        BattleUnitBction bar = Pet.battleUnitBction;
-        bar.ReSetBction();
+        Begin();
+        PetsRound();   // every bar waits for this round: all start again from empty
         Pet.Bctionnow = 250;
-        Assert.False(bar.AddBction(4.9f));
-        Assert.True(bar.AddBction(0.1f));
-        bar.ReSetBction();
-        Pet.Bctionnow = 100;
-        Assert.False(bar.AddBction(19.9f));
-        Assert.True(bar.AddBction(0.1f));
-        bar.isBorn = true;
-        Assert.False(bar.AddBction(100f));
+        foreach (BattleUnitController e in Enemies) e.Bctionnow = 125;
+        foreach (BattleUnitController u in M.battleUnits) u.battleUnitBction.ReSetBction();
+        int[] rounds = Enemies.Select(e => e.roundCount).ToArray();
+        int petRounds = Pet.roundCount;
+        for (int i = 1; i <= 3; i++)   // the pet's rounds come at 5, 10 and 15 s of bar time
+        {
+            Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
+            Assert.Same(Pet, M.actionUnit);
+            Assert.Equal(petRounds + i, Pet.roundCount);
+        }
+        Assert.Equal(rounds, Enemies.Select(e => e.roundCount));
+        Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
+        Assert.Contains(M.actionUnit, Enemies);   // 17.5 s: the enemies' bars, before the pet's 20
+        Assert.Empty(Game.Errors());
     }
 
     [Fact]
@@ -387,13 +374,18 @@ public class BattleTests
         Open();
         Begin();
         BattleUnitController e = Enemies[0];
-        e.battleUnitData.ResCap = new List<int> { 0, 1000 };   // the roll needs more than 1000 at full HP
-        GiveBalls(1);
-        BattleCaptrue.Instance.captruePet = e;
-        BattleCaptrue.Instance.CaptureRoundStart();
-        Game.Wait(1.5f);
+        e.battleUnitData.ResCap = new List<int> { -1000, 1000 };   // the roll needs over 1000 at full HP, over -500 at a quarter
+        GiveBalls(2);
+        PetsRound();
+        Game.Play("send " + Role + " CaptureStart", "mouse " + At(e), "press", "release", "wait 1.5");
         Assert.NotEqual(BattleUnitStatus.Dead, e.sta);
-        Assert.DoesNotContain(Game.PlayerData.itemData, i => i.Id == 27000000);   // the ball is used all the same
+        Assert.Equal(1, Game.PlayerData.GetItemNumById(27000000));   // the ball is used all the same
+        PageConfirm.instance.ClickYes();
+        BattleSceneManager.HitEvent(new BattleUnitDamage((int)(e.HP * 0.75f), 0) { attacker = Pet.gameObject, behiter = e.gameObject });
+        PetsRound();
+        Game.Play("send " + Role + " CaptureStart", "mouse " + At(e), "press", "release", "wait 1.5");
+        Assert.Equal(BattleUnitStatus.Dead, e.sta);
+        Assert.Contains(Game.PlayerData.itemData, i => i.Id == e.battleUnitData.Egg);
         PageConfirm.instance.ClickYes();
         while (Game.PlayerData.itemData.Count < Game.PlayerData.itemLimit) GiveBalls(1);
         Game.Play("send " + Role + " CaptureStart");
@@ -407,12 +399,19 @@ public class BattleTests
         Open();
         Begin();
         PLPPetData pet = (PLPPetData)Pet.battleUnitData;
+        // A second team pet that stayed out of the battle: no survivor, so no share.
+        var bench = new PLPPetData();
+        bench.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002), 1);
+        Game.PlayerData.petsBattle.Add(bench);
+        Game.PlayerData.teamBattle[Game.PlayerData.teamIndex][1] = Game.PlayerData.petsBattle.Count - 1;
         int level = pet.Level;
-        M.totalExp = PLPFunctionContainer.ExpByLevel(pet.Level, pet.Rarity) * 3;
+        M.totalExp = PLPFunctionContainer.ExpByLevel(level, pet.Rarity) + PLPFunctionContainer.ExpByLevel(level + 1, pet.Rarity) - pet.petExp + 5;
         M.battleUnits.RemoveAll(u => u.tag != "Player");
         M.StartCoroutine(M.BattleEnd_Win());
         Game.Wait(1f);
-        Assert.True(pet.Level > level);
+        Assert.Equal(level + 2, pet.Level);   // the one pet that fought takes it all: two levels and 5 over
+        Assert.Equal(5, pet.petExp);
+        Assert.Equal(0, bench.petExp);
         Assert.Empty(Game.Errors());
     }
 

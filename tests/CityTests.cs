@@ -20,18 +20,12 @@ public class CityTests
     static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
     static JToken Saved(string data, string file) { return JToken.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), file))); }
 
-    /// <summary>The city scene's ground under the unit, which its ground sensor (the prefab's
-    /// trigger box on CF) reports.</summary>
+    /// <summary>The unit, landed on the city scene's ground, which its ground sensor reports.</summary>
     static CityUnitController Ground()
     {
         CityUnitController unit = CitySceneManager.Instance.unit;
-        var floor = new GameObject("ground");
-        floor.layer = LayerMask.NameToLayer("Terrain");
-        floor.transform.position = unit.transform.position - new Vector3(0, 0.5f, 0);
-        floor.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
-        unit.CF.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        unit.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Game.Wait(0.3f);
+        Assert.NotNull(unit.fragNow);
         return unit;
     }
 
@@ -87,12 +81,8 @@ public class CityTests
         Game.Boot();
         CityUnitController unit = Ground();
         Vector3 start = unit.transform.position;
-        // The stick pushed right walks the unit along the camera's right: a second ground tile there.
+        // The stick pushed right walks the unit along the camera's right, onto the next ground piece 2 away.
         Vector3 right = Quaternion.Euler(0, Camera.main.transform.eulerAngles.y, 0) * Vector3.right;
-        var tile = new GameObject("ground2");
-        tile.layer = LayerMask.NameToLayer("Terrain");
-        tile.transform.position = start + right * 5 - new Vector3(0, 0.5f, 0);
-        tile.AddComponent<BoxCollider>().size = new Vector3(6, 1, 6);
         Game.Play("touch 200 150", "touch 300 150", "wait 1.5");
         Assert.Equal(1f, PLPUIController.Instance.uiJoystick.inputAxis.x, 2);
         Game.Play("untouch", "wait 0.2");
@@ -129,7 +119,7 @@ public class CityTests
     [Fact]
     public void Job3_SellingABagItemTakesItOutAndPaysItsSellPrice()
     {
-        Game.Boot();
+        string data = Game.Boot();
         Game.Play("send " + Dialog + " Click_Shop_HP", "wait 0.5", "click " + Goods + "[1]/root/buybut", "wait 0.5");
         int gold = P.goldNum;
         string slot = Shop + "itemshop/bagarea/mask/scroll/grid/0";
@@ -137,25 +127,31 @@ public class CityTests
         Assert.DoesNotContain(P.itemData, i => i.Id == 27010000);
         Assert.Equal(gold + 30, P.goldNum);
         Assert.Empty(Game.Errors());
+        Game.Boot(data: data); // a restart keeps the sale
+        Assert.Equal(gold + 30, P.goldNum);
+        Assert.DoesNotContain(P.itemData, i => i.Id == 27010000);
     }
 
     [Fact]
     public void Job4_PetShopSellsTheMarkedStoredPetsForTheirTotal()
     {
         string data = Game.Boot();
-        CheatPets(3);
+        CheatPets(2);
+        Game.Play("key LeftShift+Alpha1", "wait 0.2"); // a second pet of the first species, levelled
+        P.petsStorage[2].LevelUp(500);
         Game.Play("send " + Dialog + " Click_Shop_HP", "send Canvas/MainCityUIPanelShop(Clone) OpenPetShop", "wait 0.5");
         string grid = Shop + "petshop/pet/petarea/area/grid/";
-        PLPPetData a = P.petsStorage[0], b = P.petsStorage[2];
-        Game.Play("click " + grid + "0/sell", "click " + grid + "2/sell");
+        PLPPetData kept = P.petsStorage[0], a = P.petsStorage[1], b = P.petsStorage[2];
+        Game.Play("click " + grid + "1/sell", "click " + grid + "2/sell");
         int total = PLPFunctionContainer.GetPetPrice(a.Level, a.Rarity) + PLPFunctionContainer.GetPetPrice(b.Level, b.Rarity);
         Assert.Equal(total + "", Text(Shop + "petshop/pet/sellprice"));
         Game.Play("click " + Shop + "petshop/pet/butsell", "send Canvas/Page_Confirm(Clone) ClickYes", "wait 1");
-        Assert.Single(P.petsStorage);
-        Assert.DoesNotContain(a, P.petsStorage);
+        Assert.Same(kept, P.petsStorage.Single()); // the marked pet goes, not its species' first
         Assert.Equal(300 + total, P.goldNum);
-        Assert.Single((JArray)Saved(data, "petsstorage.txt"));
         Assert.Empty(Game.Errors());
+        Game.Boot(data: data); // a restart keeps the sale
+        Assert.Equal(300 + total, P.goldNum);
+        Assert.Equal(1, P.petsStorage.Single().Level);
     }
 
     [Fact]
@@ -203,7 +199,7 @@ public class CityTests
         pet.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300024), 10);
         foreach (var s in pet.Skill) s[1] = PLPVersionContainer.Instance.GetBattleSkillDataById(s[0]).LevelLimit;
         P.AddPetData(pet);
-        P.AddItem(new PLPItemData(new System.Collections.Generic.List<int> { 27000002, 2 }));
+        P.AddItem(new PLPItemData(new System.Collections.Generic.List<int> { 27000002, 3 }));
         Game.Play("send " + Dialog + " Click_Evolve", "wait 0.5");
         Send<PanelCity_Evolution>("UseItem");
         var crystal = Object.FindObjectsOfType<PanelPublic_EvolutionItem>().Single(i => i.itemData.Id == 27000002);
@@ -215,8 +211,11 @@ public class CityTests
         Game.Wait(3);
         PLPPetData evolved = P.petsStorage.Single();
         Assert.Equal(12300025, evolved.Id);
-        Assert.DoesNotContain(P.itemData, i => i.Id == 27000002);
+        Assert.Equal(1, P.GetItemNumById(27000002));
         Assert.Empty(Game.Errors());
+        Game.Boot(data: data); // a restart keeps the new form and the crystal left
+        Assert.Equal(12300025, P.petsStorage.Single().Id);
+        Assert.Equal(1, P.GetItemNumById(27000002));
     }
 
     [Fact]
@@ -323,13 +322,14 @@ public class CityTests
     public void Job12_SettingsShowTheBooksProgressAndSwapTheirOnOffButtons()
     {
         Game.Boot();
-        PLPGameContainer.Instance.AddBookData_CollectPet(12300002);
-        PLPGameContainer.Instance.AddBookData_CollectPet(12300024);
+        CheatPets(3);
+        Game.Play("key LeftShift+Alpha1", "wait 0.2");   // a kind owned twice counts once
+        int kinds = P.petsBattle.Concat(P.petsStorage).Select(p => p.Id).Distinct().Count();
         PLPGameContainer.Instance.AddBookData_ExplorClear(14000000);
         int areas = PLPVersionContainer.Instance.PLPExplorAreaData.Count(a => a.Id < 14900000);
         Game.Play("send Canvas/PanelCity_Main(Clone) OpenSetting", "wait 0.5");
         string page = "Canvas/PanelPublic_Setting(Clone)/root/";
-        Assert.Equal("2/" + PLPVersionContainer.Instance.PLPUnitData.Count, Text(page + "page1/mask/scroll/grid/shoujipet/jindu"));
+        Assert.Equal(kinds + "/" + PLPVersionContainer.Instance.PLPUnitData.Count, Text(page + "page1/mask/scroll/grid/shoujipet/jindu"));
         Assert.Equal((1f / areas).ToString("0%"), Text(page + "page1/mask/scroll/grid/sousuo/jindu"));
         GameObject on = Game.Find(page + "page2/yinyue/on"), off = Game.Find(page + "page2/yinyue/off");
         Game.Play("click " + page + "page2/yinyue/on");
