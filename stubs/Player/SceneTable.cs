@@ -212,6 +212,11 @@ public static class SceneTable
                 button.AddComponent<BoxCollider>();
                 button.layer = LayerMask.NameToLayer("BattleStart");
                 break;
+            case "FX_Scenario_12100007_StoryScreen0":
+            case "Obj_Scenario_12100611_moveRoleAni1":
+                // A story clip whose last frame fires EndAni (Scenario_AnimatorPlayer).
+                prefab.AddComponent<ClipEvent>().animator = prefab.GetComponent<Scenario_AnimatorPlayer>().player;
+                break;
             case "PLPPlayerUnit":
                 // The portrait camera is a child of the unit that follows it (Camera2Face.player);
                 // it leaves the unit and outlives scene loads only until the unit is gone.
