@@ -323,6 +323,120 @@ public class ScenarioTests
     }
 
     [Fact]
+    public void TheShippedFirstExplorationWakesGivesBallsGuidesTeachesTheBattleAndGoesHome()
+    {
+        const string R = "battleSceneContainer/BattleCanvas/PanelBattle_SelectRoleInfo(Clone)";
+        string data = BootAfter(1, 2, 3);
+        UnityEngine.Random.InitState(7);
+        Game.Play("send CitySceneManager Teleport", "send Canvas/Page_Confirm(Clone) ClickYes", "wait 6",
+            "send WorldSceneManager ShowRegionInfo 14000003", "send Canvas/PanelWorld_UIMain(Clone) ClickGotoYes", "wait 8",
+            "press", "wait 1", "release", "wait 3");
+        Assert.Equal("Wake up, sleepyhead!", Say(D + "/root/page1/Text"));
+        Choose(0);
+        Game.Wait(1.5f);
+        Choose(0);
+        Game.Wait(1f);
+        Assert.Equal(5, Game.PlayerData.itemData.Single(i => i.Id == 27000000).Num);
+        Choose(0);
+        Game.Wait(4f);
+        // The guide marker stands at (62, 71), beyond the floor's 16 x 16 tiles: its message is sent.
+        Game.Play("send scenarioPlayer arrive", "wait 4");
+        Assert.Equal("A wild pet! Walk into it to fight.", Say(D + "/root/page1/Text"));
+        Choose(0);
+        ExplorEnemyController enemy = ExplorSceneManager.Instance.explorEnemyPoints[0].explorEnemyControllers[0];
+        Game.Play("walk " + enemy.name + " 20", "wait 5");
+        BattleSceneManager b = BattleSceneManager.Instance;
+        Game.Play("mouse " + b.battleUnitsPlayer[0].name, "press", "mouse battleSceneContainer/BattleScene/BattleField/field0_1", "frames 5", "release", "wait 1",
+            "mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release", "wait 3", "press", "release", "wait 3");
+        BattleUnitController pet = b.battleUnitsPlayer[0], foe = b.battleUnits.Last(u => u.tag == "Enemy");
+        Func<string> tip = () => Page_ScenarioTip.pageObj.FindChild("bg/Text").GetComponent<Text>().text;
+        Action round = () => Game.Until(() => b.actionUnit == pet && pet.sta == BattleUnitStatus.Ready, 60f);
+        Assert.StartsWith("Move your pet", tip());
+        round();
+        Game.Play("mouse battleSceneContainer/BattleScene/BattleField/field1_1", "press", "release", "wait 2");
+        Assert.StartsWith("Skip the turn", tip());
+        Game.Play("send " + R + " Skip " + R + "/root/skill/skip");
+        Game.Until(() => b.actionUnit != pet, 10f);
+        round();
+        BattleFieldFrag next = b.battleField.field.Cast<BattleFieldFrag>().First(f => f.objs.Count == 0 && Mathf.Abs(f.X - foe.battleUnitfragBase.X) + Mathf.Abs(f.Y - foe.battleUnitfragBase.Y) == 1);
+        Game.Play("mouse battleSceneContainer/BattleScene/BattleField/field" + next.X + "_" + next.Y, "press", "release", "wait 2");
+        Assert.Equal("Attack!", tip());
+        Game.Play("click " + R + "/root/skill/skill0", "wait 0.5");
+        Assert.StartsWith("Pick the enem", tip());
+        Game.Play("mouse " + foe.name, "press", "release");
+        for (int i = 0; i < 20 && foe.HPnow / foe.HPMax > 0.4f; i++)
+        {
+            round();
+            Game.Play("click " + R + "/root/skill/skill0", "mouse " + foe.name, "press", "release", "wait 1");
+        }
+        round();
+        Assert.Equal("Throw a ball.", tip());
+        Game.Play("send " + R + " CaptureStart", "mouse " + foe.name, "press", "release", "wait 3");
+        Assert.Equal(5, Game.PlayerData.itemData.Single(i => i.Id == 27000000).Num);   // one thrown, one given
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone) ClickBack2Explor", "wait 3");
+        Assert.Equal("You caught it! Let us go home.", Say(D + "/root/page1/Text"));
+        Choose(0);
+        Game.Wait(4f);
+        Game.Play("send scenarioPlayer arrive", "wait 8");   // its marker too stands beyond the tiles
+        Assert.Contains(20, SavedStory(data));
+        Assert.NotNull(CitySceneManager.Instance);
+        Assert.Empty(Game.Errors());
+    }
+
+    /// <summary>Ember Cave entered from the city by the world map, after these story indexes.</summary>
+    static void EnterEmberCaveAfter(params int[] done)
+    {
+        BootAfter(done);
+        UnityEngine.Random.InitState(7);
+        Game.Play("send CitySceneManager Teleport", "send Canvas/Page_Confirm(Clone) ClickYes", "wait 6",
+            "send WorldSceneManager ShowRegionInfo 14000003", "send Canvas/PanelWorld_UIMain(Clone) ClickGotoYes", "wait 8");
+    }
+
+    static Type[] Running() { return Container.scenarioPlayer.GetComponents<PLPScenarioScriptBase>().Select(c => c.GetType()).ToArray(); }
+
+    [Fact]
+    public void LaterCaveEpisodesRunOnTheirFloorAndBattleAndWaitForWhatTheirCodeReads()
+    {
+        // Floor 1 after the team episode: a pick-up ends, the move clip plays, the hunger talk follows.
+        EnterEmberCaveAfter(1, 2, 3, 20, 21);
+        Assert.Contains(typeof(PLPScenarioScript12100611), Running());
+        Game.Play("wait 4", "walk ExplorTrap_PickUp(Clone) 20", "wait 0.5", "click Canvas/UITemp/Page_ClickTip(Clone)/root/tip/enter", "wait 5");
+        Assert.True(ExplorSceneManager.Instance.SceneEnd);
+        Assert.NotNull(GameObject.Find("Obj_Scenario_12100611_moveRoleAni1"));
+        Game.Wait(5f);
+        Assert.Equal("That looked tasty. How hungry is your pet?", Say(D + "/root/page1/Text"));
+        Choose(0);
+        Assert.Contains(typeof(PLPScenarioScript12100614), Running());
+
+        // The task report episode leaves at once while its task is not done, and stays open.
+        EnterEmberCaveAfter(1, 2, 3, 20, 21, 22);
+        Game.Frames(2);
+        Assert.DoesNotContain(typeof(PLPScenarioScript12102011), Running());
+        Assert.Contains(Game.Log, l => l.Contains("还差几个"));
+        Assert.Contains(Container.currentScenario, r => r.TalkId == 12102011);
+
+        // The team episode starts on floor 2, not on floor 1; a battle with Mossback in the team
+        // starts the skill episode.
+        EnterEmberCaveAfter(1, 2, 3, 20);
+        PLPPetData moss = new PLPPetData();
+        moss.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002), 5);
+        Game.PlayerData.petsBattle.Add(moss);
+        List<int> team = Game.PlayerData.teamBattle[Game.PlayerData.teamIndex];
+        team[team.IndexOf(-1)] = Game.PlayerData.petsBattle.IndexOf(moss);
+        Assert.DoesNotContain(typeof(PLPScenarioScript12100311), Running());
+        Game.Play("walk Misc/Point_Teleport_2 20", "wait 8");
+        Assert.Equal(2, ExplorSceneManager.Instance.floorInfo.sceneIndex);
+        Assert.Contains(typeof(PLPScenarioScript12100311), Running());
+        Game.Until(() => ExplorSceneManager.Instance.explorTimer > 3.5f && !ExplorSceneManager.Instance.explorUnit.iswudi, 10f);
+        ExplorSceneManager.Instance.explorUnit.transform.position = ExplorSceneManager.Instance.explorEnemyPoints[0].explorEnemyControllers[0].transform.position + Vector3.up * 0.6f;
+        Game.Wait(6f);
+        Game.Play("mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release", "wait 3");
+        Assert.Contains(typeof(PLPScenarioScript12100205), Running());
+        Assert.Equal(0f, BattleSceneManager.Instance.bactionRate);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
     public void GuideScriptsWithoutTheirNpcRemoveOnlyThemselves()
     {
         Game.Boot();
