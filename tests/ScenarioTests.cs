@@ -15,6 +15,8 @@ public class ScenarioTests
     const string D = "Canvas/PanelCity_NPCDialog(Clone)";
     const string G = D + "/root/page1/mask/scroll/grid";
     const int City = 14900001;
+    /// <summary>The click tip of the first NPC that the unit came by.</summary>
+    const string Tip = "Canvas/UITemp/Page_ClickTip(Clone)[0]/root/tip/enter";
 
     static PLPScenarioContainer Container { get { return PLPScenarioContainer.Instance; } }
     static PanelCity_NPCDialog Dialog { get { return PanelCity_NPCDialog.Instance; } }
@@ -292,7 +294,7 @@ public class ScenarioTests
         Choose(0);
         PLPGameContainer.Instance.AddItem(27020001, 1);
         PLPGameContainer.Instance.AddItem(27050006, 1);
-        Game.Play("send NPC_10000024 NPCClick NPC_10000024", "wait 0.5");
+        Game.Play("wait 3", "walk NPC_10000024", "wait 0.5", "click " + Tip, "wait 0.5");
         Assert.Equal("Let me show you how to hatch an egg.", Say(D + "/root/page1/Text"));
         Choose(0);
         Game.Play("click " + H + "/itemIns(Clone)", "send " + H + " Tip_Confim_OK", "wait 0.5",
@@ -304,7 +306,8 @@ public class ScenarioTests
         Choose(0);
 
         Game.Boot("AreaCity", data);
-        Game.Play("send NPC_10000023 NPCClick NPC_10000023", "wait 0.5");
+        // From the breeder, whose tip only plays its hide clip, to the rancher's tip after it.
+        Game.Play("walk NPC_10000023", "wait 0.5", "click " + Tip.Replace("[0]", "[1]"), "wait 0.5");
         Assert.Equal("宠物牧场", Say(G + "/0/Text"));
         Choose(0);
         var storage = UnityEngine.Object.FindObjectOfType<PanelPublic_StorageOperate>();

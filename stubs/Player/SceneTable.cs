@@ -312,6 +312,16 @@ public static class SceneTable
             GameObject npc = Engine.NewSceneObject("NPC_" + ids[i]);
             npc.transform.position = at[i];
             Child(npc, "UI");
+            // Its body, collider and trigger sphere, as its Awake sets up missing ones.
+            Rigidbody body = npc.AddComponent<Rigidbody>();
+            body.useGravity = false;
+            body.isKinematic = true;
+            CapsuleCollider capsule = npc.AddComponent<CapsuleCollider>();
+            capsule.center = new Vector3(0f, 0.8f, 0f);
+            capsule.height = 1.6f;
+            SphereCollider zone = npc.AddComponent<SphereCollider>();
+            zone.radius = 1.5f;
+            zone.isTrigger = true;
             npc.AddComponent<CityNPCController>().npcId = ids[i];
         }
     }
