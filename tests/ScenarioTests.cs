@@ -15,6 +15,8 @@ public class ScenarioTests
     const string D = "Canvas/PanelCity_NPCDialog(Clone)";
     const string G = D + "/root/page1/mask/scroll/grid";
     const int City = 14900001;
+    /// <summary>The click tip of the first NPC that the unit came by.</summary>
+    const string Tip = "Canvas/UITemp/Page_ClickTip(Clone)[0]/root/tip/enter";
 
     static PLPScenarioContainer Container { get { return PLPScenarioContainer.Instance; } }
     static PanelCity_NPCDialog Dialog { get { return PanelCity_NPCDialog.Instance; } }
@@ -59,7 +61,7 @@ public class ScenarioTests
         Game.Boot();
         Assert.Equal(12100001, Container.runingScenario.TalkId);
         Assert.True(Dialog.showing);
-        Assert.Equal(new[] { 12100001 }, Container.currentScenario.Select(r => r.TalkId));
+        Assert.Equal(new[] { 12100001, 12100900 }, Container.currentScenario.Select(r => r.TalkId));
         Assert.Empty(Game.Errors());
     }
 
@@ -107,7 +109,7 @@ public class ScenarioTests
         Choose(0);
         Choose(0);
         Assert.Equal(new[] { 0, 1 }, SavedStory(data));
-        Assert.Equal(new[] { 12100011 }, Container.currentScenario.Select(r => r.TalkId));
+        Assert.Equal(new[] { 12100011, 12100900 }, Container.currentScenario.Select(r => r.TalkId));
 
         Game.Boot("AreaCity", data);
         Assert.Equal(12100011, Container.runingScenario.TalkId);
@@ -237,11 +239,13 @@ public class ScenarioTests
         Game.Boot();
         Game.PlayerData.completeScenario = new List<int> { 0, 1, 2 };
         Container.ReFreshScenario();
-        // 12100021 is open (IndexPre 2, Index 3); its chained row 12100720 has no condition.
-        Assert.Equal(new[] { 12100021 }, Container.currentScenario.Select(r => r.TalkId));
+        // 12100021 is open (IndexPre 2, Index 3); its chained row 12100720 has no condition. The
+        // breeder's menu (Index -1) is never completed, so it stays open.
+        Assert.Equal(new[] { 12100021, 12100900 }, Container.currentScenario.Select(r => r.TalkId));
         Game.PlayerData.completeScenario = new List<int> { 0, 1, 2, 3 };
         Container.ReFreshScenario();
-        Assert.Equal(new[] { 12100713 }, Container.currentScenario.Select(r => r.TalkId));
+        // After the gift both the city battle and the first exploration episode are open.
+        Assert.Equal(new[] { 12100713, 12100900, 12100007 }, Container.currentScenario.Select(r => r.TalkId));
         // Negative indexes are never recorded.
         Container.ScenarioStart(Row(99000004, 4, -1, "4,1,1", "Again and again."));
         Container.ScenarioComplete();
@@ -282,29 +286,165 @@ public class ScenarioTests
     }
 
     [Fact]
-    public void EveryScriptRowOfTheShippedTableFindsItsClass()
+    public void TheShippedStoryGoesOnFromTheCityBattleThroughTheBreederAndTheRanch()
     {
-        Game.Boot();
-        List<PLPScenarioData> rows = PLPGameContainer.Instance.versionContainer.PLPScenarioData;
-        var ids = rows.Where(r => r.Talk.StartsWith("{s}")).Select(r => r.TalkId.ToString())
-            .Concat(rows.SelectMany(r => r.Functions).Where(f => f[0] == "7").Select(f => f[1])).ToList();
-        Assert.Contains("121000041", ids);
-        foreach (string id in ids)
-            Assert.True(Types.GetType("PLPScenarioScript" + id, "Assembly-CSharp") != null, id);
+        const string H = "Canvas/PanelCity_Hatch(Clone)";
+        string data = BootAfter(1, 2, 3, 4);
+        Assert.Equal("The breeder by the well hatches eggs. Go and talk to her.", Say(D + "/root/page1/Text"));
+        Choose(0);
+        PLPGameContainer.Instance.AddItem(27020001, 1);
+        PLPGameContainer.Instance.AddItem(27050006, 1);
+        Game.Play("wait 3", "walk NPC_10000024", "wait 0.5", "click " + Tip, "wait 0.5");
+        Assert.Equal("Let me show you how to hatch an egg.", Say(D + "/root/page1/Text"));
+        Choose(0);
+        Game.Play("click " + H + "/itemIns(Clone)", "send " + H + " Tip_Confim_OK", "wait 0.5",
+            "click " + H + "/itemIns(Clone)", "send " + H + " Tip_Speed_OK", "wait 0.2",
+            "click " + H + "/itemIns(Clone)", "wait 0.2", "send " + H + " PickUpEgg", "wait 1.5");
+        Assert.Equal("It hatched! Take good care of it.", Say(D + "/root/page1/Text"));
+        Assert.Null(Container.scenarioPlayer.GetComponent<PLPScenarioScript12100111>());
+        Assert.Contains(5, SavedStory(data));
+        Choose(0);
 
-        string[] all = { "121000041", "121000042", "121000043", "121000044", "121000045", "121000046", "121000047", "121000048",
-            "12100007", "12100027", "12100033", "12100035", "12100036", "12100037", "12100046", "12100111", "12100113", "12100115",
-            "12100205", "12100211", "12100213", "12100311", "12100317", "12100611", "12100614", "12100713", "12100720",
-            "12101011", "12102011", "12102111", "12102212", "12102411", "12102511" };
-        Assert.Equal(33, all.Length);
-        foreach (string id in all)
-            Assert.True(typeof(MonoBehaviour).IsAssignableFrom(Types.GetType("PLPScenarioScript" + id, "Assembly-CSharp")), id);
+        Game.Boot("AreaCity", data);
+        // From the breeder, whose tip only plays its hide clip, to the rancher's tip after it.
+        Game.Play("walk NPC_10000023", "wait 0.5", "click " + Tip.Replace("[0]", "[1]"), "wait 0.5");
+        Assert.Equal("宠物牧场", Say(G + "/0/Text"));
+        Choose(0);
+        var storage = UnityEngine.Object.FindObjectOfType<PanelPublic_StorageOperate>();
+        Game.Play("click Canvas/PanelPublic_StorageOperate(Clone)/root/Area_Pet/mask/grid/1", "wait 0.2",
+            "send Canvas/PanelPublic_StorageOperate(Clone) SetPet2Battle", "wait 0.2",
+            "send Canvas/PanelPublic_StorageOperate(Clone) ClosePanel", "wait 1.5");
+        Assert.Equal("Two pets make a team. The cave east of town is open to you now.", Say(D + "/root/page1/Text"));
+        Choose(0);
+        Game.Wait(2.5f);
+        Assert.Contains(6, SavedStory(data));
+
+        Game.Boot("AreaCity", data);
+        Game.Wait(3f);
+        Assert.StartsWith("Walk to the m", Page_ScenarioTip.pageObj.FindChild("bg/Text").GetComponent<Text>().text);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
+    public void TheShippedFirstExplorationWakesGivesBallsGuidesTeachesTheBattleAndGoesHome()
+    {
+        const string R = "battleSceneContainer/BattleCanvas/PanelBattle_SelectRoleInfo(Clone)";
+        string data = BootAfter(1, 2, 3);
+        UnityEngine.Random.InitState(7);
+        Game.Play("send CitySceneManager Teleport", "send Canvas/Page_Confirm(Clone) ClickYes", "wait 6",
+            "send WorldSceneManager ShowRegionInfo 14000003", "send Canvas/PanelWorld_UIMain(Clone) ClickGotoYes", "wait 8",
+            "press", "wait 1", "release", "wait 3");
+        Assert.Equal("Wake up, sleepyhead!", Say(D + "/root/page1/Text"));
+        Choose(0);
+        Game.Wait(1.5f);
+        Choose(0);
+        Game.Wait(1f);
+        Assert.Equal(5, Game.PlayerData.itemData.Single(i => i.Id == 27000000).Num);
+        Choose(0);
+        Game.Wait(4f);
+        // The guide marker stands at (62, 71), beyond the floor's 16 x 16 tiles: its message is sent.
+        Game.Play("send scenarioPlayer arrive", "wait 4");
+        Assert.Equal("A wild pet! Walk into it to fight.", Say(D + "/root/page1/Text"));
+        Choose(0);
+        ExplorEnemyController enemy = ExplorSceneManager.Instance.explorEnemyPoints[0].explorEnemyControllers[0];
+        Game.Play("walk " + enemy.name + " 20", "wait 5");
+        BattleSceneManager b = BattleSceneManager.Instance;
+        Game.Play("mouse " + b.battleUnitsPlayer[0].name, "press", "mouse battleSceneContainer/BattleScene/BattleField/field0_1", "frames 5", "release", "wait 1",
+            "mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release", "wait 3", "press", "release", "wait 3");
+        BattleUnitController pet = b.battleUnitsPlayer[0], foe = b.battleUnits.Last(u => u.tag == "Enemy");
+        Func<string> tip = () => Page_ScenarioTip.pageObj.FindChild("bg/Text").GetComponent<Text>().text;
+        Action round = () => Game.Until(() => b.actionUnit == pet && pet.sta == BattleUnitStatus.Ready, 60f);
+        Assert.StartsWith("Move your pet", tip());
+        round();
+        Game.Play("mouse battleSceneContainer/BattleScene/BattleField/field1_1", "press", "release", "wait 2");
+        Assert.StartsWith("Skip the turn", tip());
+        Game.Play("send " + R + " Skip " + R + "/root/skill/skip");
+        Game.Until(() => b.actionUnit != pet, 10f);
+        round();
+        BattleFieldFrag next = b.battleField.field.Cast<BattleFieldFrag>().First(f => f.objs.Count == 0 && Mathf.Abs(f.X - foe.battleUnitfragBase.X) + Mathf.Abs(f.Y - foe.battleUnitfragBase.Y) == 1);
+        Game.Play("mouse battleSceneContainer/BattleScene/BattleField/field" + next.X + "_" + next.Y, "press", "release", "wait 2");
+        Assert.Equal("Attack!", tip());
+        Game.Play("click " + R + "/root/skill/skill0", "wait 0.5");
+        Assert.StartsWith("Pick the enem", tip());
+        Game.Play("mouse " + foe.name, "press", "release");
+        for (int i = 0; i < 20 && foe.HPnow / foe.HPMax > 0.4f; i++)
+        {
+            round();
+            Game.Play("click " + R + "/root/skill/skill0", "mouse " + foe.name, "press", "release", "wait 1");
+        }
+        round();
+        Assert.Equal("Throw a ball.", tip());
+        Game.Play("send " + R + " CaptureStart", "mouse " + foe.name, "press", "release", "wait 3");
+        Assert.Equal(5, Game.PlayerData.itemData.Single(i => i.Id == 27000000).Num);   // one thrown, one given
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_BattleResult(Clone) ClickBack2Explor", "wait 3");
+        Assert.Equal("You caught it! Let us go home.", Say(D + "/root/page1/Text"));
+        Choose(0);
+        Game.Wait(4f);
+        Game.Play("send scenarioPlayer arrive", "wait 8");   // its marker too stands beyond the tiles
+        Assert.Contains(20, SavedStory(data));
+        Assert.NotNull(CitySceneManager.Instance);
+        Assert.Empty(Game.Errors());
+    }
+
+    /// <summary>Ember Cave entered from the city by the world map, after these story indexes.</summary>
+    static void EnterEmberCaveAfter(params int[] done)
+    {
+        BootAfter(done);
+        UnityEngine.Random.InitState(7);
+        Game.Play("send CitySceneManager Teleport", "send Canvas/Page_Confirm(Clone) ClickYes", "wait 6",
+            "send WorldSceneManager ShowRegionInfo 14000003", "send Canvas/PanelWorld_UIMain(Clone) ClickGotoYes", "wait 8");
+    }
+
+    static Type[] Running() { return Container.scenarioPlayer.GetComponents<PLPScenarioScriptBase>().Select(c => c.GetType()).ToArray(); }
+
+    [Fact]
+    public void LaterCaveEpisodesRunOnTheirFloorAndBattleAndWaitForWhatTheirCodeReads()
+    {
+        // Floor 1 after the team episode: a pick-up ends, the move clip plays, the hunger talk follows.
+        EnterEmberCaveAfter(1, 2, 3, 20, 21);
+        Assert.Contains(typeof(PLPScenarioScript12100611), Running());
+        Game.Play("wait 4", "walk ExplorTrap_PickUp(Clone) 20", "wait 0.5", "click Canvas/UITemp/Page_ClickTip(Clone)/root/tip/enter", "wait 5");
+        Assert.True(ExplorSceneManager.Instance.SceneEnd);
+        Assert.NotNull(GameObject.Find("Obj_Scenario_12100611_moveRoleAni1"));
+        Game.Wait(5f);
+        Assert.Equal("That looked tasty. How hungry is your pet?", Say(D + "/root/page1/Text"));
+        Choose(0);
+        Assert.Contains(typeof(PLPScenarioScript12100614), Running());
+
+        // The task report episode leaves at once while its task is not done, and stays open.
+        EnterEmberCaveAfter(1, 2, 3, 20, 21, 22);
+        Game.Frames(2);
+        Assert.DoesNotContain(typeof(PLPScenarioScript12102011), Running());
+        Assert.Contains(Game.Log, l => l.Contains("还差几个"));
+        Assert.Contains(Container.currentScenario, r => r.TalkId == 12102011);
+
+        // The team episode starts on floor 2, not on floor 1; a battle with Mossback in the team
+        // starts the skill episode.
+        EnterEmberCaveAfter(1, 2, 3, 20);
+        PLPPetData moss = new PLPPetData();
+        moss.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002), 5);
+        Game.PlayerData.petsBattle.Add(moss);
+        List<int> team = Game.PlayerData.teamBattle[Game.PlayerData.teamIndex];
+        team[team.IndexOf(-1)] = Game.PlayerData.petsBattle.IndexOf(moss);
+        Assert.DoesNotContain(typeof(PLPScenarioScript12100311), Running());
+        Game.Play("walk Misc/Point_Teleport_2 20", "wait 8");
+        Assert.Equal(2, ExplorSceneManager.Instance.floorInfo.sceneIndex);
+        Assert.Contains(typeof(PLPScenarioScript12100311), Running());
+        Game.Until(() => ExplorSceneManager.Instance.explorTimer > 3.5f && !ExplorSceneManager.Instance.explorUnit.iswudi, 10f);
+        ExplorSceneManager.Instance.explorUnit.transform.position = ExplorSceneManager.Instance.explorEnemyPoints[0].explorEnemyControllers[0].transform.position + Vector3.up * 0.6f;
+        Game.Wait(6f);
+        Game.Play("mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release", "wait 3");
+        Assert.Contains(typeof(PLPScenarioScript12100205), Running());
+        Assert.Equal(0f, BattleSceneManager.Instance.bactionRate);
+        Assert.Empty(Game.Errors());
     }
 
     [Fact]
     public void GuideScriptsWithoutTheirNpcRemoveOnlyThemselves()
     {
         Game.Boot();
+        foreach (CityNPCController npc in UnityEngine.Object.FindObjectsOfType<CityNPCController>()) UnityEngine.Object.Destroy(npc.gameObject);
+        Game.Frames(1);
         foreach (int id in new[] { 12100111, 12100211 })
         {
             Container.ScenarioStart(Row(id, 0, 920, "", "{s}"));

@@ -212,6 +212,11 @@ public static class SceneTable
                 button.AddComponent<BoxCollider>();
                 button.layer = LayerMask.NameToLayer("BattleStart");
                 break;
+            case "FX_Scenario_12100007_StoryScreen0":
+            case "Obj_Scenario_12100611_moveRoleAni1":
+                // A story clip whose last frame fires EndAni (Scenario_AnimatorPlayer).
+                prefab.AddComponent<ClipEvent>().animator = prefab.GetComponent<Scenario_AnimatorPlayer>().player;
+                break;
             case "PLPPlayerUnit":
                 // The portrait camera is a child of the unit that follows it (Camera2Face.player);
                 // it leaves the unit and outlives scene loads only until the unit is gone.
@@ -297,6 +302,28 @@ public static class SceneTable
     /// <summary>The NPCs that a city scene places (CityNPCController with its npcId).</summary>
     static void CityNpcs(string scene)
     {
+        if (scene != HomeCityScene) return;
+        // The breeder where the hatching guide looks (12100111) and the rancher where the ranch
+        // guide looks (12100211), each with the "UI" child that its click tip follows.
+        int[] ids = { 10000024, 10000023 };
+        Vector3[] at = { new Vector3(96f, 0f, 130f), new Vector3(97f, 0f, 117.5f) };
+        for (int i = 0; i < ids.Length; i++)
+        {
+            GameObject npc = Engine.NewSceneObject("NPC_" + ids[i]);
+            npc.transform.position = at[i];
+            Child(npc, "UI");
+            // Its body, collider and trigger sphere, as its Awake sets up missing ones.
+            Rigidbody body = npc.AddComponent<Rigidbody>();
+            body.useGravity = false;
+            body.isKinematic = true;
+            CapsuleCollider capsule = npc.AddComponent<CapsuleCollider>();
+            capsule.center = new Vector3(0f, 0.8f, 0f);
+            capsule.height = 1.6f;
+            SphereCollider zone = npc.AddComponent<SphereCollider>();
+            zone.radius = 1.5f;
+            zone.isTrigger = true;
+            npc.AddComponent<CityNPCController>().npcId = ids[i];
+        }
     }
 
     static void Ui(Type controller)
