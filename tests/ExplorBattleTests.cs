@@ -16,7 +16,7 @@ public class ExplorBattleTests
     static List<BattleUnitController> Enemies { get { return Object.FindObjectsOfType<BattleUnitController>().Where(u => u.tag == "Enemy" || u.tag == "Born").ToList(); } }
 
     /// <summary>Enters Ember Cave as the world map does (its area carries its world area); each
-    /// floor scene holds 16 x 16 tiles (enemies from x 12) and portals 1..3 at x 0.</summary>
+    /// floor scene holds 20 x 20 tiles (enemies on x 12..16) and portals 1..3 at x 0.</summary>
     static ExplorSceneManager Enter(System.Action<PLPGameContainer> map = null)
     {
         Game.Boot();

@@ -342,12 +342,12 @@ public class ScenarioTests
         Assert.Equal(5, Game.PlayerData.itemData.Single(i => i.Id == 27000000).Num);
         Choose(0);
         Game.Wait(4f);
-        // The guide marker stands at (62, 71), beyond the floor's 16 x 16 tiles: its message is sent.
-        Game.Play("send scenarioPlayer arrive", "wait 4");
+        // The guide marker stands at (62, 71), on the ledge at the end of the floor's trail.
+        Walk("walk Guide_MoveTarget(Clone) 30", "wait 4");
         Assert.Equal("A wild pet! Walk into it to fight.", Say(D + "/root/page1/Text"));
         Choose(0);
         ExplorEnemyController enemy = ExplorSceneManager.Instance.explorEnemyPoints[0].explorEnemyControllers[0];
-        Game.Play("walk " + enemy.name + " 20", "wait 5");
+        Game.Play("walk Field/grass_field_grass_01 (3,70) 30", "walk Field/grass_field_grass_01 (3,15) 30", "walk " + enemy.name + " 20", "wait 5");   // back down the trail
         BattleSceneManager b = BattleSceneManager.Instance;
         Game.Play("mouse " + b.battleUnitsPlayer[0].name, "press", "mouse battleSceneContainer/BattleScene/BattleField/field0_1", "frames 5", "release", "wait 1",
             "mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release", "wait 3", "press", "release", "wait 3");
@@ -380,10 +380,19 @@ public class ScenarioTests
         Assert.Equal("You caught it! Let us go home.", Say(D + "/root/page1/Text"));
         Choose(0);
         Game.Wait(4f);
-        Game.Play("send scenarioPlayer arrive", "wait 8");   // its marker too stands beyond the tiles
+        // Its marker too stands on the ledge; the way there passes the enemies' side, where another
+        // group would meet the unit, so its message is sent.
+        Game.Play("send scenarioPlayer arrive", "wait 8");
         Assert.Contains(20, SavedStory(data));
         Assert.NotNull(CitySceneManager.Instance);
         Assert.Empty(Game.Errors());
+    }
+
+    /// <summary>Walks Cave1's trail (north along x 3, east along z 70), then plays the lines.</summary>
+    static void Walk(params string[] then)
+    {
+        Game.Play("walk Field/grass_field_grass_01 (3,15) 20", "walk Field/grass_field_grass_01 (3,70) 30");
+        Game.Play(then);
     }
 
     /// <summary>Ember Cave entered from the city by the world map, after these story indexes.</summary>

@@ -137,6 +137,8 @@ public static class SceneTable
         // marker and the city's portal are met through a trigger.
         if (name.StartsWith("ExplorTrap_") || name == "point_grave" || name == "mappoint" || name == "Guide_MoveTarget" || name == "FX_scene_TeleportCity")
             prefab.AddComponent<SphereCollider>().isTrigger = true;
+        // The guide marker's reach: a unit on the ground meets a marker set a little below it.
+        if (name == "Guide_MoveTarget") prefab.GetComponent<SphereCollider>().radius = 1f;
         switch (name)
         {
             case "Panel_Joystick":
@@ -253,27 +255,31 @@ public static class SceneTable
             }
     }
 
-    /// <summary>A floor scene (Forest1-3, Cave1-3): 16 x 16 unit tiles (tops at y 0) on the Terrain
-    /// layer, where enemies and the boss stand from x 12 on and traps, springs and pick-ups on x 5..9;
+    /// <summary>A floor scene (Forest1-3, Cave1-3): 20 x 20 unit tiles (tops at y 0) on the Terrain
+    /// layer, where enemies and the boss stand on x 12..16, z 3..11 (their patrol and pursuit stay on
+    /// the tiles) and traps, springs and pick-ups on x 5..9;
     /// under Misc the portals 1..3 at x 0, z 2 / 8 / 14 facing east and a board, and on the woods'
     /// floors the mystery portal to the area that Mossy Woods connects. Cave1 holds a pick box
-    /// and a warning board.</summary>
+    /// and a warning board, and a trail north along x 3 and east along z 70..71 to the ledge (x 40..64,
+    /// z 68..72) where its story's guide markers stand.</summary>
     static void Floor(string scene)
     {
         GameObject field = Engine.NewSceneObject("Field");
-        for (int x = 0; x < 16; x++)
-            for (int z = 0; z < 16; z++)
+        for (int x = 0; x < 20; x++)
+            for (int z = 0; z < 20; z++)
             {
-                GameObject tile = Child(field, "grass_field_grass_01 (" + (x * 16 + z) + ")", typeof(BoxCollider), typeof(ExplorFieldFrag));
-                tile.layer = LayerMask.NameToLayer("Terrain");
-                tile.transform.position = new Vector3(x, 0f, z);
-                tile.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f);
-                ExplorFieldFrag frag = tile.GetComponent<ExplorFieldFrag>();
-                frag.obj = null; // nothing stands on it yet
-                frag.canMove = true;
-                frag.canEnmey = frag.canBoss = x >= 12;
+                ExplorFieldFrag frag = Tile(field, x, 0, z);
+                frag.canEnmey = frag.canBoss = x >= 12 && x <= 16 && z >= 3 && z <= 11;
                 frag.canTrap = frag.canRecover = frag.canPick = x >= 5 && x <= 9;
             }
+        if (scene == "Cave1")
+        {
+            for (int z = 20; z < 70; z++) Tile(field, 3, 0, z);
+            for (int x = 3; x < 40; x++)
+                for (int z = 70; z <= 71; z++) Tile(field, x, 0, z);
+            for (int x = 40; x <= 64; x++)
+                for (int z = 68; z <= 72; z++) Tile(field, x, 0, z);
+        }
         GameObject misc = Engine.NewSceneObject("Misc");
         for (int i = 1; i <= 3; i++) Point(misc, "Point_Teleport_" + i, new Vector3(0f, 0.5f, 6 * i - 4));
         Point(misc, "Point_board_1", new Vector3(3f, 0.5f, 15f));
@@ -290,6 +296,18 @@ public static class SceneTable
         warning.GetComponent<SphereCollider>().isTrigger = true;
         warning.transform.position = new Vector3(3f, 0f, 10f);
         warning.GetComponent<ExplorTrap_WarningBoard>().msg = "Lava below";
+    }
+
+    static ExplorFieldFrag Tile(GameObject field, int x, int y, int z)
+    {
+        GameObject tile = Child(field, "grass_field_grass_01 (" + x + "," + z + ")", typeof(BoxCollider), typeof(ExplorFieldFrag));
+        tile.layer = LayerMask.NameToLayer("Terrain");
+        tile.transform.position = new Vector3(x, y, z);
+        tile.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f); // walked on at its top
+        ExplorFieldFrag frag = tile.GetComponent<ExplorFieldFrag>();
+        frag.obj = null; // nothing stands on it yet
+        frag.canMove = true;
+        return frag;
     }
 
     static void Point(GameObject misc, string name, Vector3 at)
