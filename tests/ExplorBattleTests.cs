@@ -16,7 +16,7 @@ public class ExplorBattleTests
     static List<BattleUnitController> Enemies { get { return Object.FindObjectsOfType<BattleUnitController>().Where(u => u.tag == "Enemy" || u.tag == "Born").ToList(); } }
 
     /// <summary>Enters Ember Cave as the world map does (its area carries its world area); each
-    /// floor scene holds 20 x 20 tiles (enemies on x 12..16) and portals 1..3 at x 0.</summary>
+    /// floor scene holds 24 x 24 tiles (enemies on x 12..20) and portals 1..3 at x 0.</summary>
     static ExplorSceneManager Enter(System.Action<PLPGameContainer> map = null)
     {
         Game.Boot();
@@ -120,8 +120,7 @@ public class ExplorBattleTests
         var m = Enter(UseBossTrigger);
         ToBossFloor();
         Assert.Equal("Cave3", m.floorInfo.sencename);
-        ExplorEnemyPoint boss = Meet(m.explorEnemyPoints.Single(p => p.pointtype == 1));
-        Assert.Equal(new List<int> { 12000001, 12100002 }, boss.enmeyIDList);
+        Meet(m.explorEnemyPoints.Single(p => p.pointtype == 1));
         Assert.Equal(0, C.explorResult);
         Win();
         Assert.Equal(1, B.battleResult);

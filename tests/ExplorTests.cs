@@ -1,6 +1,6 @@
 // Issue 6: exploration. The dungeon scene, its floors, portals, enemies, traps, pick-ups, grave,
 // road map and bag, entered as the world map's ExplorArea_Enter does. The floor scenes of the
-// player's scene table hold 20 x 20 tiles (enemies and the boss on x 12..16, z 3..11, traps, springs and
+// player's scene table hold 24 x 24 tiles (enemies and the boss on x 12..20, z 3..15, traps, springs and
 // pick-ups on x 5..9), portals 1..3 at x 0, z 2 / 8 / 14, a board, the woods' mystery portal, and
 // on Cave1 a pick box and a warning board.
 using System.Collections.Generic;

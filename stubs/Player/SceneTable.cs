@@ -255,8 +255,8 @@ public static class SceneTable
             }
     }
 
-    /// <summary>A floor scene (Forest1-3, Cave1-3): 20 x 20 unit tiles (tops at y 0) on the Terrain
-    /// layer, where enemies and the boss stand on x 12..16, z 3..11 (their patrol and pursuit stay on
+    /// <summary>A floor scene (Forest1-3, Cave1-3): 24 x 24 unit tiles (tops at y 0) on the Terrain
+    /// layer, where enemies and the boss stand on x 12..20, z 3..15 (their patrol and pursuit stay on
     /// the tiles) and traps, springs and pick-ups on x 5..9;
     /// under Misc the portals 1..3 at x 0, z 2 / 8 / 14 facing east and a board, and on the woods'
     /// floors the mystery portal to the area that Mossy Woods connects. Cave1 holds a pick box
@@ -265,16 +265,16 @@ public static class SceneTable
     static void Floor(string scene)
     {
         GameObject field = Engine.NewSceneObject("Field");
-        for (int x = 0; x < 20; x++)
-            for (int z = 0; z < 20; z++)
+        for (int x = 0; x < 24; x++)
+            for (int z = 0; z < 24; z++)
             {
                 ExplorFieldFrag frag = Tile(field, x, 0, z);
-                frag.canEnmey = frag.canBoss = x >= 12 && x <= 16 && z >= 3 && z <= 11;
+                frag.canEnmey = frag.canBoss = x >= 12 && x <= 20 && z >= 3 && z <= 15;
                 frag.canTrap = frag.canRecover = frag.canPick = x >= 5 && x <= 9;
             }
         if (scene == "Cave1")
         {
-            for (int z = 20; z < 70; z++) Tile(field, 3, 0, z);
+            for (int z = 24; z < 70; z++) Tile(field, 3, 0, z);
             for (int x = 3; x < 40; x++)
                 for (int z = 70; z <= 71; z++) Tile(field, x, 0, z);
             for (int x = 40; x <= 64; x++)
