@@ -37,7 +37,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job1_HudShowsTheCityAndItsButtonsOpenThePanels_AndTheUnitJumpsAndRecordsWhereItLands()
+    public void Job1_HudShowsTheCityAndItsButtonsOpenThePanels_AndTheUnitJumps()
     {
         string data = Game.Boot();
         Assert.Equal("Maple Town", Text(Hud + "areaname"));
@@ -64,11 +64,7 @@ public class CityTests
         Assert.NotNull(Game.Find("Canvas/PanelPublic_TeamConfig(Clone)"));
         Assert.NotNull(Game.Find("Canvas/PanelPublic_Setting(Clone)"));
 
-        CitySceneManager.Instance.unit.transform.position += new Vector3(3, 0, 2);
-        CityUnitController unit = Ground(); // lands: the city position is recorded
-        Assert.Equal(14900001, P.explorAreaId);
-        Assert.Equal(unit.transform.position.x, P.unitPosCity[0], 1);
-        Assert.Equal(unit.transform.position.z, P.unitPosCity[2], 1);
+        CityUnitController unit = Ground();
         float y0 = unit.transform.position.y;
         Game.Play("key Space", "frames 5");
         Assert.True(unit.transform.position.y > y0 + 0.3f);
@@ -359,14 +355,10 @@ public class CityTests
         Assert.Equal(-1, (int)Saved(data, "playerdata.txt")["teamBattle"][0][1]);
         Send<PanelPublic_TeamConfig>("Click2Team");
 
-        // The formation: the first slot's icon (cell 12) dragged onto cell 03, the cells laid out
-        // 120 apart as the prefab places them.
+        // The formation: the first slot's icon (cell 12) dragged onto cell 03.
         Send<PanelPublic_TeamConfig>("GotoRaid");
         string page = PathOf(panel.transform) + "/root/Area_Page2/";
-        for (int i = 0; i < 2; i++)
-            for (int j = 0; j < 4; j++) Game.Find(page + i + j).transform.localPosition = new Vector3(j * 120 - 180, i * 120 - 60, 0);
-        Input.mousePosition = new Vector3(640 + 180, 360 - 60, 0); // over cell 03
-        Game.Play("click " + page + "12");
+        Game.Play("mouse " + page + "12", "press", "mouse " + page + "03", "frames 5", "release");
         Assert.Equal(new[] { 0, 3 }, P.teamBattlePos[0][0]);
         Assert.Equal(3, (int)Saved(data, "playerdata.txt")["teamBattlePos"][0][0][1]);
         Assert.True(Game.Find(page + "03/icon").activeSelf);

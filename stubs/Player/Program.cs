@@ -69,8 +69,8 @@ public static class Player
             case "click": Click(arg); break;
             case "send": Send(w); break;
             case "mouse": MouseOver(arg); break;
-            case "press": Input.SetMouseButton(0, true); Frames(1); break;
-            case "release": Input.SetMouseButton(0, false); Frames(1); break;
+            case "press": Input.SetMouseButton(0, true); EventSystem.SimulatePointerDown(EventSystem.pointerTarget); Frames(1); break;
+            case "release": Input.SetMouseButton(0, false); if (EventSystem.pointerTarget != null) EventSystem.SimulatePointerUp(null); Frames(1); break;
             case "touch": EventSystem.SimulatePointerExit(); Input.SetTouch(0, new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture))); Frames(1); break;
             case "untouch": Input.EndTouch(0); Frames(1); break;
             case "walk":
@@ -133,12 +133,22 @@ public static class Player
         Frames(1);
     }
 
-    /// <summary>Moves the mouse off the UI to the screen point of a world object, as the main
-    /// camera sees it, then a frame.</summary>
+    /// <summary>Moves the mouse onto a UI object (under a canvas, with no collider for a camera's
+    /// raycast) at its screen point, its place under the root canvas whose middle is the screen's;
+    /// or off the UI to the screen point of a world object, as the main camera sees it; then a frame.</summary>
     static void MouseOver(string path)
     {
         GameObject go = Find(path);
         if (go == null) return;
+        Canvas canvas = go.GetComponentInParent<Canvas>();
+        while (canvas != null && !canvas.isRootCanvas) canvas = canvas.transform.parent.gameObject.GetComponentInParent<Canvas>();
+        if (canvas != null && go.GetComponents<Collider>().Length == 0)
+        {
+            Input.mousePosition = canvas.transform.InverseTransformPoint(go.transform.position) + new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            EventSystem.pointerTarget = go;
+            Frames(1);
+            return;
+        }
         if (Camera.main == null) { Console.WriteLine("? no main camera"); return; }
         Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
         EventSystem.SimulatePointerExit();

@@ -168,6 +168,9 @@ public static class SceneTable
             case "PanelPublic_TeamConfig":
                 // The pet page's skill icons carry their buttons.
                 for (int i = 0; i < 4; i++) prefab.transform.FindChild("root/Area_Page1/skillArea/" + i).gameObject.AddComponent<UISkillButton>();
+                // The formation page's eight cells (named by row and column, "03") stand 120 apart.
+                for (int i = 0; i < 2; i++)
+                    for (int j = 0; j < 4; j++) prefab.transform.FindChild("root/Area_Page2/" + i + j).localPosition = new Vector3(j * 120 - 180, i * 120 - 60, 0);
                 break;
             case "camerafllow":
                 // The story's follow camera: the city camera looks at it until it goes.
