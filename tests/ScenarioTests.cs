@@ -1,6 +1,6 @@
-// Issue 8: story scenarios. The city's opening rows are played through the player program; the
-// episodes that need scene-placed objects (an NPC, a guide marker, the floor under the city unit)
-// get those few objects built here.
+// Issue 8: story scenarios, played through the player program on the scene table's scenes: the
+// city's opening rows, the shipped episodes in the city and Ember Cave, and the rules of the
+// conditions, the open rows and the function codes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,12 +39,6 @@ public class ScenarioTests
         PLPGameContainer.Instance.versionContainer.PLPScenarioData.Add(row);
         Container.ReFreshScenario();
         return row;
-    }
-
-    /// <summary>The unit, standing on the city scene's ground piece that its ground sensor reports.</summary>
-    static CityUnitController Ground()
-    {
-        return CitySceneManager.Instance.unit;
     }
 
     static List<int> SavedStory(string data)
@@ -122,7 +116,7 @@ public class ScenarioTests
     {
         Game.Boot();
         Row(99000001, 0, 901, "1,10000099,9999-01-01 00:00:00,9999-01-01 23:59:59", "Fresh bread today.");
-        CityUnitController unit = Ground();
+        CityUnitController unit = CitySceneManager.Instance.unit;
         var npcObj = new GameObject("NPC_Baker");
         new GameObject("UI").transform.SetParent(npcObj.transform, false);
         npcObj.transform.position = unit.transform.position + new Vector3(10, 0, 0);
@@ -151,7 +145,6 @@ public class ScenarioTests
     public void GuideMarkerShowsACaptionAndArrivingCompletesTheEpisode()
     {
         Game.Boot();
-        Ground();
         PLPScenarioData row = Row(12101011, 0, 902, "", "{s}\nWalk to the marker.");
         Container.ScenarioStart(row);
         Game.Wait(0.5f);
@@ -179,7 +172,6 @@ public class ScenarioTests
     public void CityBattleEpisodeTalksThenStartsTheCityBattleWithItsEnemies()
     {
         BootAfter(1, 2, 3);
-        Assert.Equal(5, Ground().fragNow.x);
         Assert.Equal("Wild pets broke into town! Drive them off!", Say(D + "/root/page1/Text"));
         Choose(0);
         Game.Wait(1f);

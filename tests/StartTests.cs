@@ -65,9 +65,10 @@ public class StartTests
         Game.Frames(2);
         Assert.Equal("09:00", Hud("time"));
         File.Delete(Path.Combine(Game.SaveFolder(data), "PLPWorldAreaData.txt"));
-        Game.Wait(59f);                                                   // the weather is checked about once a minute
-        Game.PlayerData.gameInstallTime = DateTime.Now.AddMinutes(-54);   // 09:00 again, however long those frames took
-        Game.Wait(2f);
+        // Up to the frame that checks the weather (about once a minute); 09:00 again at that frame.
+        while (PLPGameContainer.Instance.weatherChangeTi + Player.FrameStep <= 60) Game.Frames(1);
+        Game.PlayerData.gameInstallTime = DateTime.Now.AddMinutes(-54);
+        Game.Frames(1);
         Assert.True(File.Exists(Path.Combine(Game.SaveFolder(data), "PLPWorldAreaData.txt")));
         Assert.Equal(PLPVersionContainer.Instance.PLPWorldAreaData.Count, Game.Log.Count(l => l.Contains(" 天气：")));
     }
