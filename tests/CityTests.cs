@@ -236,6 +236,8 @@ public class CityTests
         Assert.Single((JArray)Saved(data, "petsbattle.txt"));
 
         float str = stored.Str, con = stored.Con;
+        Send<PanelPublic_StorageOperate>("ClickChange");
+        Send<PanelPublic_StorageOperate>("ClickChange"); // the third tab: the points
         string grid = PathOf(panel.transform) + "/root/data2/grid/";
         Game.Play("click " + grid + "Str/add", "click " + grid + "Str/add", "click " + grid + "Str/cut", "click " + grid + "Con/add", "click " + grid + "Con/add");
         Send<PanelPublic_StorageOperate>("OkExecDian");

@@ -176,6 +176,10 @@ public static class SceneTable
                 // The story's follow camera: the city camera looks at it until it goes.
                 prefab.AddComponent<FX_CameraFllow>();
                 break;
+            case "PanelPublic_StorageOperate":
+                // The first of its three tabs shows; ClickChange shows the others in turn.
+                for (int i = 1; i < 3; i++) prefab.transform.FindChild("root/data" + i).gameObject.SetActive(false);
+                break;
             case "PanelPublic_StorageOperate_exec":
                 // Nothing is picked in the prefab yet.
                 prefab.GetComponent<PanelPublicStorageOperateExec>().currPetBut = null;
@@ -240,17 +244,18 @@ public static class SceneTable
     /// <summary>The middle of a city scene.</summary>
     static readonly Vector3 TownSquare = new Vector3(97f, 0f, 122f);
 
-    /// <summary>A city scene's ground: ten by ten field pieces of 4 x 4 (tops at y 0) on the Terrain
-    /// layer around the town square.</summary>
+    /// <summary>A city scene's ground: thirteen by ten field pieces of 4 x 4 (tops at y 0) on the Terrain
+    /// layer around the town square, out west to the points that the city's story scripts name
+    /// (x 63..115, z 100..140).</summary>
     static void CityGround()
     {
         GameObject ground = Engine.NewSceneObject("Ground");
-        for (int x = 0; x < 10; x++)
+        for (int x = 0; x < 13; x++)
             for (int z = 0; z < 10; z++)
             {
                 GameObject piece = Child(ground, "ground_" + x + "_" + z, typeof(BoxCollider), typeof(PLPFieldFrag));
                 piece.layer = LayerMask.NameToLayer("Terrain");
-                piece.transform.position = TownSquare + new Vector3(x * 4 - 20, -0.5f, z * 4 - 20);
+                piece.transform.position = TownSquare + new Vector3(x * 4 - 32, -0.5f, z * 4 - 20);
                 piece.GetComponent<BoxCollider>().size = new Vector3(4f, 1f, 4f);
                 PLPFieldFrag frag = piece.GetComponent<PLPFieldFrag>();
                 frag.x = x;
