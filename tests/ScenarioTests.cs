@@ -318,6 +318,28 @@ public class ScenarioTests
     }
 
     [Fact]
+    public void TheGateMarkerIsReachedOnFootAndTheTrainingEpisodeFollowsTheRanchTabsAndPicksThePetToTrain()
+    {
+        const string S = "Canvas/PanelPublic_StorageOperate(Clone)";
+        string data = BootAfter(1, 2, 3, 4, 5, 6, 7);
+        PLPPetData pet = Game.PlayerData.petsBattle[0];
+        pet.PoteAdd = 4;   // as after a level-up
+        Game.Play("wait 3", "walk Guide_MoveTarget(Clone) 30", "wait 1");   // 12102111's marker at (68, 113.5)
+        Assert.Contains(8, SavedStory(data));
+
+        // 12102212 at the rancher: the gift's tip is tapped away, then the storage panel's tabs in turn.
+        Func<string> tip = () => Page_ScenarioTip.pageObj.FindChild("bg/Text").GetComponent<Text>().text.Replace("\n", "");
+        Game.Play("walk NPC_10000023 30", "wait 0.5", "click " + Tip, "wait 2", "mouse NPC_10000023", "press", "release", "wait 1");
+        Assert.Equal("Open the pet data.", tip());
+        Game.Play("send " + S + " ClickChange", "wait 0.5");
+        Assert.Equal("Now the second page.", tip());
+        Game.Play("send " + S + " ClickChange", "wait 0.5");
+        Assert.Equal("Training starts from here.", tip());
+        Assert.Same(pet, CityUIController.Instance.panelPublic_StorageOperate.currPetData);
+        Assert.Empty(Game.Errors());
+    }
+
+    [Fact]
     public void TheShippedFirstExplorationWakesGivesBallsGuidesTeachesTheBattleAndGoesHome()
     {
         const string R = "battleSceneContainer/BattleCanvas/PanelBattle_SelectRoleInfo(Clone)";
