@@ -101,7 +101,7 @@ public static class SceneTable
             case "EmberPort":
                 // A city scene: its camera looks down at the town square, where a new game sets the
                 // unit down (the camera's target); the portal to the world map stands under "Misc",
-                // its NPCs beside them.
+                // its NPCs, the home city's gate to Ember Cave and its pair of pets beside them.
                 GameObject view = Engine.RootObjects.Last(r => r.name == "Main Camera");
                 view.transform.position = TownSquare + new Vector3(0f, 8f, -8f);
                 view.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
@@ -109,6 +109,8 @@ public static class SceneTable
                 Point(Engine.NewSceneObject("Misc"), "Point_Teleport_1", TownSquare + new Vector3(0f, 0f, -16f));
                 CityGround();
                 CityNpcs(scene);
+                CityGate(scene);
+                CityPets(scene);
                 break;
             default:
                 Floor(scene);
@@ -317,31 +319,80 @@ public static class SceneTable
         point.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
     }
 
-    /// <summary>The NPCs that a city scene places (CityNPCController with its npcId).</summary>
+    /// <summary>The NPCs that a city scene places (CityNPCController with its npcId and its chat lines).</summary>
     static void CityNpcs(string scene)
     {
         if (scene != HomeCityScene) return;
         // The breeder where the hatching guide looks (12100111) and the rancher where the ranch
-        // guide looks (12100211), each with the "UI" child that its click tip follows.
+        // guide looks (12100211), each with the "UI" child that its click tip and chat bubble follow,
+        // a line every 6 seconds, shown for 3.
         int[] ids = { 10000024, 10000023 };
         Vector3[] at = { new Vector3(96f, 0f, 130f), new Vector3(97f, 0f, 117.5f) };
+        string[][] talk = { new[] { "Eggs hatch best by the warm well.", "Bring me an egg when you find one!" },
+                            new[] { "My ranch has room for the pets you don't walk with.", "Two pets make a team." } };
         for (int i = 0; i < ids.Length; i++)
         {
-            GameObject npc = Engine.NewSceneObject("NPC_" + ids[i]);
+            // A plain object: its Awake adds the body, collider and trigger sphere that it lacks.
+            GameObject npc = new GameObject("NPC_" + ids[i]);
             npc.transform.position = at[i];
             Child(npc, "UI");
-            // Its body, collider and trigger sphere, as its Awake sets up missing ones.
-            Rigidbody body = npc.AddComponent<Rigidbody>();
-            body.useGravity = false;
-            body.isKinematic = true;
-            CapsuleCollider capsule = npc.AddComponent<CapsuleCollider>();
-            capsule.center = new Vector3(0f, 0.8f, 0f);
-            capsule.height = 1.6f;
-            SphereCollider zone = npc.AddComponent<SphereCollider>();
-            zone.radius = 1.5f;
-            zone.isTrigger = true;
-            npc.AddComponent<CityNPCController>().npcId = ids[i];
+            CityNPCController controller = npc.AddComponent<CityNPCController>();
+            controller.npcId = ids[i];
+            controller.talk = new List<string>(talk[i]);
+            controller.TalkTime = 6f;
+            controller.TalkTimeOn = 3f;
         }
+    }
+
+    /// <summary>The home city's gate to Ember Cave (CityExplorTeleport, registered in
+    /// CitySceneManager.cityTeleports), west of the town square where 12100317 shows it: a solid box
+    /// that the walking unit runs into, and its exit point east of it, where the unit stands on
+    /// coming back.</summary>
+    static void CityGate(string scene)
+    {
+        if (scene != HomeCityScene) return;
+        GameObject gate = Engine.NewSceneObject("Gate_EmberCave", typeof(BoxCollider), typeof(CityExplorTeleport));
+        gate.transform.position = TownSquare + new Vector3(-8f, 0f, 0f);
+        BoxCollider box = gate.GetComponent<BoxCollider>();
+        box.center = new Vector3(0f, 1f, 0f);
+        box.size = new Vector3(1f, 2f, 2f);
+        CityExplorTeleport teleport = gate.GetComponent<CityExplorTeleport>();
+        teleport.explorId = 14000003;
+        teleport.exitPoint.transform.localPosition = new Vector3(3f, 0f, 0f); // its child "exitPoint"
+    }
+
+    /// <summary>The home city's pair of pets (CityPetController) east of the town square: each wanders
+    /// within 2 of where it stands and chats, and they duel, the first striking on its Start.</summary>
+    static void CityPets(string scene)
+    {
+        if (scene != HomeCityScene) return;
+        string[] names = { "Pet_Emberling", "Pet_Puddlepup" };
+        string[] impact = { "EC_huo", "shui" }; // the fire and the water impact of a skill's nature
+        var pets = new CityPetController[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            // A plain object with its model's Animator and the "UI" child that its bubble and the
+            // damage number follow; its Awake adds the body and collider. Its projectile is the
+            // blank skill bullet (FXSkill/EB_empty), which flies from its caster.
+            GameObject pet = new GameObject(names[i], typeof(Animator));
+            pet.transform.position = TownSquare + new Vector3(8f + 3f * i, 0f, 4f);
+            Child(pet, "UI");
+            CityPetController controller = pets[i] = pet.AddComponent<CityPetController>();
+            controller.talk = new List<string> { "Play with me!", "Catch me if you can!" };
+            controller.attackTalk = new List<string> { "Take this!", "My turn!" };
+            controller.behitTalk = new List<string> { "Ouch!", "That hurt!" };
+            controller.fx_EB = new List<string> { "EB_empty" };
+            controller.fx_EC = new List<string> { impact[i] };
+            controller.TalkTime = 7f;
+            controller.TalkTimeOn = 2f;
+            controller.minRadius = 0.5f;
+            controller.maxRadius = 2f;
+            controller.moveTime = 4f;
+            controller.moveSpeed = 0.05f;
+        }
+        pets[0].opponent = pets[1];
+        pets[1].opponent = pets[0];
+        pets[0].isFirstAttack = true;
     }
 
     static void Ui(Type controller)
