@@ -1,6 +1,6 @@
 // Issue 8: story scenarios. The city's opening rows are played through the player program; the
-// episodes that need scene-placed objects (an NPC, a guide marker, the floor under the city unit)
-// get those few objects built here.
+// episodes that need scene-placed objects (an NPC, the floor under the city unit) use the city
+// scene's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -121,29 +121,19 @@ public class ScenarioTests
     public void ClickingANpcWithAChatBubbleStartsItsTalkInTheTimeWindow()
     {
         Game.Boot();
-        Row(99000001, 0, 901, "1,10000099,9999-01-01 00:00:00,9999-01-01 23:59:59", "Fresh bread today.");
-        CityUnitController unit = Ground();
-        var npcObj = new GameObject("NPC_Baker");
-        new GameObject("UI").transform.SetParent(npcObj.transform, false);
-        npcObj.transform.position = unit.transform.position + new Vector3(10, 0, 0);
-        var npc = npcObj.AddComponent<CityNPCController>();
-        npc.npcId = 10000099;
-        npc.talk = new List<string> { "Bread!" };
-        npc.TalkTime = 1f;
-        npc.TalkTimeOn = 5f;
-        Game.Wait(1.5f);
-        Assert.True(npc.pageTalk.gameObject.activeSelf);
-        Assert.Same(npcObj.transform.FindChild("UI"), npc.pageTalk.transform.FindChild("root").GetComponent<UIFollowPos>().target);
+        CityNPCController npc = Game.Find("NPC_10000024").GetComponent<CityNPCController>();
+        Game.Until(() => npc.pageTalk.gameObject.activeSelf, npc.TalkTime + 1f);
+        Assert.Contains(npc.pageTalk.GetComponent<Text>().text, npc.talk);
+        Assert.Same(npc.transform.FindChild("UI"), npc.pageTalk.transform.FindChild("root").GetComponent<UIFollowPos>().target);
         Assert.False(npc.pageClick.gameObject.activeSelf);
 
-        npcObj.transform.position = unit.transform.position;
-        Game.Wait(0.2f);
+        Game.Play("walk NPC_10000024", "wait 0.2");
         Assert.True(npc.pageClick.gameObject.activeSelf);
         Assert.False(npc.pageTalk.gameObject.activeSelf);
-        Game.Play("click Canvas/UITemp/Page_ClickTip(Clone)/root/tip/enter", "wait 0.5");
-        Assert.Equal(99000001, Container.runingScenario.TalkId);
-        Assert.Equal("Fresh bread today.", Say(D + "/root/page2/Text"));
-        Assert.Equal("Baker", Say(D + "/root/name"));
+        Game.Play("click " + Tip, "wait 0.5");
+        Assert.Equal(12100900, Container.runingScenario.TalkId);
+        Assert.Equal("What can I do for you?", Say(D + "/root/page1/Text"));
+        Assert.Equal("Breeder", Say(D + "/root/name"));
         Assert.Empty(Game.Errors());
     }
 
