@@ -143,10 +143,14 @@ namespace UnityEngine
             return list;
         }
 
-        /// <summary>One fixed step: move the rigidbodies, land them on solid ground, send contact messages.</summary>
+        /// <summary>One fixed step: move the rigidbodies, land them on solid ground, send contact messages.
+        /// Only pairs with a rigidbody on one side are checked; each collider's body and bounds are read
+        /// once a step (a moved body's again).</summary>
         internal static void Step(float dt)
         {
             List<Collider> all = AllColliders();
+            Rigidbody[] body = all.Select(c => c.attachedRigidbody).ToArray();
+            Bounds[] box = all.Select(c => c.bounds).ToArray();
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (rb.isKinematic) continue;
@@ -157,19 +161,21 @@ namespace UnityEngine
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
                 rb.velocity = v;
                 rb.transform.position += v * dt;
-                Land(rb, all);
+                Land(rb, all, body, box);
+                for (int i = 0; i < all.Count; i++) if (body[i] == rb) box[i] = all[i].bounds;
             }
             var now = new HashSet<long>();
-            var dynamic = all.Where(c => c.attachedRigidbody != null).ToList();
-            foreach (Collider a in dynamic)
+            for (int i = 0; i < all.Count; i++)
             {
-                Bounds ba = Grow(a.bounds);
-                foreach (Collider b in all)
+                if (body[i] == null) continue;
+                Collider a = all[i];
+                Bounds ba = Grow(box[i]);
+                for (int j = 0; j < all.Count; j++)
                 {
-                    if (a == b || a.gameObject == b.gameObject) continue;
-                    if (b.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (b.attachedRigidbody != null && a.GetInstanceID() > b.GetInstanceID()) continue;
-                    if (!ba.Intersects(b.bounds)) continue;
+                    Collider b = all[j];
+                    if (i == j || a.gameObject == b.gameObject) continue;
+                    if (body[j] != null && (body[i] == body[j] || a.GetInstanceID() > b.GetInstanceID())) continue;
+                    if (!ba.Intersects(box[j])) continue;
                     long key = Key(a, b);
                     now.Add(key);
                     pairs[key] = new KeyValuePair<Collider, Collider>(a, b);
@@ -207,16 +213,16 @@ namespace UnityEngine
         }
 
         /// <summary>A falling body whose solid collider sinks into a solid collider below it is set on top.</summary>
-        static void Land(Rigidbody rb, List<Collider> all)
+        static void Land(Rigidbody rb, List<Collider> all, Rigidbody[] body, Bounds[] box)
         {
             foreach (Collider own in rb.GetComponentsInChildren<Collider>())
             {
                 if (own.isTrigger || !own.Live) continue;
                 Bounds ob = own.bounds;
-                foreach (Collider other in all)
+                for (int i = 0; i < all.Count; i++)
                 {
-                    if (other.isTrigger || other.attachedRigidbody == rb) continue;
-                    Bounds gb = other.bounds;
+                    if (all[i].isTrigger || body[i] == rb) continue;
+                    Bounds gb = box[i];
                     if (!ob.Intersects(gb)) continue;
                     float lift = gb.max.y - ob.min.y;
                     if (lift <= 0f || ob.center.y < gb.max.y) continue;
