@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: simple physics. Colliders are world-space boxes (spheres for
-// raycasts); rigidbodies fall under gravity and land on solid colliders; overlapping pairs with a
+// Stand-in for the Unity engine: simple physics. Colliders meet as their world bounds (a sphere's
+// and an upright capsule's do not change as they turn); rigidbodies fall under gravity and land on solid colliders; overlapping pairs with a
 // rigidbody on one side get trigger or collision messages; raycasts honour layer masks.
 using System;
 using System.Collections.Generic;
@@ -36,17 +36,16 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
-        public Bounds bounds
+        public Bounds bounds { get { return WorldBounds(); } }
+        /// <summary>The world box around the turned local box (a box collider's).</summary>
+        internal virtual Bounds WorldBounds()
         {
-            get
-            {
-                Matrix4x4 m = transform.localToWorldMatrix;
-                Vector3 c = LocalCenter, h = LocalSize * 0.5f;
-                var b = new Bounds(m.MultiplyPoint3x4(c), Vector3.zero);
-                for (int i = 0; i < 8; i++)
-                    b.Encapsulate(m.MultiplyPoint3x4(c + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z)));
-                return b;
-            }
+            Matrix4x4 m = transform.localToWorldMatrix;
+            Vector3 c = LocalCenter, h = LocalSize * 0.5f;
+            var b = new Bounds(m.MultiplyPoint3x4(c), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+                b.Encapsulate(m.MultiplyPoint3x4(c + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z)));
+            return b;
         }
         internal bool Live { get { return enabledValue && !destroyed && gameObject.activeInHierarchy; } }
     }
@@ -63,8 +62,13 @@ namespace UnityEngine
     {
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
-        internal override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
-        internal override Vector3 LocalCenter { get { return center; } }
+        /// <summary>A sphere's bounds do not change as it turns.</summary>
+        internal override Bounds WorldBounds()
+        {
+            Vector3 s = transform.lossyScale;
+            float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            return new Bounds(transform.TransformPoint(center), Vector3.one * r * 2f);
+        }
     }
 
     public class CapsuleCollider : Collider
@@ -73,15 +77,18 @@ namespace UnityEngine
         public float radius = 0.5f;
         public float height = 2f;
         public int direction = 1;
-        internal override Vector3 LocalSize
+        /// <summary>The box around the capsule's end spheres: an upright capsule's does not change as
+        /// it turns about y.</summary>
+        internal override Bounds WorldBounds()
         {
-            get
-            {
-                float h = Math.Max(height, radius * 2f), d = radius * 2f;
-                return direction == 0 ? new Vector3(h, d, d) : direction == 2 ? new Vector3(d, d, h) : new Vector3(d, h, d);
-            }
+            Vector3 s = transform.lossyScale;
+            float r = radius * Math.Max(Math.Abs(s[(direction + 1) % 3]), Math.Abs(s[(direction + 2) % 3]));
+            Vector3 axis = direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
+            Vector3 c = transform.TransformPoint(center), d = transform.TransformDirection(axis) * Math.Max(height * Math.Abs(s[direction]) * 0.5f - r, 0f);
+            var b = new Bounds(c + d, Vector3.one * r * 2f);
+            b.Encapsulate(new Bounds(c - d, Vector3.one * r * 2f));
+            return b;
         }
-        internal override Vector3 LocalCenter { get { return center; } }
     }
 
     [Flags]
