@@ -61,6 +61,7 @@ public static class SceneTable
                 explorCamera.mainCa.tag = "MainCamera";
                 // No cut-scene camera is set: with one, FixedUpdate follows only it (PLPCameraControlS).
                 explorCamera.animatorCameraObj = null;
+                SceneCamera(FloorMiddle);
                 Ui(typeof(ExplorUIController));
                 break;
             case "BattleLevel01_03":
@@ -149,6 +150,7 @@ public static class SceneTable
                 break;
             case "point_grave":
                 prefab.AddComponent<ExplorGravePoint>();
+                prefab.transform.FindChild("enter").gameObject.AddComponent<BoxCollider>().isTrigger = true;
                 break;
             case "mappoint":
                 prefab.AddComponent<ExplorMapPoint>();
@@ -255,8 +257,8 @@ public static class SceneTable
             }
     }
 
-    /// <summary>A floor scene (Forest1-3, Cave1-3): 24 x 24 unit tiles (tops at y 0) on the Terrain
-    /// layer, where enemies and the boss stand on x 12..20, z 3..15 (their patrol and pursuit stay on
+    /// <summary>A floor scene (Forest1-3, Cave1-3): its posed camera; 24 x 24 unit tiles (tops at y 0)
+    /// on the Terrain layer, where enemies and the boss stand on x 12..20, z 3..15 (their patrol and pursuit stay on
     /// the tiles) and traps, springs and pick-ups on x 5..9;
     /// under Misc the portals 1..3 at x 0, z 2 / 8 / 14 facing east and a board, and on the woods'
     /// floors the mystery portal to the area that Mossy Woods connects. Cave1 holds a pick box
@@ -264,21 +266,22 @@ public static class SceneTable
     /// z 68..72) where its story's guide markers stand.</summary>
     static void Floor(string scene)
     {
+        SceneCamera(FloorMiddle);
         GameObject field = Engine.NewSceneObject("Field");
         for (int x = 0; x < 24; x++)
             for (int z = 0; z < 24; z++)
             {
-                ExplorFieldFrag frag = Tile(field, x, 0, z);
+                ExplorFieldFrag frag = Tile(field, x, z);
                 frag.canEnmey = frag.canBoss = x >= 12 && x <= 20 && z >= 3 && z <= 15;
                 frag.canTrap = frag.canRecover = frag.canPick = x >= 5 && x <= 9;
             }
         if (scene == "Cave1")
         {
-            for (int z = 24; z < 70; z++) Tile(field, 3, 0, z);
+            for (int z = 24; z < 70; z++) Tile(field, 3, z);
             for (int x = 3; x < 40; x++)
-                for (int z = 70; z <= 71; z++) Tile(field, x, 0, z);
+                for (int z = 70; z <= 71; z++) Tile(field, x, z);
             for (int x = 40; x <= 64; x++)
-                for (int z = 68; z <= 72; z++) Tile(field, x, 0, z);
+                for (int z = 68; z <= 72; z++) Tile(field, x, z);
         }
         GameObject misc = Engine.NewSceneObject("Misc");
         for (int i = 1; i <= 3; i++) Point(misc, "Point_Teleport_" + i, new Vector3(0f, 0.5f, 6 * i - 4));
@@ -298,11 +301,24 @@ public static class SceneTable
         warning.GetComponent<ExplorTrap_WarningBoard>().msg = "Lava below";
     }
 
-    static ExplorFieldFrag Tile(GameObject field, int x, int y, int z)
+    /// <summary>The middle of a floor's tiles.</summary>
+    static readonly Vector3 FloorMiddle = new Vector3(12f, 0f, 12f);
+
+    /// <summary>The scene's camera posed as the city scenes' is: up and back from its target child,
+    /// looking down at it (ExplorCameraContoller.ResetCameraAngle takes its offset).</summary>
+    static void SceneCamera(Vector3 target)
+    {
+        GameObject view = Engine.RootObjects.Last(r => r.name == "Main Camera");
+        view.transform.position = target + new Vector3(0f, 8f, -8f);
+        view.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+        Child(view, "target").transform.position = target;
+    }
+
+    static ExplorFieldFrag Tile(GameObject field, int x, int z)
     {
         GameObject tile = Child(field, "grass_field_grass_01 (" + x + "," + z + ")", typeof(BoxCollider), typeof(ExplorFieldFrag));
         tile.layer = LayerMask.NameToLayer("Terrain");
-        tile.transform.position = new Vector3(x, y, z);
+        tile.transform.position = new Vector3(x, 0f, z);
         tile.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f); // walked on at its top
         ExplorFieldFrag frag = tile.GetComponent<ExplorFieldFrag>();
         frag.obj = null; // nothing stands on it yet
