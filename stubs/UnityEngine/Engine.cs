@@ -560,7 +560,7 @@ namespace UnityEngine
             ForEachActive(mb => { if (mb.started) Call(mb, "LateUpdate"); });
             SceneManager.ProcessLoads();
             RunCoroutines(true);
-            foreach (Camera cam in Object.FindObjectsOfType<Camera>())
+            foreach (Camera cam in Camera.allCameras)
                 foreach (Component c in cam.gameObject.components.ToList())
                     if (c is MonoBehaviour mb && mb.enabled) Call(mb, "OnPostRender");
             foreach (Object o in destroyQueue.ToList()) DestroyNow(o);
