@@ -225,7 +225,8 @@ public class BattleCaptrue : MonoBehaviour {
 		}
 		
 		// On release a valid empty front cell takes the pet and any other cell sends it back to
-		// where the drag began. If the ray hits nothing, the pet stays where the easing left it.
+		// the cell where the drag began, enabled again. If the ray hits nothing, the pet stays where
+		// the easing left it.
 		if (Physics.Raycast(BattleCameraControlS.Instance.mainCa.ScreenPointToRay(Input.mousePosition),out hit,1000,BattleCameraControlS.Instance.movLayer))
 		{
 			BattleFieldFrag tempfrag = hit.collider.transform.GetComponent<BattleFieldFrag>();
@@ -241,6 +242,10 @@ public class BattleCaptrue : MonoBehaviour {
 			else
 			{
 				petobj.transform.position = oripos;
+
+				petobj.GetComponent<BattleUnitController>().enabled = true;
+				petobj.GetComponent<BattleUnitEffect>().enabled = true;
+				petobj.GetComponent<BattleUnitController>().battleUnitfragBase.AddObj(petobj);
 			}
 		}
 	}
