@@ -1,7 +1,8 @@
-// Stand-in for the Unity engine's scenes: the host's table of what each scene's root objects
-// carry. Only the game's own manager scripts that the code finds there (FindObjectOfType,
-// GameObject.Find, Instance) and the inspector values the code itself states are listed; every
-// object is a placeholder and everything else is the blank scene's camera and light.
+// Stand-in for the Unity engine's scene files and prefabs: the host's table of what each scene
+// places beside the blank scene's camera and light (the game's manager scripts that the code finds
+// by FindObjectOfType, GameObject.Find and Instance, and the fewest objects that let the code run:
+// grounds, floors, portals, NPCs, the battle UI), and of the shapes of the prefabs the code loads.
+// Every object is a placeholder; only the inspector values that the code itself states are set.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +30,7 @@ public static class SceneTable
                 city.citySceneName = HomeCityScene;
                 // The battle level is parked in a container of its own: a battle start deactivates
                 // the manager's object and shows the container.
-                city.battleSceneContainer = Engine.NewSceneObject("battleSceneContainer");
+                city.battleSceneContainer = BattleContainer();
                 // The city camera is the main camera (ScreenShot.TakeShot reads Camera.main).
                 Engine.NewSceneObject("CityCamera", typeof(CityCameraController)).GetComponent<CityCameraController>().mainCa.tag = "MainCamera";
                 Ui(typeof(CityUIController));
@@ -55,7 +56,7 @@ public static class SceneTable
                 explor.battleSceneName = "BattleLevel01_03";
                 // The backdrop's container is a root of its own: ComeToFight deactivates the
                 // manager's object and then shows the container.
-                explor.battleSceneContainer = Engine.NewSceneObject("battleSceneContainer");
+                explor.battleSceneContainer = BattleContainer();
                 // Its camera is the main camera once Init / InitFromBattleScene destroy every "Main Camera".
                 ExplorCameraContoller explorCamera = Engine.NewSceneObject("ExplorCamera", typeof(ExplorCameraContoller)).GetComponent<ExplorCameraContoller>();
                 explorCamera.mainCa.tag = "MainCamera";
@@ -89,14 +90,6 @@ public static class SceneTable
                 battleCam.monsterLayer = LayerMask.GetMask("Enemy");
                 battleCam.uiLayer = LayerMask.GetMask("UI");
                 Child(root, "BattleCaptrue", typeof(BattleCaptrue));
-                // The battle UI stands beside BattleScene (its panels hide themselves), so the
-                // re-layering of BattleScene leaves the start menu's button on the BattleStart layer;
-                // its canvas is itself (DamageSet, HPSet). It goes with the level into the container
-                // that shows it and that an exploration keeps through its floors' loads.
-                GameObject ui = Engine.NewSceneObject("BattleCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(BattleUIContoller));
-                ui.GetComponent<BattleUIContoller>().canvas = (RectTransform)ui.transform;
-                GameObject container = GameObject.Find("/battleSceneContainer");
-                if (container != null) ui.transform.SetParent(container.transform, false);
                 break;
             case "MapleTown":
             case "EmberPort":
@@ -117,7 +110,8 @@ public static class SceneTable
         }
     }
 
-    /// <summary>Shapes of missing prefabs that the code indexes by child (the HUD's three team slots).</summary>
+    /// <summary>The shape a missing prefab takes, as the real one has it: its colliders, layers, tags,
+    /// the children that the code indexes or finds, and the inspector values that the code states.</summary>
     public static void Prefab(string path, GameObject prefab)
     {
         string name = path.Substring(path.LastIndexOf('/') + 1);
@@ -234,6 +228,18 @@ public static class SceneTable
                 sensor.size = Vector3.one * 0.3f;
                 break;
         }
+    }
+
+    /// <summary>The battle container of a scene that shows battles, holding the battle UI (its panels
+    /// hide themselves) beside where the manager parents the battle level's BattleScene, so the
+    /// re-layering of BattleScene leaves the start menu's button on the BattleStart layer; the UI's
+    /// canvas is itself (DamageSet, HPSet).</summary>
+    static GameObject BattleContainer()
+    {
+        GameObject container = Engine.NewSceneObject("battleSceneContainer");
+        GameObject ui = Child(container, "BattleCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(BattleUIContoller));
+        ui.GetComponent<BattleUIContoller>().canvas = (RectTransform)ui.transform;
+        return container;
     }
 
     /// <summary>The middle of a city scene.</summary>
