@@ -603,8 +603,8 @@ namespace UnityEngine
             sb.Append(new string(' ', depth * 2)).Append(g.name).Append(" [");
             sb.Append(string.Join(", ", g.components.Where(c => !(c is Transform) || c is RectTransform).Select(c => c.GetType().Name)));
             sb.Append("]");
-            // A world object shows where it stands (x, y, z).
-            if (!(g.transform is RectTransform)) sb.Append(" @").Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", g.transform.position.x, g.transform.position.y, g.transform.position.z));
+            // A world object shows where it stands (x, y, z); a UI object (under a canvas) does not.
+            if (!(g.transform is RectTransform) && g.GetComponentInParent<Canvas>() == null) sb.Append(" @").Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", g.transform.position.x, g.transform.position.y, g.transform.position.z));
             foreach (Component c in g.components)
             {
                 PropertyInfo p = c.GetType().Name == "Text" ? c.GetType().GetProperty("text") : null;
