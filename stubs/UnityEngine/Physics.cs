@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: simple physics. Colliders meet as their world bounds (a sphere's
-// and an upright capsule's do not change as they turn); rigidbodies fall under gravity and land on solid colliders; overlapping pairs with a
-// rigidbody on one side get trigger or collision messages; raycasts honour layer masks.
+// and an upright capsule's do not change as they turn), two round ones by their real distance;
+// rigidbodies fall under gravity and land on solid colliders; overlapping pairs with a rigidbody on
+// one side get trigger or collision messages; raycasts honour layer masks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,6 +49,8 @@ namespace UnityEngine
             return b;
         }
         internal bool Live { get { return enabledValue && !destroyed && gameObject.activeInHierarchy; } }
+        /// <summary>A round collider's core segment (a sphere's is a point) and radius; a box has none.</summary>
+        internal virtual bool Core(out Vector3 p, out Vector3 q, out float r) { p = q = Vector3.zero; r = 0f; return false; }
     }
 
     public class BoxCollider : Collider
@@ -69,6 +72,13 @@ namespace UnityEngine
             float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
             return new Bounds(transform.TransformPoint(center), Vector3.one * r * 2f);
         }
+        internal override bool Core(out Vector3 p, out Vector3 q, out float r)
+        {
+            Bounds b = WorldBounds();
+            p = q = b.center;
+            r = b.extents.x;
+            return true;
+        }
     }
 
     public class CapsuleCollider : Collider
@@ -81,13 +91,22 @@ namespace UnityEngine
         /// it turns about y.</summary>
         internal override Bounds WorldBounds()
         {
+            Vector3 p, q;
+            float r;
+            Core(out p, out q, out r);
+            var b = new Bounds(p, Vector3.one * r * 2f);
+            b.Encapsulate(new Bounds(q, Vector3.one * r * 2f));
+            return b;
+        }
+        internal override bool Core(out Vector3 p, out Vector3 q, out float r)
+        {
             Vector3 s = transform.lossyScale;
-            float r = radius * Math.Max(Math.Abs(s[(direction + 1) % 3]), Math.Abs(s[(direction + 2) % 3]));
+            r = radius * Math.Max(Math.Abs(s[(direction + 1) % 3]), Math.Abs(s[(direction + 2) % 3]));
             Vector3 axis = direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
             Vector3 c = transform.TransformPoint(center), d = transform.TransformDirection(axis) * Math.Max(height * Math.Abs(s[direction]) * 0.5f - r, 0f);
-            var b = new Bounds(c + d, Vector3.one * r * 2f);
-            b.Encapsulate(new Bounds(c - d, Vector3.one * r * 2f));
-            return b;
+            p = c + d;
+            q = c - d;
+            return true;
         }
     }
 
@@ -182,7 +201,7 @@ namespace UnityEngine
                     Collider b = all[j];
                     if (i == j || a.gameObject == b.gameObject) continue;
                     if (body[j] != null && (body[i] == body[j] || a.GetInstanceID() > b.GetInstanceID())) continue;
-                    if (!ba.Intersects(box[j])) continue;
+                    if (!ba.Intersects(box[j]) || !RoundsMeet(a, b)) continue;
                     long key = Key(a, b);
                     now.Add(key);
                     pairs[key] = new KeyValuePair<Collider, Collider>(a, b);
@@ -196,6 +215,29 @@ namespace UnityEngine
         }
 
         static Bounds Grow(Bounds b) { return new Bounds(b.center, b.size + Vector3.one * 0.02f); }
+
+        /// <summary>Two round colliders meet when their cores come within their radii (not at their
+        /// boxes' corners); any other pair meets when the boxes do.</summary>
+        static bool RoundsMeet(Collider a, Collider b)
+        {
+            Vector3 p1, q1, p2, q2;
+            float r1, r2;
+            if (!a.Core(out p1, out q1, out r1) || !b.Core(out p2, out q2, out r2)) return true;
+            // The closest points of the two segments (clamped to their ends).
+            Vector3 d1 = q1 - p1, d2 = q2 - p2, w = p1 - p2;
+            float aa = Vector3.Dot(d1, d1), e = Vector3.Dot(d2, d2), f = Vector3.Dot(d2, w), s = 0f, t = 0f;
+            if (aa > 1e-6f && e > 1e-6f)
+            {
+                float bb = Vector3.Dot(d1, d2), c = Vector3.Dot(d1, w), den = aa * e - bb * bb;
+                s = den > 1e-6f ? Mathf.Clamp01((bb * f - c * e) / den) : 0f;
+                t = (bb * s + f) / e;
+                if (t < 0f) { t = 0f; s = Mathf.Clamp01(-c / aa); }
+                else if (t > 1f) { t = 1f; s = Mathf.Clamp01((bb - c) / aa); }
+            }
+            else if (aa > 1e-6f) s = Mathf.Clamp01(-Vector3.Dot(d1, w) / aa);
+            else if (e > 1e-6f) t = Mathf.Clamp01(f / e);
+            return (p1 + d1 * s - (p2 + d2 * t)).magnitude <= r1 + r2 + 0.01f;
+        }
         static long Key(Collider a, Collider b)
         {
             int x = Math.Min(a.GetInstanceID(), b.GetInstanceID()), y = Math.Max(a.GetInstanceID(), b.GetInstanceID());
