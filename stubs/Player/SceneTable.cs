@@ -28,12 +28,12 @@ public static class SceneTable
             case "AreaCity":
                 CitySceneManager city = Engine.NewSceneObject("CitySceneManager", typeof(CitySceneManager)).GetComponent<CitySceneManager>();
                 city.citySceneName = HomeCityScene;
-                // The battle level is parked in a container of its own: a battle start deactivates
-                // the manager's object and shows the container.
-                city.battleSceneContainer = BattleContainer();
                 // The city camera is the main camera (ScreenShot.TakeShot reads Camera.main).
                 Engine.NewSceneObject("CityCamera", typeof(CityCameraController)).GetComponent<CityCameraController>().mainCa.tag = "MainCamera";
                 Ui(typeof(CityUIController));
+                // The battle level is parked in a container of its own: a battle start deactivates
+                // the manager's object and shows the container.
+                city.battleSceneContainer = BattleContainer();
                 break;
             case "AreaWorld":
                 Engine.NewSceneObject("WorldSceneManager", typeof(WorldSceneManager));
@@ -54,9 +54,6 @@ public static class SceneTable
                 // The floor's battle backdrop: the battle level the city also names (CitySceneManager.battleSceneName).
                 ExplorSceneManager explor = Engine.NewSceneObject("ExplorSceneManager", typeof(ExplorSceneManager)).GetComponent<ExplorSceneManager>();
                 explor.battleSceneName = "BattleLevel01_03";
-                // The backdrop's container is a root of its own: ComeToFight deactivates the
-                // manager's object and then shows the container.
-                explor.battleSceneContainer = BattleContainer();
                 // Its camera is the main camera once Init / InitFromBattleScene destroy every "Main Camera".
                 ExplorCameraContoller explorCamera = Engine.NewSceneObject("ExplorCamera", typeof(ExplorCameraContoller)).GetComponent<ExplorCameraContoller>();
                 explorCamera.mainCa.tag = "MainCamera";
@@ -64,6 +61,9 @@ public static class SceneTable
                 explorCamera.animatorCameraObj = null;
                 SceneCamera(FloorMiddle);
                 Ui(typeof(ExplorUIController));
+                // The backdrop's container is a root of its own: ComeToFight deactivates the
+                // manager's object and then shows the container.
+                explor.battleSceneContainer = BattleContainer();
                 break;
             case "BattleLevel01_03":
                 GameObject root = Engine.NewSceneObject("BattleScene", typeof(BattleSceneManager));
@@ -233,7 +233,8 @@ public static class SceneTable
     /// <summary>The battle container of a scene that shows battles, holding the battle UI (its panels
     /// hide themselves) beside where the manager parents the battle level's BattleScene, so the
     /// re-layering of BattleScene leaves the start menu's button on the BattleStart layer; the UI's
-    /// canvas is itself (DamageSet, HPSet).</summary>
+    /// canvas is itself (DamageSet, HPSet). It comes after the scene's own Canvas, the one that the
+    /// code finds (FindObjectOfType&lt;Canvas&gt;) for its tips and pages.</summary>
     static GameObject BattleContainer()
     {
         GameObject container = Engine.NewSceneObject("battleSceneContainer");
