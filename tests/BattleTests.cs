@@ -15,20 +15,20 @@ public class BattleTests
     const string Dialog = "Canvas/PanelCity_NPCDialog(Clone)";
     static BattleSceneManager M { get { return BattleSceneManager.Instance; } }
     static BattleUnitController Pet { get { return M.battleUnitsPlayer[0]; } }
-    static List<BattleUnitController> Enemies { get { return Object.FindObjectsOfType<BattleUnitController>().Where(u => u.tag == "Enemy" || u.tag == "Born").ToList(); } }
+    internal static List<BattleUnitController> Enemies { get { return Object.FindObjectsOfType<BattleUnitController>().Where(u => u.tag == "Enemy" || u.tag == "Born").ToList(); } }
     static string At(BattleUnitController u) { return Tile + u.battleUnitfragBase.X + "_" + u.battleUnitfragBase.Y; }
 
     /// <summary>A game whose story reached the city battle: entering the city runs episode
-    /// 12100713, "Fight!" starts the battle; returns the data folder at the start menu.</summary>
-    static string Open()
+    /// 12100713, "Fight!" starts the battle with the team (after the team's change, if any);
+    /// returns the data folder at the start menu.</summary>
+    static string Open(System.Action team = null)
     {
-        string data = Game.Boot();
-        Game.PlayerData.completeScenario.AddRange(new[] { 1, 2, 3 });
-        PLPGameContainer.Instance.gameSaveData.SaveData_Player();
-        Game.Boot("AreaCity", data);
+        string data = ScenarioTests.BootAfter(1, 2, 3);
+        if (team != null) team();
         Random.InitState(7);
         Game.Play("send " + Dialog + " HideClick " + Dialog + "/root/page1/mask/scroll/grid/0");
-        Game.Until(() => M.battleUnitsPlayer.Count == 1 && Enemies.Count == 2 && Pet.battleUnitfragBase != null, 10f);
+        int pets = Game.PlayerData.teamBattle[Game.PlayerData.teamIndex].Count(i => i >= 0);
+        Game.Until(() => M.battleUnitsPlayer.Count == pets && Enemies.Count == 2 && M.battleUnitsPlayer.All(p => p.battleUnitfragBase != null), 10f);
         Game.Wait(1.5f);
         return data;
     }
@@ -189,24 +189,54 @@ public class BattleTests
     }
 
     [Fact]
-    public void CaptureUsesABallOnThePetsRoundAndAWinningRollGivesTheEgg()
+    public void CaptureUsesABallOnThePetsRoundAndAWinningRollGivesTheEggThatHatchesIntoThePetAtItsLevel()
     {
         string data = Open();
         GiveBalls(2);
         Begin();
-        BattleUnitController e = Enemies[0];
+        BattleUnitController e = Enemies.Single(u => u.Id == 12300002);   // a Mossback of Lv 2 or 3
         e.battleUnitData.ResCap = new List<int> { -1 };   // any roll wins
         PetsRound();
         Game.Play("send " + Role + " CaptureStart", "mouse " + At(e), "press", "release");
         Game.Wait(1.5f);
         Assert.Equal(1, Game.PlayerData.itemData.Single(i => i.Id == 27000000).Num);
         PLPItemData egg = Game.PlayerData.itemData.Single(i => i.Id == e.battleUnitData.Egg);
-        Assert.Equal(new[] { e.Id, e.Level }, egg.Attr.Skip(egg.Attr.Count - 2));
+        Assert.Equal(new[] { 1, e.Id, e.Level }, egg.Attr);
         Assert.Contains(egg, M.gainitems);
         Assert.Equal(BattleUnitStatus.Dead, e.sta);
         Assert.Contains(e.battleUnitData.Egg.ToString(), File.ReadAllText(Path.Combine(Game.SaveFolder(data), "playerdata.txt")));
         PageConfirm.instance.ClickYes();   // the message's ok closes it and ends the round
         Assert.Equal(BattleUnitStatus.Wait, Pet.sta);
+        Assert.Empty(Game.Errors());
+
+        // The hatchery (issue 4) on the next start: the saved egg, a catalyst from the Sundry Shop.
+        const string Hatch = "Canvas/PanelCity_Hatch(Clone)";
+        int level = e.Level;
+        Game.Boot("AreaCity", data);
+        Game.PlayerData.goldNum = 1000;
+        Game.Play("send " + Dialog + " Click_Shop_Sundry", "wait 0.5",
+            "click Canvas/MainCityUIPanelShop(Clone)/root/itemshop/goodarea/area/area/goodarea/goodtemp(Clone)[0]/root/buybut", "wait 0.5",
+            "click Canvas/MainCityUIPanelShop(Clone)/root/close", "send " + Dialog + " Click_Hatch", "wait 0.5");
+        Assert.Equal("Mossback", Game.Find(Hatch + "/itemIns(Clone)/obj/name").GetComponent<Text>().text);
+        int gold = Game.PlayerData.goldNum, price = PLPFunctionContainer.GetHatchPrice(level, PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002).Rarity);
+        Game.Play("click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " Tip_Confim_OK", "wait 0.5");
+        Assert.Equal(gold - price, Game.PlayerData.goldNum);
+        PLPHatchSlotData slot = Game.PlayerData.hatchSlot[0];
+        Assert.Equal(12300002, slot.petId);
+        Assert.DoesNotContain(Game.PlayerData.itemData, i => i.Id == egg.Id);
+        Assert.False((bool)JArray.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "hatchslot.txt")))[0]["isEmpty"]);
+        // Running: the catalyst finishes it.
+        slot.endTime = System.DateTime.Now.AddHours(1);
+        Game.Play("wait 0.2");
+        Assert.StartsWith("00:59", Game.Find(Hatch + "/itemIns(Clone)/obj/time/time").GetComponent<Text>().text);
+        Game.Play("click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " Tip_Speed_OK", "wait 0.2");
+        Assert.DoesNotContain(Game.PlayerData.itemData, i => i.Id == 27050006);
+        Game.Play("click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " PickUpEgg", "wait 0.5");
+        Assert.True(Game.PlayerData.hatchSlot[0].isEmpty);
+        PLPPetData hatched = Game.PlayerData.petsStorage.Single();
+        Assert.Equal(new[] { 12300002, level }, new[] { hatched.Id, hatched.Level });
+        JToken saved = JArray.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "petsstorage.txt")))[0];
+        Assert.Equal(new[] { 12300002, level }, new[] { (int)saved["Id"], (int)saved["Level"] });
         Assert.Empty(Game.Errors());
     }
 
@@ -284,6 +314,7 @@ public class BattleTests
         Open();
         Begin();
         BattleUnitController a = Pet, d = Enemies.Single(u => u.Id == 12100001);   // wood onto fire
+        a.Level = d.Level;   // no level difference in the hit chance
         BattleUnitSkillBase phys = a.battleUnitSkillBases[0];                        // Scratch, type 1 nature 0
         a.Critnow = 0; a.HitRate = 1e6f;
         float p = a.AckPnow;
@@ -403,36 +434,32 @@ public class BattleTests
     [Fact]
     public void SurvivorsShareTheExpAndLevelUp()
     {
-        Open();
+        // Two team pets fight: the second, a Lv 1 Mossback, stands on the team's second cell.
+        PLPPetData second = new PLPPetData();
+        Open(() =>
+        {
+            second.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002), 1);
+            Game.PlayerData.petsBattle.Add(second);
+            Game.PlayerData.teamBattle[Game.PlayerData.teamIndex][1] = Game.PlayerData.petsBattle.Count - 1;
+        });
         Begin();
         PLPPetData pet = (PLPPetData)Pet.battleUnitData;
-        // A second team pet that stayed out of the battle: no survivor, so no share.
-        var bench = new PLPPetData();
-        bench.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002), 1);
-        Game.PlayerData.petsBattle.Add(bench);
-        Game.PlayerData.teamBattle[Game.PlayerData.teamIndex][1] = Game.PlayerData.petsBattle.Count - 1;
-        int level = pet.Level;
-        M.totalExp = PLPFunctionContainer.ExpByLevel(level, pet.Rarity) + PLPFunctionContainer.ExpByLevel(level + 1, pet.Rarity) - pet.petExp + 5;
+        int level = pet.Level, need = PLPFunctionContainer.ExpByLevel(level, pet.Rarity) + PLPFunctionContainer.ExpByLevel(level + 1, pet.Rarity) - pet.petExp;
+        M.totalExp = need * 4 / 3 + 8;
+        int share = Mathf.RoundToInt(M.totalExp * (0.5f + 2 * 0.5f) / 2);   // half again for two pets, split by the two survivors
         M.battleUnits.RemoveAll(u => u.tag != "Player");
         M.StartCoroutine(M.BattleEnd_Win());
         Game.Wait(1f);
-        Assert.Equal(level + 2, pet.Level);   // the one pet that fought takes it all: two levels and 5 over
-        Assert.Equal(5, pet.petExp);
-        Assert.Equal(0, bench.petExp);
+        Assert.Equal(level + 2, pet.Level);
+        Assert.Equal(share - need, pet.petExp);
+        Assert.Equal(share, second.petExp + Enumerable.Range(1, second.Level - 1).Sum(l => PLPFunctionContainer.ExpByLevel(l, second.Rarity)));
         Assert.Empty(Game.Errors());
     }
 
     [Fact]
     public void EveryShippedSkillFindsItsClass()
     {
-        foreach (JToken row in JArray.Parse(File.ReadAllText(Path.Combine(FindAssets(), "PLPSkillData.txt"))))
+        foreach (JToken row in JArray.Parse(File.ReadAllText(Path.Combine(Player.FindStreamingAssets(), "PLPSkillData.txt"))))
             Assert.NotNull(Types.GetType("BattleUnitSkill" + (int)row["Id"], "Assembly-CSharp"));
-    }
-
-    static string FindAssets()
-    {
-        for (var dir = new DirectoryInfo(System.AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            if (Directory.Exists(Path.Combine(dir.FullName, "src", "StreamingAssets"))) return Path.Combine(dir.FullName, "src", "StreamingAssets");
-        return Application.streamingAssetsPath;
     }
 }

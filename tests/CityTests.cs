@@ -154,41 +154,9 @@ public class CityTests
         Assert.Equal(1, P.petsStorage.Single().Level);
     }
 
-    [Fact]
-    public void Job5_AnEggHatchesIntoAStoredPet()
-    {
-        string data = Game.Boot();
-        P.goldNum = 1000;
-        Game.Play("send " + Dialog + " Click_Shop_Sundry", "wait 0.5",
-            "click " + Goods + "[3]/root/buybut", "click " + Goods + "[0]/root/buybut", "wait 0.5",
-            "click " + Shop + "close", "send " + Dialog + " Click_Hatch", "wait 0.5");
-        Assert.Equal("Mossback", Text(Hatch + "/itemIns(Clone)/obj/name"));
-        int gold = P.goldNum, price = PLPFunctionContainer.GetHatchPrice(1, PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002).Rarity);
-        Game.Play("click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " Tip_Confim_OK", "wait 0.5");
-        Assert.Equal(gold - price, P.goldNum);
-        PLPHatchSlotData slot = P.hatchSlot[0];
-        Assert.False(slot.isEmpty);
-        Assert.Equal(12300002, slot.petId);
-        Assert.DoesNotContain(P.itemData, i => i.Id == 27020001);
-        Assert.False((bool)Saved(data, "hatchslot.txt")[0]["isEmpty"]);
-        // Running: the catalyst finishes it.
-        slot.endTime = System.DateTime.Now.AddHours(1);
-        Game.Play("wait 0.2");
-        Assert.StartsWith("00:59", Text(Hatch + "/itemIns(Clone)/obj/time/time"));
-        Game.Play("click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " Tip_Speed_OK", "wait 0.2");
-        Assert.DoesNotContain(P.itemData, i => i.Id == 27050006);
-        Assert.True(slot.endTime <= System.DateTime.Now);
-        Game.Play("click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " PickUpEgg", "wait 0.5");
-        Assert.True(P.hatchSlot[0].isEmpty);
-        Assert.Equal(12300002, P.petsStorage.Single().Id);
-        Assert.Equal(12300002, (int)Saved(data, "petsstorage.txt")[0]["Id"]);
-        Assert.True((bool)Saved(data, "hatchslot.txt")[0]["isEmpty"]);
-        Assert.Empty(Game.Errors());
-    }
-
     /// <summary>Presses a prefab-bound button of the open panel of type T (its OnClick method).</summary>
     static void Send<T>(string method) where T : Component { Game.Play("send Canvas/" + Object.FindObjectOfType<T>().name + " " + method, "wait 0.2"); }
-    static void Click(GameObject go) { Game.Play("click " + PathOf(go.transform)); }
+    internal static void Click(GameObject go) { Game.Play("click " + PathOf(go.transform)); }
     static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
     [Fact]
@@ -407,14 +375,12 @@ public class CityTests
     }
 
     [Fact]
-    public void Rules_AFullBagRefusesAnUnstackableGoodAndPickupIsRefusedPastStorageMax()
+    public void Rules_AFullBagRefusesAGoodWithoutAStackToJoinAndPickupIsRefusedPastStorageMax()
     {
         Game.Boot();
         P.goldNum = 5000;
-        while (P.itemData.Count < P.itemLimit) P.AddItem(new PLPItemData(new System.Collections.Generic.List<int> { 27020003, 1 }));
-        Game.Play("send " + Dialog + " Click_Shop_Sundry", "wait 0.5", "click " + Goods + "[3]/root/buybut", "wait 0.2");
-        Assert.Equal(5000, P.goldNum); // Mossback Egg: no room
-        Game.Play("click " + Goods + "[0]/root/buybut", "wait 0.2");
+        while (P.itemData.Count < P.itemLimit) P.AddItem(new PLPItemData(new System.Collections.Generic.List<int> { 27020003, 1, 12100001, 1 })); // caught eggs
+        Game.Play("send " + Dialog + " Click_Shop_Sundry", "wait 0.5", "click " + Goods + "[0]/root/buybut", "wait 0.2");
         Assert.Equal(5000, P.goldNum); // Hatch Catalyst stacks, but no slot holds one yet
 
         P.hatchSlot[0] = new PLPHatchSlotData { petId = 12300002, petLv = 1, isEmpty = false, startTime = System.DateTime.Now, endTime = System.DateTime.Now };

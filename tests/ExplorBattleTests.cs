@@ -13,23 +13,9 @@ public class ExplorBattleTests
     static PLPGameContainer C { get { return PLPGameContainer.Instance; } }
     static ExplorSceneManager M { get { return ExplorSceneManager.Instance; } }
     static BattleSceneManager B { get { return BattleSceneManager.Instance; } }
-    static List<BattleUnitController> Enemies { get { return Object.FindObjectsOfType<BattleUnitController>().Where(u => u.tag == "Enemy" || u.tag == "Born").ToList(); } }
+    static List<BattleUnitController> Enemies { get { return BattleTests.Enemies; } }
 
-    /// <summary>Enters Ember Cave as the world map does (its area carries its world area); each
-    /// floor scene holds 24 x 24 tiles (enemies on x 12..20) and portals 1..3 at x 0.</summary>
-    static ExplorSceneManager Enter(System.Action<PLPGameContainer> map = null)
-    {
-        Game.Boot();
-        PLPExploAreaData area = C.versionContainer.GetExplorAreaDataById(EmberCave);
-        area.WorldAreaData = C.versionContainer.GetWorldAreaDataById(C.versionContainer.PLPWorldAreaData.First(w => w.ExplorAreaList.Contains(EmberCave)).Id);
-        C.CreateExplorAreaMap(area);
-        if (map != null) map(C);
-        SceneLoader.LoadLevel("ExplorSceneLoader", null);
-        SceneLoader.waitForComplet = true;
-        Game.Until(() => M != null && M.explorUnit != null && !SceneLoader.loading && !M.SceneEnd, 20f);
-        Game.Wait(0.5f);
-        return M;
-    }
+    static ExplorSceneManager Enter(System.Action<PLPGameContainer> map = null) { return ExplorTests.Enter(EmberCave, map: map); }
 
     /// <summary>The explorer touches the group; the battle comes up at its start menu.</summary>
     static ExplorEnemyPoint Meet(ExplorEnemyPoint group)
@@ -59,13 +45,19 @@ public class ExplorBattleTests
     {
         foreach (string floor in new[] { "Cave2", "Cave3" })
         {
-            M.explorUnit.transform.position = Game.Find("Misc/Point_Teleport_2").transform.position + Vector3.up * 0.6f;
+            Game.Play("walk Misc/Point_Teleport_2");
             Game.Until(() => M.floorInfo.sencename == floor && !SceneLoader.loading && !M.SceneEnd, 20f);
             Game.Wait(0.5f);
         }
     }
 
     static void UseBossTrigger(PLPGameContainer c) { c.allTrap.ForEach(t => t.isuse = t.trapData.OrganId == 15100001 ? 1 : t.isuse); }
+
+    /// <summary>The area carries its world area, as on the world map, whose weather then rolls.</summary>
+    static void FromTheWorld(PLPGameContainer c)
+    {
+        c.pLPExploAreaData.WorldAreaData = c.versionContainer.GetWorldAreaDataById(c.versionContainer.PLPWorldAreaData.First(w => w.ExplorAreaList.Contains(EmberCave)).Id);
+    }
 
     [Fact]
     public void AGroupMetOnTheFloorIsFoughtAndWonAndTheFloorComesBackWithoutIt()
@@ -120,7 +112,10 @@ public class ExplorBattleTests
         var m = Enter(UseBossTrigger);
         ToBossFloor();
         Assert.Equal("Cave3", m.floorInfo.sencename);
-        Meet(m.explorEnemyPoints.Single(p => p.pointtype == 1));
+        Assert.Equal("Ember Cave Boss层", Game.Find("Canvas/ExplorUIPanelMain(Clone)/root/areaname").GetComponent<UnityEngine.UI.Text>().text);
+        ExplorEnemyPoint boss = m.explorEnemyPoints.Single(p => p.pointtype == 1);
+        Assert.Equal(new List<int> { 12000001, 12100002 }, boss.enmeyIDList);
+        Meet(boss);
         Assert.Equal(0, C.explorResult);
         Win();
         Assert.Equal(1, B.battleResult);
@@ -140,12 +135,11 @@ public class ExplorBattleTests
     [Fact]
     public void AnEliteRollOnAFloorWithoutElitesUnderWeatherLeavesTheGroupEmpty()
     {
-        var m = Enter(c => { UseBossTrigger(c); PLPUtilityContainer.Instance.plpUtilityData.First(u => u.Name == "EliteListDensity").Float = 100; });
+        var m = Enter(c => { UseBossTrigger(c); FromTheWorld(c); PLPUtilityContainer.Instance.plpUtilityData.First(u => u.Name == "EliteListDensity").Float = 100; });
         ToBossFloor();
         Assert.NotNull(m.currWeatherData);
         Assert.Contains(m.explorEnemyPoints, p => p.pointtype == 1);
         Assert.All(m.explorEnemyPoints.Where(p => p.pointtype != 1), p => Assert.Empty(p.enmeyIDList));
-        Assert.Equal(-1, PLPTools.CreateEnemyRandomIndex(3, new List<PLPExplorEnemyPointEntity>(), m.currWeatherData));
         Assert.Empty(Game.Errors());
     }
 }

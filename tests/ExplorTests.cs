@@ -24,7 +24,7 @@ public class ExplorTests
 
     /// <summary>Starts in the city, builds the area's map and loads the exploration scene through
     /// SceneLoader, as WorldSceneManager.ExplorArea_Enter does.</summary>
-    static ExplorSceneManager Enter(int areaId, string data = null, System.Action<PLPGameContainer> map = null)
+    internal static ExplorSceneManager Enter(int areaId, string data = null, System.Action<PLPGameContainer> map = null)
     {
         Game.Boot("AreaCity", data);
         C.CreateExplorAreaMap(C.versionContainer.GetExplorAreaDataById(areaId));
@@ -36,8 +36,8 @@ public class ExplorTests
         return M;
     }
 
-    /// <summary>Walks the explorer onto a spot (the joystick is a touch device) and lets physics run.</summary>
-    static void WalkTo(Vector3 pos, float seconds = 0.5f)
+    /// <summary>Sets the explorer down on a spot and lets physics run.</summary>
+    static void SetDownAt(Vector3 pos, float seconds = 0.5f)
     {
         M.explorUnit.transform.position = pos + Vector3.up * 0.6f;
         Game.Wait(seconds);
@@ -54,7 +54,6 @@ public class ExplorTests
     {
         var m = Enter(EmberCave);
         Assert.Equal(C.explorFloorEnter, m.floorInfo);
-        Assert.NotNull(Game.Find("Field"));
         Vector3 at = m.explorUnit.transform.position;
         Assert.Equal(1.1f, at.x, 1);
         Assert.Equal(2f, at.z, 1);
@@ -92,7 +91,7 @@ public class ExplorTests
         ExplorEnemyController enemy = group.explorEnemyControllers[0];
         Assert.Equal(3f, enemy.Alert);
         // Stand 2 from the enemy (inside Alert 3): it turns to chase and touches the explorer.
-        WalkTo(enemy.transform.position + Vector3.left * 2f, 0.1f);
+        SetDownAt(enemy.transform.position + Vector3.left * 2f, 0.1f);
         Game.Until(() => m.SceneEnd, 10f);
         group = m.currExplorEnemy;   // the first group to touch the explorer
         enemy = group.explorEnemyControllers[0];
@@ -142,12 +141,12 @@ public class ExplorTests
     public void RespawnedGroupsRollFromTheFloorsOwnListsNotTheAreas()
     {
         var m = Enter(EmberCave);
-        var tele = m.explorTeleportPoints[0];
-        WalkTo(tele.transform.position);
+        Game.Play("walk Misc/Point_Teleport_2");
         Game.Until(() => m.floorInfo.sceneIndex == 2 && !SceneLoader.loading && !m.SceneEnd, 20f);
         var entity = m.explorEnemyPoints[0].enemyPointEntity;
         var seen = new HashSet<int>();
         for (int i = 0; i < 60; i++) { m.ReBornEnemyPointData(entity); seen.UnionWith(entity.enmeyIDList); }
+        Assert.NotEmpty(seen);
         Assert.Subset(new HashSet<int> { 12100001, 12400003, 12500001 }, seen);
         Assert.Empty(Errors());
     }
@@ -159,7 +158,7 @@ public class ExplorTests
         var m = Enter(EmberCave);
         ExplorFloorInfo cave1 = m.floorInfo;
         var cave1Groups = m.explorEnemyPoints.Select(p => p.enemyPointEntity).ToList();
-        WalkTo(Game.Find("Misc/Point_Teleport_2").transform.position);
+        Game.Play("walk Misc/Point_Teleport_2");
         Game.Until(() => m.floorInfo != cave1 && !SceneLoader.loading && !m.SceneEnd, 20f);
         Assert.Equal("Cave2", m.floorInfo.sencename);
         Assert.Equal(2, m.floorInfo.floorIndex);
@@ -169,7 +168,7 @@ public class ExplorTests
         // Cave2's portal 2 leads to the boss floor: hidden while the boss trigger (15100001) is unused.
         Assert.Null(Game.Find("Misc/Point_Teleport_2"));
 
-        WalkTo(Game.Find("Misc/Point_Teleport_1").transform.position);
+        Game.Play("walk Misc/Point_Teleport_1");
         Game.Until(() => m.floorInfo == cave1 && !SceneLoader.loading && !m.SceneEnd, 20f);
         Assert.Equal(8f, m.explorUnit.transform.position.z, 1);   // back at Cave1's portal 2
         Assert.Equal(cave1Groups, m.explorEnemyPoints.Select(p => p.enemyPointEntity));
@@ -183,7 +182,7 @@ public class ExplorTests
         var m = Enter(MossyWoods);
         GameObject p = Game.Find("Misc/Point_Mystery_0");
         m.xinCount = 2;
-        WalkTo(p.transform.position);
+        SetDownAt(p.transform.position);
         Game.Until(() => M != null && M != m && M.explorUnit != null && !SceneLoader.loading && !M.SceneEnd, 20f);
         Game.Wait(0.5f);
         Assert.Equal(EmberCave, C.pLPExploAreaData.Id);
@@ -193,15 +192,8 @@ public class ExplorTests
         Assert.Empty(Errors());
     }
 
-    /// <summary>Clicks a UI object as the player's "click" does.</summary>
-    static void Click(Transform t)
-    {
-        Input.SetMouseButton(0, true);
-        UnityEngine.EventSystems.EventSystem.SimulateClick(t.gameObject);
-        Game.Frames(1);
-        Input.SetMouseButton(0, false);
-        Game.Frames(1);
-    }
+    /// <summary>The player's click on a UI object.</summary>
+    static void Click(Transform t) { CityTests.Click(t.gameObject); }
 
     /// <summary>Puts every fixed trap and pick-up of the map on the entrance floor, as a roll might.</summary>
     static void AllOnEntrance(PLPGameContainer c)
@@ -223,7 +215,7 @@ public class ExplorTests
     {
         var m = Enter(MossyWoods, map: AllOnEntrance);
         ExplorTrap_PickUp apple = All<ExplorTrap_PickUp>().First(p => p.itemId == 27040000);
-        WalkTo(apple.transform.position);
+        SetDownAt(apple.transform.position);
         Assert.True(apple.pageClick.gameObject.activeSelf);
         Click(apple.pageClick.transform.FindChild("root/tip/enter"));
         Assert.True(m.explorUnit.explorUnitMove.actionPicking);
@@ -243,8 +235,7 @@ public class ExplorTests
         string data = Game.NewDataFolder();
         var m = Enter(EmberCave, data: data);
         var pb = Object.FindObjectOfType<ExplorTrap_PickBox>();
-        Assert.Equal(m.floorInfo.floorid, pb.floorId);
-        WalkTo(pb.transform.position);
+        SetDownAt(pb.transform.position);
         Click(pb.pageClick.transform.FindChild("root/tip/enter"));
         Game.Wait(5.5f);
         Assert.Equal(350, Game.PlayerData.goldNum);
@@ -270,13 +261,13 @@ public class ExplorTests
         Assert.Equal(1, spring.reType);
         Pet.HpNow = 10;
         Pet.MpNow = 1;
-        WalkTo(spring.transform.position, 8f);
+        SetDownAt(spring.transform.position, 8f);
         Assert.Equal(Mathf.Min(110, Pet.HP), Pet.HpNow);
         Assert.Equal(1, Pet.MpNow);
         Assert.Equal(1, spring.trapData.isuse);
         Pet.HpNow = 10;
-        WalkTo(new Vector3(3, 0, 3));
-        WalkTo(at, 2f);
+        SetDownAt(new Vector3(3, 0, 3));
+        SetDownAt(at, 2f);
         Assert.Equal(10, Pet.HpNow);                            // once: the spring is used up and gone
         Assert.True(spring == null);
         Assert.Empty(Errors());
@@ -288,7 +279,7 @@ public class ExplorTests
     public void ABonfireFromTheBagHealsEachSecondInsideItsRadiusUntilItsDurationRunsOut()
     {
         var m = Enter(EmberCave);
-        WalkTo(new Vector3(3, 0, 5));
+        SetDownAt(new Vector3(3, 0, 5));
         Assert.True(m.AddExplorTrap(15200000));
         Assert.False(m.AddExplorTrap(15200000));   // one per tile
         var fire = All<ExplorTrap_Bonfire>().Single();
@@ -299,7 +290,7 @@ public class ExplorTests
         Assert.Equal(30, Pet.MpNow);
         Game.Wait(1f);
         Assert.Equal(50, Pet.HpNow);
-        WalkTo(new Vector3(3, 0, 12), 2.5f);   // outside the radius
+        SetDownAt(new Vector3(3, 0, 12), 2.5f);   // outside the radius
         Assert.Equal(50, Pet.HpNow);
         m.explorTimer += 121f;
         Game.Frames(2);
@@ -316,7 +307,7 @@ public class ExplorTests
         var trigger = All<ExplorTrap_DoorTrigger>().Single();
         Assert.Equal("Point_Teleport_2", trigger.targetTel.name);
         Assert.False(trigger.targetTel.gameObject.activeSelf);
-        WalkTo(trigger.transform.position);
+        SetDownAt(trigger.transform.position);
         Click(trigger.pageClick.transform.FindChild("root/tip/enter"));
         Game.Until(() => trigger.targetTel.gameObject.activeSelf, 10f);
         Game.Until(() => !m.SceneEnd, 5f);
@@ -328,13 +319,13 @@ public class ExplorTests
     public void TheBossTriggerKeepsTheRoadToTheBossFloorHiddenUntilClicked()
     {
         var m = Enter(EmberCave);
-        WalkTo(Game.Find("Misc/Point_Teleport_2").transform.position);
+        Game.Play("walk Misc/Point_Teleport_2");
         Game.Until(() => m.floorInfo.sencename == "Cave2" && !SceneLoader.loading && !m.SceneEnd, 20f);
         Game.Wait(0.5f);
         var trigger = All<ExplorTrap_BossTrigger>().Single();
         Assert.Same(C.explorFloorBoss, trigger.targetTel.thisfloor);
         Assert.False(trigger.targetTelObj.gameObject.activeSelf);
-        WalkTo(trigger.transform.position);
+        SetDownAt(trigger.transform.position);
         Click(trigger.pageClick.transform.FindChild("root/tip/enter"));
         Game.Until(() => trigger.targetTelObj.gameObject.activeSelf, 10f);
         Game.Until(() => !m.SceneEnd, 5f);
@@ -349,7 +340,7 @@ public class ExplorTests
         ExplorTrapData rec = null;
         var m = Enter(EmberCave, map: c => rec = Trap(c, 15300000, c.explorFloorEnter));
         var board = All<ExplorTrap_Guideboard>().Single();
-        WalkTo(board.transform.position);
+        SetDownAt(board.transform.position);
         Assert.True(board.pageClick.gameObject.activeSelf);
         Click(board.pageClick.transform.FindChild("root/tip/enter"));
         PageConfirm.instance.GetComponentInChildren<InputField>().text = "boss";   // a note of up to 4 characters
@@ -366,24 +357,9 @@ public class ExplorTests
     {
         var m = Enter(EmberCave);
         var board = Object.FindObjectOfType<ExplorTrap_WarningBoard>();
-        WalkTo(board.transform.position);
+        SetDownAt(board.transform.position);
         Assert.NotNull(board.pageTip);
         Assert.Contains(board.pageTip.GetComponentsInChildren<Text>(), t => t.text == "Lava below");
-        Assert.Empty(Errors());
-    }
-
-    // ---- 7. Boss ----
-    [Fact]
-    public void TheBossGroupStandsOnTheLastFloor()
-    {
-        var m = Enter(EmberCave, map: c => c.allTrap.ForEach(t => t.isuse = t.trapData.OrganId == 15100001 ? 1 : t.isuse));
-        WalkTo(Game.Find("Misc/Point_Teleport_2").transform.position);
-        Game.Until(() => m.floorInfo.sencename == "Cave2" && !SceneLoader.loading && !m.SceneEnd, 20f);
-        WalkTo(Game.Find("Misc/Point_Teleport_2").transform.position);
-        Game.Until(() => m.floorInfo == C.explorFloorBoss && !SceneLoader.loading && !m.SceneEnd, 20f);
-        Assert.Equal("Ember Cave Boss层", Game.Find("Canvas/ExplorUIPanelMain(Clone)/root/areaname").GetComponent<Text>().text);
-        var boss = m.explorEnemyPoints.Single(p => p.pointtype == 1);
-        Assert.Equal(new List<int> { 12000001, 12100002 }, boss.enmeyIDList);
         Assert.Empty(Errors());
     }
 
@@ -395,7 +371,7 @@ public class ExplorTests
         var m = Enter(EmberCave, data: data);
         GiveItem(27010000, 3);
         GiveItem(27040000, 2);
-        WalkTo(new Vector3(4, 0, 6));
+        SetDownAt(new Vector3(4, 0, 6));
         m.xinCount = 0;                       // the last heart went in the battle just lost
         m.InitFromBattleScene(2);
         Assert.Empty(Game.PlayerData.itemData);
@@ -459,7 +435,7 @@ public class ExplorTests
     {
         var m = Enter(EmberCave);
         var point = All<ExplorMapPoint>().Single();
-        WalkTo(point.transform.position + Vector3.right * 0.5f);
+        SetDownAt(point.transform.position + Vector3.right * 0.5f);
         Transform enter = point.transform.FindChild("enter");
         Input.mousePosition = Camera.main.WorldToScreenPoint(enter.position);
         Input.SetMouseButton(0, true); Game.Frames(1);

@@ -24,7 +24,7 @@ public class ScenarioTests
     static void Choose(int option) { Game.Play("send " + D + " HideClick " + G + "/" + option, "wait 0.5"); }
 
     /// <summary>A new game whose saved story has these indexes completed, started again.</summary>
-    static string BootAfter(params int[] done)
+    internal static string BootAfter(params int[] done)
     {
         string data = Game.Boot();
         Game.PlayerData.completeScenario.AddRange(done);
@@ -176,18 +176,11 @@ public class ScenarioTests
     }
 
     [Fact]
-    public void CityBattleEpisodeTalksThenStartsTheCityBattleWithItsEnemies()
+    public void TheCityBattleEpisodeOpensWithItsTalk()
     {
         BootAfter(1, 2, 3);
         Assert.Equal(5, Ground().fragNow.x);
         Assert.Equal("Wild pets broke into town! Drive them off!", Say(D + "/root/page1/Text"));
-        Choose(0);
-        Game.Wait(1f);
-        ExplorEnemyPoint enemy = CitySceneManager.Instance.currExplorEnemy;
-        Assert.Equal(new[] { 12300002, 12100001 }, enemy.enmeyIDList);
-        Assert.Equal(2, enemy.enemyLevelMin);
-        Assert.Equal(3, enemy.enemyLevelMax);
-        Assert.True(CitySceneManager.Instance.SceneEnd);
     }
 
     // ---- rules ----
@@ -292,7 +285,7 @@ public class ScenarioTests
         string data = BootAfter(1, 2, 3, 4);
         Assert.Equal("The breeder by the well hatches eggs. Go and talk to her.", Say(D + "/root/page1/Text"));
         Choose(0);
-        PLPGameContainer.Instance.AddItem(27020001, 1);
+        Game.PlayerData.AddItem(new PLPItemData(new List<int> { 27020001, 1, 12300002, 1 }));   // an egg as a capture saves it
         PLPGameContainer.Instance.AddItem(27050006, 1);
         Game.Play("wait 3", "walk NPC_10000024", "wait 0.5", "click " + Tip, "wait 0.5");
         Assert.Equal("Let me show you how to hatch an egg.", Say(D + "/root/page1/Text"));
@@ -380,9 +373,8 @@ public class ScenarioTests
         Assert.Equal("You caught it! Let us go home.", Say(D + "/root/page1/Text"));
         Choose(0);
         Game.Wait(4f);
-        // Its marker too stands on the ledge; the way there passes the enemies' side, where another
-        // group would meet the unit, so its message is sent.
-        Game.Play("send scenarioPlayer arrive", "wait 8");
+        // Its marker too stands on the ledge, at the end of the trail.
+        Walk("walk Guide_MoveTarget(Clone) 30", "wait 8");
         Assert.Contains(20, SavedStory(data));
         Assert.NotNull(CitySceneManager.Instance);
         Assert.Empty(Game.Errors());

@@ -46,7 +46,7 @@ public class WorldTests
 
     /// <summary>Sets the unit down on the tile at (x, z), held until its chunk has streamed in, and
     /// lets it land.</summary>
-    static void StepOn(int x, int z)
+    static void SetDownOn(int x, int z)
     {
         Rigidbody body = W.unit.GetComponent<Rigidbody>();
         body.isKinematic = true;
@@ -115,9 +115,9 @@ public class WorldTests
         Assert.True(Panel.homeAni.GetBool("show"));
         Assert.Equal("Maple Town", Text("homeInfo/Text"));
         Assert.Equal(MapleTown, C.cityData.Id);
-        StepOn(-4, 0);   // the road: no point, the popup closes
+        SetDownOn(-4, 0);   // the road: no point, the popup closes
         Assert.False(Panel.homeAni.GetBool("show"));
-        StepOn(-5, 0);
+        SetDownOn(-5, 0);
         Assert.True(Panel.regionAni.GetBool("show"));
         Assert.Equal("Mossy Woods", Text("regionInfo/Text"));
         Assert.Null(Game.Find("WorldCamera/mainCa/weather/srcfx"));   // sunny has no screen effect
@@ -126,7 +126,7 @@ public class WorldTests
         Assert.Equal(36000003, W.currworldAreaData.CurrWeatherData.Id);
         Assert.NotNull(Game.Find("WorldCamera/mainCa/weather/srcfx"));
         Assert.Equal("Ember Cave", Text("regionInfo/Text"));
-        StepOn(5, 3);   // the road: no point, both popups close
+        SetDownOn(5, 3);   // the road: no point, both popups close
         Assert.False(Panel.regionAni.GetBool("show"));
         // Clicking the weather text steps through the weathers from the first.
         Game.Play("click WorldSceneManager/txtweather");
@@ -142,21 +142,21 @@ public class WorldTests
         FromCity();
         PLPExploAreaData cave = C.versionContainer.GetExplorAreaDataById(EmberCave);
         cave.ConditionWeath = new List<int> { 36000005 };   // fog only; the hills start in a breeze
-        StepOn(5, 5);
+        SetDownOn(5, 5);
         Assert.False(Panel.regionAni.GetBool("show"));
         cave.ConditionWeath.Clear();
         cave.ConditionPet = new List<int> { 12100002 };      // a pet the new game lacks
-        StepOn(5, 3);
-        StepOn(5, 5);
+        SetDownOn(5, 3);
+        SetDownOn(5, 5);
         Assert.False(Panel.regionAni.GetBool("show"));
         cave.ConditionPet.Clear();
         cave.ConditionPreExplor = new List<int> { MossyWoods };   // not in the book yet
-        StepOn(5, 3);
-        StepOn(5, 5);
+        SetDownOn(5, 3);
+        SetDownOn(5, 5);
         Assert.False(Panel.regionAni.GetBool("show"));
         cave.ConditionPreExplor.Clear();
-        StepOn(5, 3);
-        StepOn(5, 5);
+        SetDownOn(5, 3);
+        SetDownOn(5, 5);
         Assert.True(Panel.regionAni.GetBool("show"));
         Assert.Empty(Game.Errors());
     }
@@ -165,7 +165,7 @@ public class WorldTests
     public void GoingToAnAreaShowsItsDetailAndYesEntersItsMapWithTheTeamHealed()
     {
         FromCity();
-        StepOn(-5, 0);
+        SetDownOn(-5, 0);
         Game.PlayerData.petLog.Add(12300002);
         Game.PlayerData.foodLog.Add(27040000);
         PLPPetData pet = Game.PlayerData.petsBattle[0];

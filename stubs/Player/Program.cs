@@ -39,7 +39,7 @@ public static class Player
         Frames(1);
     }
 
-    static string FindStreamingAssets()
+    public static string FindStreamingAssets()
     {
         for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
         {
