@@ -1,7 +1,8 @@
-// Stand-in for the Unity engine's scenes: the host's table of what each scene's root objects
-// carry. Only the game's own manager scripts that the code finds there (FindObjectOfType,
-// GameObject.Find, Instance) and the inspector values the code itself states are listed; every
-// object is a placeholder and everything else is the blank scene's camera and light.
+// Stand-in for the Unity engine's scene files and prefabs: the host's table of what each scene
+// places beside the blank scene's camera and light (the game's manager scripts that the code finds
+// by FindObjectOfType, GameObject.Find and Instance, and the fewest objects that let the code run:
+// grounds, floors, portals, NPCs, the battle UI), and of the shapes of the prefabs the code loads.
+// Every object is a placeholder; only the inspector values that the code itself states are set.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,12 +28,12 @@ public static class SceneTable
             case "AreaCity":
                 CitySceneManager city = Engine.NewSceneObject("CitySceneManager", typeof(CitySceneManager)).GetComponent<CitySceneManager>();
                 city.citySceneName = HomeCityScene;
-                // The battle level is parked in a container of its own: a battle start deactivates
-                // the manager's object and shows the container.
-                city.battleSceneContainer = Engine.NewSceneObject("battleSceneContainer");
                 // The city camera is the main camera (ScreenShot.TakeShot reads Camera.main).
                 Engine.NewSceneObject("CityCamera", typeof(CityCameraController)).GetComponent<CityCameraController>().mainCa.tag = "MainCamera";
                 Ui(typeof(CityUIController));
+                // The battle level is parked in a container of its own: a battle start deactivates
+                // the manager's object and shows the container.
+                city.battleSceneContainer = BattleContainer();
                 break;
             case "AreaWorld":
                 Engine.NewSceneObject("WorldSceneManager", typeof(WorldSceneManager));
@@ -53,15 +54,16 @@ public static class SceneTable
                 // The floor's battle backdrop: the battle level the city also names (CitySceneManager.battleSceneName).
                 ExplorSceneManager explor = Engine.NewSceneObject("ExplorSceneManager", typeof(ExplorSceneManager)).GetComponent<ExplorSceneManager>();
                 explor.battleSceneName = "BattleLevel01_03";
-                // The backdrop's container is a root of its own: ComeToFight deactivates the
-                // manager's object and then shows the container.
-                explor.battleSceneContainer = Engine.NewSceneObject("battleSceneContainer");
                 // Its camera is the main camera once Init / InitFromBattleScene destroy every "Main Camera".
                 ExplorCameraContoller explorCamera = Engine.NewSceneObject("ExplorCamera", typeof(ExplorCameraContoller)).GetComponent<ExplorCameraContoller>();
                 explorCamera.mainCa.tag = "MainCamera";
                 // No cut-scene camera is set: with one, FixedUpdate follows only it (PLPCameraControlS).
                 explorCamera.animatorCameraObj = null;
+                SceneCamera(FloorMiddle);
                 Ui(typeof(ExplorUIController));
+                // The backdrop's container is a root of its own: ComeToFight deactivates the
+                // manager's object and then shows the container.
+                explor.battleSceneContainer = BattleContainer();
                 break;
             case "BattleLevel01_03":
                 GameObject root = Engine.NewSceneObject("BattleScene", typeof(BattleSceneManager));
@@ -88,14 +90,6 @@ public static class SceneTable
                 battleCam.monsterLayer = LayerMask.GetMask("Enemy");
                 battleCam.uiLayer = LayerMask.GetMask("UI");
                 Child(root, "BattleCaptrue", typeof(BattleCaptrue));
-                // The battle UI stands beside BattleScene (its panels hide themselves), so the
-                // re-layering of BattleScene leaves the start menu's button on the BattleStart layer;
-                // its canvas is itself (DamageSet, HPSet). It goes with the level into the container
-                // that shows it and that an exploration keeps through its floors' loads.
-                GameObject ui = Engine.NewSceneObject("BattleCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(BattleUIContoller));
-                ui.GetComponent<BattleUIContoller>().canvas = (RectTransform)ui.transform;
-                GameObject container = GameObject.Find("/battleSceneContainer");
-                if (container != null) ui.transform.SetParent(container.transform, false);
                 break;
             case "MapleTown":
             case "EmberPort":
@@ -118,7 +112,8 @@ public static class SceneTable
         }
     }
 
-    /// <summary>Shapes of missing prefabs that the code indexes by child (the HUD's three team slots).</summary>
+    /// <summary>The shape a missing prefab takes, as the real one has it: its colliders, layers, tags,
+    /// the children that the code indexes or finds, and the inspector values that the code states.</summary>
     public static void Prefab(string path, GameObject prefab)
     {
         string name = path.Substring(path.LastIndexOf('/') + 1);
@@ -151,6 +146,7 @@ public static class SceneTable
                 break;
             case "point_grave":
                 prefab.AddComponent<ExplorGravePoint>();
+                prefab.transform.FindChild("enter").gameObject.AddComponent<BoxCollider>().isTrigger = true;
                 break;
             case "mappoint":
                 prefab.AddComponent<ExplorMapPoint>();
@@ -243,6 +239,19 @@ public static class SceneTable
         }
     }
 
+    /// <summary>The battle container of a scene that shows battles, holding the battle UI (its panels
+    /// hide themselves) beside where the manager parents the battle level's BattleScene, so the
+    /// re-layering of BattleScene leaves the start menu's button on the BattleStart layer; the UI's
+    /// canvas is itself (DamageSet, HPSet). It comes after the scene's own Canvas, the one that the
+    /// code finds (FindObjectOfType&lt;Canvas&gt;) for its tips and pages.</summary>
+    static GameObject BattleContainer()
+    {
+        GameObject container = Engine.NewSceneObject("battleSceneContainer");
+        GameObject ui = Child(container, "BattleCanvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(BattleUIContoller));
+        ui.GetComponent<BattleUIContoller>().canvas = (RectTransform)ui.transform;
+        return container;
+    }
+
     /// <summary>The middle of a city scene.</summary>
     static readonly Vector3 TownSquare = new Vector3(97f, 0f, 122f);
 
@@ -265,8 +274,8 @@ public static class SceneTable
             }
     }
 
-    /// <summary>A floor scene (Forest1-3, Cave1-3): 24 x 24 unit tiles (tops at y 0) on the Terrain
-    /// layer, where enemies and the boss stand on x 12..20, z 3..15 (their patrol and pursuit stay on
+    /// <summary>A floor scene (Forest1-3, Cave1-3): its posed camera; 24 x 24 unit tiles (tops at y 0)
+    /// on the Terrain layer, where enemies and the boss stand on x 12..20, z 3..15 (their patrol and pursuit stay on
     /// the tiles) and traps, springs and pick-ups on x 5..9;
     /// under Misc the portals 1..3 at x 0, z 2 / 8 / 14 facing east and a board, and on the woods'
     /// floors the mystery portal to the area that Mossy Woods connects. Cave1 holds a pick box
@@ -274,21 +283,22 @@ public static class SceneTable
     /// z 68..72) where its story's guide markers stand.</summary>
     static void Floor(string scene)
     {
+        SceneCamera(FloorMiddle);
         GameObject field = Engine.NewSceneObject("Field");
         for (int x = 0; x < 24; x++)
             for (int z = 0; z < 24; z++)
             {
-                ExplorFieldFrag frag = Tile(field, x, 0, z);
+                ExplorFieldFrag frag = Tile(field, x, z);
                 frag.canEnmey = frag.canBoss = x >= 12 && x <= 20 && z >= 3 && z <= 15;
                 frag.canTrap = frag.canRecover = frag.canPick = x >= 5 && x <= 9;
             }
         if (scene == "Cave1")
         {
-            for (int z = 24; z < 70; z++) Tile(field, 3, 0, z);
+            for (int z = 24; z < 70; z++) Tile(field, 3, z);
             for (int x = 3; x < 40; x++)
-                for (int z = 70; z <= 71; z++) Tile(field, x, 0, z);
+                for (int z = 70; z <= 71; z++) Tile(field, x, z);
             for (int x = 40; x <= 64; x++)
-                for (int z = 68; z <= 72; z++) Tile(field, x, 0, z);
+                for (int z = 68; z <= 72; z++) Tile(field, x, z);
         }
         GameObject misc = Engine.NewSceneObject("Misc");
         for (int i = 1; i <= 3; i++) Point(misc, "Point_Teleport_" + i, new Vector3(0f, 0.5f, 6 * i - 4));
@@ -308,11 +318,24 @@ public static class SceneTable
         warning.GetComponent<ExplorTrap_WarningBoard>().msg = "Lava below";
     }
 
-    static ExplorFieldFrag Tile(GameObject field, int x, int y, int z)
+    /// <summary>The middle of a floor's tiles.</summary>
+    static readonly Vector3 FloorMiddle = new Vector3(12f, 0f, 12f);
+
+    /// <summary>The scene's camera posed as the city scenes' is: up and back from its target child,
+    /// looking down at it (ExplorCameraContoller.ResetCameraAngle takes its offset).</summary>
+    static void SceneCamera(Vector3 target)
+    {
+        GameObject view = Engine.RootObjects.Last(r => r.name == "Main Camera");
+        view.transform.position = target + new Vector3(0f, 8f, -8f);
+        view.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+        Child(view, "target").transform.position = target;
+    }
+
+    static ExplorFieldFrag Tile(GameObject field, int x, int z)
     {
         GameObject tile = Child(field, "grass_field_grass_01 (" + x + "," + z + ")", typeof(BoxCollider), typeof(ExplorFieldFrag));
         tile.layer = LayerMask.NameToLayer("Terrain");
-        tile.transform.position = new Vector3(x, y, z);
+        tile.transform.position = new Vector3(x, 0f, z);
         tile.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f); // walked on at its top
         ExplorFieldFrag frag = tile.GetComponent<ExplorFieldFrag>();
         frag.obj = null; // nothing stands on it yet

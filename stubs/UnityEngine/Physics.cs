@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine: simple physics. Colliders are world-space boxes (spheres for
-// raycasts); rigidbodies fall under gravity and land on solid colliders; overlapping pairs with a
-// rigidbody on one side get trigger or collision messages; raycasts honour layer masks.
+// Stand-in for the Unity engine: simple physics. Colliders meet as their world bounds (a sphere's
+// and an upright capsule's do not change as they turn), two round ones by their real distance;
+// rigidbodies fall under gravity and land on solid colliders; overlapping pairs with a rigidbody on
+// one side get trigger or collision messages; raycasts honour layer masks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,19 +37,20 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
-        public Bounds bounds
+        public Bounds bounds { get { return WorldBounds(); } }
+        /// <summary>The world box around the turned local box (a box collider's).</summary>
+        internal virtual Bounds WorldBounds()
         {
-            get
-            {
-                Matrix4x4 m = transform.localToWorldMatrix;
-                Vector3 c = LocalCenter, h = LocalSize * 0.5f;
-                var b = new Bounds(m.MultiplyPoint3x4(c), Vector3.zero);
-                for (int i = 0; i < 8; i++)
-                    b.Encapsulate(m.MultiplyPoint3x4(c + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z)));
-                return b;
-            }
+            Matrix4x4 m = transform.localToWorldMatrix;
+            Vector3 c = LocalCenter, h = LocalSize * 0.5f;
+            var b = new Bounds(m.MultiplyPoint3x4(c), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+                b.Encapsulate(m.MultiplyPoint3x4(c + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z)));
+            return b;
         }
         internal bool Live { get { return enabledValue && !destroyed && gameObject.activeInHierarchy; } }
+        /// <summary>A round collider's core segment (a sphere's is a point) and radius; a box has none.</summary>
+        internal virtual bool Core(out Vector3 p, out Vector3 q, out float r) { p = q = Vector3.zero; r = 0f; return false; }
     }
 
     public class BoxCollider : Collider
@@ -63,8 +65,20 @@ namespace UnityEngine
     {
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
-        internal override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
-        internal override Vector3 LocalCenter { get { return center; } }
+        /// <summary>A sphere's bounds do not change as it turns.</summary>
+        internal override Bounds WorldBounds()
+        {
+            Vector3 s = transform.lossyScale;
+            float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            return new Bounds(transform.TransformPoint(center), Vector3.one * r * 2f);
+        }
+        internal override bool Core(out Vector3 p, out Vector3 q, out float r)
+        {
+            Bounds b = WorldBounds();
+            p = q = b.center;
+            r = b.extents.x;
+            return true;
+        }
     }
 
     public class CapsuleCollider : Collider
@@ -73,15 +87,27 @@ namespace UnityEngine
         public float radius = 0.5f;
         public float height = 2f;
         public int direction = 1;
-        internal override Vector3 LocalSize
+        /// <summary>The box around the capsule's end spheres: an upright capsule's does not change as
+        /// it turns about y.</summary>
+        internal override Bounds WorldBounds()
         {
-            get
-            {
-                float h = Math.Max(height, radius * 2f), d = radius * 2f;
-                return direction == 0 ? new Vector3(h, d, d) : direction == 2 ? new Vector3(d, d, h) : new Vector3(d, h, d);
-            }
+            Vector3 p, q;
+            float r;
+            Core(out p, out q, out r);
+            var b = new Bounds(p, Vector3.one * r * 2f);
+            b.Encapsulate(new Bounds(q, Vector3.one * r * 2f));
+            return b;
         }
-        internal override Vector3 LocalCenter { get { return center; } }
+        internal override bool Core(out Vector3 p, out Vector3 q, out float r)
+        {
+            Vector3 s = transform.lossyScale;
+            r = radius * Math.Max(Math.Abs(s[(direction + 1) % 3]), Math.Abs(s[(direction + 2) % 3]));
+            Vector3 axis = direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
+            Vector3 c = transform.TransformPoint(center), d = transform.TransformDirection(axis) * Math.Max(height * Math.Abs(s[direction]) * 0.5f - r, 0f);
+            p = c + d;
+            q = c - d;
+            return true;
+        }
     }
 
     [Flags]
@@ -143,10 +169,14 @@ namespace UnityEngine
             return list;
         }
 
-        /// <summary>One fixed step: move the rigidbodies, land them on solid ground, send contact messages.</summary>
+        /// <summary>One fixed step: move the rigidbodies, land them on solid ground, send contact messages.
+        /// Only pairs with a rigidbody on one side are checked; each collider's body and bounds are read
+        /// once a step (a moved body's again).</summary>
         internal static void Step(float dt)
         {
             List<Collider> all = AllColliders();
+            Rigidbody[] body = all.Select(c => c.attachedRigidbody).ToArray();
+            Bounds[] box = all.Select(c => c.bounds).ToArray();
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (rb.isKinematic) continue;
@@ -157,19 +187,21 @@ namespace UnityEngine
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
                 rb.velocity = v;
                 rb.transform.position += v * dt;
-                Land(rb, all);
+                Land(rb, all, body, box);
+                for (int i = 0; i < all.Count; i++) if (body[i] == rb) box[i] = all[i].bounds;
             }
             var now = new HashSet<long>();
-            var dynamic = all.Where(c => c.attachedRigidbody != null).ToList();
-            foreach (Collider a in dynamic)
+            for (int i = 0; i < all.Count; i++)
             {
-                Bounds ba = Grow(a.bounds);
-                foreach (Collider b in all)
+                if (body[i] == null) continue;
+                Collider a = all[i];
+                Bounds ba = Grow(box[i]);
+                for (int j = 0; j < all.Count; j++)
                 {
-                    if (a == b || a.gameObject == b.gameObject) continue;
-                    if (b.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (b.attachedRigidbody != null && a.GetInstanceID() > b.GetInstanceID()) continue;
-                    if (!ba.Intersects(b.bounds)) continue;
+                    Collider b = all[j];
+                    if (i == j || a.gameObject == b.gameObject) continue;
+                    if (body[j] != null && (body[i] == body[j] || a.GetInstanceID() > b.GetInstanceID())) continue;
+                    if (!ba.Intersects(box[j]) || !RoundsMeet(a, b)) continue;
                     long key = Key(a, b);
                     now.Add(key);
                     pairs[key] = new KeyValuePair<Collider, Collider>(a, b);
@@ -183,6 +215,29 @@ namespace UnityEngine
         }
 
         static Bounds Grow(Bounds b) { return new Bounds(b.center, b.size + Vector3.one * 0.02f); }
+
+        /// <summary>Two round colliders meet when their cores come within their radii (not at their
+        /// boxes' corners); any other pair meets when the boxes do.</summary>
+        static bool RoundsMeet(Collider a, Collider b)
+        {
+            Vector3 p1, q1, p2, q2;
+            float r1, r2;
+            if (!a.Core(out p1, out q1, out r1) || !b.Core(out p2, out q2, out r2)) return true;
+            // The closest points of the two segments (clamped to their ends).
+            Vector3 d1 = q1 - p1, d2 = q2 - p2, w = p1 - p2;
+            float aa = Vector3.Dot(d1, d1), e = Vector3.Dot(d2, d2), f = Vector3.Dot(d2, w), s = 0f, t = 0f;
+            if (aa > 1e-6f && e > 1e-6f)
+            {
+                float bb = Vector3.Dot(d1, d2), c = Vector3.Dot(d1, w), den = aa * e - bb * bb;
+                s = den > 1e-6f ? Mathf.Clamp01((bb * f - c * e) / den) : 0f;
+                t = (bb * s + f) / e;
+                if (t < 0f) { t = 0f; s = Mathf.Clamp01(-c / aa); }
+                else if (t > 1f) { t = 1f; s = Mathf.Clamp01((bb - c) / aa); }
+            }
+            else if (aa > 1e-6f) s = Mathf.Clamp01(-Vector3.Dot(d1, w) / aa);
+            else if (e > 1e-6f) t = Mathf.Clamp01(f / e);
+            return (p1 + d1 * s - (p2 + d2 * t)).magnitude <= r1 + r2 + 0.01f;
+        }
         static long Key(Collider a, Collider b)
         {
             int x = Math.Min(a.GetInstanceID(), b.GetInstanceID()), y = Math.Max(a.GetInstanceID(), b.GetInstanceID());
@@ -207,16 +262,16 @@ namespace UnityEngine
         }
 
         /// <summary>A falling body whose solid collider sinks into a solid collider below it is set on top.</summary>
-        static void Land(Rigidbody rb, List<Collider> all)
+        static void Land(Rigidbody rb, List<Collider> all, Rigidbody[] body, Bounds[] box)
         {
             foreach (Collider own in rb.GetComponentsInChildren<Collider>())
             {
                 if (own.isTrigger || !own.Live) continue;
                 Bounds ob = own.bounds;
-                foreach (Collider other in all)
+                for (int i = 0; i < all.Count; i++)
                 {
-                    if (other.isTrigger || other.attachedRigidbody == rb) continue;
-                    Bounds gb = other.bounds;
+                    if (all[i].isTrigger || body[i] == rb) continue;
+                    Bounds gb = box[i];
                     if (!ob.Intersects(gb)) continue;
                     float lift = gb.max.y - ob.min.y;
                     if (lift <= 0f || ob.center.y < gb.max.y) continue;
