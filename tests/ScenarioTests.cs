@@ -289,7 +289,7 @@ public class ScenarioTests
         Game.Play("click Canvas/PanelPublic_StorageOperate(Clone)/root/Area_Pet/mask/grid/1", "wait 0.2",
             "send Canvas/PanelPublic_StorageOperate(Clone) SetPet2Battle", "wait 0.2",
             "send Canvas/PanelPublic_StorageOperate(Clone) ClosePanel", "wait 1.5");
-        Assert.Equal("Two pets make a team. The cave east of town is open to you now.", Say(D + "/root/page1/Text"));
+        Assert.Equal("Two pets make a team. The cave west of town is open to you now.", Say(D + "/root/page1/Text"));
         Choose(0);
         Game.Wait(2.5f);
         Assert.Contains(6, SavedStory(data));
