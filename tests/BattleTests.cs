@@ -423,10 +423,15 @@ public class BattleTests
     }
 
     [Fact]
-    public void EveryShippedSkillFindsItsClass()
+    public void EveryShippedSkillFindsItsClassAndEveryClassItsRowAndAUnit()
     {
-        foreach (JToken row in JArray.Parse(File.ReadAllText(Path.Combine(FindAssets(), "PLPSkillData.txt"))))
+        JArray rows = JArray.Parse(File.ReadAllText(Path.Combine(FindAssets(), "PLPSkillData.txt")));
+        foreach (JToken row in rows)
             Assert.NotNull(Types.GetType("BattleUnitSkill" + (int)row["Id"], "Assembly-CSharp"));
+        var listed = JArray.Parse(File.ReadAllText(Path.Combine(FindAssets(), "PLPUnitData.txt"))).SelectMany(u => ((string)u["Skill"]).Split(',')).ToList();
+        var classes = typeof(BattleUnitSkillBase).Assembly.GetTypes().Select(t => t.Name).Where(n => n.StartsWith("BattleUnitSkill") && n.Substring(15).Length > 0 && n.Substring(15).All(char.IsDigit)).Select(n => n.Substring(15)).ToList();
+        Assert.Empty(classes.Where(id => !rows.Any(r => (int)r["Id"] == int.Parse(id))).Select(id => "no row: " + id)
+            .Concat(classes.Where(id => !listed.Contains(id)).Select(id => "on no unit: " + id)));
     }
 
     static string FindAssets()

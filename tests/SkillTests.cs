@@ -55,14 +55,16 @@ public class SkillTests
             team.Add((int)best["Id"]);
             left = left.Except(Skills(best)).ToList();
         }
+        var failed = new List<string>();
         for (int i = 0; i < team.Count; i += 3)
-            Fight(team.Skip(i).Take(3).ToList(), nature);
+            failed.AddRange(Fight(team.Skip(i).Take(3).ToList(), nature));
+        Assert.Empty(failed.Where(f => f != null).Distinct());
     }
 
     static List<int> Skills(JToken unit) { return ((string)unit["Skill"]).Split(',').Select(int.Parse).ToList(); }
 
     /// <summary>One battle: the units join the team, and each casts its skills of the nature.</summary>
-    static void Fight(List<int> units, int nature)
+    static List<string> Fight(List<int> units, int nature)
     {
         string data = Game.Boot();
         PLPPlayerData p = Game.PlayerData;
@@ -85,50 +87,97 @@ public class SkillTests
         Game.Until(() => M.initialized, 10f);
         foreach (BattleUnitController e in Enemies) { e.Bctionnow = 1; e.battleUnitBction.ReSetBction(); }   // the pets take the rounds
 
+        var failed = new List<string>();
         var casts = M.battleUnitsPlayer.ToDictionary(u => u, u => new Queue<int>(Enumerable.Range(0, u.battleUnitSkillBases.Length)
-            .Where(i => u.battleUnitSkillBases[i].Id / 100000 % 10 == nature && u.battleUnitSkillBases[i].SkillType != 5)));
+            .Where(i => u.battleUnitSkillBases[i].SkillType != 5 && (Nature(u.battleUnitSkillBases[i].Id) == nature || i == First(u) && Passives(u, nature).Any()))));
+        // A passive (type 5) acts on its trigger: its unit's hits, a low-HP hit taken, a round's start, a kill.
+        var passives = M.battleUnitsPlayer.SelectMany(u => Passives(u, nature).Select(s => s)).ToList();
+        var hooks = passives.Where(s => s.Id != 10400012 && Named(s.Id).Any()).ToList();
+        var seen = new HashSet<BattleUnitSkillBase>();
+        foreach (BattleUnitSkillBase s in passives.Where(s => s.Id == 10400011 && s.battleUnitController.MovRangenow <= s.battleUnitController.MovRange)) failed.Add(s.Id + " adds no move range");
+        Heal();
         while (casts.Values.Any(q => q.Count > 0))
         {
             Game.Until(() => M.actionUnit != null && M.actionUnit.tag == "Player" && M.actionUnit.sta == BattleUnitStatus.Ready, 60f);
             BattleUnitController u = M.actionUnit;
-            if (casts[u].Count == 0) Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
-            else Cast(u, casts[u].Dequeue());
+            foreach (BattleUnitSkillBase s in passives.Where(s => s.Id == 10400014 && s.battleUnitController == u && seen.Add(s)))
+                if (!M.battleUnitsPlayer.Any(b => b.Nature == 4 && b.HPnow > b.HPMax / 2)) failed.Add(s.Id + " heals no light ally at its round's start");
+            if (casts[u].Count > 0) failed.Add(Cast(u, casts[u].Dequeue(), hooks.Where(s => s.battleUnitController == u).ToList(), seen));
+            if (M.actionUnit == u && (u.sta == BattleUnitStatus.Ready || u.sta == BattleUnitStatus.ReadySkill)) Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
+            Heal();
         }
-        Assert.Empty(Game.Errors());
+        failed.AddRange(hooks.Where(s => !seen.Contains(s)).Select(s => s.Id + " puts no " + Named(s.Id)[0].Name + " on its unit's targets"));
+        foreach (BattleUnitSkillBase s in passives.Where(s => s.Id == 10400012 || s.Id == 10400013 || s.Id == 10100018))
+        {
+            BattleUnitController u = s.battleUnitController, e = Enemies[0];
+            u.HPnow = u.HPMax * 0.1f;
+            float hp = u.HPnow, ehp = e.HPnow;
+            BattleSceneManager.HitEvent(new BattleUnitDamage(1, 0) { attacker = e.gameObject, behiter = u.gameObject });
+            Game.Wait(2f);
+            if (s.Id == 10400012 && e.GetComponent<BattleUnitBuff10400012>() == null) failed.Add(s.Id + " puts no BattleUnitBuff10400012 on its attacker");
+            if (s.Id == 10400013 && e.HPnow >= ehp) failed.Add(s.Id + " does not strike back");
+            if (s.Id == 10100018 && u.HPnow <= hp - 1) failed.Add(s.Id + " does not heal its unit");
+        }
+        foreach (BattleUnitSkillBase s in passives.Where(s => s.Id == 10300014 || s.Id == 10300016))
+        {
+            float crit = s.battleUnitController.Critnow;
+            BattleSceneManager.HitEvent(new BattleUnitDamage(99999, 0) { attacker = s.gameObject, behiter = Enemies[0].gameObject });
+            Game.Frames(2);
+            if (s.Id == 10300014 && s.battleUnitController.Critnow <= crit) failed.Add(s.Id + " adds no crit after a kill");
+        }
+        failed.AddRange(Game.Errors());
+        return failed;
     }
 
-    static void Cast(BattleUnitController u, int i)
+    static int Nature(int id) { return id / 100000 % 10; }
+    static List<BattleUnitSkillBase> Passives(BattleUnitController u, int nature) { return u.battleUnitSkillBases.Where(s => s.SkillType == 5 && Nature(s.Id) == nature).ToList(); }
+    /// <summary>The unit's first skill that can be chosen.</summary>
+    static int First(BattleUnitController u) { return Array.FindIndex(u.battleUnitSkillBases, s => s.SkillType != 5); }
+
+    /// <summary>Every pet at half its HP, so that a heal shows, and every enemy at full.</summary>
+    static void Heal() { foreach (BattleUnitController b in M.battleUnits) b.HPnow = b.tag == "Player" ? b.HPMax / 2 : b.HPMax; }
+
+    /// <summary>Casts the unit's skill on its round; returns what went wrong, or null.</summary>
+    static string Cast(BattleUnitController u, int i, List<BattleUnitSkillBase> hooks, HashSet<BattleUnitSkillBase> seen)
     {
         BattleUnitSkillBase s = u.battleUnitSkillBases[i];
-        foreach (BattleUnitController b in M.battleUnits) b.HPnow = b.tag == "Player" ? b.HPMax / 2 : b.HPMax;   // a heal shows on a pet
         u.MPnow = u.MPMax;
         u.HitRate = 1e6f;
+        Console.WriteLine("CAST " + s.Id);
         BattleFieldFrag f = Aim(u, s);
-        Assert.True(f != null, s.Id + " finds no target in its range");
+        Console.WriteLine("DBG aim " + (f == null ? "-" : f.name));
+        if (f == null) return s.Id + " finds no target in its range";
         if (i < 4) Game.Play("click " + Role + "/root/skill/skill" + i);
         else u.battleUnitEvent.SelectSkill(i);
-        Assert.True(u.selectSkillIndex == i, s.Id + " is not chosen");
+        Console.WriteLine("DBG chosen " + u.selectSkillIndex + " targets " + s.targetObjs.Count + " " + string.Join(",", M.battleUnits.Select(b => b.name + "@" + b.battleUnitfragBase.name)));
+        if (u.selectSkillIndex != i) return s.Id + " is not chosen";
 
         List<Type> named = Sometimes.Contains(s.Id) ? new List<Type>() : Named(s.Id);
-        var had = new HashSet<Object>(named.SelectMany(t => Object.FindObjectsOfType(t)));
+        var had = new HashSet<Object>(named.Concat(hooks.SelectMany(h => Named(h.Id))).SelectMany(t => Object.FindObjectsOfType(t)));
+        Func<List<Type>, bool> added = types => types.SelectMany(t => Object.FindObjectsOfType(t)).Any(o => !had.Contains(o));
         var hp = M.battleUnits.ToDictionary(b => b, b => b.HPnow);
         var at = M.battleUnits.ToDictionary(b => b, b => b.battleUnitfragBase);
-        Game.Play("mouse " + Tile + f.X + "_" + f.Y, "press", "release");
-        Assert.True(u.sta == BattleUnitStatus.Skilling, s.Id + " is not released");
+        Game.Play("mouse " + Tile + f.X + "_" + f.Y); Console.WriteLine("DBG m"); Game.Play("press"); Console.WriteLine("DBG p"); Game.Play("release"); Console.WriteLine("DBG r");
+        if (u.sta != BattleUnitStatus.Skilling) return s.Id + " is not released";
         List<GameObject> targets = s.targetObjs.ToList();
-        Func<bool> done = named.Count > 0
-            ? (Func<bool>)(() => named.SelectMany(t => Object.FindObjectsOfType(t)).Any(o => !had.Contains(o)))
+        Func<bool> done = named.Count > 0 ? (Func<bool>)(() => added(named))
             : () => hp.Any(b => (b.Key != u || targets.Contains(u.gameObject)) && b.Key.HPnow != b.Value) || at.Any(b => b.Key.battleUnitfragBase != b.Value);
         float end = Time.time + 8f;
-        while (!done() && Time.time < end) Game.Frames(1);
-        Console.WriteLine("DBG " + s.Id + " f " + f.X + "," + f.Y + " u " + u.battleUnitfragBase.X + "," + u.battleUnitfragBase.Y + " targets " + string.Join(",", targets.Select(t => t.name)) + " hp " + string.Join(",", hp.Select(b => b.Key.name + ":" + b.Value + "->" + b.Key.HPnow)));
-        Assert.True(done(), s.Id + (named.Count > 0 ? " puts no " + named[0].Name + " on its target" : " neither hits nor moves a unit"));
+        while (Time.time < end && (!done() || hooks.Any(h => !seen.Contains(h))))
+        {
+            Game.Frames(1);
+            if (Time.frameCount % 30 == 0) Console.WriteLine("DBG t " + Time.time + " ts " + Time.timeScale + " sta " + u.sta + " act " + (M.actionUnit == null ? "-" : M.actionUnit.name));
+            seen.UnionWith(hooks.Where(h => added(Named(h.Id))));
+            if (u.sta != BattleUnitStatus.Skilling && done()) break;
+        }
+        if (!done()) return s.Id + (named.Count > 0 ? " puts no " + named[0].Name + " on its target" : " neither hits nor moves a unit");
         Game.Until(() => u.sta != BattleUnitStatus.Skilling, 10f);
+        return null;
     }
 
     /// <summary>A cell in the skill's range whose area holds a target standing on that cell; when
-    /// none does, an enemy, then a teammate, is put on each free cell of the range in turn through
-    /// the battle's repel event.</summary>
+    /// none does, the first enemy, then a teammate, is put on a free cell of the range through the
+    /// battle's repel event.</summary>
     static BattleFieldFrag Aim(BattleUnitController u, BattleUnitSkillBase s)
     {
         List<BattleFieldFrag> range = BattleTools.GetSkillRange(u.battleUnitfragBase, u.gameObject, s.skillRange, false);
@@ -137,16 +186,14 @@ public class SkillTests
             List<GameObject> t = s.GetSkillAreaTarget(BattleTools.GetSkillRange(f, u.gameObject, s.skillArea, s.reDir));
             return f.objs.Any(t.Contains) || t.Contains(f.gameObject) && f.objs.Count > 0;
         });
-        BattleFieldFrag hit = find();
-        foreach (BattleUnitController m in Enemies.Concat(M.battleUnitsPlayer.Where(b => b != u)))
-            foreach (BattleFieldFrag f in range.Where(f => f.objs.Count == 0).ToList())
-            {
-                if (hit != null) return hit;
-                BattleSceneManager.RepelEvent(m.gameObject, f);
-                Game.Frames(12);
-                hit = find();
-            }
-        return hit;
+        foreach (BattleUnitController m in new[] { Enemies[0], M.battleUnitsPlayer.FirstOrDefault(b => b != u) })
+        {
+            BattleFieldFrag free = range.FirstOrDefault(f => f.objs.Count == 0);
+            if (find() != null || m == null || free == null) break;
+            BattleSceneManager.RepelEvent(m.gameObject, free);
+            Game.Frames(12);
+        }
+        return find();
     }
 
     static string Assets()
