@@ -99,9 +99,9 @@ public class BattleUnitBuff10100004 : BattleUnitBuffBase
 
     public void CostDamage()
     {
-        // The skill builds the damage from the owner, a factor of 1 and the level's third
-        // parameter.
-        BattleUnitDamage Damage = skillBase.BattleUnitDamage(ownerUnit.gameObject, 1f, skillBase.SkillParam[skillBase.Level][2]);
+        // The skill builds the damage from the owner, a factor of 1 and the level's second
+        // parameter (the third is the field's round count).
+        BattleUnitDamage Damage = skillBase.BattleUnitDamage(ownerUnit.gameObject, 1f, skillBase.SkillParam[skillBase.Level][1]);
         BattleSceneManager.HitEvent(Damage);
     }
     public override void BufEnd()

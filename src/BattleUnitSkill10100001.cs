@@ -13,9 +13,8 @@ public class BattleUnitSkill10100001 : BattleUnitSkillBase
 
     public override IEnumerator InitialProperty()
     {
-        // Base setup is started but not awaited; it runs up to its first yield before fxEB is
-        // assigned.
-        StartCoroutine(base.InitialProperty());
+        // Base setup is awaited, so its EB_empty does not overwrite the trap's fxEB.
+        yield return StartCoroutine(base.InitialProperty());
         fxEB = PLPResources.SAOFXObj("diyan_EB");
         yield return null;
     }

@@ -12,8 +12,8 @@ public class BattleUnitSkill10100006 : BattleUnitSkillBase
 
     public override IEnumerator InitialProperty()
     {
-        // Base setup starts without being awaited; fxEB is set after base reaches its first yield.
-        StartCoroutine(base.InitialProperty());
+        // Base setup is awaited, so its EB_empty does not overwrite the trap's fxEB.
+        yield return StartCoroutine(base.InitialProperty());
         fxEB = PLPResources.SAOFXObj("diyan_EB");
         yield return null;
     }

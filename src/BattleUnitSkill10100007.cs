@@ -13,7 +13,7 @@ public class BattleUnitSkill10100007 : BattleUnitSkillBase
 
     public override IEnumerator InitialProperty()
     {
-        StartCoroutine(base.InitialProperty());
+        yield return StartCoroutine(base.InitialProperty());
         fxEB = PLPResources.SAOFXObj("diyan_EB");
         yield return null;
     }

@@ -17,7 +17,7 @@ public class BattleUnitSkill10200001 : BattleUnitSkillBase
     List<DamageObj> dObjs = new List<DamageObj>();
     public override IEnumerator InitialProperty()
     {
-        StartCoroutine(base.InitialProperty());
+        yield return StartCoroutine(base.InitialProperty());
         fxEA = PLPResources.SAOFXObj("EA_shui");
         fxEB = PLPResources.SAOFXObj("waterfrag");
         yield return null;

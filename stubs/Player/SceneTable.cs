@@ -71,7 +71,13 @@ public static class SceneTable
                 for (int x = 0; x < field.fieldX; x++)
                     for (int y = 0; y < field.fieldY; y++)
                     {
-                        GameObject tile = Child(field.gameObject, "field" + x + "_" + y, typeof(BattleFieldFrag), typeof(BoxCollider));
+                        // A tile prefab's shape: the four masks that BattleFieldFrag finds by name and
+                        // nothing more, so a child it lacks (a skill's "waterfrag") is not there.
+                        GameObject tile = new GameObject("field" + x + "_" + y, typeof(BattleFieldFrag), typeof(BoxCollider));
+                        tile.transform.SetParent(field.transform, false);
+                        foreach (string mask in new[] { "moverange", "movpreview", "skillrange", "skillarea" })
+                            new GameObject(mask, typeof(Animator)).transform.SetParent(tile.transform, false);
+                        tile.GetComponent<BattleFieldFrag>().skillrangeobj = new List<Transform>(); // as serialized
                         tile.transform.localPosition = new Vector3(x, 0f, y);
                         tile.GetComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1f); // a flat floor tile
                     }
