@@ -83,6 +83,8 @@ public class BattleUnitSkill10400000 : BattleUnitSkillBase
             buff.ownerUnit = bullet.targetObj[i].GetComponent<BattleUnitController>();
             buff.skillBase = this;
             buff.bufName = "buff10400000";
+            // A timer of 99 or more never runs out, so the buff waits for the attack it repeats.
+            buff.bufTimer = 999f;
 
 
             Destroy(fx, 2f);

@@ -47,7 +47,7 @@ public class BattleUnitSkill10400007 : BattleUnitSkillBase
                 SetAttachUnit(fx, bullet.targetObj[i]);
                 Destroy(fx, 0.5f);
 
-                BattleSceneManager.RepelEvent(gameObject, BattleSceneManager.Instance.battleField.field[victimx, victimy]);
+                BattleSceneManager.RepelEvent(bullet.targetObj[i], BattleSceneManager.Instance.battleField.field[victimx, victimy]);
             }
             BattleSceneManager.HitEvent(BattleUnitDamage(bullet.targetObj[i]));
 
