@@ -115,6 +115,9 @@ public class BattleUnitSkill10400000 : BattleUnitSkillBase
 
         IEnumerator PlayAttack3CountMov()
         {
+            // The first attack's end clears the skill's targets in the frame the third attack
+            // starts, so the third attack is given the same targets again a frame later.
+            List<GameObject> targets = ownerUnit.battleUnitSkillBases[0].targetObjs;
             ownerUnit.UseSkill();
             // The index is reset to 0 after each use so the next UseSkill fires the basic attack
             // again.
@@ -124,6 +127,8 @@ public class BattleUnitSkill10400000 : BattleUnitSkillBase
             ownerUnit.selectSkillIndex = 0;
             yield return new WaitForSeconds(1f);
             ownerUnit.UseSkill();
+            yield return null;
+            ownerUnit.battleUnitSkillBases[0].targetObjs = targets;
             // Unhooking before the last wait means later turns use skills normally while the
             // effect is still being cleaned up.
             ownerUnit.battleUnitEvent.delegateUseSkill -= PlayAttack3Count;
