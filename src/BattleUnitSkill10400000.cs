@@ -83,6 +83,8 @@ public class BattleUnitSkill10400000 : BattleUnitSkillBase
             buff.ownerUnit = bullet.targetObj[i].GetComponent<BattleUnitController>();
             buff.skillBase = this;
             buff.bufName = "buff10400000";
+            // A timer of 99 or more never runs out, so the buff waits for the attack it repeats.
+            buff.bufTimer = 999f;
 
 
             Destroy(fx, 2f);
@@ -113,6 +115,9 @@ public class BattleUnitSkill10400000 : BattleUnitSkillBase
 
         IEnumerator PlayAttack3CountMov()
         {
+            // The first attack's end clears the skill's targets in the frame the third attack
+            // starts, so the third attack is given the same targets again a frame later.
+            List<GameObject> targets = ownerUnit.battleUnitSkillBases[0].targetObjs;
             ownerUnit.UseSkill();
             // The index is reset to 0 after each use so the next UseSkill fires the basic attack
             // again.
@@ -122,6 +127,8 @@ public class BattleUnitSkill10400000 : BattleUnitSkillBase
             ownerUnit.selectSkillIndex = 0;
             yield return new WaitForSeconds(1f);
             ownerUnit.UseSkill();
+            yield return null;
+            ownerUnit.battleUnitSkillBases[0].targetObjs = targets;
             // Unhooking before the last wait means later turns use skills normally while the
             // effect is still being cleaned up.
             ownerUnit.battleUnitEvent.delegateUseSkill -= PlayAttack3Count;
