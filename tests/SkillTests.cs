@@ -20,9 +20,10 @@ public class SkillTests
     static List<Type> Classes { get { return typeof(BattleUnitSkillBase).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(BattleUnitSkillBase)) && t.Name.StartsWith("BattleUnitSkill") && t.Name.Substring(15).All(char.IsDigit)).ToList(); } }
     static int IdOf(Type t) { return int.Parse(t.Name.Substring(15)); }
 
-    /// <summary>Skills that name a buff of another id, as their SkillEC adds it.</summary>
+    /// <summary>Skills that name a buff of another id, as their SkillEC adds it, and Fire Rain,
+    /// whose traps fall on four cells of its area by chance.</summary>
     static readonly Dictionary<int, string> Names = new Dictionary<int, string> {
-        { 10200005, "Buff" }, { 10300009, "BattleUnitBuff_NianYe" }, { 10300010, "BattleUnitBuff_NianYe" },
+        { 10100007, "DamageObj" }, { 10200005, "Buff" }, { 10300009, "BattleUnitBuff_NianYe" }, { 10300010, "BattleUnitBuff_NianYe" },
         { 10400001, "BattleUnitBuff10000000" }, { 10400009, "BattleUnitBuff10100015" }, { 10500000, "BattleUnitBuff10500002" },
         { 11100003, "BattleUnitBuff10100015" } };
     /// <summary>Skills whose buff comes only on a condition (a push that cannot be made, a target
@@ -34,7 +35,7 @@ public class SkillTests
     {
         string[] names = Names.ContainsKey(id) ? new[] { Names[id] }
             : new[] { "BattleUnitBuff" + id, "Buff" + id, "Buff" + id + "_1", "BattleUnitFieldSkill" + id };
-        return typeof(BattleUnitSkillBase).Assembly.GetTypes().Where(t => names.Contains(t.Name)).ToList();
+        return typeof(BattleUnitSkillBase).Assembly.GetTypes().Where(t => names.Contains(t.Name) && (t.DeclaringType == null || t.DeclaringType.Name == "BattleUnitSkill" + id)).ToList();
     }
 
     [Theory]
@@ -96,11 +97,11 @@ public class SkillTests
         var seen = new HashSet<BattleUnitSkillBase>();
         foreach (BattleUnitSkillBase s in passives.Where(s => s.Id == 10400011 && s.battleUnitController.MovRangenow <= s.battleUnitController.MovRange)) failed.Add(s.Id + " adds no move range");
         Heal();
-        while (casts.Values.Any(q => q.Count > 0))
+        while (casts.Values.Any(q => q.Count > 0) || passives.Any(s => s.Id == 10400014 && !seen.Contains(s)))
         {
             Game.Until(() => M.actionUnit != null && M.actionUnit.tag == "Player" && M.actionUnit.sta == BattleUnitStatus.Ready, 60f);
             BattleUnitController u = M.actionUnit;
-            foreach (BattleUnitSkillBase s in passives.Where(s => s.Id == 10400014 && s.battleUnitController == u && seen.Add(s)))
+            foreach (BattleUnitSkillBase s in passives.Where(s => s.Id == 10400014 && s.battleUnitController == u && u.roundCount > 0 && seen.Add(s)))
                 if (!M.battleUnitsPlayer.Any(b => b.Nature == 4 && b.HPnow > b.HPMax / 2)) failed.Add(s.Id + " heals no light ally at its round's start");
             if (casts[u].Count > 0) failed.Add(Cast(u, casts[u].Dequeue(), hooks.Where(s => s.battleUnitController == u).ToList(), seen));
             if (M.actionUnit == u && (u.sta == BattleUnitStatus.Ready || u.sta == BattleUnitStatus.ReadySkill)) Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
@@ -143,13 +144,10 @@ public class SkillTests
         BattleUnitSkillBase s = u.battleUnitSkillBases[i];
         u.MPnow = u.MPMax;
         u.HitRate = 1e6f;
-        Console.WriteLine("CAST " + s.Id);
         BattleFieldFrag f = Aim(u, s);
-        Console.WriteLine("DBG aim " + (f == null ? "-" : f.name));
         if (f == null) return s.Id + " finds no target in its range";
         if (i < 4) Game.Play("click " + Role + "/root/skill/skill" + i);
         else u.battleUnitEvent.SelectSkill(i);
-        Console.WriteLine("DBG chosen " + u.selectSkillIndex + " targets " + s.targetObjs.Count + " " + string.Join(",", M.battleUnits.Select(b => b.name + "@" + b.battleUnitfragBase.name)));
         if (u.selectSkillIndex != i) return s.Id + " is not chosen";
 
         List<Type> named = Sometimes.Contains(s.Id) ? new List<Type>() : Named(s.Id);
@@ -157,7 +155,10 @@ public class SkillTests
         Func<List<Type>, bool> added = types => types.SelectMany(t => Object.FindObjectsOfType(t)).Any(o => !had.Contains(o));
         var hp = M.battleUnits.ToDictionary(b => b, b => b.HPnow);
         var at = M.battleUnits.ToDictionary(b => b, b => b.battleUnitfragBase);
-        Game.Play("mouse " + Tile + f.X + "_" + f.Y); Console.WriteLine("DBG m"); Game.Play("press"); Console.WriteLine("DBG p"); Game.Play("release"); Console.WriteLine("DBG r");
+        // Released on a unit that the shown area targets, else on the aimed cell.
+        GameObject t = s.targetObjs.FirstOrDefault(o => o.GetComponent<BattleUnitController>() != null);
+        if (t != null) f = t.GetComponent<BattleUnitController>().battleUnitfragBase;
+        Game.Play("mouse " + Tile + f.X + "_" + f.Y, "press", "release");
         if (u.sta != BattleUnitStatus.Skilling) return s.Id + " is not released";
         List<GameObject> targets = s.targetObjs.ToList();
         Func<bool> done = named.Count > 0 ? (Func<bool>)(() => added(named))
@@ -166,7 +167,6 @@ public class SkillTests
         while (Time.time < end && (!done() || hooks.Any(h => !seen.Contains(h))))
         {
             Game.Frames(1);
-            if (Time.frameCount % 30 == 0) Console.WriteLine("DBG t " + Time.time + " ts " + Time.timeScale + " sta " + u.sta + " act " + (M.actionUnit == null ? "-" : M.actionUnit.name));
             seen.UnionWith(hooks.Where(h => added(Named(h.Id))));
             if (u.sta != BattleUnitStatus.Skilling && done()) break;
         }
@@ -175,20 +175,18 @@ public class SkillTests
         return null;
     }
 
-    /// <summary>A cell in the skill's range whose area holds a target standing on that cell; when
-    /// none does, the first enemy, then a teammate, is put on a free cell of the range through the
-    /// battle's repel event.</summary>
+    /// <summary>A cell in the skill's range whose area holds a target, best one standing on that
+    /// cell; when none does, the first enemy, then a teammate, is put on a free cell of the range or
+    /// of its areas through the battle's repel event.</summary>
     static BattleFieldFrag Aim(BattleUnitController u, BattleUnitSkillBase s)
     {
         List<BattleFieldFrag> range = BattleTools.GetSkillRange(u.battleUnitfragBase, u.gameObject, s.skillRange, false);
-        Func<BattleFieldFrag> find = () => range.FirstOrDefault(f =>
-        {
-            List<GameObject> t = s.GetSkillAreaTarget(BattleTools.GetSkillRange(f, u.gameObject, s.skillArea, s.reDir));
-            return f.objs.Any(t.Contains) || t.Contains(f.gameObject) && f.objs.Count > 0;
-        });
+        Func<BattleFieldFrag, List<BattleFieldFrag>> area = f => BattleTools.GetSkillRange(f, u.gameObject, s.skillArea, s.reDir);
+        Func<BattleFieldFrag, bool> holds = f => { List<GameObject> t = s.GetSkillAreaTarget(area(f)); return f.objs.Any(t.Contains) || t.Contains(f.gameObject) && f.objs.Count > 0; };
+        Func<BattleFieldFrag> find = () => range.FirstOrDefault(holds) ?? range.FirstOrDefault(f => s.GetSkillAreaTarget(area(f)).Any(o => o.GetComponent<BattleUnitController>() != null));
         foreach (BattleUnitController m in new[] { Enemies[0], M.battleUnitsPlayer.FirstOrDefault(b => b != u) })
         {
-            BattleFieldFrag free = range.FirstOrDefault(f => f.objs.Count == 0);
+            BattleFieldFrag free = range.Concat(range.SelectMany(area)).FirstOrDefault(f => f.objs.Count == 0);
             if (find() != null || m == null || free == null) break;
             BattleSceneManager.RepelEvent(m.gameObject, free);
             Game.Frames(12);
