@@ -17,7 +17,8 @@ public class SkillTests
     const string Dialog = "Canvas/PanelCity_NPCDialog(Clone)";
     static BattleSceneManager M { get { return BattleSceneManager.Instance; } }
     static List<BattleUnitController> Enemies { get { return M.battleUnits.Where(u => u.tag == "Enemy" && u.sta != BattleUnitStatus.Dead).ToList(); } }
-    static List<Type> Classes { get { return typeof(BattleUnitSkillBase).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(BattleUnitSkillBase)) && t.Name.StartsWith("BattleUnitSkill") && t.Name.Substring(15).All(char.IsDigit)).ToList(); } }
+    static List<Type> Classes { get { return Types.Where(t => t.IsSubclassOf(typeof(BattleUnitSkillBase)) && t.Name.StartsWith("BattleUnitSkill") && t.Name.Substring(15).All(char.IsDigit)).ToList(); } }
+    static readonly Type[] Types = typeof(BattleUnitSkillBase).Assembly.GetTypes();
     static int IdOf(Type t) { return int.Parse(t.Name.Substring(15)); }
 
     /// <summary>Skills that name a buff of another id, as their SkillEC adds it, and Fire Rain,
@@ -35,7 +36,7 @@ public class SkillTests
     {
         string[] names = Names.ContainsKey(id) ? new[] { Names[id] }
             : new[] { "BattleUnitBuff" + id, "Buff" + id, "Buff" + id + "_1", "BattleUnitFieldSkill" + id };
-        return typeof(BattleUnitSkillBase).Assembly.GetTypes().Where(t => names.Contains(t.Name) && (t.DeclaringType == null || t.DeclaringType.Name == "BattleUnitSkill" + id)).ToList();
+        return Types.Where(t => names.Contains(t.Name) && (t.DeclaringType == null || t.DeclaringType.Name == "BattleUnitSkill" + id)).ToList();
     }
 
     [Theory]
@@ -86,6 +87,7 @@ public class SkillTests
         Game.Wait(1.5f);
         Game.Play("mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release");
         Game.Until(() => M.initialized, 10f);
+        for (int i = 0; i < 2; i++) Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");   // at triple speed
         foreach (BattleUnitController e in Enemies) { e.Bctionnow = 1; e.battleUnitBction.ReSetBction(); }   // the pets take the rounds
 
         var failed = new List<string>();
