@@ -30,6 +30,10 @@ public class SkillTests
     /// <summary>Skills whose buff comes only on a condition (a push that cannot be made, a target
     /// already weakened): their hit or push is what they always do.</summary>
     static readonly int[] Sometimes = { 10000000, 10400008 };
+    /// <summary>Skills that step their caster toward or away from the target, or push the target,
+    /// aimed where the cell to move to is free (10300001 and 10300013 step too, but toward a target
+    /// next to them, whose cell is never free: their hit is what they do).</summary>
+    static readonly int[] Movers = { 10300000, 10300011, 10400007, 10500011 };
 
     /// <summary>The buff and field classes a skill names: its own id's, or those of <see cref="Names"/>.</summary>
     static List<Type> Named(int id)
@@ -164,6 +168,7 @@ public class SkillTests
         if (u.sta != BattleUnitStatus.Skilling) return s.Id + " is not released";
         List<GameObject> targets = s.targetObjs.ToList();
         Func<bool> done = named.Count > 0 ? (Func<bool>)(() => added(named))
+            : Movers.Contains(s.Id) ? () => at.Any(b => b.Key.battleUnitfragBase != b.Value)
             : () => hp.Any(b => (b.Key != u || targets.Contains(u.gameObject)) && b.Key.HPnow != b.Value) || at.Any(b => b.Key.battleUnitfragBase != b.Value);
         float end = Time.time + 8f;
         while (Time.time < end && (!done() || hooks.Any(h => !seen.Contains(h))))
@@ -172,20 +177,31 @@ public class SkillTests
             seen.UnionWith(hooks.Where(h => added(Named(h.Id))));
             if (u.sta != BattleUnitStatus.Skilling && done()) break;
         }
-        if (!done()) return s.Id + (named.Count > 0 ? " puts no " + named[0].Name + " on its target" : " neither hits nor moves a unit");
+        if (!done()) return s.Id + (named.Count > 0 ? " puts no " + named[0].Name + " on its target" : Movers.Contains(s.Id) ? " moves no unit" : " neither hits nor moves a unit");
         Game.Until(() => u.sta != BattleUnitStatus.Skilling, 10f);
         return null;
     }
 
     /// <summary>A cell in the skill's range whose area holds a target, best one standing on that
-    /// cell; when none does, the first enemy, then a teammate, is put on a free cell of the range or
+    /// cell (for a mover, the one with most room, an enemy put there first); when none does, the first enemy, then a teammate, is put on a free cell of the range or
     /// of its areas through the battle's repel event.</summary>
     static BattleFieldFrag Aim(BattleUnitController u, BattleUnitSkillBase s)
     {
-        List<BattleFieldFrag> range = BattleTools.GetSkillRange(u.battleUnitfragBase, u.gameObject, s.skillRange, false);
+        BattleFieldFrag c = u.battleUnitfragBase;
+        Func<int, int, int> open = (x, y) => x >= 0 && y >= 0 && x < M.battleField.fieldX && y < M.battleField.fieldY && M.battleField.field[x, y].objs.Count == 0 ? 1 : 0;
+        // A mover's room: the cells past the target, behind the caster and between the two that are free.
+        Func<BattleFieldFrag, int> room = f => { int dx = Math.Sign(f.X - c.X), dy = Math.Sign(f.Y - c.Y);
+            return open(f.X + dx, f.Y + dy) + open(c.X - dx, c.Y - dy) + (f.X - dx != c.X || f.Y - dy != c.Y ? 2 * open(c.X + dx, c.Y + dy) : 0); };
+        List<BattleFieldFrag> range = BattleTools.GetSkillRange(c, u.gameObject, s.skillRange, false).OrderBy(f => Movers.Contains(s.Id) ? -room(f) : 0).ToList();
         Func<BattleFieldFrag, List<BattleFieldFrag>> area = f => BattleTools.GetSkillRange(f, u.gameObject, s.skillArea, s.reDir);
         Func<BattleFieldFrag, bool> holds = f => { List<GameObject> t = s.GetSkillAreaTarget(area(f)); return f.objs.Any(t.Contains) || t.Contains(f.gameObject) && f.objs.Count > 0; };
         Func<BattleFieldFrag> find = () => range.FirstOrDefault(holds) ?? range.FirstOrDefault(f => s.GetSkillAreaTarget(area(f)).Any(o => o.GetComponent<BattleUnitController>() != null));
+        BattleFieldFrag roomy = range.FirstOrDefault(f => f.objs.Count == 0);
+        if (Movers.Contains(s.Id) && roomy != null && (find() == null || room(roomy) > room(find())))
+        {
+            BattleSceneManager.RepelEvent(Enemies[0].gameObject, roomy);
+            Game.Frames(12);
+        }
         foreach (BattleUnitController m in new[] { Enemies[0], M.battleUnitsPlayer.FirstOrDefault(b => b != u) })
         {
             BattleFieldFrag free = range.Concat(range.SelectMany(area)).FirstOrDefault(f => f.objs.Count == 0);
