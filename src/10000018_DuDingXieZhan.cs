@@ -124,6 +124,7 @@ public class BattleUnitBuff10000018 : BattleUnitBuffBase
             buff_niye.bufTimer = 999;
             buff_niye.bufType = 0;
             buff_niye.ownerUnit = damage.attacker.GetComponent<BattleUnitController> ();
+            buff_niye.skillBase = skillBase;
             buff_niye.timerType = BattleUnitBuffTimerType.Time;
             buff_niye.bufName = "Buff_NianYe";
             buff_niye.AddCount ();

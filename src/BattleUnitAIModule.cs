@@ -67,8 +67,9 @@ public class BattleUnitAIModule : MonoBehaviour
 
     IEnumerator AIInStaReadyMov()
     {
-        // Only player-tagged units are subject to the mood checks.
-        if (battleUnitController.tag == "Player")
+        // Only the player's own units (the Player layer; a charmed enemy wears only the tag) are
+        // subject to the mood checks.
+        if (battleUnitController.gameObject.layer == LayerMask.NameToLayer("Player"))
         {
             int moodV = PLPGameContainer.Instance.plpPlayerData.GetBattlePLPPetDataById(battleUnitController.Id).MoodValue;
             if (moodV < 30)

@@ -353,9 +353,12 @@ public class BattleUnitMove : MonoBehaviour
     //被击开始
     public void Repel(BattleFieldFrag repelfrag)
     {
-        // StopMove cancels the current walk and calls MoveEnd. The unit's tile is reassigned
-        // before the slide starts.
+        // StopMove cancels the current walk and calls MoveEnd, whose ReadySkill is put back to the
+        // unit's own state, so a unit pushed outside its round still gains its bar. The unit's
+        // tile is reassigned before the slide starts.
+        BattleUnitStatus sta = battleUnitController.sta;
         StopMove();
+        battleUnitController.sta = sta;
         battleUnitController.SetUnitFieldFrag(repelfrag);
         StartCoroutine(RepelMov(repelfrag));
     }
