@@ -195,6 +195,8 @@ public static class SceneTable
                 break;
             case "EB_empty":
             case "10500005":
+            case "10100012":
+            case "10100013":
                 // A skill's bullet effect starts at its caster (SetAttachUnit) and flies from there.
                 // The blank effect carries no bullet of its own, so it flies at the 0.5 a step that
                 // SkillEB gives such an effect.
