@@ -167,7 +167,8 @@ public class SkillTests
         Game.Play("mouse " + Tile + f.X + "_" + f.Y, "press", "release");
         if (u.sta != BattleUnitStatus.Skilling) return s.Id + " is not released";
         List<GameObject> targets = s.targetObjs.ToList();
-        Func<bool> done = named.Count > 0 ? (Func<bool>)(() => added(named))
+        int marks = Object.FindObjectsOfType<BattleUnitBuff_NianYe>().Sum(b => b.count);   // a mark on the target stacks
+        Func<bool> done = named.Count > 0 ? (Func<bool>)(() => added(named) || named.Contains(typeof(BattleUnitBuff_NianYe)) && Object.FindObjectsOfType<BattleUnitBuff_NianYe>().Sum(b => b.count) > marks)
             : Movers.Contains(s.Id) ? () => at.Any(b => b.Key.battleUnitfragBase != b.Value)
             : () => hp.Any(b => (b.Key != u || targets.Contains(u.gameObject)) && b.Key.HPnow != b.Value) || at.Any(b => b.Key.battleUnitfragBase != b.Value);
         float end = Time.time + 8f;
