@@ -53,6 +53,7 @@ public class SkillTests
     public void EverySkillOfANatureIsCastInBattleAndDoesWhatItsCodeSays(int nature)
     {
         JArray units = JArray.Parse(File.ReadAllText(Path.Combine(Assets(), "PLPUnitData.txt")));
+        // A class on no unit's list fails BattleTests' table check instead.
         List<int> left = Classes.Select(IdOf).Where(id => id / 100000 % 10 == nature && units.Any(u => Skills(u).Contains(id))).ToList();
         var team = new List<int>();
         while (left.Count > 0)
@@ -98,7 +99,7 @@ public class SkillTests
         var casts = M.battleUnitsPlayer.ToDictionary(u => u, u => new Queue<int>(Enumerable.Range(0, u.battleUnitSkillBases.Length)
             .Where(i => u.battleUnitSkillBases[i].SkillType != 5 && (Nature(u.battleUnitSkillBases[i].Id) == nature || i == First(u) && Passives(u, nature).Any()))));
         // A passive (type 5) acts on its trigger: its unit's hits, a low-HP hit taken, a round's start, a kill.
-        var passives = M.battleUnitsPlayer.SelectMany(u => Passives(u, nature).Select(s => s)).ToList();
+        var passives = M.battleUnitsPlayer.SelectMany(u => Passives(u, nature)).ToList();
         var hooks = passives.Where(s => s.Id != 10400012 && Named(s.Id).Any()).ToList();
         var seen = new HashSet<BattleUnitSkillBase>();
         foreach (BattleUnitSkillBase s in passives.Where(s => s.Id == 10400011 && s.battleUnitController.MovRangenow <= s.battleUnitController.MovRange)) failed.Add(s.Id + " adds no move range");
@@ -125,7 +126,7 @@ public class SkillTests
             if (s.Id == 10400013 && e.HPnow >= ehp) failed.Add(s.Id + " does not strike back");
             if (s.Id == 10100018 && u.HPnow <= hp - 1) failed.Add(s.Id + " does not heal its unit");
         }
-        foreach (BattleUnitSkillBase s in passives.Where(s => s.Id == 10300014 || s.Id == 10300016))
+        foreach (BattleUnitSkillBase s in passives.Where(s => s.Id == 10300014 || s.Id == 10300016))   // 16 acts again on a roll: only its run counts
         {
             float crit = s.battleUnitController.Critnow;
             BattleSceneManager.HitEvent(new BattleUnitDamage(99999, 0) { attacker = s.gameObject, behiter = Enemies[0].gameObject });
@@ -184,8 +185,9 @@ public class SkillTests
     }
 
     /// <summary>A cell in the skill's range whose area holds a target, best one standing on that
-    /// cell (for a mover, the one with most room, an enemy put there first); when none does, the first enemy, then a teammate, is put on a free cell of the range or
-    /// of its areas through the battle's repel event.</summary>
+    /// cell (for a mover, the one with most room, an enemy put there first); when none does, the
+    /// first enemy, then a teammate, is put on a free cell of the range or of its areas through the
+    /// battle's repel event.</summary>
     static BattleFieldFrag Aim(BattleUnitController u, BattleUnitSkillBase s)
     {
         BattleFieldFrag c = u.battleUnitfragBase;
