@@ -76,7 +76,11 @@ public static class SceneTable
                         GameObject tile = new GameObject("field" + x + "_" + y, typeof(BattleFieldFrag), typeof(BoxCollider));
                         tile.transform.SetParent(field.transform, false);
                         foreach (string mask in new[] { "moverange", "movpreview", "skillrange", "skillarea" })
-                            new GameObject(mask, typeof(Animator)).transform.SetParent(tile.transform, false);
+                        {
+                            GameObject shown = new GameObject(mask, typeof(Animator)); // shown when set
+                            shown.transform.SetParent(tile.transform, false);
+                            shown.SetActive(false);
+                        }
                         tile.GetComponent<BattleFieldFrag>().skillrangeobj = new List<Transform>(); // as serialized
                         tile.transform.localPosition = new Vector3(x, 0f, y);
                         tile.GetComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1f); // a flat floor tile
