@@ -33,7 +33,7 @@ public class SkillTests
     /// <summary>Skills that step their caster toward or away from the target, or push the target,
     /// aimed where the cell to move to is free (10300001 and 10300013 step too, but toward a target
     /// next to them, whose cell is never free: their hit is what they do).</summary>
-    static readonly int[] Movers = { 10300000, 10300011, 10400007, 10500011 };
+    static readonly Dictionary<int, int> Movers = new Dictionary<int, int> { { 10300000, -1 }, { 10300011, 1 }, { 10400007, 2 }, { 10500011, 1 } };   // away, toward, push
 
     /// <summary>The buff and field classes a skill names: its own id's, or those of <see cref="Names"/>.</summary>
     static List<Type> Named(int id)
@@ -170,7 +170,7 @@ public class SkillTests
         List<GameObject> targets = s.targetObjs.ToList();
         int marks = Object.FindObjectsOfType<BattleUnitBuff_NianYe>().Sum(b => b.count);   // a mark on the target stacks
         Func<bool> done = named.Count > 0 ? (Func<bool>)(() => added(named) || named.Contains(typeof(BattleUnitBuff_NianYe)) && Object.FindObjectsOfType<BattleUnitBuff_NianYe>().Sum(b => b.count) > marks)
-            : Movers.Contains(s.Id) ? () => at.Any(b => b.Key.battleUnitfragBase != b.Value)
+            : Movers.ContainsKey(s.Id) ? () => at.Any(b => b.Key.battleUnitfragBase != b.Value)
             : () => hp.Any(b => (b.Key != u || targets.Contains(u.gameObject)) && b.Key.HPnow != b.Value) || at.Any(b => b.Key.battleUnitfragBase != b.Value);
         float end = Time.time + 8f;
         while (Time.time < end && (!done() || hooks.Any(h => !seen.Contains(h))))
@@ -179,7 +179,7 @@ public class SkillTests
             seen.UnionWith(hooks.Where(h => added(Named(h.Id))));
             if (u.sta != BattleUnitStatus.Skilling && done()) break;
         }
-        if (!done()) return s.Id + (named.Count > 0 ? " puts no " + named[0].Name + " on its target" : Movers.Contains(s.Id) ? " moves no unit" : " neither hits nor moves a unit");
+        if (!done()) return s.Id + (named.Count > 0 ? " puts no " + named[0].Name + " on its target" : Movers.ContainsKey(s.Id) ? " moves no unit" : " neither hits nor moves a unit");
         Game.Until(() => u.sta != BattleUnitStatus.Skilling, 10f);
         return null;
     }
@@ -192,15 +192,17 @@ public class SkillTests
     {
         BattleFieldFrag c = u.battleUnitfragBase;
         Func<int, int, int> open = (x, y) => x >= 0 && y >= 0 && x < M.battleField.fieldX && y < M.battleField.fieldY && M.battleField.field[x, y].objs.Count == 0 ? 1 : 0;
-        // A mover's room: the cells past the target, behind the caster and between the two that are free.
+        int kind = Movers.ContainsKey(s.Id) ? Movers[s.Id] : 0;
+        // A mover's room: the cell it moves a unit to is free (behind the caster, between it and a
+        // target two cells off, or past the target).
         Func<BattleFieldFrag, int> room = f => { int dx = Math.Sign(f.X - c.X), dy = Math.Sign(f.Y - c.Y);
-            return open(f.X + dx, f.Y + dy) + open(c.X - dx, c.Y - dy) + (f.X - dx != c.X || f.Y - dy != c.Y ? 2 * open(c.X + dx, c.Y + dy) : 0); };
-        List<BattleFieldFrag> range = BattleTools.GetSkillRange(c, u.gameObject, s.skillRange, false).OrderBy(f => Movers.Contains(s.Id) ? -room(f) : 0).ToList();
+            return kind == -1 ? open(c.X - dx, c.Y - dy) : kind == 2 ? open(f.X + dx, f.Y + dy) : f.X - dx != c.X || f.Y - dy != c.Y ? open(c.X + dx, c.Y + dy) : 0; };
+        List<BattleFieldFrag> range = BattleTools.GetSkillRange(c, u.gameObject, s.skillRange, false).OrderBy(f => kind != 0 ? -room(f) : 0).ToList();
         Func<BattleFieldFrag, List<BattleFieldFrag>> area = f => BattleTools.GetSkillRange(f, u.gameObject, s.skillArea, s.reDir);
         Func<BattleFieldFrag, bool> holds = f => { List<GameObject> t = s.GetSkillAreaTarget(area(f)); return f.objs.Any(t.Contains) || t.Contains(f.gameObject) && f.objs.Count > 0; };
         Func<BattleFieldFrag> find = () => range.FirstOrDefault(holds) ?? range.FirstOrDefault(f => s.GetSkillAreaTarget(area(f)).Any(o => o.GetComponent<BattleUnitController>() != null));
         BattleFieldFrag roomy = range.FirstOrDefault(f => f.objs.Count == 0);
-        if (Movers.Contains(s.Id) && roomy != null && (find() == null || room(roomy) > room(find())))
+        if (kind != 0 && roomy != null && (find() == null || room(roomy) > room(find())))
         {
             BattleSceneManager.RepelEvent(Enemies[0].gameObject, roomy);
             Game.Frames(12);
