@@ -73,7 +73,17 @@ public static class SceneTable
                 for (int x = 0; x < field.fieldX; x++)
                     for (int y = 0; y < field.fieldY; y++)
                     {
-                        GameObject tile = Child(field.gameObject, "field" + x + "_" + y, typeof(BattleFieldFrag), typeof(BoxCollider));
+                        // A tile prefab's shape: the four masks that BattleFieldFrag finds by name and
+                        // nothing more, so a child it lacks (a skill's "waterfrag") is not there.
+                        GameObject tile = new GameObject("field" + x + "_" + y, typeof(BattleFieldFrag), typeof(BoxCollider));
+                        tile.transform.SetParent(field.transform, false);
+                        foreach (string mask in new[] { "moverange", "movpreview", "skillrange", "skillarea" })
+                        {
+                            GameObject shown = new GameObject(mask, typeof(Animator)); // shown when set
+                            shown.transform.SetParent(tile.transform, false);
+                            shown.SetActive(false);
+                        }
+                        tile.GetComponent<BattleFieldFrag>().skillrangeobj = new List<Transform>(); // as serialized
                         tile.transform.localPosition = new Vector3(x, 0f, y);
                         tile.GetComponent<BoxCollider>().size = new Vector3(1f, 0.01f, 1f); // a flat floor tile
                     }
@@ -194,6 +204,10 @@ public static class SceneTable
                 break;
             case "EB_empty":
             case "10500005":
+            case "10500004":
+            case "mubiaoqiang_eb":
+            case "10100012":
+            case "10100013":
                 // A skill's bullet effect starts at its caster (SetAttachUnit) and flies from there.
                 // The blank effect carries no bullet of its own, so it flies at the 0.5 a step that
                 // SkillEB gives such an effect.
