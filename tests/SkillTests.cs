@@ -52,7 +52,7 @@ public class SkillTests
     [InlineData(5)]
     public void EverySkillOfANatureIsCastInBattleAndDoesWhatItsCodeSays(int nature)
     {
-        JArray units = JArray.Parse(File.ReadAllText(Path.Combine(Assets(), "PLPUnitData.txt")));
+        JArray units = JArray.Parse(File.ReadAllText(Path.Combine(Player.FindStreamingAssets(), "PLPUnitData.txt")));
         // A class on no unit's list fails BattleTests' table check instead.
         List<int> left = Classes.Select(IdOf).Where(id => id / 100000 % 10 == nature && units.Any(u => Skills(u).Contains(id))).ToList();
         var team = new List<int>();
@@ -215,12 +215,5 @@ public class SkillTests
             Game.Frames(12);
         }
         return find();
-    }
-
-    static string Assets()
-    {
-        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            if (Directory.Exists(Path.Combine(dir.FullName, "src", "StreamingAssets"))) return Path.Combine(dir.FullName, "src", "StreamingAssets");
-        return Application.streamingAssetsPath;
     }
 }
