@@ -2,7 +2,8 @@
 // places beside the blank scene's camera and light (the game's manager scripts that the code finds
 // by FindObjectOfType, GameObject.Find and Instance, and the fewest objects that let the code run:
 // grounds, floors, portals, NPCs, the battle UI), and of the shapes of the prefabs the code loads.
-// Every object is a placeholder; only the inspector values that the code itself states are set.
+// Every object is a placeholder but the battle tiles, which hold their masks and nothing more; only
+// the inspector values that the code itself states are set.
 using System;
 using System.Collections.Generic;
 using System.Linq;
