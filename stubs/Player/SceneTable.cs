@@ -107,10 +107,7 @@ public static class SceneTable
                 // A city scene: its camera looks down at the town square, where a new game sets the
                 // unit down (the camera's target); the portal to the world map stands under "Misc",
                 // its NPCs, the home city's gate to Ember Cave and its pair of pets beside them.
-                GameObject view = Engine.RootObjects.Last(r => r.name == "Main Camera");
-                view.transform.position = TownSquare + new Vector3(0f, 8f, -8f);
-                view.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
-                Child(view, "target").transform.position = TownSquare;
+                SceneCamera(TownSquare);
                 Point(Engine.NewSceneObject("Misc"), "Point_Teleport_1", TownSquare + new Vector3(0f, 0f, -16f));
                 CityGround();
                 CityNpcs(scene);
@@ -336,8 +333,8 @@ public static class SceneTable
     /// <summary>The middle of a floor's tiles.</summary>
     static readonly Vector3 FloorMiddle = new Vector3(12f, 0f, 12f);
 
-    /// <summary>The scene's camera posed as the city scenes' is: up and back from its target child,
-    /// looking down at it (ExplorCameraContoller.ResetCameraAngle takes its offset).</summary>
+    /// <summary>The scene's camera up and back from its target child, looking down at it (the city
+    /// camera and ExplorCameraContoller.ResetCameraAngle take its offset).</summary>
     static void SceneCamera(Vector3 target)
     {
         GameObject view = Engine.RootObjects.Last(r => r.name == "Main Camera");
