@@ -21,7 +21,7 @@ public class BattleTests
     /// <summary>A game whose story reached the city battle: entering the city runs episode
     /// 12100713, "Fight!" starts the battle with the team (after the team's change, if any);
     /// returns the data folder at the start menu.</summary>
-    static string Open(System.Action team = null)
+    internal static string Open(System.Action team = null)
     {
         string data = ScenarioTests.BootAfter(1, 2, 3);
         if (team != null) team();
@@ -33,7 +33,7 @@ public class BattleTests
         return data;
     }
 
-    static void Begin()
+    internal static void Begin()
     {
         Game.Play("mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release");
         Game.Until(() => M.initialized, 10f);

@@ -14,7 +14,6 @@ public class SkillTests
 {
     const string Tile = "battleSceneContainer/BattleScene/BattleField/field";
     const string Role = "battleSceneContainer/BattleCanvas/PanelBattle_SelectRoleInfo(Clone)";
-    const string Dialog = "Canvas/PanelCity_NPCDialog(Clone)";
     static BattleSceneManager M { get { return BattleSceneManager.Instance; } }
     static List<BattleUnitController> Enemies { get { return M.battleUnits.Where(u => u.tag == "Enemy" && u.sta != BattleUnitStatus.Dead).ToList(); } }
     static List<Type> Classes { get { return Types.Where(t => t.IsSubclassOf(typeof(BattleUnitSkillBase)) && t.Name.StartsWith("BattleUnitSkill") && t.Name.Substring(15).All(char.IsDigit)).ToList(); } }
@@ -73,25 +72,19 @@ public class SkillTests
     /// <summary>One battle: the units join the team, and each casts its skills of the nature.</summary>
     static List<string> Fight(List<int> units, int nature)
     {
-        string data = Game.Boot();
-        PLPPlayerData p = Game.PlayerData;
-        p.completeScenario.AddRange(new[] { 1, 2, 3 });
-        p.petsBattle.Clear();
-        for (int i = 0; i < units.Count; i++)
+        BattleTests.Open(() =>
         {
-            var pet = new PLPPetData();
-            pet.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(units[i]), 4);   // above the enemies' level: a hit is never avoided
-            p.petsBattle.Add(pet);
-            p.teamBattle[p.teamIndex][i] = i;
-        }
-        PLPGameContainer.Instance.gameSaveData.SaveData_Player();
-        PLPGameContainer.Instance.gameSaveData.SaveData_PetBattle();
-        Game.Boot("AreaCity", data);
-        Game.Play("send " + Dialog + " HideClick " + Dialog + "/root/page1/mask/scroll/grid/0");
-        Game.Until(() => M.battleUnitsPlayer.Count == units.Count && M.battleUnitsPlayer.All(u => u.battleUnitfragBase != null) && Object.FindObjectsOfType<BattleUnitController>().Count(u => u.tag == "Enemy" || u.tag == "Born") == 2, 10f);
-        Game.Wait(1.5f);
-        Game.Play("mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "press", "release");
-        Game.Until(() => M.initialized, 10f);
+            PLPPlayerData p = Game.PlayerData;
+            p.petsBattle.Clear();
+            for (int i = 0; i < units.Count; i++)
+            {
+                var pet = new PLPPetData();
+                pet.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(units[i]), 4);   // above the enemies' level: a hit is never avoided
+                p.petsBattle.Add(pet);
+                p.teamBattle[p.teamIndex][i] = i;
+            }
+        });
+        BattleTests.Begin();
         for (int i = 0; i < 2; i++) Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");   // at triple speed
         foreach (BattleUnitController e in Enemies) { e.Bctionnow = 1; e.battleUnitBction.ReSetBction(); }   // the pets take the rounds
 
@@ -187,16 +180,17 @@ public class SkillTests
     /// <summary>A cell in the skill's range whose area holds a target, best one standing on that
     /// cell (for a mover, the one with most room, an enemy put there first); when none does, the
     /// first enemy, then a teammate, is put on a free cell of the range or of its areas through the
-    /// battle's repel event.</summary>
+    /// battle's repel event; a unit in a mover's way steps aside the same way.</summary>
     static BattleFieldFrag Aim(BattleUnitController u, BattleUnitSkillBase s)
     {
         BattleFieldFrag c = u.battleUnitfragBase;
         Func<int, int, int> open = (x, y) => x >= 0 && y >= 0 && x < M.battleField.fieldX && y < M.battleField.fieldY && M.battleField.field[x, y].objs.Count == 0 ? 1 : 0;
         int kind = Movers.ContainsKey(s.Id) ? Movers[s.Id] : 0;
-        // A mover's room: the cell it moves a unit to is free (behind the caster, between it and a
-        // target two cells off, or past the target).
-        Func<BattleFieldFrag, int> room = f => { int dx = Math.Sign(f.X - c.X), dy = Math.Sign(f.Y - c.Y);
-            return kind == -1 ? open(c.X - dx, c.Y - dy) : kind == 2 ? open(f.X + dx, f.Y + dy) : f.X - dx != c.X || f.Y - dy != c.Y ? open(c.X + dx, c.Y + dy) : 0; };
+        // The cell a mover moves a unit to (behind the caster, between it and a target two cells
+        // off, or past the target), and its room: that cell is free.
+        Func<BattleFieldFrag, int[]> to = f => { int dx = Math.Sign(f.X - c.X), dy = Math.Sign(f.Y - c.Y);
+            return kind == -1 ? new[] { c.X - dx, c.Y - dy } : kind == 2 ? new[] { f.X + dx, f.Y + dy } : f.X - dx != c.X || f.Y - dy != c.Y ? new[] { c.X + dx, c.Y + dy } : null; };
+        Func<BattleFieldFrag, int> room = f => { int[] p = to(f); return p == null ? 0 : open(p[0], p[1]); };
         List<BattleFieldFrag> range = BattleTools.GetSkillRange(c, u.gameObject, s.skillRange, false).OrderBy(f => kind != 0 ? -room(f) : 0).ToList();
         Func<BattleFieldFrag, List<BattleFieldFrag>> area = f => BattleTools.GetSkillRange(f, u.gameObject, s.skillArea, s.reDir);
         Func<BattleFieldFrag, bool> holds = f => { List<GameObject> t = s.GetSkillAreaTarget(area(f)); return f.objs.Any(t.Contains) || t.Contains(f.gameObject) && f.objs.Count > 0; };
@@ -214,6 +208,15 @@ public class SkillTests
             BattleSceneManager.RepelEvent(m.gameObject, free);
             Game.Frames(12);
         }
-        return find();
+        // A unit standing on the cell that the mover moves a unit to steps aside to a free cell.
+        BattleFieldFrag aim = find();
+        int[] to0 = kind != 0 && aim != null && room(aim) == 0 ? to(aim) : null;
+        if (to0 != null && to0[0] >= 0 && to0[1] >= 0 && to0[0] < M.battleField.fieldX && to0[1] < M.battleField.fieldY)
+            foreach (GameObject o in M.battleField.field[to0[0], to0[1]].objs.ToList())
+            {
+                BattleSceneManager.RepelEvent(o, M.battleField.field.Cast<BattleFieldFrag>().First(f => f.objs.Count == 0));
+                Game.Frames(12);
+            }
+        return aim;
     }
 }
