@@ -237,6 +237,8 @@ public class BattleCaptrue : MonoBehaviour {
 
 				petobj.GetComponent<BattleUnitController>().enabled = true;
 				petobj.GetComponent<BattleUnitEffect>().enabled = true;
+				// Its own cell takes it back here: FindMyFrag skips the cell that the unit already holds.
+				if (tempfrag == petobj.GetComponent<BattleUnitController>().battleUnitfragBase) tempfrag.AddObj(petobj);
 				petobj.GetComponent<BattleUnitController>().FindMyFrag();
 			}
 			else

@@ -79,6 +79,8 @@ public class BattleTests
         Assert.Equal(M.battleField.field[1, 3].transform.position, Pet.transform.position);
         Game.Play("mouse Sproutling", "press", "mouse " + Tile + "3_0", "frames 5", "release");
         Assert.Equal(M.battleField.field[1, 3].transform.position, Pet.transform.position);
+        Game.Play("mouse Sproutling", "press", "mouse " + Tile + "1_3", "frames 5", "release");   // back onto its own cell
+        Assert.Equal(new[] { Pet.gameObject }, M.battleField.field[1, 3].objs);
         Assert.Empty(Game.Errors());
     }
 
@@ -202,6 +204,8 @@ public class BattleTests
         Assert.Equal(1, Game.PlayerData.itemData.Single(i => i.Id == 27000000).Num);
         PLPItemData egg = Game.PlayerData.itemData.Single(i => i.Id == e.battleUnitData.Egg);
         Assert.Equal(new[] { 1, e.Id, e.Level }, egg.Attr);
+        // Every kind's egg row carries the egg marker alone, so its caught egg reads [1, id, level] too.
+        Assert.All(PLPVersionContainer.Instance.PLPUnitData, u => Assert.Equal("1", PLPVersionContainer.Instance.GetItemDataEntityById(u.Egg).Attr));
         Assert.Contains(egg, M.gainitems);
         Assert.Equal(BattleUnitStatus.Dead, e.sta);
         Assert.Contains(e.battleUnitData.Egg.ToString(), File.ReadAllText(Path.Combine(Game.SaveFolder(data), "playerdata.txt")));
@@ -462,9 +466,17 @@ public class BattleTests
         JArray rows = JArray.Parse(File.ReadAllText(Path.Combine(Player.FindStreamingAssets(), "PLPSkillData.txt")));
         foreach (JToken row in rows)
             Assert.NotNull(Types.GetType("BattleUnitSkill" + (int)row["Id"], "Assembly-CSharp"));
-        var listed = JArray.Parse(File.ReadAllText(Path.Combine(Player.FindStreamingAssets(), "PLPUnitData.txt"))).SelectMany(u => ((string)u["Skill"]).Split(',')).ToList();
+        JArray units = JArray.Parse(File.ReadAllText(Path.Combine(Player.FindStreamingAssets(), "PLPUnitData.txt")));
+        var listed = units.SelectMany(u => ((string)u["Skill"]).Split(',')).ToList();
         var classes = typeof(BattleUnitSkillBase).Assembly.GetTypes().Select(t => t.Name).Where(n => n.StartsWith("BattleUnitSkill") && n.Substring(15).Length > 0 && n.Substring(15).All(char.IsDigit)).Select(n => n.Substring(15)).ToList();
         Assert.Empty(classes.Where(id => !rows.Any(r => (int)r["Id"] == int.Parse(id))).Select(id => "no row: " + id)
             .Concat(classes.Where(id => !listed.Contains(id)).Select(id => "on no unit: " + id)));
+        // Every unit's first skill is its basic attack, an active skill of cost 0, and the panel shows four at most.
+        foreach (JToken unit in units)
+        {
+            string[] skills = ((string)unit["Skill"]).Split(',');
+            JToken first = rows.Single(r => (int)r["Id"] == int.Parse(skills[0]));
+            Assert.True((int)first["SkillType"] != 5 && (string)first["CostMP"] == "0" && skills.Length <= 4, (string)unit["Name"]);
+        }
     }
 }

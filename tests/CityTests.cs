@@ -153,7 +153,7 @@ public class CityTests
     /// <summary>Presses a prefab-bound button of the open panel of type T (its OnClick method).</summary>
     static void Send<T>(string method) where T : Component { Game.Play("send Canvas/" + Object.FindObjectOfType<T>().name + " " + method, "wait 0.2"); }
     internal static void Click(GameObject go) { Game.Play("click " + PathOf(go.transform)); }
-    static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+    internal static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
     [Fact]
     public void Job6_EvolutionUsesTheChosenItemsAndReplacesThePetWithItsTarget()

@@ -404,6 +404,12 @@ public class ExplorTests
         Game.Frames(3);
         var panel = PanelExplor_Grave.panelobj.GetComponent<PanelExplor_Grave>();
         Assert.True(ExplorUIController.Instance.IsOpenUI);
+        // A cell held down shows its item's tip until it is let go.
+        Game.Play("mouse " + CityTests.PathOf(panel.graveRoot.GetChild(1)), "press", "frames 25");
+        Assert.Equal(27010000, panel.dropItem.itemId);
+        Assert.NotEmpty(Object.FindObjectsOfType<PageTips>());
+        Game.Play("release", "frames 1");
+        Assert.Empty(Object.FindObjectsOfType<PageTips>());
         panel.IconGraveClick(panel.graveRoot.GetChild(1).gameObject);
         panel.Click_PickUp();                                   // the bag is full (12): only the stack tops up
         Assert.Equal(99, Count(27010000));

@@ -305,8 +305,10 @@ public class ScenarioTests
     {
         const string S = "Canvas/PanelPublic_StorageOperate(Clone)";
         string data = BootAfter(1, 2, 3, 4, 5, 6, 7);
-        PLPPetData pet = Game.PlayerData.petsBattle[0];
-        pet.PoteAdd = 4;   // as after a level-up
+        PLPPetData pet = new PLPPetData();   // an Emberkit from the cave's capture, levelled up
+        pet.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12100001), 3);
+        pet.PoteAdd = 4;
+        Game.PlayerData.AddPetData(pet);
         Game.Play("wait 3", "walk Guide_MoveTarget(Clone) 30", "wait 1");   // 12102111's marker at (68, 113.5)
         Assert.Contains(8, SavedStory(data));
 
@@ -319,6 +321,7 @@ public class ScenarioTests
         Game.Play("send " + S + " ClickChange", "wait 0.5");
         Assert.Equal("Training starts from here.", tip());
         Assert.Same(pet, CityUIController.Instance.panelPublic_StorageOperate.currPetData);
+        Assert.Equal(pet.Nature, Game.PlayerData.petsStorage.Last().Nature);   // the partner given, of the trainee's nature
         Assert.Empty(Game.Errors());
     }
 

@@ -175,7 +175,7 @@ public class WorldTests
         Assert.Equal("怪物Lv：1 - 4", Text("detail/txtpetlv"));
         // The seen pet by name, then one blank per unseen boss, elite and pet; pick-ups alike.
         Transform pets = Game.Find(Hud + "/detail/petarea/mask/scroll/grid").transform;
-        Assert.Equal(new[] { "Mossback" }.Concat(Enumerable.Repeat("temp(Clone)", 16)), Enumerable.Range(0, pets.childCount).Select(i => pets.GetChild(i).name));
+        Assert.Equal(new[] { "Mossback" }.Concat(Enumerable.Repeat("temp(Clone)", 21)), Enumerable.Range(0, pets.childCount).Select(i => pets.GetChild(i).name));
         Transform food = Game.Find(Hud + "/detail/foodarea/mask/scroll/grid").transform;
         Assert.Equal(new[] { "Apple", "temp(Clone)", "temp(Clone)" }, Enumerable.Range(0, food.childCount).Select(i => food.GetChild(i).name));
         Game.Play("send " + Hud + " ClickGotoYes");

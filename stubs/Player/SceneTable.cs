@@ -170,6 +170,8 @@ public static class SceneTable
                 grave.graveIns.SetSiblingIndex(0);
                 grave.bagIns.SetParent(grave.bagRoot);
                 grave.bagIns.SetSiblingIndex(0);
+                // The item that follows the pointer while a cell is held, a cell of the panel's own.
+                grave.dropItem = prefab.transform.FindChild("dropItem").gameObject.AddComponent<PanelExplor_Grave_Item>();
                 break;
             case "PanelPublic_TeamConfig":
                 // The pet page's skill icons carry their buttons.
