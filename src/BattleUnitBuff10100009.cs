@@ -1,8 +1,9 @@
 /*
  * Petrification buff: on begin it breaks the owner's AI, stops its movement coroutines, swaps in a
- * stone material and freezes the animator. Every frame it then pins the action value to the amount
- * captured at begin. Ending removes the fx, restores the old material and sets animator speed back
- * to 1.
+ * stone material, freezes the animator and stops the action bar as the stuns do, so a unit whose
+ * bar is already full is given no turn. Every frame it then pins the action value to the amount
+ * captured at begin. Ending removes the fx, restores the old material, sets animator speed back
+ * to 1 and lets the bar run again.
  */
 using UnityEngine;
 
@@ -37,6 +38,7 @@ public class BattleUnitBuff10100009 : BattleUnitBuffBase
         fx = AddFx("shihua", ownerUnit.gameObject);
         BattleUIContoller.instance.AddBuff(ownerUnit, BattleUnitBuff.shihua);
         bactionNow = ownerUnit.battleUnitBction.bctionTi;
+        ownerUnit.battleUnitBction.isStop = true;
         Material mat = PLPResources.PLPMaterial("met_stone");
         ownerUnit.battleUnitEffect.SetNewMaterial(mat);
         ownerUnit.GetComponent<Animator>().speed = 0.0f;
@@ -50,6 +52,7 @@ public class BattleUnitBuff10100009 : BattleUnitBuffBase
         //材质复原
         ownerUnit.battleUnitEffect.SetOldMaterial();
         ownerUnit.GetComponent<Animator>().speed = 1.0f;
+        ownerUnit.battleUnitBction.isStop = false;
         Destroy(this);
     }
     public override void BufCancel()

@@ -113,11 +113,11 @@ public class BattleUnitSkill10400000 : BattleUnitSkillBase
                 StartCoroutine("PlayAttack3CountMov");
         }
 
+        List<GameObject> targets;
+
         IEnumerator PlayAttack3CountMov()
         {
-            // The first attack's end clears the skill's targets in the frame the third attack
-            // starts, so the third attack is given the same targets again a frame later.
-            List<GameObject> targets = ownerUnit.battleUnitSkillBases[0].targetObjs;
+            targets = ownerUnit.battleUnitSkillBases[0].targetObjs;
             ownerUnit.UseSkill();
             // The index is reset to 0 after each use so the next UseSkill fires the basic attack
             // again.
@@ -127,16 +127,30 @@ public class BattleUnitSkill10400000 : BattleUnitSkillBase
             ownerUnit.selectSkillIndex = 0;
             yield return new WaitForSeconds(1f);
             ownerUnit.UseSkill();
-            yield return null;
-            ownerUnit.battleUnitSkillBases[0].targetObjs = targets;
             // Unhooking before the last wait means later turns use skills normally while the
             // effect is still being cleaned up.
             ownerUnit.battleUnitEvent.delegateUseSkill -= PlayAttack3Count;
+            // Each attack's end gives the skill new, empty targets, and the first two attacks'
+            // ends may come before or after the third attack begins, whatever the animation's
+            // length and the battle speed; so the sequence's targets are given back every frame
+            // until the third attack's bullet is made.
+            ownerUnit.battleUnitSkillBases[0].delegate_SkillEB += ThirdBullet;
+            while (targets != null)
+            {
+                ownerUnit.battleUnitSkillBases[0].targetObjs = targets;
+                yield return null;
+            }
             yield return new WaitForSeconds(1f);
             if (fx != null)
                 DestroyImmediate(fx);
             enabled = false;
             Destroy(this);
+        }
+
+        void ThirdBullet(BattleSkillBullet bullet)
+        {
+            targets = null;
+            ownerUnit.battleUnitSkillBases[0].delegate_SkillEB -= ThirdBullet;
         }
 
         public override void BufCancel()

@@ -388,6 +388,48 @@ public class BattleTests
     }
 
     [Fact]
+    public void APetrifiedUnitWithAFullBarWaitsForItsStoneToEndAndTheBattleGoesOn()
+    {
+        Open(() => Team(12100008));   // a Pyrelynx, whose fourth skill is Petrify
+        Begin();
+        PetsRound();
+        BattleFieldFrag f = Pet.battleUnitfragBase;
+        BattleUnitController e = EnemyAt(f.X + 1, f.Y);
+        e.battleUnitBction.SetBctionFull();   // its round is due when the pet's ends
+        Pet.MPMax = Pet.MPnow = 100;
+        Game.Play("click " + Role + "/root/skill/skill3", "mouse " + At(e), "press", "release");
+        Game.Until(() => e.GetComponent<BattleUnitBuff10100009>() != null, 5f);
+        Pet.Bctionnow = 0;   // the other enemy takes the rounds while the stone lasts
+        int rounds = e.roundCount;
+        bool actedAsStone = false;
+        Game.Until(() =>
+        {
+            actedAsStone |= M.actionUnit == e && e.GetComponent<BattleUnitBuff10100009>() != null;
+            Pet.HPnow = Pet.HPMax;
+            if (M.actionUnit == Pet && Pet.sta == BattleUnitStatus.Ready) Game.Play("send " + Role + " Skip " + Role + "/root/skill/skip");
+            return e.roundCount > rounds;
+        }, 60f);
+        Assert.False(actedAsStone);
+        Assert.False(e.battleUnitBction.isStop);
+        Assert.Equal(0, M.battleResult);
+        Assert.Empty(Game.Errors());
+    }
+
+    /// <summary>The team: one pet of each unit id given, at Lv 4.</summary>
+    internal static void Team(params int[] ids)
+    {
+        PLPPlayerData p = Game.PlayerData;
+        p.petsBattle.Clear();
+        for (int i = 0; i < ids.Length; i++)
+        {
+            var pet = new PLPPetData();
+            pet.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(ids[i]), 4);
+            p.petsBattle.Add(pet);
+            p.teamBattle[p.teamIndex][i] = i;
+        }
+    }
+
+    [Fact]
     public void AFasterBarGivesItsUnitMoreRounds()
     {
         Open();

@@ -72,18 +72,7 @@ public class SkillTests
     /// <summary>One battle: the units join the team, and each casts its skills of the nature.</summary>
     static List<string> Fight(List<int> units, int nature)
     {
-        BattleTests.Open(() =>
-        {
-            PLPPlayerData p = Game.PlayerData;
-            p.petsBattle.Clear();
-            for (int i = 0; i < units.Count; i++)
-            {
-                var pet = new PLPPetData();
-                pet.Init(PLPVersionContainer.Instance.GetBattleUnitDataEntityById(units[i]), 4);   // above the enemies' level: a hit is never avoided
-                p.petsBattle.Add(pet);
-                p.teamBattle[p.teamIndex][i] = i;
-            }
-        });
+        BattleTests.Open(() => BattleTests.Team(units.ToArray()));   // above the enemies' level: a hit is never avoided
         BattleTests.Begin();
         for (int i = 0; i < 2; i++) Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) BattleSpeed");   // at triple speed
         foreach (BattleUnitController e in Enemies) { e.Bctionnow = 1; e.battleUnitBction.ReSetBction(); }   // the pets take the rounds
@@ -128,6 +117,35 @@ public class SkillTests
         }
         failed.AddRange(Game.Errors());
         return failed;
+    }
+
+    [Fact]
+    public void TripleSparksThirdAttackHitsWhenTheEarlierAttacksEndAfterItBegins()
+    {
+        BattleTests.Open(() => BattleTests.Team(12400003));   // a Glowbug: Scratch first, Triple Spark fourth
+        BattleTests.Begin();
+        BattleUnitController u = M.battleUnitsPlayer[0];
+        foreach (BattleUnitController e in Enemies) { e.Bctionnow = 1; e.battleUnitBction.ReSetBction(); }   // the pet takes the rounds
+        u.MPnow = u.MPMax;
+        Game.Until(() => M.actionUnit == u && u.sta == BattleUnitStatus.Ready, 30f);
+        Game.Play("click " + Role + "/root/skill/skill3", "mouse " + Tile + u.battleUnitfragBase.X + "_" + u.battleUnitfragBase.Y, "press", "release");
+        Game.Until(() => u.GetComponent<BattleUnitSkill10400000.BattleUnitBuff10400000>() != null && M.actionUnit != u, 10f);
+        Game.Until(() => M.actionUnit == u && u.sta == BattleUnitStatus.Ready, 60f);
+        BattleUnitController t = Enemies[0];
+        BattleSceneManager.RepelEvent(t.gameObject, M.battleField.field[u.battleUnitfragBase.X + 1, u.battleUnitfragBase.Y]);
+        Game.Frames(12);
+        u.HitRate = 1e6f;
+        var hits = new List<float>();
+        t.battleUnitEvent.delegate_CostDamage = d => { if (d.attacker == u.gameObject) hits.Add(Time.time); };
+        Game.Play("click " + Role + "/root/skill/skill0", "mouse " + Tile + t.battleUnitfragBase.X + "_" + t.battleUnitfragBase.Y, "press", "release");
+        float begun = Time.time;
+        // A hit taken after the second attack has begun breaks the first two attacks' animation,
+        // so their ends come after the third attack has begun and before its bullet.
+        Game.Wait(1.2f);
+        BattleSceneManager.HitEvent(new BattleUnitDamage(1, 0) { attacker = t.gameObject, behiter = u.gameObject });
+        Game.Wait(2.5f);
+        Assert.Contains(hits, h => h > begun + 2f);
+        Assert.Empty(Game.Errors());
     }
 
     static int Nature(int id) { return id / 100000 % 10; }
