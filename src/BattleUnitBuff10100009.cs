@@ -2,7 +2,7 @@
  * Petrification buff: on begin it breaks the owner's AI, stops its movement coroutines, swaps in a
  * stone material, freezes the animator and stops the action bar as the stuns do, so a unit whose
  * bar is already full is given no turn. Every frame it then pins the action value to the amount
- * captured at begin. Ending removes the fx, restores the old material, sets animator speed back
+ * captured at begin and keeps the bar stopped. Ending removes the fx, restores the old material, sets animator speed back
  * to 1 and lets the bar run again.
  */
 using UnityEngine;
@@ -28,6 +28,13 @@ public class BattleUnitBuff10100009 : BattleUnitBuffBase
             if (bufTimer <= 0)
                 BufEnd();
         }
+    }
+    // A stun that ends while the stone lasts clears isStop in its own Update, so it is set again
+    // after every Update for as long as the stone lasts.
+    void LateUpdate()
+    {
+        if (bufTimer > 0)
+            ownerUnit.battleUnitBction.isStop = true;
     }
     //---------------------------
     //Initialize

@@ -399,6 +399,9 @@ public class BattleTests
         Pet.MPMax = Pet.MPnow = 100;
         Game.Play("click " + Role + "/root/skill/skill3", "mouse " + At(e), "press", "release");
         Game.Until(() => e.GetComponent<BattleUnitBuff10100009>() != null, 5f);
+        // A stun, as Glowbug's Dazzle gives it, that ends while the stone lasts.
+        var stun = e.gameObject.AddComponent<BattleUnitBuff10000000>();
+        stun.ownerUnit = e; stun.bufName = "xuanyun"; stun.bufTimer = 1; stun.timerType = BattleUnitBuffTimerType.Time;
         Pet.Bctionnow = 0;   // the other enemy takes the rounds while the stone lasts
         int rounds = e.roundCount;
         bool actedAsStone = false;
