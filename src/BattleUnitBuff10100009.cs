@@ -30,11 +30,10 @@ public class BattleUnitBuff10100009 : BattleUnitBuffBase
         }
     }
     // A stun that ends while the stone lasts clears isStop in its own Update, so it is set again
-    // after every Update for as long as the stone lasts.
+    // after every Update for as long as the stone lasts (BufEnd disables this component).
     void LateUpdate()
     {
-        if (bufTimer > 0)
-            ownerUnit.battleUnitBction.isStop = true;
+        ownerUnit.battleUnitBction.isStop = true;
     }
     //---------------------------
     //Initialize
@@ -60,6 +59,7 @@ public class BattleUnitBuff10100009 : BattleUnitBuffBase
         ownerUnit.battleUnitEffect.SetOldMaterial();
         ownerUnit.GetComponent<Animator>().speed = 1.0f;
         ownerUnit.battleUnitBction.isStop = false;
+        enabled = false;
         Destroy(this);
     }
     public override void BufCancel()

@@ -415,6 +415,13 @@ public class BattleTests
         Assert.False(actedAsStone);
         Assert.False(e.battleUnitBction.isStop);
         Assert.Equal(0, M.battleResult);
+        // A stone ended early, as a unit's debuffs are removed, lets the bar run again.
+        var stone = e.gameObject.AddComponent<BattleUnitBuff10100009>();
+        stone.ownerUnit = e; stone.bufName = "shihua"; stone.bufTimer = 10;
+        Game.Frames(2);
+        e.battleUnitBuffManager.RemoveUnitDeBuff(1);
+        Game.Frames(2);
+        Assert.False(e.battleUnitBction.isStop);
         Assert.Empty(Game.Errors());
     }
 
