@@ -2,8 +2,8 @@
  * Petrification buff: on begin it breaks the owner's AI, stops its movement coroutines, swaps in a
  * stone material, freezes the animator and stops the action bar as the stuns do, so a unit whose
  * bar is already full is given no turn. Every frame it then pins the action value to the amount
- * captured at begin and keeps the bar stopped. Ending removes the fx, restores the old material, sets animator speed back
- * to 1 and lets the bar run again.
+ * captured at begin and keeps the bar stopped. Ending removes the fx, restores the old material,
+ * sets animator speed back to 1 and lets the bar run again.
  */
 using UnityEngine;
 
