@@ -16,7 +16,7 @@ public class BattleTests
     static BattleSceneManager M { get { return BattleSceneManager.Instance; } }
     static BattleUnitController Pet { get { return M.battleUnitsPlayer[0]; } }
     internal static List<BattleUnitController> Enemies { get { return Object.FindObjectsOfType<BattleUnitController>().Where(u => u.tag == "Enemy" || u.tag == "Born").ToList(); } }
-    static string At(BattleUnitController u) { return Tile + u.battleUnitfragBase.X + "_" + u.battleUnitfragBase.Y; }
+    internal static string At(BattleUnitController u) { return Tile + u.battleUnitfragBase.X + "_" + u.battleUnitfragBase.Y; }
 
     /// <summary>A game whose story reached the city battle: entering the city runs episode
     /// 12100713, "Fight!" starts the battle with the team (after the team's change, if any);
@@ -39,10 +39,10 @@ public class BattleTests
         Game.Until(() => M.initialized, 10f);
     }
 
-    static void PetsRound() { Game.Until(() => M.actionUnit == Pet && Pet.sta == BattleUnitStatus.Ready, 30f); }
+    internal static void PetsRound() { Game.Until(() => M.actionUnit == Pet && Pet.sta == BattleUnitStatus.Ready, 30f); }
 
     /// <summary>Puts an enemy on a cell through the battle's own repel event.</summary>
-    static BattleUnitController EnemyAt(int x, int y)
+    internal static BattleUnitController EnemyAt(int x, int y)
     {
         BattleUnitController e = Enemies[0];
         BattleSceneManager.RepelEvent(e.gameObject, M.battleField.field[x, y]);

@@ -127,17 +127,15 @@ public class SkillTests
         BattleUnitController u = M.battleUnitsPlayer[0];
         foreach (BattleUnitController e in Enemies) { e.Bctionnow = 1; e.battleUnitBction.ReSetBction(); }   // the pet takes the rounds
         u.MPnow = u.MPMax;
-        Game.Until(() => M.actionUnit == u && u.sta == BattleUnitStatus.Ready, 30f);
-        Game.Play("click " + Role + "/root/skill/skill3", "mouse " + Tile + u.battleUnitfragBase.X + "_" + u.battleUnitfragBase.Y, "press", "release");
+        BattleTests.PetsRound();
+        Game.Play("click " + Role + "/root/skill/skill3", "mouse " + BattleTests.At(u), "press", "release");
         Game.Until(() => u.GetComponent<BattleUnitSkill10400000.BattleUnitBuff10400000>() != null && M.actionUnit != u, 10f);
-        Game.Until(() => M.actionUnit == u && u.sta == BattleUnitStatus.Ready, 60f);
-        BattleUnitController t = Enemies[0];
-        BattleSceneManager.RepelEvent(t.gameObject, M.battleField.field[u.battleUnitfragBase.X + 1, u.battleUnitfragBase.Y]);
-        Game.Frames(12);
+        BattleTests.PetsRound();
+        BattleUnitController t = BattleTests.EnemyAt(u.battleUnitfragBase.X + 1, u.battleUnitfragBase.Y);
         u.HitRate = 1e6f;
         var hits = new List<float>();
         t.battleUnitEvent.delegate_CostDamage = d => { if (d.attacker == u.gameObject) hits.Add(Time.time); };
-        Game.Play("click " + Role + "/root/skill/skill0", "mouse " + Tile + t.battleUnitfragBase.X + "_" + t.battleUnitfragBase.Y, "press", "release");
+        Game.Play("click " + Role + "/root/skill/skill0", "mouse " + BattleTests.At(t), "press", "release");
         float begun = Time.time;
         // A hit taken after the second attack has begun breaks the first two attacks' animation,
         // so their ends come after the third attack has begun and before its bullet.
