@@ -32,6 +32,8 @@ public class PLPScenarioContainer : MonoBehaviour {
 	public int npcId;
 	public int explorId;
 	public int sceneIndex;
+	// Scene index from the last EnterExplor trigger, used by arrival triggers.
+	private int enteredSceneIndex = -1;
 	public int petId;
 	public int petAmount;
 	public int x;
@@ -336,11 +338,14 @@ public class PLPScenarioContainer : MonoBehaviour {
 		ClearCondition();
 		explorId = explor;
 		sceneIndex = sceneindex;
+		enteredSceneIndex = sceneindex;
 		ScenarioConditionTryAll(4);
 	}
 	public void ScenarioCondition_ArrvieAt(int explor,Vector3 pos)
 	{
 		ClearCondition();
+		explorId = explor;
+		sceneIndex = enteredSceneIndex;
 		// The cast truncates toward zero, so 3.9 becomes 3 and -2.7 becomes -2.
 		x = (int)pos.x;
 		y = (int)pos.y;
