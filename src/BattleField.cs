@@ -25,7 +25,7 @@ public class BattleField : MonoBehaviour {
 		for (int firx =0; firx < glx; firx++) {
 			for(int firz =0; firz < gly; firz++) {
 				BattleFieldFrag u = fields[firx,firz];
-				u.ClearData();
+				if (u != null) { u.ClearData(); }
 			}
 		}
 	}
