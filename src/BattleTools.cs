@@ -496,7 +496,7 @@ public class BattleTools : MonoBehaviour {
         if (weather.Id == 36000002) {
             num = 3;
         }
-        return num == nature;
+        return num != 0 && num == nature;
     }
 
     public static bool IsAddHitRateByWeather(PLPWeatherData weather) {
