@@ -32,6 +32,7 @@ public class BattleUnitBuff10200001 : BattleUnitBuffBase
     //End
     public override void BufEnd()
     {
+        ownerUnit.battleUnitEvent.delegate_ChangeFieldFrag -= OnUnitChangeFieldFrag;
         if (ownerUnit.Nature == 2)
         {
             ownerUnit.AckMnow -= ownerUnit.AckM;
