@@ -78,13 +78,14 @@ public class BattleUnitBuffManager : MonoBehaviour
 
     public void ClearBuff(string buffname)
     {
-        for (int i = 0; i < unitBuffs.Count; i--, i++)
+        for (int i = 0; i < unitBuffs.Count; i++)
         {
-            if (unitBuffs[i].name == buffname)
+            if (unitBuffs[i].bufName == buffname)
             {
                 unitBuffs[i].BufCancel();
+                unitBuffs.RemoveAt(i);
+                i--;
             }
-            unitBuffs.RemoveAt(i);
         }
     }
 
@@ -161,6 +162,7 @@ public class BattleUnitBuffManager : MonoBehaviour
                 if (buff.count == 0)
                 {
                     unitBuffs.RemoveAt(i);
+                    i--;
                 }
 
             }
@@ -168,8 +170,8 @@ public class BattleUnitBuffManager : MonoBehaviour
             {
                 unitBuffs[i].BufEnd();
                 unitBuffs.RemoveAt(i);
+                i--;
             }
-            i--;
         }
     }
     #endregion
