@@ -328,9 +328,11 @@ public class BattleUnitEffect : MonoBehaviour {
 	public void SetNewMaterial( Material newmet ){
 		foreach(RenderPart obj in renderParts){
 			obj.renderPart.material = newmet;
-			for(int i =0;i<obj.renderPart.materials.Length;i++){
-				obj.renderPart.materials[i] = newmet;
+			Material[] mets = new Material[obj.renderPart.sharedMaterials.Length];
+			for(int i =0;i<mets.Length;i++){
+				mets[i] = newmet;
 			}
+			obj.renderPart.materials = mets;
 			
 		}
 	}
@@ -342,6 +344,7 @@ public class BattleUnitEffect : MonoBehaviour {
 			for(int i =0;i<obj.renderPart.materials.Length;i++){
 				obj.renderPart.materials[i] = obj.oldMet[i];
 			}
+			obj.renderPart.materials = obj.oldMet;
 			
 		}
 	}
