@@ -28,6 +28,7 @@ public class BattleUnitHPBar : MonoBehaviour {
 	public float temphp;
 
 	public BattleUnitDamage tempDamage;
+	private int tempDamageRawNum;
 	private Text lvtxt;
 	public GameObject buffUI;
 
@@ -52,12 +53,14 @@ public class BattleUnitHPBar : MonoBehaviour {
 		}
 
 		// With show on, each image moves 30% of the way to opaque white per frame; with it off,
-		// only alpha moves 10% toward 0, and the level text copies the first image's colour.
+		// only alpha moves 10% toward 0. Either way the level text copies the first image's colour.
 		if(images.Length > 0){
 			if(show){
 				foreach(Image eimg in images){
 					eimg.color +=( Color.white - eimg.color ) * 0.3f;
 				}
+
+				lvtxt.color = images[0].color  ;
 			}else{
 				foreach(Image eimg in images){
 					eimg.color +=(  new Color(eimg.color.r , eimg.color.g , eimg.color.b , 0) - eimg.color ) * 0.1f;
@@ -85,7 +88,7 @@ public class BattleUnitHPBar : MonoBehaviour {
 
 			// && binds tighter than ||: the preview is rebuilt when none is shown, or when the
 			// number changed and the selected unit is Ready.
-			if(!showhpdamage ||  tempDamage.Num != previewdamage.Num  && BattleSceneManager.Instance.selectUnit.sta == BattleUnitStatus.Ready ){
+			if(!showhpdamage ||  tempDamageRawNum != previewdamage.Num  && BattleSceneManager.Instance.selectUnit.sta == BattleUnitStatus.Ready ){
 
 				ShowDamagePreview(previewdamage);
 
@@ -211,6 +214,7 @@ public class BattleUnitHPBar : MonoBehaviour {
 	/// </summary>
 	public void ShowDamagePreview( BattleUnitDamage tempdamage ){
 		tempDamage = tempdamage;
+		tempDamageRawNum = tempdamage.Num;
 		showhpdamage = true;
 		hpdamage.gameObject.SetActive(true);
 		if(tempDamage.Type == 1){
