@@ -18,12 +18,13 @@ public class BattleUnitSkill10100018:BattleUnitSkillBase
     {
         if (battleUnitController.HPnow > 0 && battleUnitController.HPnow < battleUnitController.HPMax * 0.2f)
         {
-            // The limit is checked when the heal starts, but addHPTi only rises after the
+            // The limit is checked and addHPTi rises when the heal starts, before the
             // one-second wait.
-            if (addHPTi == SkillParam[Level][1]){
+            if (addHPTi >= SkillParam[Level][1]){
                 return;
             }
             
+            addHPTi++;
             StartCoroutine("AddHpMov");
         }
     }
@@ -34,6 +35,5 @@ public class BattleUnitSkill10100018:BattleUnitSkillBase
         int _num = (int)(((SkillParam[Level][0] / 100)) * battleUnitController.HPMax);
         // Type 2 is the hit type used for healing, with the unit as both attacker and target.
         BattleSceneManager.HitEvent(new BattleUnitDamage(_num, 2) { attacker = gameObject, behiter = gameObject });
-        addHPTi++;
     }
 }
