@@ -12,7 +12,7 @@ using System.Collections.Generic;
 public class BattleUnitSkill10200001 : BattleUnitSkillBase
 {
     /// <summary>
-    /// One tracker per cell the skill has covered; entries are only ever added.
+    /// One tracker per cell the skill has covered; entries remove themselves when they expire.
     /// </summary>
     List<DamageObj> dObjs = new List<DamageObj>();
     public override IEnumerator InitialProperty()
@@ -64,9 +64,9 @@ public class BattleUnitSkill10200001 : BattleUnitSkillBase
     public override void Update()
     {
         base.Update();
-        foreach(DamageObj dobj in dObjs)
+        for (int i = dObjs.Count - 1; i >= 0; i--)
         {
-            dobj.update();
+            dObjs[i].update();
         }
     }
 
@@ -90,9 +90,9 @@ public class BattleUnitSkill10200001 : BattleUnitSkillBase
         public void update()
         {
             // Time is scaled by bactionRate. Once 15 scaled seconds pass, the effect object is
-            // destroyed.
+            // destroyed and this tracker is removed from the skill.
             lastTi+=Time.deltaTime*BattleSceneManager.Instance.bactionRate;
-			if(lastTi>=15){Destroy(fxObj);}
+			if(lastTi>=15){Destroy(fxObj);skill.dObjs.RemoveAll(d => object.ReferenceEquals(d, this));return;}
 
             foreach(GameObject obj in frag.objs)
             {
