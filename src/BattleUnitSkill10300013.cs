@@ -60,7 +60,7 @@ public class BattleUnitSkill10300013 : BattleUnitSkillBase
 	}
 
 	private IEnumerator AddDamage(GameObject behit){
-		BattleUnitBuffBase buff=behit.GetComponent<BattleUnitBuffBase> ();
+		BattleUnitBuffBase buff=behit.GetComponent<BattleUnitController> ().battleUnitBuffManager.GetBuffByName ("Buff_liuxue");
 
 		//额外伤害
 		BattleUnitDamage dd = new BattleUnitDamage ();
