@@ -955,8 +955,6 @@ public class BattleUnitSkillBase : MonoBehaviour {
                     critSign = 1;
                     zhongjian *= 1.5f;
                     zhongjian2 *= 1.5f;
-                    zhongjian2 *= 1.5f;
-                    zhongjian2 *= 1.5f;
                 }
                 else
                 {
