@@ -85,7 +85,7 @@ public class BattleUnitBuff10300012 : BattleUnitBuffBase
 		dd.Num = (int)(skillBase.SkillParam [skillBase.Level] [0]);
 		// The tick never takes the unit below 1 HP. Example: HPnow 30 and a parameter of 50 give
 		// 29 damage. With HPnow at 1 or less the damage is 0.
-		if (dd.Num > ownerUnit.HPnow) {
+		if (dd.Num >= ownerUnit.HPnow) {
 			dd.Num = Mathf.Max (0, (int)((float)ownerUnit.HPnow - 1));
 		}
 		dd.Type = DamageType.Illusion;//伤害类型
