@@ -78,7 +78,7 @@ public class BattleUnitBuff10300015 : BattleUnitBuffBase
 			BattleUnitDamage dd = new BattleUnitDamage ();
 			dd.Num = (int)(skillBase.SkillParam [skillBase.Level] [0]);
 			// Example: HPnow 10 and a parameter of 40 cap the tick at 9.
-			if (dd.Num > ownerUnit.HPnow) {
+			if (dd.Num >= ownerUnit.HPnow) {
 				dd.Num = Mathf.Max (0, (int)((float)ownerUnit.HPnow - 1));
 			}
 			dd.Type = DamageType.Illusion;//伤害类型
