@@ -265,7 +265,10 @@ public class CityNPCController : MonoBehaviour
         // start before this one hides.
         yield return new WaitForSeconds(TalkTimeOn);
 
-        pageTalk.gameObject.GetComponentInChildren<Animator>().Play("hide");
+        if (pageTalk != null && pageTalk.gameObject.activeInHierarchy)
+        {
+            pageTalk.gameObject.GetComponentInChildren<Animator>().Play("hide");
+        }
 
     }
 
