@@ -152,12 +152,16 @@ public class CitySceneManager : MonoBehaviour
             srcfx.transform.localScale = Vector3.one;
         }
 
-        // Any objfx child on the unit is removed before the new light effect is added to the
-        // camera as lightstr.
+        // Any objfx child on the unit and the camera's old lightstr are removed before the new
+        // light effect is added to the camera as lightstr.
         if (unit.transform.FindChild("objfx") != null)
         {
 
             Destroy(unit.transform.FindChild("objfx").gameObject);
+        }
+        if (cityCameraController.mainCa.transform.FindChild("lightstr") != null)
+        {
+            Destroy(cityCameraController.mainCa.transform.FindChild("lightstr").gameObject);
         }
 
 
