@@ -49,9 +49,9 @@ public class ExplorCameraContoller : PLPCameraControlS
         mainCa.transform.position = cameraTarget.position + cameraOffset;
         for (int i = 0; i < 200; i++)
         {
-            // Each frame closes 10% of the gap to half the stored offset. After 200 frames the
+            // Each frame closes 10% of the gap to the stored offset. After 200 frames the
             // stored offset itself is restored.
-            cameraOffset += ((offsettemp * 0.5f ) - cameraOffset) * 0.1f;
+            cameraOffset += (offsettemp - cameraOffset) * 0.1f;
             yield return null;
         }
 
