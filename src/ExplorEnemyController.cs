@@ -30,6 +30,7 @@ public class ExplorEnemyController : MonoBehaviour
     public float Alert;
     public float MovSpeed;
     public float ColliderRadius;
+    private CapsuleCollider createdCollider;
     public BattleUnitData battleUnitData;
     /// <summary>
     /// Time on explorTimer when this enemy spawned. With the default of -5, contact counts once
@@ -61,7 +62,7 @@ public class ExplorEnemyController : MonoBehaviour
         CapsuleCollider cf = gameObject.GetComponent<CapsuleCollider>();
         if (cf == null)
         {
-            cf = gameObject.AddComponent<CapsuleCollider>();
+            cf = createdCollider = gameObject.AddComponent<CapsuleCollider>();
             cf.center = new Vector3(0, 0.8f, 0);
             cf.radius = ColliderRadius;
             cf.height = 1.6f;
@@ -79,6 +80,10 @@ public class ExplorEnemyController : MonoBehaviour
             Alert = battleUnitData.Alert;
             MovSpeed = battleUnitData.MovSpeed;
             ColliderRadius = battleUnitData.ColliderRadius;
+            if (createdCollider != null)
+            {
+                createdCollider.radius = ColliderRadius;
+            }
 
             // Speed is multiplied by one plus ExplorMovSpeedAdd: for a value of 0.2, a MovSpeed of
             // 3 becomes 3.6.
