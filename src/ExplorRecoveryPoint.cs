@@ -65,7 +65,7 @@ public class ExplorRecoveryPoint : MonoBehaviour {
         //增加存档判定
         if(dataentity.isuse == 1) {
             isUsed = true;
-            this.GetComponent<Collider>().enabled = false;
+            if (this.GetComponent<Collider>() != null) this.GetComponent<Collider>().enabled = false;
             return;
         }
         switch (dataentity.pointtypeid) {
