@@ -97,6 +97,11 @@ public class ExplorTrap_Bonfire : ExplorTrap_Base
 
     public override void OnTriggerExit(Collider other)
     {
+        base.OnTriggerExit(other);
+        if (other.gameObject != ExplorSceneManager.Instance.explorUnit.gameObject)
+        {
+            return;
+        }
         // Leaving resets the count, so the heal needs a full second of uninterrupted stay.
         rTime = 0f;
     }
