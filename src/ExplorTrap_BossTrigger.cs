@@ -42,7 +42,7 @@ public class ExplorTrap_BossTrigger : ExplorTrap_Base
             bool ret = false;
             foreach (ExplorTrapData trapdata in PLPGameContainer.Instance.allTrap)
             {
-                if (trapdata.traptypeName == this.trapData.traptypeName && trapdata.trapParam == s)
+                if (trapdata != this.trapData && trapdata.traptypeName == this.trapData.traptypeName && trapdata.trapParam == s)
                 {
                     ret = true;
                     break;
