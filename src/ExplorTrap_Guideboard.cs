@@ -35,7 +35,7 @@ public class ExplorTrap_Guideboard : ExplorTrap_Base
     public override void Init(ExplorTrapData data)
     {
         base.Init(data);
-        pageTalk = PageTalkTip.ShowTalkTip(string.Empty, transform.FindChild("UI"), TrapClick);
+        pageTalk = PageTalkTip.ShowTalkTip(data.trapParam, transform.FindChild("UI"), TrapClick);
         pageTalk.gameObject.SetActive(false);
 
         txtStr = data.trapParam;
