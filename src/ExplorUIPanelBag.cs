@@ -62,6 +62,7 @@ public class ExplorUIPanelBag : MonoBehaviour
     public int currItemIndex;
     private GameObject currPetBut;
     private GameObject currItemBut;
+    private RenderTexture modelTexture;
 
     private GameObject leftBut;
     private GameObject rightBut;
@@ -460,12 +461,12 @@ public class ExplorUIPanelBag : MonoBehaviour
 	//确认扔掉
 	public void DelItemYes(GameObject o)
 	{
-		// Removes one unit and clears the selected data; the grid is rebuilt only when the stack
+		// Removes one unit; the selected data is cleared and the grid rebuilt only when the stack
 		// is gone.
 		bool deleted=currItemBut.GetComponent<UIItemButton>().RemoveItem();
 		//重新装配道具栏
-		currItemdata=null;
 		if(deleted){
+			currItemdata=null;
 			StartCoroutine("FillItemMov");
 		}
 	}
@@ -582,6 +583,12 @@ public class ExplorUIPanelBag : MonoBehaviour
         RenderTexture rendText = new RenderTexture(256, 256, 1);
         modelCamera.targetTexture = rendText;
         modelImage.texture = modelCamera.targetTexture;
+        if (modelTexture != null)
+        {
+            modelTexture.Release();
+            Destroy(modelTexture);
+        }
+        modelTexture = rendText;
 
 
     }
