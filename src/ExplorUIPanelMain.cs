@@ -389,14 +389,19 @@ public void UpdatePetIcon_HP(int i)
 #region 直接更新
 
 /// <summary>
-/// Sets one slot's bars at once. It reads petsBattle[i] directly, with no teamBattle lookup and no
-/// empty-slot check, so i must be a valid index into petsBattle.
+/// Sets one slot's bars at once. It maps slot i through teamBattle like the other variants and
+/// leaves an empty slot untouched.
 /// </summary>
 public void UpdatePetIcon_HPFast(int i) {
+       int id = PLPGameContainer.Instance.plpPlayerData.teamBattle[PLPGameContainer.Instance.plpPlayerData.teamIndex][i];
+       if (id < 0)
+       {
+           return;
+       }
        // 移动
 	    petIcons[i].localPosition += ( new Vector3(0f, petIcons[i].localPosition.y, 0f) - petIcons[i].localPosition ) * 0.2f ;
 
-		PLPPetData pet = PLPGameContainer.Instance.plpPlayerData.petsBattle [i];
+		PLPPetData pet = PLPGameContainer.Instance.plpPlayerData.petsBattle [id];
 
         //--血条
         petHps[i].fillAmount = pet.HpNow / pet.HP;
