@@ -701,9 +701,10 @@ public class MainCityUIPanelShop : MonoBehaviour {
 			}
 		}
 
-		// petsellgold is passed by value before FillPet resets it to zero, so the animation still
-		// credits the full total.
-		StartCoroutine(SellItemAni(petsellgold, -1));
+		// The full total is credited before SaveData runs and before FillPet resets petsellgold to
+		// zero; the animation only plays the coin effect.
+		PLPGameContainer.Instance.plpPlayerData.goldNum += petsellgold;
+		StartCoroutine(SellItemAni(0, -1));
 
 		StartCoroutine("SaveData");
 		FillPet ();
