@@ -60,9 +60,8 @@ public class PLPFileSystem : MonoBehaviour {
 
 	//创建二进制文件
 	public static void CreateFile(string path, string name, byte[] data) {
-		// OpenOrCreate does not truncate, so if an existing file is longer than data, its bytes
-		// past data.Length remain.
-		FileStream file = new FileStream(path + "//" + name, FileMode.OpenOrCreate);
+		// Create truncates an existing file, so no bytes past data.Length remain.
+		FileStream file = new FileStream(path + "//" + name, FileMode.Create);
 		file.Write(data, 0, data.Length);
 		file.Close();
 		file.Dispose();
