@@ -244,7 +244,7 @@ public class PLPGameContainer : MonoBehaviour
         weatherChangeTi += Time.unscaledDeltaTime;
         // Checks the weather about once per real minute. At the tenfold game speed of
         // GetCurrentTime that is roughly every ten game minutes, and ChangeWeather acts only when
-        // a check lands in minute 0 of one of its hours.
+        // a check lands in the first ten minutes of one of its hours.
         if (weatherChangeTi > 60)
         {
             ChangeWeather(GetCurrentTime());
@@ -333,11 +333,11 @@ public class PLPGameContainer : MonoBehaviour
         // 9：00、12：00、15：00、18：00、21：00 (24时制)
         int hour = dt.Hour;
         int mini = dt.Minute;
-        // Any minute other than 0 returns at once, so a change needs a check that falls inside
-        // that game minute. Example: 54 real minutes after install, GetCurrentTime gives 540 game
-        // minutes, which is 09:00, and the weather changes; at 55 real minutes it is 09:10 and
-        // nothing happens.
-        if (mini != 0)
+        // Minute 10 or later returns at once, so a change needs a check that falls inside the
+        // first ten game minutes of the hour. Example: 54 real minutes after install,
+        // GetCurrentTime gives 540 game minutes, which is 09:00, and the weather changes; at 55
+        // real minutes it is 09:10 and nothing happens.
+        if (mini >= 10)
         {
             return;
         }

@@ -82,6 +82,10 @@ public class StartTests
         Assert.DoesNotContain(Game.Log, l => l.Contains(" 天气："));
         PLPGameContainer.Instance.ChangeWeather(new DateTime(1, 1, 2, 21, 0, 0));
         Assert.Contains(Game.Log, l => l.Contains(" 天气："));
+        // The checks come about ten game minutes apart, so one that falls later in the first ten
+        // minutes of a listed hour changes the weather too.
+        PLPGameContainer.Instance.ChangeWeather(new DateTime(1, 1, 2, 12, 7, 0));
+        Assert.Equal(2 * PLPVersionContainer.Instance.PLPWorldAreaData.Count, Game.Log.Count(l => l.Contains(" 天气：")));
         Assert.Equal(PLPGameContainer.Instance.currWorldAreaData.CurrWeatherData.Icon, CityUIController.Instance.cityMain.weatherIcon.sprite.name);
     }
 
