@@ -112,12 +112,12 @@ public class PLPPlayerDataEntity
         // 转换为int[]
         foreach (PLPItemData tempitem in data.itemData)
         {
-            // A Type 2 item with more than one Attr entry is stored as [Id, Num, Attr[1],
+            // A Type 2 item with more than two Attr entries is stored as [Id, Num, Attr[1],
             // Attr[2]], each Attr rounded to the nearest int, so Attr values 3.6 and 2.4 store as
             // 4 and 2. Every other item is stored as [Id, Num].
             if (tempitem.Type == 2)
             {
-                if (tempitem.Attr.Count > 1)
+                if (tempitem.Attr.Count > 2)
                 {
                     itemdata.Add(new List<int>() { tempitem.Id, tempitem.Num, Mathf.RoundToInt((float)tempitem.Attr[1]), Mathf.RoundToInt((float)tempitem.Attr[2]) });
                 }
@@ -135,9 +135,9 @@ public class PLPPlayerDataEntity
         // 墓地物品转换为int[]
         foreach (PLPItemData tempitem in data.itemGraveData)
         {
-            // Unlike the inventory loop, this one has no Attr count check, so every Type 2 grave
-            // item must carry at least three Attr entries.
-            if (tempitem.Type == 2)
+            // As in the inventory loop, a Type 2 grave item with more than two Attr entries keeps
+            // Attr[1] and Attr[2], and every other item is stored as [Id, Num].
+            if (tempitem.Type == 2 && tempitem.Attr.Count > 2)
             {
                 itemGraveData.Add(new List<int>() { tempitem.Id, tempitem.Num, Mathf.RoundToInt((float)tempitem.Attr[1]), Mathf.RoundToInt((float)tempitem.Attr[2]) });
             }

@@ -371,11 +371,12 @@ public class ExplorTests
         var m = Enter(EmberCave, data: data);
         GiveItem(27010000, 3);
         GiveItem(27040000, 2);
+        GiveItem(27020000, 1);                // an egg from the shop: its Attr holds one entry
         SetDownAt(new Vector3(4, 0, 6));
         m.xinCount = 0;                       // the last heart went in the battle just lost
         m.InitFromBattleScene(2);
         Assert.Empty(Game.PlayerData.itemData);
-        Assert.Equal(new[] { 27010000, 27040000 }, Game.PlayerData.itemGraveData.Select(i => i.Id));
+        Assert.Equal(new[] { 27010000, 27040000, 27020000 }, Game.PlayerData.itemGraveData.Select(i => i.Id));
         Assert.Equal(1, Game.PlayerData.graveFloor);
         Assert.Equal(EmberCave, Game.PlayerData.graveExplorId);
         Assert.Equal(4f, Game.PlayerData.gravePosition[0], 1);
@@ -386,7 +387,7 @@ public class ExplorTests
         m = Enter(EmberCave, data: data);
         Assert.NotNull(m.graveGo);
         Assert.True((m.graveGo.transform.position - new Vector3(4, 0, 6)).magnitude < 0.05f);
-        Assert.Equal(2, Game.PlayerData.itemGraveData.Count);
+        Assert.Equal(3, Game.PlayerData.itemGraveData.Count);
         Assert.Empty(Errors());
     }
 
