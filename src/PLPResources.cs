@@ -337,12 +337,15 @@ public class PLPResources : MonoBehaviour
         string text = string.Empty;
         int size = 2048;
         byte[] writeData = new byte[size];
+        Decoder decoder = Encoding.UTF8.GetDecoder();
+        char[] charData = new char[Encoding.UTF8.GetMaxCharCount(size)];
         // Decompresses in 2048-byte reads, appending each decoded chunk, and stops after the first
         // read that returns fewer bytes than a full buffer.
         while (size > 0)
         {
             size = s.Read(writeData, 0, size);
-            string str = Encoding.UTF8.GetString(writeData, 0, size);
+            int charCount = decoder.GetChars(writeData, 0, size, charData, 0);
+            string str = new string(charData, 0, charCount);
             text += str;
 
             if (size < 2048)
