@@ -27,6 +27,10 @@ public class PageTips : MonoBehaviour {
 	/// The page's "tips/ui" panel that the builders fill and shift upward.
 	/// </summary>
 	public static Transform uiObj;
+	/// <summary>
+	/// Height already added to the current skill or item page's bottom and panel offset.
+	/// </summary>
+	private static float addedY;
 
 	public PageTips () {
 	}
@@ -50,6 +54,7 @@ public class PageTips : MonoBehaviour {
 				pageObj = PLPResources.PLPUIObj ("Page_SkillTip_R");
 			}
 			pageObj.SetParent (BattleUIContoller.instance.canvas);
+			addedY = 0;
 			pageObj.localPosition = Vector3.zero;
 			pageObj.localScale = Vector3.one;
 			pageObj.localRotation = Quaternion.identity;
@@ -78,8 +83,9 @@ public class PageTips : MonoBehaviour {
 		// Measured without tags so markup does not count toward the length.
 		txt = UseUnStyleStr(txt);
 		float ytemp = 23 * Mathf.Max(0 , Mathf.Ceil(txt.Length/12f) - 2);
-		uiObj.FindChild("bottom").GetComponent<RectTransform>().sizeDelta += new Vector2(0,ytemp);
-		uiObj.GetComponent<RectTransform>().anchoredPosition += new Vector2(0,ytemp);
+		uiObj.FindChild("bottom").GetComponent<RectTransform>().sizeDelta += new Vector2(0,ytemp - addedY);
+		uiObj.GetComponent<RectTransform>().anchoredPosition += new Vector2(0,ytemp - addedY);
+		addedY = ytemp;
 	}
 	
 	/// <summary>
@@ -88,16 +94,18 @@ public class PageTips : MonoBehaviour {
 	/// the bottom without shifting the panel.
 	/// </summary>
 	public static void ShowSkillTip (BattleSkillData data,int Level, Vector3 weizhi) {
+		Hide();
 		if (weizhi.x < 0) {
 			pageObj = PLPResources.PLPUIObj ("Page_SkillTip_L");
 		} else {
 			pageObj = PLPResources.PLPUIObj ("Page_SkillTip_R");
 		}
-		Transform canvas = FindObjectOfType<PLPUIController>().transform;
-		if(canvas==null)
+		PLPUIController controller = FindObjectOfType<PLPUIController>();
+		if(controller==null)
 		{
 			return;
 		}
+		Transform canvas = controller.transform;
 		
 		pageObj.SetParent (canvas);
 		pageObj.localPosition = Vector3.zero;
@@ -136,11 +144,13 @@ public class PageTips : MonoBehaviour {
 	public static void ShowItemTip (int itemid, Vector3 weizhi ) {
 		if (pageObj == null) {
 			pageObj = PLPResources.PLPUIObj ("Page_ItemTip");
-			Transform canvas = FindObjectOfType<PLPUIController>().transform;
-			if(canvas==null)
+			addedY = 0;
+			PLPUIController controller = FindObjectOfType<PLPUIController>();
+			if(controller==null)
 			{
 				return;
 			}
+			Transform canvas = controller.transform;
 			pageObj.SetParent (canvas);
 			pageObj.localPosition = Vector3.zero;
 			pageObj.localScale = Vector3.one;
@@ -167,8 +177,9 @@ public class PageTips : MonoBehaviour {
 		uiObj.FindChild("attr").GetComponent<Text>().text = PLPTools.GetItemTypeNameByType (item.Type);
 		string txt = UseUnStyleStr(item.Des);
 		float ytemp = 23 * Mathf.Max(0 , Mathf.Ceil(txt.Length/12f) - 2);
-		uiObj.FindChild("bottom").GetComponent<RectTransform>().sizeDelta += new Vector2(0,ytemp);
-		uiObj.GetComponent<RectTransform>().anchoredPosition += new Vector2(0,ytemp);
+		uiObj.FindChild("bottom").GetComponent<RectTransform>().sizeDelta += new Vector2(0,ytemp - addedY);
+		uiObj.GetComponent<RectTransform>().anchoredPosition += new Vector2(0,ytemp - addedY);
+		addedY = ytemp;
 	}
 
 	
@@ -185,11 +196,12 @@ public class PageTips : MonoBehaviour {
 	public static void ShowEXPTip( string txt ,Vector3 weizhi ){
 		if (pageObj == null) {
 			pageObj = PLPResources.PLPUIObj ("Page_EXPTip");
-			Transform canvas = FindObjectOfType<PLPUIController>().transform;
-			if(canvas==null)
+			PLPUIController controller = FindObjectOfType<PLPUIController>();
+			if(controller==null)
 			{
 				return;
 			}
+			Transform canvas = controller.transform;
 			pageObj.SetParent (canvas);
 			pageObj.localPosition = Vector3.zero;
 			pageObj.localScale = Vector3.one;
@@ -273,11 +285,12 @@ public class PageTips : MonoBehaviour {
 		{
 			return;
 		}
-		Transform canvas = FindObjectOfType<PLPUIController>().transform;
-		if(canvas==null)
+		PLPUIController controller = FindObjectOfType<PLPUIController>();
+		if(controller==null)
 		{
 			return;
 		}
+		Transform canvas = controller.transform;
 		obj.SetParent (canvas);
 		obj.localPosition = Vector3.zero;
 		obj.localScale = Vector3.one;
@@ -326,11 +339,12 @@ public class PageTips : MonoBehaviour {
 		{
 			return;
 		}
-		Transform canvas = FindObjectOfType<PLPUIController>().transform;
-		if(canvas==null)
+		PLPUIController controller = FindObjectOfType<PLPUIController>();
+		if(controller==null)
 		{
 			return;
 		}
+		Transform canvas = controller.transform;
 		obj.SetParent (canvas);
 		obj.localPosition = Vector3.zero;
 		obj.localScale = Vector3.one;
@@ -352,11 +366,12 @@ public class PageTips : MonoBehaviour {
 	/// </summary>
 	public static void ShowTipEgg (PanelCity_HatchItem eggitem) {
 		if (pageObj == null) {
-			Transform canvas = FindObjectOfType<PLPUIController>().transform;
-			if(canvas==null)
+			PLPUIController controller = FindObjectOfType<PLPUIController>();
+			if(controller==null)
 			{
 				return;
 			}
+			Transform canvas = controller.transform;
 			pageObj = PLPResources.PLPUIObj ("Page_EggTip");
 			pageObj.SetParent (canvas);
 			pageObj.localScale = Vector3.one;
@@ -391,11 +406,12 @@ public class PageTips : MonoBehaviour {
 	/// </summary>
 	public static void ShowTipEgg (PanelCity_HatchSlot eggitem) {
 		if (pageObj == null) {
-			Transform canvas = FindObjectOfType<PLPUIController>().transform;
-			if(canvas==null)
+			PLPUIController controller = FindObjectOfType<PLPUIController>();
+			if(controller==null)
 			{
 				return;
 			}
+			Transform canvas = controller.transform;
 			pageObj = PLPResources.PLPUIObj ("Page_EggTip");
 			pageObj.SetParent (canvas);
 			pageObj.localScale = Vector3.one;
