@@ -15,11 +15,12 @@ public class Page_ScenarioTip : MonoBehaviour {
 
 	public static void Show(string txt)
 	{
-		Transform canvas = FindObjectOfType<PLPUIController>().transform;
-		if(canvas==null)
+		PLPUIController controller = FindObjectOfType<PLPUIController>();
+		if(controller==null)
 		{
 			return;
 		}
+		Transform canvas = controller.transform;
 		if (pageObj == null) {
 			pageObj = PLPResources.PLPUIObj ("Page_ScenarioTip");
 			pageObj.SetParent (canvas);
