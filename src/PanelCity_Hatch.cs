@@ -201,6 +201,8 @@ public class PanelCity_Hatch : MonoBehaviour {
             }
         }
 
+        pageIndex = 0;
+        itemIns.parent.localPosition = pagePos0;
         MutilPages();
     }
 
@@ -223,16 +225,19 @@ public class PanelCity_Hatch : MonoBehaviour {
 
             //移动10个
             int count = 0;
-            // Cards move out of page 0 from child index 11 on. Each move shifts the following
-            // children down, so j-- keeps the loop reading index 11. The loop stops after eight
-            // moves or when page 0 has twelve or fewer children. Those children include the hidden
-            // template and the hidden egg cards.
-            for (int j = 11; j < 21; j++) {
-                if (j >= itemIns.parent.childCount) break;
-                itemIns.parent.GetChild(j).parent = r;
-                j--;
-                count++;
-                if (count > 7) break;
+            // Page 0 keeps its first ten visible cards. Children after the tenth visible card move
+            // to the new page until ten visible cards have moved. Each move shifts the following
+            // children down, so the loop keeps reading the same index.
+            int start = 0;
+            int seen = 0;
+            while (start < itemIns.parent.childCount && seen < 10) {
+                if (itemIns.parent.GetChild(start).gameObject.activeSelf) seen++;
+                start++;
+            }
+            while (start < itemIns.parent.childCount && count < 10) {
+                Transform c = itemIns.parent.GetChild(start);
+                if (c.gameObject.activeSelf) count++;
+                c.parent = r;
             }
             itemPages.Add(r);
         }
@@ -743,6 +748,7 @@ public class PanelCity_Hatch : MonoBehaviour {
         PLPGameContainer.Instance.gameSaveData.SaveData_Player();
         //清除时间
         selectSlot.slotData.endTime = System.DateTime.Now;
+        PLPGameContainer.Instance.gameSaveData.SaveData_Hatch();
 
         tip_Speed.GetComponent<Animator>().Play("hide");
     }

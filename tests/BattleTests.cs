@@ -235,6 +235,7 @@ public class BattleTests
         Assert.StartsWith("00:59", Game.Find(Hatch + "/itemIns(Clone)/obj/time/time").GetComponent<Text>().text);
         Game.Play("click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " Tip_Speed_OK", "wait 0.2");
         Assert.DoesNotContain(Game.PlayerData.itemData, i => i.Id == 27050006);
+        Assert.True((System.DateTime)JArray.Parse(File.ReadAllText(Path.Combine(Game.SaveFolder(data), "hatchslot.txt")))[0]["endTime"] <= System.DateTime.Now);
         Game.Play("click " + Hatch + "/itemIns(Clone)", "send " + Hatch + " PickUpEgg", "wait 0.5");
         Assert.True(Game.PlayerData.hatchSlot[0].isEmpty);
         PLPPetData hatched = Game.PlayerData.petsStorage.Single();
