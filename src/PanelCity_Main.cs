@@ -87,7 +87,7 @@ public class PanelCity_Main : MonoBehaviour {
 
         txtWorldAreaName.text = PLPGameContainer.Instance.cityData.Name;
         // Uses the current area's weather icon at start; ChangeWeatherInfo replaces it later.
-        weatherIcon.sprite = PLPResources.PLPSpriteByType("Icon_Weather", PLPGameContainer.Instance.currWorldAreaData.CurrWeatherData.Icon);
+        ChangeWeatherInfo(PLPGameContainer.Instance.currWorldAreaData.CurrWeatherData);
         
         for (int i = 0; i < petIcons.Count; i++)
         {
