@@ -220,14 +220,14 @@ public void Click_PickUp()
 
 public void Click_PickUpAll()
 {
-	// Always takes the last grave entry, for at most 20 passes.
-	for (int i = 0; i < 20; i ++)
+	// Works from the last grave entry back to the first, trying each one once.
+	for (int i = PLPGameContainer.Instance.plpPlayerData.itemGraveData.Count - 1; i >= 0; i --)
 	{
 		if(PLPGameContainer.Instance.plpPlayerData.itemGraveData.Count < 1)
 		{
 			break;
 		}
-		AddItem(PLPGameContainer.Instance.plpPlayerData.itemGraveData[PLPGameContainer.Instance.plpPlayerData.itemGraveData.Count-1]);
+		AddItem(PLPGameContainer.Instance.plpPlayerData.itemGraveData[i]);
 	}
 
 	FillGrave ();
