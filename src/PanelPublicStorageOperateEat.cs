@@ -261,6 +261,7 @@ public class PanelPublicStorageOperateEat : MonoBehaviour
 		// the actual change; for example, mood 90 with +15 gives 100 and moodup 10.
 		int mood   = currItemFixdata.Attr[0];
 		int hunger = currItemFixdata.Attr[1];
+		int eatId  = currItemFixdata.Id;
 		
 		
 		
@@ -449,7 +450,7 @@ public class PanelPublicStorageOperateEat : MonoBehaviour
 		bool isUpSkill = false;
 		// Only the first liked entry that matches the item is used, because of the break below.
 		for(int i=0;i<currPetdata.LikeFood.Count;i++){
-			if(currItemFixdata.Id == currPetdata.LikeFood[i][0]){
+			if(eatId == currPetdata.LikeFood[i][0]){
 				if(currPetdata.Skill.Count > 1){
 					// Integer Range excludes its upper bound and starts at 1 here, so the skill at
 					// index 0 is never picked and the pet needs at least two skills.
