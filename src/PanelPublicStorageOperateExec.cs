@@ -63,6 +63,8 @@ public class PanelPublicStorageOperateExec : MonoBehaviour
     public GameObject currPetBut;
     public GameObject butok;
 
+    private bool execRunning = false;
+
     public RawImage currModelImage;
     public RawImage otherModelImage;
 
@@ -143,10 +145,10 @@ public class PanelPublicStorageOperateExec : MonoBehaviour
         tempObj.transform.localRotation = currModelRoot.FindChild("camera/temp").localRotation;
         PLPTools.SetObjLayer(tempObj, "FX");
 
-        // Each call gives the camera a new 256×256 render texture, and the RawImage displays what
-        // that camera sees.
-        RenderTexture rt = new RenderTexture(256, 256, 1);
-        currModelRoot.FindChild("camera").GetComponent<Camera>().targetTexture = rt;
+        // The first call gives the camera a 256×256 render texture that later calls reuse, and the
+        // RawImage displays what that camera sees.
+        if (currModelRoot.FindChild("camera").GetComponent<Camera>().targetTexture == null)
+            currModelRoot.FindChild("camera").GetComponent<Camera>().targetTexture = new RenderTexture(256, 256, 1);
         currModelImage.texture = currModelRoot.FindChild("camera").GetComponent<Camera>().targetTexture;
         currModelRoot.FindChild("camera").GetComponent<Camera>().depth = 1;
     }
@@ -182,8 +184,8 @@ public class PanelPublicStorageOperateExec : MonoBehaviour
         tempObj.transform.localRotation = otherModelRoot.FindChild("camera/temp").localRotation;
         PLPTools.SetObjLayer(tempObj, "FX");
 
-        RenderTexture rt = new RenderTexture(256, 256, 1);
-        otherModelRoot.FindChild("camera").GetComponent<Camera>().targetTexture = rt;
+        if (otherModelRoot.FindChild("camera").GetComponent<Camera>().targetTexture == null)
+            otherModelRoot.FindChild("camera").GetComponent<Camera>().targetTexture = new RenderTexture(256, 256, 1);
         otherModelImage.texture = otherModelRoot.FindChild("camera").GetComponent<Camera>().targetTexture;
         otherModelRoot.FindChild("camera").GetComponent<Camera>().depth = 1;
     }
@@ -384,6 +386,9 @@ public class PanelPublicStorageOperateExec : MonoBehaviour
             PageTips.ShowTextTip("宠物没有潜力值");
             return;
         }
+        if (execRunning)
+            return;
+        execRunning = true;
         StartCoroutine("ExecFxMov");
     }
 
@@ -427,6 +432,7 @@ public class PanelPublicStorageOperateExec : MonoBehaviour
         FillPetArea();
         ShowCurrPet(currPetData);
         ShowOtherPet(null);
+        execRunning = false;
 
         yield return null;
     }
@@ -441,6 +447,7 @@ public class PanelPublicStorageOperateExec : MonoBehaviour
         {
             PanelPublicStorageOperateExec temp = panelobj.GetComponent<PanelPublicStorageOperateExec>();
             temp.StopAllCoroutines();
+            temp.execRunning = false;
             temp.GetComponent<Animator>().Play("show");
             return;
         }
