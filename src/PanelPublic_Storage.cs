@@ -247,9 +247,9 @@ public class PanelPublic_Storage : MonoBehaviour
     {
         isInited = true;
         changeIndex = 0;
-        // With no stored creatures, only the placeholder under root/temp is shown; the battle
-        // slots and the experience tip are not set up at all.
-        if (PLPGameContainer.Instance.plpPlayerData.petsStorage.Count < 1)
+        // With no stored and no team creatures, only the placeholder under root/temp is shown; the
+        // battle slots and the experience tip are not set up at all.
+        if (PLPGameContainer.Instance.plpPlayerData.petsStorage.Count < 1 && PLPGameContainer.Instance.plpPlayerData.petsBattle.Count < 1)
         {
             temproot.gameObject.SetActive(true);
             return;
@@ -271,6 +271,7 @@ public class PanelPublic_Storage : MonoBehaviour
             // Only the release handler is attached, so tapping a slot selects it.
             PLPEventTriggerListener.Get(icon.gameObject).onUp += PetBattlePressUp;
         }
+        FillTeamIcon();
         PLPEventTriggerListener.Get(expdown.gameObject).onDown = OnDownEXP;
         PLPEventTriggerListener.Get(expdown.gameObject).onUp = OnUpEXP;
 
@@ -349,10 +350,10 @@ public class PanelPublic_Storage : MonoBehaviour
             PLPTools.SetObjLayer(model, "FX");
             modelImage.gameObject.SetActive(true);
 
-            // A new 256x256 texture is made on each call. The camera renders into it and the
-            // RawImage displays it, so the image shows what that camera sees.
-            RenderTexture temp = new RenderTexture(256, 256, 1);
-            modelRoot.GetComponentInChildren<Camera>().targetTexture = temp;
+            // A 256x256 texture is made on the first call and reused. The camera renders into it
+            // and the RawImage displays it, so the image shows what that camera sees.
+            if (modelRoot.GetComponentInChildren<Camera>().targetTexture == null)
+                modelRoot.GetComponentInChildren<Camera>().targetTexture = new RenderTexture(256, 256, 1);
 
             modelImage.texture = modelRoot.GetComponentInChildren<Camera>().targetTexture;
             modelRoot.GetComponentInChildren<Camera>().depth = 1;
@@ -588,17 +589,23 @@ public class PanelPublic_Storage : MonoBehaviour
         ShowDetail_JiaDian(currPetData);
     }
     /// <summary>
-    /// Clears each attribute row and hides its buttons, then fills in the base values and point
-    /// totals for a creature.
+    /// Clears staged points and each attribute row, hides its cut button and shows its add button
+    /// only for a creature, then fills in the base values and point totals for a creature.
     /// </summary>
     void ShowDetail_JiaDian(PLPPetData petdata)
     {
+        strInt = 0;
+        itlInt = 0;
+        conInt = 0;
+        dexInt = 0;
+        sprInt = 0;
+        yiyongExecDian = 0;
         for (int i = 0; i < data2grid.childCount; i++)
         {
             data2grid.GetChild(i).FindChild("attr").GetComponent<Text>().text = string.Empty;
             data2grid.GetChild(i).FindChild("txtadd").GetComponent<Text>().text = string.Empty;
             data2grid.GetChild(i).FindChild("cut").gameObject.SetActive(false);
-            data2grid.GetChild(i).FindChild("add").gameObject.SetActive(false);
+            data2grid.GetChild(i).FindChild("add").gameObject.SetActive(petdata != null);
             // Handlers are reassigned with = on every call, so each row keeps exactly one.
             PLPEventTriggerListener.Get(data2grid.GetChild(i).FindChild("add").gameObject).onClick = AddExecDian;
             PLPEventTriggerListener.Get(data2grid.GetChild(i).FindChild("cut").gameObject).onClick = CutExecDian;
@@ -1059,6 +1066,7 @@ public class PanelPublic_Storage : MonoBehaviour
         }
         storageSelect = -1;
 
+        FillTeamIcon();
         // storageSelect was reset, so the rebuild auto-selects the first shown icon if there is
         // one.
         FilterNature();
@@ -1103,6 +1111,7 @@ public class PanelPublic_Storage : MonoBehaviour
 
         PLPGameContainer.Instance.plpPlayerData.petsStorage.Add(PLPGameContainer.Instance.plpPlayerData.petsBattle[battleSelect]);
         PLPGameContainer.Instance.plpPlayerData.petsBattle.RemoveAt(battleSelect);
+        FillTeamIcon();
 
         petBattleIns.parent.FindChild(string.Empty + battleSelect + "/select").gameObject.SetActive(false);
         battleSelect = -1;
