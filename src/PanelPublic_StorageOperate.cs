@@ -338,6 +338,15 @@ public class PanelPublic_StorageOperate : MonoBehaviour
             ClickIconShowButon();
             return;
         }
+        if (petdata != currPetData)
+        {
+            strInt = 0;
+            itlInt = 0;
+            conInt = 0;
+            dexInt = 0;
+            sprInt = 0;
+            yiyongExecDian = 0;
+        }
         currPetData = petdata;
         ShowDetail_Skill(petdata);
         ShowDetail_DetailInfo(petdata);
@@ -362,10 +371,10 @@ public class PanelPublic_StorageOperate : MonoBehaviour
         PLPTools.SetObjLayer(petmodel, "FX");
         modelImage.gameObject.SetActive(true);
 
-        // The pet camera draws into a new 256x256 texture, and the RawImage shows that texture as
-        // the model preview.
-        RenderTexture rt = new RenderTexture(256, 256, 1);
-        petModelCamera.targetTexture = rt;
+        // The pet camera draws into a 256x256 texture, made on the first call and reused, and the
+        // RawImage shows that texture as the model preview.
+        if (petModelCamera.targetTexture == null)
+            petModelCamera.targetTexture = new RenderTexture(256, 256, 1);
         modelImage.texture = petModelCamera.targetTexture;
 
         ClickIconShowButon();
