@@ -296,7 +296,9 @@ public class PanelPublic_Task : MonoBehaviour {
     /// </summary>
     public bool IsCanAddItem(List<List<int>> reward) {
         List<PLPItemData> itemDataClone = new List<PLPItemData>();
-        itemDataClone.AddRange(PLPGameContainer.Instance.plpPlayerData.itemData);
+        foreach (PLPItemData item in PLPGameContainer.Instance.plpPlayerData.itemData) {
+            itemDataClone.Add(new PLPItemData(new List<int>() { item.Id, item.Num }));
+        }
         for (int j = 0; j < reward.Count; j++) {
             if (reward[j][0] == 75000000) { //金币
                 continue;

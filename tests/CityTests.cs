@@ -281,6 +281,16 @@ public class CityTests
         Assert.Equal(2, first.State);
         Assert.Equal(500, (int)Saved(data, "playerdata.txt")["goldNum"]);
         Assert.Equal(2, (int)((JArray)Saved(data, "taskdata.txt")).First(t => (int)t["Id"] == first.Id)["State"]);
+
+        // Explorer's five potions join the stack the bag holds, once.
+        PLPTaskData explorer = PLPGameContainer.Instance.plpTaskData.First(t => t.Id == 45100002);
+        P.explorLog.Add(new System.Collections.Generic.List<int> { 14000000, 2 });
+        P.AddItem(new PLPItemData(new System.Collections.Generic.List<int> { 27000000, 2 }));
+        int potions = P.itemData.Where(i => i.Id == 27000000).Sum(i => i.Num);
+        panel.Init();
+        Game.Play("wait 0.2", "click " + PathOf(panel.taskGrid) + "/" + panel.cjTaskData.IndexOf(explorer) + "/butget", "wait 0.5");
+        Assert.Equal(2, explorer.State);
+        Assert.Equal(potions + 5, P.itemData.Where(i => i.Id == 27000000).Sum(i => i.Num));
         Assert.Empty(Game.Errors());
     }
 
