@@ -68,6 +68,7 @@ public class PanelPublic_TeamConfig : MonoBehaviour
 	public PLPPetData currTeamPetData = new PLPPetData();
 	public PLPPetData currPetData;
 	public RawImage modelImage;
+	RenderTexture petRenderTex;
 
 	/// <summary>
 	/// Selected left-list and team-slot names parsed to ints, with -1 meaning nothing selected.
@@ -405,8 +406,11 @@ public class PanelPublic_TeamConfig : MonoBehaviour
 		// shown by imagePetModel.
 		PLPTools.SetObjLayer(obj, "FX");
 		
-		// A new 256x256 render texture is created on every call.
-		RenderTexture petRender = new RenderTexture(256, 256, 1);
+		// A 256x256 render texture is created on the first call and reused afterwards.
+		if (petRenderTex == null) {
+			petRenderTex = new RenderTexture(256, 256, 1);
+		}
+		RenderTexture petRender = petRenderTex;
 		petModelCamera.targetTexture = petRender;
 		imagePetModel.texture = petModelCamera.targetTexture;
 		
@@ -530,7 +534,7 @@ public class PanelPublic_TeamConfig : MonoBehaviour
 	
 	/// <summary>
 	/// A swipe longer than 20 screen units moves teamIndex: to the right it goes down, to the left
-	/// it goes up, clamped to 0..2. Only the index changes here.
+	/// it goes up, clamped to 0..2. The team row and formation are then redrawn.
 	/// </summary>
 	IEnumerator PetTeamPressDownMov()
 	{
@@ -558,6 +562,8 @@ public class PanelPublic_TeamConfig : MonoBehaviour
 					PLPGameContainer.Instance.plpPlayerData.teamIndex++;
 				}
 			}
+			FillTeamIcon ();
+			FillRaid ();
 		}
 		
 	}
@@ -974,7 +980,7 @@ public class PanelPublic_TeamConfig : MonoBehaviour
 
 	/// <summary>
 	/// Returns the first slot of the current team whose stored row and column concatenate to
-	/// posname, or -1. Empty slots can match too.
+	/// posname, or -1. Empty slots are skipped.
 	/// </summary>
 	int GetTeamIndexByRaidpos(string posname)
 	{
@@ -982,7 +988,7 @@ public class PanelPublic_TeamConfig : MonoBehaviour
 		for (int i=0; i<PLPGameContainer.Instance.plpPlayerData.teamBattlePos[PLPGameContainer.Instance.plpPlayerData.teamIndex].Count; i++) {
 			List<int> pos = PLPGameContainer.Instance.plpPlayerData.teamBattlePos [PLPGameContainer.Instance.plpPlayerData.teamIndex] [i];
 
-			if(posname == "" + pos[0] + "" + pos[1])
+			if(PLPGameContainer.Instance.plpPlayerData.teamBattle [PLPGameContainer.Instance.plpPlayerData.teamIndex] [i] >= 0 && posname == "" + pos[0] + "" + pos[1])
 			{
 				return i;
 			}
