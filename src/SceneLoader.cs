@@ -145,6 +145,7 @@ public class SceneLoader : MonoBehaviour {
 
 	IEnumerator LoadLevelPrepear(){
 		Resources.UnloadUnusedAssets();
+		Time.timeScale=1;
 		if(!noCloudAni){
 			yield return new WaitForSeconds (1);
 		}
@@ -152,7 +153,6 @@ public class SceneLoader : MonoBehaviour {
 		// Cleared after each use, so the next load shows the clouds unless asked otherwise.
 		noCloudAni=false;
 
-		Time.timeScale=1;
 		progressV=0;
 		progressMax=100;
 		// progressVNow spans 0–100 for the scene and 100–200 for the extra wait, so a maximum of
