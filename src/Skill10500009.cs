@@ -467,7 +467,7 @@ public class BattleUnitBuff10500012 : BattleUnitBuffBase
 
     public override void BufBegin()
     {
-        if (this.gameObject == this.ownerUnit.gameObject)
+        if (this.skillBase.gameObject == this.ownerUnit.gameObject)
         {
             this.bufTimer += 1f;
         }
