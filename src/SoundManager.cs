@@ -251,8 +251,8 @@ public class SoundManager : MonoBehaviour
 	/// <summary>
 	/// Lowers and then raises the source volume over about two seconds, in twenty waits of 0.1 s.
 	/// The step grows on each pass, so the total change is 0.1, 0.3, 0.6 and 1.0 after four passes.
-	/// Starting from 1.0, the volume goes 0.9, 0.7, 0.4, 0.0 in the first loop and returns to 1.0
-	/// after four passes of the second.
+	/// Starting from 1.0, the volume goes 0.9, 0.7, 0.4, 0.0 in the first loop and rises back to
+	/// the music volume, never above it, in the second.
 	/// </summary>
 	private IEnumerator FIFO()//淡入淡出
 	{
@@ -264,7 +264,7 @@ public class SoundManager : MonoBehaviour
 		}
 		for(int  i = 1; i < 11;++i)
 		{
-			_audio.volume += i*0.1f;
+			_audio.volume = Mathf.Min(_audio.volume + i*0.1f, _BGMVolume);
 			
 			yield return new WaitForSeconds (0.1f);
 		}
