@@ -48,6 +48,10 @@ public class WorldSceneManager : MonoBehaviour
     private List<WorldSceneFieldCreater> plpTerrainCre = new List<WorldSceneFieldCreater>();
     private List<WorldSceneFieldCreater> plpTerrainDel = new List<WorldSceneFieldCreater>();
     /// <summary>
+    /// Ids of cells whose terrain lookup returned null, so they are not looked up again.
+    /// </summary>
+    private HashSet<string> missingTerrain = new HashSet<string>();
+    /// <summary>
     /// Half-width of the loaded window in grid cells along x; the window covers cx-showrange to
     /// cx+showrange.
     /// </summary>
@@ -380,16 +384,19 @@ public class WorldSceneManager : MonoBehaviour
                 }
                 if (!b)
                 {
-                    // The chunk id is "x_z", for example "3_-1". Scanning stops after this first
-                    // missing cell even when the lookup returns null, so the next call checks the
-                    // same cell again.
-                    plpw w = PLPResources.GetWorldTerrainById(string.Empty + ix + "_" + iz);
+                    // The chunk id is "x_z", for example "3_-1". Scanning stops after the first
+                    // missing cell that has data; a cell whose lookup returns null is remembered
+                    // and skipped.
+                    string id = string.Empty + ix + "_" + iz;
+                    if (missingTerrain.Contains(id)) continue;
+                    plpw w = PLPResources.GetWorldTerrainById(id);
                     if (w != null)
                     {
                         plpTerrainCre.Add(new WorldSceneFieldCreater(w));
+                        boo = true;
+                        break;
                     }
-                    boo = true;
-                    break;
+                    missingTerrain.Add(id);
                 }
             }
             if (boo) break;
@@ -513,7 +520,7 @@ public class WorldSceneManager : MonoBehaviour
     private bool ExplorAreaCondition(PLPExploAreaData explordata)
     {
         //天气
-        if (explordata.ConditionWeath.Count > 0 && !explordata.ConditionWeath.Contains(currworldAreaData.CurrWeatherData.Id))
+        if (explordata.ConditionWeath.Count > 0 && (currworldAreaData == null || !explordata.ConditionWeath.Contains(currworldAreaData.CurrWeatherData.Id)))
             return false;
         //时间
         DateTime t = PLPGameContainer.Instance.GetCurrentTime();
@@ -574,7 +581,7 @@ public class WorldSceneManager : MonoBehaviour
                 return false;
         }
         // Reached only when the weather, time, pet and prior-exploration checks all pass; the
-        // weather check needs currworldAreaData to be set whenever ConditionWeath is not empty.
+        // weather check fails when currworldAreaData is null and ConditionWeath is not empty.
         return true;
     }
 }
