@@ -45,7 +45,9 @@ public class WorldUIController : PLPUIController {
     /// </summary>
     public void Debugbut(int regionid)
     {
-        MainCityUIPanelShop mp = GameObject.FindObjectOfType<MainCityUIPanelShop>();
+        MainCityUIPanelShop mp = null;
+        foreach (MainCityUIPanelShop p in Resources.FindObjectsOfTypeAll<MainCityUIPanelShop>())
+            if (p.gameObject.scene.IsValid()) { mp = p; break; }
         mp.gameObject.SetActive(true);
         mp.transform.SetAsLastSibling();
     }

@@ -49,6 +49,8 @@ namespace UnityEngine
 
         public Transform transform { get { return transformValue; } }
         public GameObject gameObject { get { return this; } }
+        /// <summary>The scene of the object's root; an asset has none (IsValid is false).</summary>
+        public SceneManagement.Scene scene { get { return isAsset ? default(SceneManagement.Scene) : new SceneManagement.Scene { name = transform.root.gameObject.sceneName ?? "" }; } }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
         {

@@ -241,6 +241,12 @@ namespace UnityEngine
         {
             return new ResourceRequest { asset = Load<T>(path), isDone = true, progress = 1f };
         }
+        /// <summary>Objects of the type in the scenes, inactive ones too, and in loaded assets.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            IEnumerable<GameObject> assets = cache.Values.Select(a => a as GameObject ?? (a as Component)?.gameObject).Where(g => !Object.IsNull(g));
+            return Engine.AllSceneObjects().Concat(assets).SelectMany(g => g.components.Cast<Object>().Prepend(g)).OfType<T>().Distinct().ToArray();
+        }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
     }
 
