@@ -273,7 +273,7 @@ public class WorldUIPanelMain : MonoBehaviour {
         else
         { 
              txtWorldAreaName.text = data.Name;
-             weatherIcon.sprite = PLPResources.PLPSpriteByType("Icon_Weather", data.CurrWeatherData.Icon);
+             weatherIcon.sprite = PLPResources.PLPSpriteByType("Icon_Weather", data.CurrWeatherData != null ? data.CurrWeatherData.Icon : string.Empty);
         }
     }
 
