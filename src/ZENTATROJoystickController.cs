@@ -128,11 +128,16 @@ public class ZENTATROJoystickController : MonoBehaviour {
 			// get the current phase and position.
 			int finger=t.fingerId;
 			yield return null;
+			bool freshtouch = false;
 			for(int i=0;i<Input.touchCount;i++){
 				Touch newt=Input.GetTouch(i);
 				if(newt.fingerId == finger){
 					t=newt;
+					freshtouch = true;
 				}
+			}
+			if (!freshtouch) {
+				break;
 			}
         }
 		
