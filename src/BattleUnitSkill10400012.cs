@@ -118,7 +118,7 @@ public class BattleUnitBuff10400012 : BattleUnitBuffBase
         // Example: a value of 50 against a unit with 30 HP is cut to 29, so this tick stays below
         // the current HP; Mathf.Max keeps it from going negative.
         damage.Num = (int)skillBase.SkillParam[skillBase.Level][2];
-        if (damage.Num > ownerUnit.HPnow)
+        if (damage.Num >= ownerUnit.HPnow)
         {
             damage.Num = Mathf.Max(0, (int)ownerUnit.HPnow - 1);
         }
