@@ -1,4 +1,4 @@
-// Issue 7: the battle, reached from the city's battle episode (scenario script 12100713), played
+// The battle, reached from the city's battle episode (scenario script 12100713), played
 // with the player's mouse, press, release, click and send lines.
 using System.Collections.Generic;
 using System.IO;
@@ -213,7 +213,7 @@ public class BattleTests
         Assert.Equal(BattleUnitStatus.Wait, Pet.sta);
         Assert.Empty(Game.Errors());
 
-        // The hatchery (issue 4) on the next start: the saved egg, a catalyst from the Sundry Shop.
+        // The hatchery on the next start: the saved egg, a catalyst from the Sundry Shop.
         const string Hatch = "Canvas/PanelCity_Hatch(Clone)";
         int level = e.Level;
         Game.Boot("AreaCity", data);

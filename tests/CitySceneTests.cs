@@ -1,4 +1,4 @@
-// Issue 17: the home city scene's gate to Ember Cave and its pair of pets, played through the
+// The home city scene's gate to Ember Cave and its pair of pets, played through the
 // player program.
 using System.Linq;
 using UnityEngine;

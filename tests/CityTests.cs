@@ -1,4 +1,4 @@
-// Issue 4: the city hub and the shared panels, opened as the city HUD and the NPC dialog's buttons
+// The city hub and the shared panels, opened as the city HUD and the NPC dialog's buttons
 // open them, played through the player's script lines.
 using System.IO;
 using System.Linq;
@@ -37,7 +37,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job1_HudShowsTheCityAndItsButtonsOpenThePanels_AndTheUnitJumps()
+    public void HudShowsTheCityAndItsButtonsOpenThePanels_AndTheUnitJumps()
     {
         string data = Game.Boot();
         Assert.Equal("Maple Town", Text(Hud + "areaname"));
@@ -72,7 +72,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job1_ATouchDragOnTheJoystickWalksTheUnitOntoTheNextGroundWhereItsPositionIsRecorded()
+    public void ATouchDragOnTheJoystickWalksTheUnitOntoTheNextGroundWhereItsPositionIsRecorded()
     {
         Game.Boot();
         CityUnitController unit = Ground();
@@ -92,7 +92,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job2_BuyingAGoodPaysItsPriceStacksTheItemLogsTheGoodAndSaves()
+    public void BuyingAGoodPaysItsPriceStacksTheItemLogsTheGoodAndSaves()
     {
         string data = Game.Boot();
         Game.Play("send " + Dialog + " Click_Shop_HP", "wait 0.5");
@@ -113,7 +113,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job3_SellingABagItemTakesItOutAndPaysItsSellPrice()
+    public void SellingABagItemTakesItOutAndPaysItsSellPrice()
     {
         string data = Game.Boot();
         Game.Play("send " + Dialog + " Click_Shop_HP", "wait 0.5", "click " + Goods + "[1]/root/buybut", "wait 0.5");
@@ -129,7 +129,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job4_PetShopSellsTheMarkedStoredPetsForTheirTotal()
+    public void PetShopSellsTheMarkedStoredPetsForTheirTotal()
     {
         string data = Game.Boot();
         CheatPets(2);
@@ -156,7 +156,7 @@ public class CityTests
     internal static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
     [Fact]
-    public void Job6_EvolutionUsesTheChosenItemsAndReplacesThePetWithItsTarget()
+    public void EvolutionUsesTheChosenItemsAndReplacesThePetWithItsTarget()
     {
         string data = Game.Boot();
         var pet = new PLPPetData();
@@ -183,7 +183,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job7_StorageMovesPetsBetweenTeamAndStorageAndSpendsPotentialPoints()
+    public void StorageMovesPetsBetweenTeamAndStorageAndSpendsPotentialPoints()
     {
         string data = Game.Boot();
         CheatPets(1);
@@ -217,7 +217,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job8_FeedingRaisesMoodAndHungerByTheFoodAndSavesOnClose()
+    public void FeedingRaisesMoodAndHungerByTheFoodAndSavesOnClose()
     {
         string data = Game.Boot();
         PLPPetData pet = P.petsBattle[0];
@@ -236,7 +236,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job9_TrainingConsumesAStoredPetOfTheSameNatureForExecPoints()
+    public void TrainingConsumesAStoredPetOfTheSameNatureForExecPoints()
     {
         string data = Game.Boot();
         var unit = PLPVersionContainer.Instance.GetBattleUnitDataEntityById(12300002);
@@ -262,7 +262,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job11_TasksListProgressSendThePlayerOnAndPayFinishedRewards()
+    public void TasksListProgressSendThePlayerOnAndPayFinishedRewards()
     {
         string data = Game.Boot();
         Game.Play("send " + Dialog + " Click_Task", "wait 0.5");
@@ -295,7 +295,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job12_SettingsShowTheBooksProgressAndSwapTheirOnOffButtons()
+    public void SettingsShowTheBooksProgressAndSwapTheirOnOffButtons()
     {
         Game.Boot();
         CheatPets(3);
@@ -318,7 +318,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job10_TeamConfigFillsAndEmptiesTheTeamArrangesTheFormationAndSwitchesTeams()
+    public void TeamConfigFillsAndEmptiesTheTeamArrangesTheFormationAndSwitchesTeams()
     {
         string data = Game.Boot();
         var pet = new PLPPetData();
@@ -352,7 +352,7 @@ public class CityTests
     }
 
     [Fact]
-    public void Job13_AnotherCityLoadsItsOwnScene_AndAReturnFromABattleBringsTheCityBack()
+    public void AnotherCityLoadsItsOwnScene_AndAReturnFromABattleBringsTheCityBack()
     {
         Game.Boot();
         CitySceneManager city = CitySceneManager.Instance;

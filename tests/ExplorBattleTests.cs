@@ -1,4 +1,4 @@
-// Exploration (issue 6) and battle (issue 7) joined end to end: an enemy group met on a floor is
+// Exploration and battle joined end to end: an enemy group met on a floor is
 // fought in the battle scene to its result and the floor comes back; the boss completes the area.
 // The floor scenes of the player's scene table hold the tiles and portals.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 6: exploration. The dungeon scene, its floors, portals, enemies, traps, pick-ups, grave,
+// Exploration. The dungeon scene, its floors, portals, enemies, traps, pick-ups, grave,
 // road map and bag, entered as the world map's ExplorArea_Enter does. The floor scenes of the
 // player's scene table hold 24 x 24 tiles (enemies and the boss on x 12..20, z 3..15, traps, springs and
 // pick-ups on x 5..9), portals 1..3 at x 0, z 2 / 8 / 14, a board, the woods' mystery portal, and
@@ -19,7 +19,7 @@ public class ExplorTests
     static ExplorSceneManager M { get { return ExplorSceneManager.Instance; } }
     static PLPPetData Pet { get { return Game.PlayerData.petsBattle[0]; } }
 
-    /// <summary>The logged exceptions thrown in this issue's code (the battle and the city UI are others').</summary>
+    /// <summary>The logged exceptions thrown in the exploration code (not the battle's or the city UI's).</summary>
     static List<string> Errors() { return Game.Errors().Where(e => e.Contains(" at Explor") || e.Contains(" at PanelExplor") || e.Contains(" at FX_Fly2Pos")).ToList(); }
 
     /// <summary>Starts in the city, builds the area's map and loads the exploration scene through

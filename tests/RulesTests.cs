@@ -1,4 +1,4 @@
-// Issue: build. The rules that the game's rewritten pieces carry (PLPPlayerData, PLPPetData),
+// The rules that the game's rewritten pieces carry (PLPPlayerData, PLPPetData),
 // on the shipped tables of a started game.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 8: story scenarios, played through the player program on the scene table's scenes: the
+// Story scenarios, played through the player program on the scene table's scenes: the
 // city's opening rows, the shipped episodes in the city and Ember Cave, and the rules of the
 // conditions, the open rows and the function codes.
 using System;

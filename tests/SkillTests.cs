@@ -1,4 +1,4 @@
-// Issue 18: every skill class cast once in the city battle through its unit's round. The units of
+// Every skill class cast once in the city battle through its unit's round. The units of
 // the unit table that carry a nature's skills join the team as pets, three to a battle; on each
 // pet's round its next skill is chosen on the panel, aimed at a unit in its range and released.
 using System;

@@ -1,4 +1,4 @@
-// Issue: start. Boot, new game, continue, cheat keys, the game clock and weather, and the loader
+// Boot, new game, continue, cheat keys, the game clock and weather, and the loader
 // scene, through the player program; then the rules the boot rests on.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 5: world map. A new game started on the map, its terrain streamed around the unit, the
+// World map. A new game started on the map, its terrain streamed around the unit, the
 // areas' weather and popups as the unit lands on their pieces, entering an exploration area, going
 // home and the HUD buttons; then the rules of the map generation (fixed RoadMap and random maps).
 // The unit lands on the terrain pieces (solid ground on the Terrain layer, as the player's prefab
