@@ -117,7 +117,7 @@ public class BattleUnitSkill10200000 : BattleUnitSkillBase
 			print ("下回合开始加血");
 			// 下回合加血一次。
 			BattleUnitBuff10200000 b_a= bullet.targetObj[i].AddComponent<BattleUnitBuff10200000>();
-			b_a.bufTimer =(int)2;
+			b_a.bufTimer =2;
 			b_a.ownerUnit  = bullet.targetObj[i].GetComponent<BattleUnitController>();
             b_a.skillBase = this;
 			b_a.bufName = "xiahuihejiaxue";

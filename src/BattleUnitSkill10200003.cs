@@ -29,7 +29,7 @@ public class BattleUnitSkill10200003 : BattleUnitSkillBase
 		    print("增加行动力");
 			BattleUnitBuff10200003 b_a= bullet.targetObj[i].AddComponent<BattleUnitBuff10200003>();
 			// The buff lasts one round on the round timer.
-			b_a.bufTimer =(int)1 ;
+			b_a.bufTimer =1 ;
 			b_a.ownerUnit  = bullet.targetObj[i].GetComponent<BattleUnitController>();
             b_a.skillBase = this;
 			b_a.timerType = BattleUnitBuffTimerType.Round;

@@ -86,7 +86,7 @@ public class BattleUnitBuff10300012 : BattleUnitBuffBase
 		// The tick never takes the unit below 1 HP. Example: HPnow 30 and a parameter of 50 give
 		// 29 damage. With HPnow at 1 or less the damage is 0.
 		if (dd.Num >= ownerUnit.HPnow) {
-			dd.Num = Mathf.Max (0, (int)((float)ownerUnit.HPnow - 1));
+			dd.Num = Mathf.Max (0, (int)(ownerUnit.HPnow - 1));
 		}
 		dd.Type = DamageType.Illusion;//伤害类型
 		dd.attacker = ownerUnit.gameObject;

@@ -79,7 +79,7 @@ public class BattleUnitBuff10300015 : BattleUnitBuffBase
 			dd.Num = (int)(skillBase.SkillParam [skillBase.Level] [0]);
 			// Example: HPnow 10 and a parameter of 40 cap the tick at 9.
 			if (dd.Num >= ownerUnit.HPnow) {
-				dd.Num = Mathf.Max (0, (int)((float)ownerUnit.HPnow - 1));
+				dd.Num = Mathf.Max (0, (int)(ownerUnit.HPnow - 1));
 			}
 			dd.Type = DamageType.Illusion;//伤害类型
 			dd.attacker = ownerUnit.gameObject;

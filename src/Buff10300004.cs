@@ -23,8 +23,8 @@ public class Buff10300004 : BattleUnitBuffBase
 
 		// Example: AckPnow 75 gives ackptemp 37 after truncation, leaving 38. BufEnd adds 37 back,
 		// giving 75.
-		ackptemp = (int)((float)ownerUnit.AckPnow / 2f);
-		ackmtemp = (int)((float)ownerUnit.AckMnow / 2f);
+		ackptemp = (int)(ownerUnit.AckPnow / 2f);
+		ackmtemp = (int)(ownerUnit.AckMnow / 2f);
 		ownerUnit.AckPnow = ownerUnit.AckPnow - ackptemp;
 		ownerUnit.AckMnow = ownerUnit.AckMnow - ackmtemp;
 

@@ -26,8 +26,8 @@ public class Buff10300005 : BattleUnitBuffBase
 
 		// Example: AckPnow 120 and a parameter of 25 remove (int)(120 * 25 / 100) = 30. The value
 		// is kept in ackptemp so that the exact amount can be added back.
-		ackptemp = (int)((float)ownerUnit.AckPnow * skillBase.SkillParam [skillBase.Level] [1] / 100f);
-		ackmtemp = (int)((float)ownerUnit.AckMnow * skillBase.SkillParam [skillBase.Level] [1] / 100f);
+		ackptemp = (int)(ownerUnit.AckPnow * skillBase.SkillParam [skillBase.Level] [1] / 100f);
+		ackmtemp = (int)(ownerUnit.AckMnow * skillBase.SkillParam [skillBase.Level] [1] / 100f);
 		ownerUnit.AckPnow = ownerUnit.AckPnow - ackptemp;
 		ownerUnit.AckMnow = ownerUnit.AckMnow - ackmtemp;
 

@@ -1037,7 +1037,7 @@ public class ExplorSceneManager : MonoBehaviour
         ExplorTrapData etd = new ExplorTrapData(ne, newtd);
         PLPGameContainer.Instance.allTrap.Add(etd);
         GameObject o = PLPResources.PLPToolObj(etd.traptypeName);
-        o.transform.position = ((ExplorFieldFrag)ef).transform.position;
+        o.transform.position = ef.transform.position;
         o.transform.rotation = Quaternion.identity;
         o.GetComponent<ExplorTrap_Base>().Init(etd);
         ef.obj = o;

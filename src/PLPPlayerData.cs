@@ -113,13 +113,12 @@ public class PLPPlayerDataEntity
         foreach (PLPItemData tempitem in data.itemData)
         {
             // A Type 2 item with more than two Attr entries is stored as [Id, Num, Attr[1],
-            // Attr[2]], each Attr rounded to the nearest int, so Attr values 3.6 and 2.4 store as
-            // 4 and 2. Every other item is stored as [Id, Num].
+            // Attr[2]]. Every other item is stored as [Id, Num].
             if (tempitem.Type == 2)
             {
                 if (tempitem.Attr.Count > 2)
                 {
-                    itemdata.Add(new List<int>() { tempitem.Id, tempitem.Num, Mathf.RoundToInt((float)tempitem.Attr[1]), Mathf.RoundToInt((float)tempitem.Attr[2]) });
+                    itemdata.Add(new List<int>() { tempitem.Id, tempitem.Num, tempitem.Attr[1], tempitem.Attr[2] });
                 }
                 else
                 {
@@ -139,7 +138,7 @@ public class PLPPlayerDataEntity
             // Attr[1] and Attr[2], and every other item is stored as [Id, Num].
             if (tempitem.Type == 2 && tempitem.Attr.Count > 2)
             {
-                itemGraveData.Add(new List<int>() { tempitem.Id, tempitem.Num, Mathf.RoundToInt((float)tempitem.Attr[1]), Mathf.RoundToInt((float)tempitem.Attr[2]) });
+                itemGraveData.Add(new List<int>() { tempitem.Id, tempitem.Num, tempitem.Attr[1], tempitem.Attr[2] });
             }
             else
             {

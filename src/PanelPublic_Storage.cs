@@ -656,10 +656,10 @@ public class PanelPublic_Storage : MonoBehaviour
     {
         for (int i = 0; i < 3; i++)
         {
-            transform.FindChild("root/data" + (int)i).gameObject.SetActive(false);
+            transform.FindChild("root/data" + i).gameObject.SetActive(false);
         }
         changeIndex++;
-        transform.FindChild("root/data" + (int)(changeIndex % 3)).gameObject.SetActive(true);
+        transform.FindChild("root/data" + changeIndex % 3).gameObject.SetActive(true);
     }
     /// <summary>
     /// Fills team slots in petsBattle order and hides the icon on slots past the last creature.

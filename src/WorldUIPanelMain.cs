@@ -529,9 +529,9 @@ public class WorldUIPanelMain : MonoBehaviour {
         // as an item id.
         for (int i = 0; i < areaData.PickUpList.Count; i++)
         {
-            if(!foodList.Contains((int)areaData.PickUpList[i][0]))
+            if(!foodList.Contains(areaData.PickUpList[i][0]))
             {
-                foodList.Add((int)areaData.PickUpList[i][0]);
+                foodList.Add(areaData.PickUpList[i][0]);
             }
         }
 
