@@ -21,7 +21,7 @@ public class BattleUnitBuff10100015 : BattleUnitBuffBase {
         base.RoundEnd();
         BattleUnitDamage damage = new BattleUnitDamage();
         damage.Num = damageNum ;
-        damage.Type = 0;
+        damage.Type = DamageType.Illusion;
         damage.attacker = ownerUnit.gameObject;
         damage.behiter = gameObject;
         BattleSceneManager.HitEvent(damage);

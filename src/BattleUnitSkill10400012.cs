@@ -123,7 +123,7 @@ public class BattleUnitBuff10400012 : BattleUnitBuffBase
             damage.Num = Mathf.Max(0, (int)ownerUnit.HPnow - 1);
         }
 
-        damage.Type = 0;
+        damage.Type = DamageType.Illusion;
 
         damage.attacker = ownerUnit.gameObject;
         damage.behiter = gameObject;

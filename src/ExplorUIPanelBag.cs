@@ -296,7 +296,7 @@ public class ExplorUIPanelBag : MonoBehaviour
 		}
 		
 		//非道具
-		if (currItemdata.Type == 2)
+		if (currItemdata.Type == ItemType.HatchBall)
 		{	
 			PageTips.ShowTextTip(PLPTextContainer.GetText("00000203"));
 			return;

@@ -60,7 +60,7 @@ public class PLPItemData
         ItemDataEntity = data;
 
         //自选加速器
-        if(Type==2&& lis.Count>3)
+        if(Type==ItemType.HatchBall&& lis.Count>3)
         {
             Attr.AddRange(new List<int>{lis[2],lis[3]});
             ItemDataEntity.Attr = PLPTools.int2str(Attr);

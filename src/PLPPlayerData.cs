@@ -114,7 +114,7 @@ public class PLPPlayerDataEntity
         {
             // A Type 2 item with more than two Attr entries is stored as [Id, Num, Attr[1],
             // Attr[2]]. Every other item is stored as [Id, Num].
-            if (tempitem.Type == 2)
+            if (tempitem.Type == ItemType.HatchBall)
             {
                 if (tempitem.Attr.Count > 2)
                 {
@@ -136,7 +136,7 @@ public class PLPPlayerDataEntity
         {
             // As in the inventory loop, a Type 2 grave item with more than two Attr entries keeps
             // Attr[1] and Attr[2], and every other item is stored as [Id, Num].
-            if (tempitem.Type == 2 && tempitem.Attr.Count > 2)
+            if (tempitem.Type == ItemType.HatchBall && tempitem.Attr.Count > 2)
             {
                 itemGraveData.Add(new List<int>() { tempitem.Id, tempitem.Num, tempitem.Attr[1], tempitem.Attr[2] });
             }

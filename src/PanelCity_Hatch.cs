@@ -151,7 +151,7 @@ public class PanelCity_Hatch : MonoBehaviour {
         for (int j = 0; j < PLPGameContainer.Instance.plpPlayerData.itemData.Count; j++) {
             // An item counts as an egg when its Type is 2 and Attr[0] is 1. Attr[1] is the pet id
             // looked up for the card, and Attr[2] is its level.
-            if (PLPGameContainer.Instance.plpPlayerData.itemData[j].Type == 2 && PLPGameContainer.Instance.plpPlayerData.itemData[j].Attr[0] == 1) {
+            if (PLPGameContainer.Instance.plpPlayerData.itemData[j].Type == ItemType.HatchBall && PLPGameContainer.Instance.plpPlayerData.itemData[j].Attr[0] == 1) {
 
                 //批量生成蛋
                 Transform r = Instantiate(itemIns) as Transform;
