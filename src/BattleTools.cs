@@ -29,8 +29,7 @@ public class BattleTools : MonoBehaviour {
         List<BattleFieldFrag> list2 = new List<BattleFieldFrag>();
         List<BattleFieldFrag> collection = new List<BattleFieldFrag>();
 
-        Transform transform = unitObj;
-        BattleFieldFrag pos = BattleSceneManager.Instance.battleField.GetPos(transform.position);
+        BattleFieldFrag pos = BattleSceneManager.Instance.battleField.GetPos(unitObj.position);
         list2.Add(pos);
         for (int i = 0; i < range; i++) {
             collection.AddRange(list2);
@@ -246,10 +245,9 @@ public class BattleTools : MonoBehaviour {
             }
         } else {
             BattleUnitController[] array = UnityEngine.Object.FindObjectsOfType<BattleUnitController>();
-            BattleUnitController[] array2 = array;
-            for (int j = 0; j < array2.Length; j++) {
-                if (array2[j].tag == targettag) {
-                    list.Add(array2[j]);
+            for (int j = 0; j < array.Length; j++) {
+                if (array[j].tag == targettag) {
+                    list.Add(array[j]);
                 }
             }
         }

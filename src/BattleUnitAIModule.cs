@@ -366,8 +366,7 @@ public class BattleUnitAIModule : MonoBehaviour
     public BattleUnitController FindTarget()
     {
         // Picks the nearest unit carrying the enemy tag for this unit's own tag.
-        BattleUnitController result = BattleTools.GetNearestUnitByTag(gameObject, BattleTools.GetEnemyTag(transform.tag), battleUnitController);
-        return result;
+        return BattleTools.GetNearestUnitByTag(gameObject, BattleTools.GetEnemyTag(transform.tag), battleUnitController);
     }
     #endregion
 

@@ -92,7 +92,7 @@ public class BattleUnitBuff_NianYe : BattleUnitBuffBase
 		temptext.text = "" + count;
 
 		string os = string.Format ("{0}+{1}", skillBase.battleSkillData.BuffDes [0], 1);
-		BattleUIContoller.instance.AddBuff_1 (ownerUnit, new List<string>(new string[]{os}));
+		BattleUIContoller.instance.AddBuff_1 (ownerUnit, new List<string>{os});
 	}
 
 	/// <summary>
@@ -113,7 +113,7 @@ public class BattleUnitBuff_NianYe : BattleUnitBuffBase
 			temptext.text = "" + count;
 			
 			string os = string.Format ("{0}+{1}", skillBase.battleSkillData.BuffDes [0], num);
-			BattleUIContoller.instance.AddBuff_1 (ownerUnit, new List<string>(new string[]{os}));
+			BattleUIContoller.instance.AddBuff_1 (ownerUnit, new List<string>{os});
 	}
 
 	public override void BufBegin ()

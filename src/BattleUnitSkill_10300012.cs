@@ -62,7 +62,7 @@ public class BattleUnitBuff10300012 : BattleUnitBuffBase
 		fx = AddFx ("", gameObject);
 
 		string os = string.Format ("{0} {1}回合", skillBase.battleSkillData.BuffDes [0], bufTimer);
-		BattleUIContoller.instance.AddBuff_1 (ownerUnit, new List<string>(new string[]{os}));
+		BattleUIContoller.instance.AddBuff_1 (ownerUnit, new List<string>{os});
 
 		tempo = ownerUnit.GetComponent<BattleUnitHPBar> ().buffUI.transform.FindChild ("grid/liuxue");
 		tempo.gameObject.SetActive (true);

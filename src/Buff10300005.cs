@@ -32,7 +32,7 @@ public class Buff10300005 : BattleUnitBuffBase
 		ownerUnit.AckMnow = ownerUnit.AckMnow - ackmtemp;
 
 		string os = string.Format ("{0} {1}回合", skillBase.battleSkillData.BuffDes [0], 1);
-		BattleUIContoller.instance.AddBuff_1 (ownerUnit, new List<string>(new string[]{os}));
+		BattleUIContoller.instance.AddBuff_1 (ownerUnit, new List<string>{os});
 
 		// The host needs a BattleUnitHPBar whose buff UI contains "grid/tuci". BufEnd hides that
 		// same transform.

@@ -169,8 +169,7 @@ public class ExplorEnemyMove : MonoBehaviour {
         // radius of 4, x and z each vary by up to 4.
         float range = PLPUtilityContainer.Instance.GetIntByName("PatrolRadius");
 
-        Vector3 targetpos = new Vector3(point.x + Random.Range(-range, range), point.y, point.z + Random.Range(-range, range));
-        return targetpos;
+        return new Vector3(point.x + Random.Range(-range, range), point.y, point.z + Random.Range(-range, range));
     }
 
     public void SetFight(bool boo)

@@ -296,8 +296,7 @@ public class PLPResources : MonoBehaviour
     public static TextAsset PLPSkillData(string id)
     {
         CreateInstance();
-        TextAsset ta = Resources.Load<TextAsset>("BattleSkill/" + id);
-        return ta;
+        return Resources.Load<TextAsset>("BattleSkill/" + id);
     }
     
     public static Material PLPMaterial(string metname)
@@ -416,8 +415,7 @@ public class PLPResources : MonoBehaviour
         if(PLPFileSystem.ExistFile(resourcePath, temp))
         {
             saoLevelAssetName = temp;
-            WWW w = new WWW("file://" + resourcePath + "//" + temp);
-            return w;
+            return new WWW("file://" + resourcePath + "//" + temp);
         }
     
         return null;

@@ -227,8 +227,7 @@ public class PLPTools : MonoBehaviour {
         }
         for (int k = 0; k < strl.Count; k++)
         {
-            List<int> t = str2int(strl[k]);
-            lis.Add(t);
+            lis.Add(str2int(strl[k]));
         }
         return lis;
     }

@@ -698,8 +698,7 @@ public class PLPVersionContainer : MonoBehaviour {
         PLPScenarioData = new List<PLPScenarioData>();
         for (int i = 0; i < PLPScenarioDataEntity.Count; i++)
         {
-            PLPScenarioData temp = new PLPScenarioData(PLPScenarioDataEntity[i]);
-            PLPScenarioData.Add(temp);
+            PLPScenarioData.Add(new PLPScenarioData(PLPScenarioDataEntity[i]));
         }
     }
 }

@@ -410,8 +410,7 @@ public class PanelPublic_TeamConfig : MonoBehaviour
 		if (petRenderTex == null) {
 			petRenderTex = new RenderTexture(256, 256, 1);
 		}
-		RenderTexture petRender = petRenderTex;
-		petModelCamera.targetTexture = petRender;
+		petModelCamera.targetTexture = petRenderTex;
 		imagePetModel.texture = petModelCamera.targetTexture;
 		
 		petMH.GetComponent<UIPublicMoodAndHunger>().Init(data.MoodValue, data.HungerValue);
