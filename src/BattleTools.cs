@@ -19,81 +19,81 @@ public class BattleTools : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each loop pass copies everything already reached into collection, then adds each neighbour
-    /// that is walkable, accepted by CanMoveTo(string.Empty) and not yet listed. So list2 holds
-    /// every tile within i+1 steps, not only the newest ring. The loop runs while i &lt; range:
+    /// Each loop pass copies everything already reached into next, then adds each neighbour that
+    /// is walkable, accepted by CanMoveTo(string.Empty) and not yet listed. So reached holds every
+    /// tile within i+1 steps, not only the newest ring. The loop runs while i &lt; range:
     /// range 2.5 gives three steps, and 0 or less gives none.
     /// </summary>
     public static List<BattleFieldFrag> GetMoveRange(float range, Transform unitObj) {
-        List<BattleFieldFrag> list = new List<BattleFieldFrag>();
-        List<BattleFieldFrag> list2 = new List<BattleFieldFrag>();
-        List<BattleFieldFrag> collection = new List<BattleFieldFrag>();
+        List<BattleFieldFrag> result = new List<BattleFieldFrag>();
+        List<BattleFieldFrag> reached = new List<BattleFieldFrag>();
+        List<BattleFieldFrag> next = new List<BattleFieldFrag>();
 
         BattleFieldFrag pos = BattleSceneManager.Instance.battleField.GetPos(unitObj.position);
-        list2.Add(pos);
+        reached.Add(pos);
         for (int i = 0; i < range; i++) {
-            collection.AddRange(list2);
-            for (int j = 0; j < list2.Count; j++) {
-                foreach (BattleFieldFrag current in BattleSceneManager.Instance.battleField.GetAroundNode(list2[j])) {
-                    if (!current.Walkable || collection.Contains(current) || !current.CanMoveTo(string.Empty)) {
+            next.AddRange(reached);
+            for (int j = 0; j < reached.Count; j++) {
+                foreach (BattleFieldFrag around in BattleSceneManager.Instance.battleField.GetAroundNode(reached[j])) {
+                    if (!around.Walkable || next.Contains(around) || !around.CanMoveTo(string.Empty)) {
                         continue;
                     }
-                    collection.Add(current);
+                    next.Add(around);
                 }
             }
-            list2.Clear();
-            list2.AddRange(collection);
-            collection.Clear();
+            reached.Clear();
+            reached.AddRange(next);
+            next.Clear();
         }
         // Keeps each walkable tile once; the starting tile is then appended last whatever its own
         // walkability.
-        using (List<BattleFieldFrag>.Enumerator enumerator2 = list2.GetEnumerator()) {
-            while (enumerator2.MoveNext()) {
-                BattleFieldFrag current2 = enumerator2.Current;
-                if (!current2.Walkable || list.Contains(current2)) {
+        using (List<BattleFieldFrag>.Enumerator enumerator = reached.GetEnumerator()) {
+            while (enumerator.MoveNext()) {
+                BattleFieldFrag frag = enumerator.Current;
+                if (!frag.Walkable || result.Contains(frag)) {
                     continue;
                 }
-                list.Add(current2);
+                result.Add(frag);
             }
         }
-        list.Add(pos);
-        return list;
+        result.Add(pos);
+        return result;
     }
 
     /// <summary>
     /// Same search as the Transform overload, starting from the tile under a world position.
     /// </summary>
     public static List<BattleFieldFrag> GetMoveRange(float range, Vector3 unitpos) {
-        List<BattleFieldFrag> list = new List<BattleFieldFrag>();
-        List<BattleFieldFrag> list2 = new List<BattleFieldFrag>();
-        List<BattleFieldFrag> collection = new List<BattleFieldFrag>();
+        List<BattleFieldFrag> result = new List<BattleFieldFrag>();
+        List<BattleFieldFrag> reached = new List<BattleFieldFrag>();
+        List<BattleFieldFrag> next = new List<BattleFieldFrag>();
         BattleFieldFrag pos = BattleSceneManager.Instance.battleField.GetPos(unitpos);
-        list2.Add(pos);
+        reached.Add(pos);
         for (int i = 0; i < range; i++) {
-            collection.AddRange(list2);
-            for (int j = 0; j < list2.Count; j++) {
-                foreach (BattleFieldFrag current in BattleSceneManager.Instance.battleField.GetAroundNode(list2[j])) {
-                    if (!current.Walkable || collection.Contains(current) || !current.CanMoveTo(string.Empty)) {
+            next.AddRange(reached);
+            for (int j = 0; j < reached.Count; j++) {
+                foreach (BattleFieldFrag around in BattleSceneManager.Instance.battleField.GetAroundNode(reached[j])) {
+                    if (!around.Walkable || next.Contains(around) || !around.CanMoveTo(string.Empty)) {
                         continue;
                     }
-                    collection.Add(current);
+                    next.Add(around);
                 }
             }
-            list2.Clear();
-            list2.AddRange(collection);
-            collection.Clear();
+            reached.Clear();
+            reached.AddRange(next);
+            next.Clear();
         }
-        using (List<BattleFieldFrag>.Enumerator enumerator2 = list2.GetEnumerator()) {
-            while (enumerator2.MoveNext()) {
-                BattleFieldFrag current2 = enumerator2.Current;
-                if (!current2.Walkable || list.Contains(current2)) {
+        using (List<BattleFieldFrag>.Enumerator enumerator = reached.GetEnumerator()) {
+            while (enumerator.MoveNext()) {
+                BattleFieldFrag frag = enumerator.Current;
+                if (!frag.Walkable || result.Contains(frag)) {
                     continue;
                 }
-                list.Add(current2);
+                result.Add(frag);
             }
         }
-        list.Add(pos);
-        return list;
+        result.Add(pos);
+        return result;
     }
 
     /// <summary>
@@ -103,58 +103,58 @@ public class BattleTools : MonoBehaviour {
     /// by fieldY are dropped.
     /// </summary>
     public static List<BattleFieldFrag> GetSkillRange(BattleFieldFrag centerfield, GameObject roleObj, List<Vector2> skillrange, bool redir) {
-        List<BattleFieldFrag> list = new List<BattleFieldFrag>();
+        List<BattleFieldFrag> result = new List<BattleFieldFrag>();
         if (BattleSceneManager.Instance == null) {
-            return list;
+            return result;
         }
         if (BattleSceneManager.Instance.battleField == null) {
-            return list;
+            return result;
         }
-        Vector3 vector = Vector3.right;
+        Vector3 facing = Vector3.right;
         // With redir, the shape turns toward whichever of four axes points from the caster to the
         // centre tile; roleObj is read only in that case.
         if (redir) {
-            vector = BattleTools.GetTarget4Dir(roleObj.transform.position, centerfield.transform.position);
+            facing = BattleTools.GetTarget4Dir(roleObj.transform.position, centerfield.transform.position);
         }
-        Matrix4x4 matrix = Matrix4x4.TRS(new Vector3((float)centerfield.X, 0f, (float)centerfield.Y), Quaternion.LookRotation(vector), Vector3.one);
+        Matrix4x4 matrix = Matrix4x4.TRS(new Vector3((float)centerfield.X, 0f, (float)centerfield.Y), Quaternion.LookRotation(facing), Vector3.one);
         for (int i = 0; i < skillrange.Count; i++) {
-            Vector3 vector2 = matrix.MultiplyPoint(new Vector3(skillrange[i].x, 0f, skillrange[i].y));
-            int num = Mathf.RoundToInt(vector2.x);
-            int num2 = Mathf.RoundToInt(vector2.z);
-            if (num >= 0 && num < BattleSceneManager.Instance.battleField.fieldX && num2 >= 0 && num2 < BattleSceneManager.Instance.battleField.fieldY) {
-                list.Add(BattleSceneManager.Instance.battleField.field[num, num2]);
+            Vector3 cell = matrix.MultiplyPoint(new Vector3(skillrange[i].x, 0f, skillrange[i].y));
+            int tileX = Mathf.RoundToInt(cell.x);
+            int tileY = Mathf.RoundToInt(cell.z);
+            if (tileX >= 0 && tileX < BattleSceneManager.Instance.battleField.fieldX && tileY >= 0 && tileY < BattleSceneManager.Instance.battleField.fieldY) {
+                result.Add(BattleSceneManager.Instance.battleField.field[tileX, tileY]);
             }
         }
-        return list;
+        return result;
     }
 
     public static List<BattleFieldFrag> GetSkillRange(BattleFieldFrag centerfield, GameObject roleObj, List<Vector2> skillrange, bool redir, int unitsize) {
-        List<BattleFieldFrag> list = new List<BattleFieldFrag>();
+        List<BattleFieldFrag> result = new List<BattleFieldFrag>();
         if (BattleSceneManager.Instance == null) {
-            return list;
+            return result;
         }
         if (BattleSceneManager.Instance.battleField == null) {
-            return list;
+            return result;
         }
         // Unlike the first overload, a role object without a BattleUnitController yields an empty
         // list.
-        BattleUnitController component = roleObj.GetComponent<BattleUnitController>();
-        if (component == null) {
-            return list;
+        BattleUnitController controller = roleObj.GetComponent<BattleUnitController>();
+        if (controller == null) {
+            return result;
         }
-        Vector3 vector = Vector3.right;
+        Vector3 facing = Vector3.right;
         if (redir) {
-            vector = BattleTools.GetTarget4Dir(roleObj.transform.position, centerfield.transform.position);
+            facing = BattleTools.GetTarget4Dir(roleObj.transform.position, centerfield.transform.position);
         }
-        Matrix4x4 matrix = Matrix4x4.TRS(new Vector3((float)centerfield.X, 0f, (float)centerfield.Y), Quaternion.LookRotation(vector), Vector3.one);
+        Matrix4x4 matrix = Matrix4x4.TRS(new Vector3((float)centerfield.X, 0f, (float)centerfield.Y), Quaternion.LookRotation(facing), Vector3.one);
         for (int i = 0; i < skillrange.Count; i++) {
             switch(unitsize) {
             case 1: {
-                Vector3 vector2 = matrix.MultiplyPoint(new Vector3(skillrange[i].x, 0f, skillrange[i].y));
-                int num = Mathf.RoundToInt(vector2.x);
-                int num2 = Mathf.RoundToInt(vector2.z);
-                if (num >= 0 && num < BattleSceneManager.Instance.battleField.fieldX && num2 >= 0 && num2 < BattleSceneManager.Instance.battleField.fieldY) {
-                    list.Add(BattleSceneManager.Instance.battleField.field[num, num2]);
+                Vector3 cell = matrix.MultiplyPoint(new Vector3(skillrange[i].x, 0f, skillrange[i].y));
+                int tileX = Mathf.RoundToInt(cell.x);
+                int tileY = Mathf.RoundToInt(cell.z);
+                if (tileX >= 0 && tileX < BattleSceneManager.Instance.battleField.fieldX && tileY >= 0 && tileY < BattleSceneManager.Instance.battleField.fieldY) {
+                    result.Add(BattleSceneManager.Instance.battleField.field[tileX, tileY]);
                 }
                 break;
             }
@@ -164,7 +164,7 @@ public class BattleTools : MonoBehaviour {
                 break;
             }
         }
-        return list;
+        return result;
     }
 
     /// <summary>
@@ -220,10 +220,10 @@ public class BattleTools : MonoBehaviour {
     /// becomes (0, 0); depth is dropped. Needs Camera.main.
     /// </summary>
     public static Vector3 WorldToScreen(Vector3 worldPos) {
-        float num = 720f;
-        float num2 = (float)Screen.width / (float)Screen.height;
-        Vector3 vector = Camera.main.WorldToViewportPoint(worldPos);
-        return new Vector3((vector.x - 0.5f) * num * num2, (vector.y - 0.5f) * num, 0f);
+        float frameHeight = 720f;
+        float aspect = (float)Screen.width / (float)Screen.height;
+        Vector3 viewport = Camera.main.WorldToViewportPoint(worldPos);
+        return new Vector3((viewport.x - 0.5f) * frameHeight * aspect, (viewport.y - 0.5f) * frameHeight, 0f);
     }
 
     /// <summary>
@@ -232,36 +232,36 @@ public class BattleTools : MonoBehaviour {
     /// at (5, 0, 1) is 5 from a tile at (2, 0, 3). Only distances under 1000 count, ties keep the
     /// earlier unit, and the result is null when none qualify.
     /// </summary>
-    public static BattleUnitController GetNearestUnitByTag(GameObject nowfieldfrag, string targettag, BattleUnitController searcher) {
-        List<BattleUnitController> list = new List<BattleUnitController>();
+    public static BattleUnitController GetNearestUnitByTag(GameObject origin, string targettag, BattleUnitController searcher) {
+        List<BattleUnitController> candidates = new List<BattleUnitController>();
         if (BattleSceneManager.Instance != null) {
             for (int i = 0; i < BattleSceneManager.Instance.battleUnits.Count; i++) {
                 if (BattleSceneManager.Instance.battleUnits[i].tag != targettag) {
                     continue;
                 }
                 if (BattleSceneManager.Instance.battleUnits[i] != searcher) {
-                    list.Add(BattleSceneManager.Instance.battleUnits[i]);
+                    candidates.Add(BattleSceneManager.Instance.battleUnits[i]);
                 }
             }
         } else {
-            BattleUnitController[] array = UnityEngine.Object.FindObjectsOfType<BattleUnitController>();
-            for (int j = 0; j < array.Length; j++) {
-                if (array[j].tag == targettag) {
-                    list.Add(array[j]);
+            BattleUnitController[] units = UnityEngine.Object.FindObjectsOfType<BattleUnitController>();
+            for (int j = 0; j < units.Length; j++) {
+                if (units[j].tag == targettag) {
+                    candidates.Add(units[j]);
                 }
             }
         }
-        float num = 1000f;
-        int num2 = -1;
-        for (int k = 0; k < list.Count; k++) {
-            float num3 = Mathf.Abs(list[k].transform.position.x - nowfieldfrag.transform.position.x) + Mathf.Abs(list[k].transform.position.z - nowfieldfrag.transform.position.z);
-            if (num3 < num) {
-                num = num3;
-                num2 = k;
+        float bestDistance = 1000f;
+        int bestIndex = -1;
+        for (int k = 0; k < candidates.Count; k++) {
+            float distance = Mathf.Abs(candidates[k].transform.position.x - origin.transform.position.x) + Mathf.Abs(candidates[k].transform.position.z - origin.transform.position.z);
+            if (distance < bestDistance) {
+                bestDistance = distance;
+                bestIndex = k;
             }
         }
-        if (num2 >= 0) {
-            return list[num2];
+        if (bestIndex >= 0) {
+            return candidates[bestIndex];
         }
         return null;
     }
@@ -312,37 +312,37 @@ public class BattleTools : MonoBehaviour {
     /// beats 1, and 4 and 5 beat each other. Damage 30 from nature 1 onto 3 adds 6; damage 3 adds 1
     /// rather than 0.6.
     /// </summary>
-    public static float GetNatureFuncion(float damage, int attacker, int defer) {
+    public static float GetNatureFuncion(float damage, int attackerNature, int defenderNature) {
         float result = 0f;
-        float num = 0.2f;
-        switch(attacker) {
+        float advantageRate = 0.2f;
+        switch(attackerNature) {
         case 1:
-            if (defer == 3) {
-                result = Mathf.Max(1f, damage * num);
+            if (defenderNature == 3) {
+                result = Mathf.Max(1f, damage * advantageRate);
             }
             break;
 
         case 2:
-            if (defer == 1) {
-                result = Mathf.Max(1f, damage * num);
+            if (defenderNature == 1) {
+                result = Mathf.Max(1f, damage * advantageRate);
             }
             break;
 
         case 3:
-            if (defer == 2) {
-                result = Mathf.Max(1f, damage * num);
+            if (defenderNature == 2) {
+                result = Mathf.Max(1f, damage * advantageRate);
             }
             break;
 
         case 4:
-            if (defer == 5) {
-                result = Mathf.Max(1f, damage * num);
+            if (defenderNature == 5) {
+                result = Mathf.Max(1f, damage * advantageRate);
             }
             break;
 
         case 5:
-            if (defer == 4) {
-                result = Mathf.Max(1f, damage * num);
+            if (defenderNature == 4) {
+                result = Mathf.Max(1f, damage * advantageRate);
             }
             break;
         }
@@ -393,9 +393,9 @@ public class BattleTools : MonoBehaviour {
         if (skill.SkillType != 1 && skill.SkillType != 2) {
             return;
         }
-        float num = attckerhit / (attckerhit + behitavoid * 0.08f) + (atacklv - behitlv) * 0.1f;
-        num = Mathf.Max(0.3f, num);
-        if (Random.Range(0f, 1f) > num) {
+        float hitChance = attckerhit / (attckerhit + behitavoid * 0.08f) + (atacklv - behitlv) * 0.1f;
+        hitChance = Mathf.Max(0.3f, hitChance);
+        if (Random.Range(0f, 1f) > hitChance) {
             damage.NatureValue = 0;
             damage.Num = 0;
             damage.isAvoid = true;
@@ -411,15 +411,15 @@ public class BattleTools : MonoBehaviour {
         int[] array = new int[Number];
         int i;
         for (i = 0; i < Number; i++) {
-            int num = UnityEngine.Random.Range(minNum, maxNum + 1);
-            int num2 = 0;
+            int candidate = UnityEngine.Random.Range(minNum, maxNum + 1);
+            int repeats = 0;
             for (int j = 0; j < i; j++) {
-                if (array[j] == num) {
-                    num2++;
+                if (array[j] == candidate) {
+                    repeats++;
                 }
             }
-            if (num2 == 0) {
-                array[i] = num;
+            if (repeats == 0) {
+                array[i] = candidate;
             } else {
                 i--;
             }
