@@ -25,12 +25,12 @@ public class BattleUnitSkill10300000 : BattleUnitSkillBase
 	/// </summary>
 	public override void SkillEC(BattleSkillBullet bullet){
 		base.SkillEC(bullet);
-		BattleFieldFrag BFF_aer = battleUnitController.battleUnitfragBase;
-		BattleFieldFrag BFF_vet = bullet.targetObj[0].GetComponent<BattleUnitController>().battleUnitfragBase;
-		int x = BFF_aer.X - BFF_vet.X;
-		int y = BFF_aer.Y - BFF_vet.Y;
-		int targetpoint_X = BFF_aer.X;
-		int targetpoint_Y = BFF_aer.Y;
+		BattleFieldFrag casterFrag = battleUnitController.battleUnitfragBase;
+		BattleFieldFrag targetFrag = bullet.targetObj[0].GetComponent<BattleUnitController>().battleUnitfragBase;
+		int x = casterFrag.X - targetFrag.X;
+		int y = casterFrag.Y - targetFrag.Y;
+		int targetpoint_X = casterFrag.X;
+		int targetpoint_Y = casterFrag.Y;
 		// For example, with the caster at (3,2) and the target at (5,2), x is -2, so the caster
 		// moves to (2,2).
 		if (x < 0) {		// 我在目标左边

@@ -15,13 +15,13 @@ public class BattleUnitSkill10300001 : BattleUnitSkillBase
 	{
 
 		base.SkillEC(bullet);
-		BattleFieldFrag BFF_aer = battleUnitController.battleUnitfragBase;
-		BattleFieldFrag BFF_vet = bullet.targetObj[0].GetComponent<BattleUnitController>().battleUnitfragBase;
-		int x =  BFF_vet.X - BFF_aer.X;
-		int y =  BFF_vet.Y - BFF_aer.Y;
+		BattleFieldFrag casterFrag = battleUnitController.battleUnitfragBase;
+		BattleFieldFrag targetFrag = bullet.targetObj[0].GetComponent<BattleUnitController>().battleUnitfragBase;
+		int x =  targetFrag.X - casterFrag.X;
+		int y =  targetFrag.Y - casterFrag.Y;
 		
-		int targetpoint_X = BFF_aer.X;
-		int targetpoint_Y = BFF_aer.Y;
+		int targetpoint_X = casterFrag.X;
+		int targetpoint_Y = casterFrag.Y;
 		// For example, with the caster at (3,2) and the target at (5,4), the step goes to (4,3).
 		if (x < 0) {		// 目标在我左边
 			targetpoint_X--;

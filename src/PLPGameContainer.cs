@@ -941,33 +941,33 @@ public class PLPGameContainer : MonoBehaviour
         for (int i = 0; i < pLPExploAreaData.TrapList.Count; i++)
         {
             PLPTrapData _traptype = PLPVersionContainer.Instance.GetTrapDataById(pLPExploAreaData.TrapList[i][0]);
-            List<ExplorFloorInfo> cps = new List<ExplorFloorInfo>();
-            cps.AddRange(allfloor);
+            List<ExplorFloorInfo> candidateFloors = new List<ExplorFloorInfo>();
+            candidateFloors.AddRange(allfloor);
             // The boss floor is removed from the candidates, so fixed traps never appear there.
-            cps.Remove(explorFloorBoss);
+            candidateFloors.Remove(explorFloorBoss);
             int num = UnityEngine.Random.Range(pLPExploAreaData.TrapList[i][1], pLPExploAreaData.TrapList[i][2] + 1);
             for (int j = 0; j < num; j++)
             {
-                if (cps.Count < 1)
+                if (candidateFloors.Count < 1)
                 {
                     break;
                 }
-                ExplorFloorInfo finfo = cps[UnityEngine.Random.Range(0, cps.Count)];
+                ExplorFloorInfo finfo = candidateFloors[UnityEngine.Random.Range(0, candidateFloors.Count)];
 
                 // A trap whose OrganId equals this constant always goes on the second candidate
                 // floor instead of a random one; the candidate list must then hold at least two
                 // floors.
                 if (_traptype.OrganId == 15100001)
                 {
-                    finfo = cps[1];
+                    finfo = candidateFloors[1];
                 }
 
-                ExplorTrapDataEntity jodt = new ExplorTrapDataEntity();
+                ExplorTrapDataEntity trapEntity = new ExplorTrapDataEntity();
                 // The floor is recorded by its floorid, which FindTrapByFloor later filters on.
-                jodt.floorId = finfo.floorid;
-                jodt.traptypeName = _traptype.ModelID;
+                trapEntity.floorId = finfo.floorid;
+                trapEntity.traptypeName = _traptype.ModelID;
 
-                ExplorTrapData trapData = new ExplorTrapData(jodt, _traptype);
+                ExplorTrapData trapData = new ExplorTrapData(trapEntity, _traptype);
 
                 allTrap.Add(trapData);
             }
@@ -981,26 +981,26 @@ public class PLPGameContainer : MonoBehaviour
         // also land on the boss floor.
         for (int i = 0; i < pLPExploAreaData.PickUpList.Count; i++)
         {
-            List<ExplorFloorInfo> cps = new List<ExplorFloorInfo>();
-            cps.AddRange(allfloor);
+            List<ExplorFloorInfo> candidateFloors = new List<ExplorFloorInfo>();
+            candidateFloors.AddRange(allfloor);
             int num = UnityEngine.Random.Range(pLPExploAreaData.PickUpList[i][1], pLPExploAreaData.PickUpList[i][2] + 1);
             for (int j = 0; j < num; j++)
             {
-                if (cps.Count < 1)
+                if (candidateFloors.Count < 1)
                 {
                     break;
                 }
-                ExplorFloorInfo finfo = cps[UnityEngine.Random.Range(0, cps.Count)];
+                ExplorFloorInfo finfo = candidateFloors[UnityEngine.Random.Range(0, candidateFloors.Count)];
 
-                ExplorTrapDataEntity jodt = new ExplorTrapDataEntity();
-                jodt.floorId = finfo.floorid;
-                jodt.traptypeName = "ExplorTrap_PickUp";
+                ExplorTrapDataEntity trapEntity = new ExplorTrapDataEntity();
+                trapEntity.floorId = finfo.floorid;
+                trapEntity.traptypeName = "ExplorTrap_PickUp";
                 // The pick-up id travels as a string in trapParam, and the fixed type name marks
                 // the point as a pick-up; no trap type data is attached.
-                jodt.trapParam = string.Empty + pLPExploAreaData.PickUpList[i][0];
+                trapEntity.trapParam = string.Empty + pLPExploAreaData.PickUpList[i][0];
 
 
-                ExplorTrapData trapData = new ExplorTrapData(jodt, null);
+                ExplorTrapData trapData = new ExplorTrapData(trapEntity, null);
 
                 allPick.Add(trapData);
             }

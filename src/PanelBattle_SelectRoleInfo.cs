@@ -374,13 +374,13 @@ public class PanelBattle_SelectRoleInfo : MonoBehaviour {
         // duplicates.
         PLPEventTriggerListener.Get(s0).onDown = this.Skill;
         PLPEventTriggerListener.Get(s0).onUp = this.Skillup;
-        GameObject s00 = transform.FindChild("root/youxia/dianwo").gameObject;
-        PLPEventTriggerListener.Get(s00).onDown = this.ShowHpTip;
-        PLPEventTriggerListener.Get(s00).onUp = this.HideHpTip;
+        GameObject hpTipButton = transform.FindChild("root/youxia/dianwo").gameObject;
+        PLPEventTriggerListener.Get(hpTipButton).onDown = this.ShowHpTip;
+        PLPEventTriggerListener.Get(hpTipButton).onUp = this.HideHpTip;
 
-        GameObject s000 = transform.FindChild("root/detail_but").gameObject;
-        PLPEventTriggerListener.Get(s000).onDown = this.ShowDetailTip;
-        PLPEventTriggerListener.Get(s000).onUp = this.HideDetailTip;
+        GameObject detailButton = transform.FindChild("root/detail_but").gameObject;
+        PLPEventTriggerListener.Get(detailButton).onDown = this.ShowDetailTip;
+        PLPEventTriggerListener.Get(detailButton).onUp = this.HideDetailTip;
 
         // Slots 1 to 3 mirror battleUnitSkillBases[1..3]; a unit with fewer entries has the extra
         // slots hidden. Slot 0 is never hidden. Each shown slot is reset to its normal look before
