@@ -62,7 +62,6 @@ public class ExplorUIPanelBag : MonoBehaviour
     public int currItemIndex;
     private GameObject currPetBut;
     private GameObject currItemBut;
-    private RenderTexture modelTexture;
 
     private GameObject leftBut;
     private GameObject rightBut;
@@ -576,19 +575,13 @@ public class ExplorUIPanelBag : MonoBehaviour
         petObj.transform.localPosition = Vector3.zero;
         petObj.transform.localScale = Vector3.one;
         petObj.transform.localRotation = Quaternion.identity;
-        // The model goes on the FX layer; modelCamera renders into a new 256x256 texture, which
-        // the RawImage displays.
+        // The model goes on the FX layer; modelCamera renders into a 256x256 texture, made on the
+        // first call and reused, which the RawImage displays.
         PLPTools.SetObjLayer(petObj, "FX");
 
-        RenderTexture rendText = new RenderTexture(256, 256, 1);
-        modelCamera.targetTexture = rendText;
+        if (modelCamera.targetTexture == null)
+            modelCamera.targetTexture = new RenderTexture(256, 256, 1);
         modelImage.texture = modelCamera.targetTexture;
-        if (modelTexture != null)
-        {
-            modelTexture.Release();
-            Destroy(modelTexture);
-        }
-        modelTexture = rendText;
 
 
     }

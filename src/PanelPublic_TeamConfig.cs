@@ -68,7 +68,6 @@ public class PanelPublic_TeamConfig : MonoBehaviour
 	public PLPPetData currTeamPetData = new PLPPetData();
 	public PLPPetData currPetData;
 	public RawImage modelImage;
-	RenderTexture petRenderTex;
 
 	/// <summary>
 	/// Selected left-list and team-slot names parsed to ints, with -1 meaning nothing selected.
@@ -407,10 +406,9 @@ public class PanelPublic_TeamConfig : MonoBehaviour
 		PLPTools.SetObjLayer(obj, "FX");
 		
 		// A 256x256 render texture is created on the first call and reused afterwards.
-		if (petRenderTex == null) {
-			petRenderTex = new RenderTexture(256, 256, 1);
+		if (petModelCamera.targetTexture == null) {
+			petModelCamera.targetTexture = new RenderTexture(256, 256, 1);
 		}
-		petModelCamera.targetTexture = petRenderTex;
 		imagePetModel.texture = petModelCamera.targetTexture;
 		
 		petMH.GetComponent<UIPublicMoodAndHunger>().Init(data.MoodValue, data.HungerValue);
