@@ -579,13 +579,7 @@ public class PanelPublic_Storage : MonoBehaviour
 
         currPetData.ExecAdd -= yiyongExecDian;
 
-        strInt = 0;
-        itlInt = 0;
-        conInt = 0;
-        dexInt = 0;
-        sprInt = 0;
-
-        yiyongExecDian = 0;
+        // The redraw clears the staged points.
         ShowDetail_JiaDian(currPetData);
     }
     /// <summary>
