@@ -59,15 +59,13 @@ public class BattleUnitHPBar : MonoBehaviour {
 				foreach(Image eimg in images){
 					eimg.color +=( Color.white - eimg.color ) * 0.3f;
 				}
-
-				lvtxt.color = images[0].color  ;
 			}else{
 				foreach(Image eimg in images){
 					eimg.color +=(  new Color(eimg.color.r , eimg.color.g , eimg.color.b , 0) - eimg.color ) * 0.1f;
 				}
-
-				lvtxt.color = images[0].color  ;
 			}
+
+			lvtxt.color = images[0].color  ;
 		}
 
 
