@@ -19,49 +19,17 @@ public class BattleTools : MonoBehaviour {
     }
 
     /// <summary>
+    /// The search from the tile under the unit's position.
+    /// </summary>
+    public static List<BattleFieldFrag> GetMoveRange(float range, Transform unitObj) {
+        return GetMoveRange(range, unitObj.position);
+    }
+
+    /// <summary>
     /// Each loop pass copies everything already reached into next, then adds each neighbour that
     /// is walkable, accepted by CanMoveTo(string.Empty) and not yet listed. So reached holds every
     /// tile within i+1 steps, not only the newest ring. The loop runs while i &lt; range:
     /// range 2.5 gives three steps, and 0 or less gives none.
-    /// </summary>
-    public static List<BattleFieldFrag> GetMoveRange(float range, Transform unitObj) {
-        List<BattleFieldFrag> result = new List<BattleFieldFrag>();
-        List<BattleFieldFrag> reached = new List<BattleFieldFrag>();
-        List<BattleFieldFrag> next = new List<BattleFieldFrag>();
-
-        BattleFieldFrag pos = BattleSceneManager.Instance.battleField.GetPos(unitObj.position);
-        reached.Add(pos);
-        for (int i = 0; i < range; i++) {
-            next.AddRange(reached);
-            for (int j = 0; j < reached.Count; j++) {
-                foreach (BattleFieldFrag around in BattleSceneManager.Instance.battleField.GetAroundNode(reached[j])) {
-                    if (!around.Walkable || next.Contains(around) || !around.CanMoveTo(string.Empty)) {
-                        continue;
-                    }
-                    next.Add(around);
-                }
-            }
-            reached.Clear();
-            reached.AddRange(next);
-            next.Clear();
-        }
-        // Keeps each walkable tile once; the starting tile is then appended last whatever its own
-        // walkability.
-        using (List<BattleFieldFrag>.Enumerator enumerator = reached.GetEnumerator()) {
-            while (enumerator.MoveNext()) {
-                BattleFieldFrag frag = enumerator.Current;
-                if (!frag.Walkable || result.Contains(frag)) {
-                    continue;
-                }
-                result.Add(frag);
-            }
-        }
-        result.Add(pos);
-        return result;
-    }
-
-    /// <summary>
-    /// Same search as the Transform overload, starting from the tile under a world position.
     /// </summary>
     public static List<BattleFieldFrag> GetMoveRange(float range, Vector3 unitpos) {
         List<BattleFieldFrag> result = new List<BattleFieldFrag>();
@@ -83,6 +51,8 @@ public class BattleTools : MonoBehaviour {
             reached.AddRange(next);
             next.Clear();
         }
+        // Keeps each walkable tile once; the starting tile is then appended last whatever its own
+        // walkability.
         using (List<BattleFieldFrag>.Enumerator enumerator = reached.GetEnumerator()) {
             while (enumerator.MoveNext()) {
                 BattleFieldFrag frag = enumerator.Current;
