@@ -286,11 +286,11 @@ public class CityTests
         PLPTaskData explorer = PLPGameContainer.Instance.plpTaskData.First(t => t.Id == 45100002);
         P.explorLog.Add(new System.Collections.Generic.List<int> { 14000000, 2 });
         P.AddItem(new PLPItemData(new System.Collections.Generic.List<int> { 27000000, 2 }));
-        int potions = P.itemData.Where(i => i.Id == 27000000).Sum(i => i.Num);
+        int potions = ExplorTests.Count(27000000);
         panel.Init();
         Game.Play("wait 0.2", "click " + PathOf(panel.taskGrid) + "/" + panel.cjTaskData.IndexOf(explorer) + "/butget", "wait 0.5");
         Assert.Equal(2, explorer.State);
-        Assert.Equal(potions + 5, P.itemData.Where(i => i.Id == 27000000).Sum(i => i.Num));
+        Assert.Equal(potions + 5, ExplorTests.Count(27000000));
         Assert.Empty(Game.Errors());
     }
 

@@ -44,7 +44,7 @@ public class ExplorTests
     }
 
     static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
-    static int Count(int itemId) { return Game.PlayerData.itemData.Where(i => i.Id == itemId).Sum(i => i.Num); }
+    internal static int Count(int itemId) { return Game.PlayerData.itemData.Where(i => i.Id == itemId).Sum(i => i.Num); }
     static void GiveItem(int id, int num) { Game.PlayerData.AddItem(new PLPItemData(new List<int> { id, num })); }
     static void Yes() { Game.Play("send Canvas/Page_Confirm(Clone) ClickYes"); }
 
