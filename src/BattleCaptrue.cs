@@ -224,31 +224,27 @@ public class BattleCaptrue : MonoBehaviour {
 			yield return null;
 		}
 		
-		// On release a valid empty front cell takes the pet and any other cell sends it back to
-		// the cell where the drag began, enabled again. If the ray hits nothing, the pet stays where
-		// the easing left it.
-		if (Physics.Raycast(BattleCameraControlS.Instance.mainCa.ScreenPointToRay(Input.mousePosition),out hit,1000,BattleCameraControlS.Instance.movLayer))
+		// On release a valid empty front cell takes the pet, and any other cell or no cell at all
+		// sends it back to the cell where the drag began, enabled again.
+		BattleFieldFrag dropfrag = Physics.Raycast(BattleCameraControlS.Instance.mainCa.ScreenPointToRay(Input.mousePosition),out hit,1000,BattleCameraControlS.Instance.movLayer) ? hit.collider.transform.GetComponent<BattleFieldFrag>() : null;
+		if(dropfrag != null && dropfrag.X<2 && dropfrag.objs.Count < 1)
 		{
-			BattleFieldFrag tempfrag = hit.collider.transform.GetComponent<BattleFieldFrag>();
-			if(tempfrag.X<2 && tempfrag.objs.Count < 1)
-			{
-				tempv = hit.collider.transform.position;
-				petobj.transform.position = tempv;
+			tempv = hit.collider.transform.position;
+			petobj.transform.position = tempv;
 
-				petobj.GetComponent<BattleUnitController>().enabled = true;
-				petobj.GetComponent<BattleUnitEffect>().enabled = true;
-				// Its own cell takes it back here: FindMyFrag skips the cell that the unit already holds.
-				if (tempfrag == petobj.GetComponent<BattleUnitController>().battleUnitfragBase) tempfrag.AddObj(petobj);
-				petobj.GetComponent<BattleUnitController>().FindMyFrag();
-			}
-			else
-			{
-				petobj.transform.position = oripos;
+			petobj.GetComponent<BattleUnitController>().enabled = true;
+			petobj.GetComponent<BattleUnitEffect>().enabled = true;
+			// Its own cell takes it back here: FindMyFrag skips the cell that the unit already holds.
+			if (dropfrag == petobj.GetComponent<BattleUnitController>().battleUnitfragBase) dropfrag.AddObj(petobj);
+			petobj.GetComponent<BattleUnitController>().FindMyFrag();
+		}
+		else
+		{
+			petobj.transform.position = oripos;
 
-				petobj.GetComponent<BattleUnitController>().enabled = true;
-				petobj.GetComponent<BattleUnitEffect>().enabled = true;
-				petobj.GetComponent<BattleUnitController>().battleUnitfragBase.AddObj(petobj);
-			}
+			petobj.GetComponent<BattleUnitController>().enabled = true;
+			petobj.GetComponent<BattleUnitEffect>().enabled = true;
+			petobj.GetComponent<BattleUnitController>().battleUnitfragBase.AddObj(petobj);
 		}
 	}
 

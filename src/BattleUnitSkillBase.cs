@@ -1011,12 +1011,15 @@ public class BattleUnitSkillBase : MonoBehaviour {
             controllerDamage.skillType = 2;
         }
         // Weather is applied before the avoid roll because it can raise the HitRate that GetAvoid
-        // reads. HitRate and Avoid are percentages, converted here to the 0–1 range.
+        // reads; the caster's own HitRate is put back after this roll. HitRate and Avoid are
+        // percentages, converted here to the 0–1 range.
+        float hitRate = battleUnitController.HitRate;
         CostWeather(controllerDamage);
 
 
 
         BattleTools.GetAvoid(this, controllerDamage, battleUnitController.HitRate / 100f, battleUnitController.Level, targetcon.Avoid / 100f, targetcon.Level);
+        battleUnitController.HitRate = hitRate;
 
         if (delegate_CostSkillDamageExtra != null)
         {
@@ -1034,7 +1037,7 @@ public class BattleUnitSkillBase : MonoBehaviour {
     /// <summary>
     /// Returns the damage unchanged outside an exploration scene or with no current weather. A
     /// matching weather multiplies NatureValue by 1 + BattleRestrainAdd and scales the caster's
-    /// stored HitRate by 1 + BattleHitRateAdd.
+    /// HitRate by 1 + BattleHitRateAdd for the avoid roll that follows.
     /// </summary>
     public BattleUnitDamage CostWeather(BattleUnitDamage result)
     {

@@ -20,9 +20,8 @@ public class PageConfirm : MonoBehaviour
     /// </summary>
     public static PageConfirm instance;
     /// <summary>
-    /// Shared by all Show methods, so a page that is still alive is reused whatever prefab it came
-    /// from; once it is destroyed, Unity's null comparison is true and the next call loads a fresh
-    /// one.
+    /// Shared by all Show methods, so a page that is still open is reused whatever prefab it came
+    /// from; once it starts hiding it is released, and the next call loads a fresh one.
     /// </summary>
     public static RectTransform pageObj;
 
@@ -45,6 +44,10 @@ public class PageConfirm : MonoBehaviour
 
     public static void ShowConfirm(string msg)
     {
+        PLPUIController pageMain = GameObject.FindObjectOfType<PLPUIController>();
+        // Returns without showing anything, and without pausing.
+        if (pageMain == null)
+            return;
         // With a page already present, its old callbacks are cleared and time is left alone;
         // otherwise the current time scale is saved and the game is paused.
         if (instance != null)
@@ -59,10 +62,6 @@ public class PageConfirm : MonoBehaviour
         }
         
 
-        PLPUIController pageMain = GameObject.FindObjectOfType<PLPUIController>();
-        // Returns without showing anything; a pause set just above stays in effect.
-        if (pageMain == null)
-            return;
         if(pageObj == null)
             pageObj = PLPResources.PLPUIObj("Page_Confirm");
 
@@ -103,8 +102,10 @@ public class PageConfirm : MonoBehaviour
 
     public static void ShowMessage(string msg)
     {
-        // A notice never pauses, and -1 keeps hideMe from changing the time scale.
-        timescale = -1f;
+        // A notice never pauses, and -1 keeps hideMe from changing the time scale; a time scale
+        // saved by a confirmation that is still open is kept for its page's hide.
+        if (instance == null)
+            timescale = -1f;
 
         PLPUIController pageMain = GameObject.FindObjectOfType<PLPUIController>();
         if (pageMain == null)
@@ -144,7 +145,8 @@ public class PageConfirm : MonoBehaviour
 
     public static void ShowMessage_CapturePet(BattleUnitController data, PLPDelegate_UIButtonClick clickfuncYES)
     {
-        timescale = -1f;
+        if (instance == null)
+            timescale = -1f;
 
         PLPUIController pageMain = GameObject.FindObjectOfType<PLPUIController>();
         if (pageMain == null)
@@ -187,7 +189,8 @@ public class PageConfirm : MonoBehaviour
 
     public static void ShowInputText(int limit, PLPDelegate_UIButtonClick clickfuncYES)
     {
-        timescale = -1f;
+        if (instance == null)
+            timescale = -1f;
 
         PLPUIController pageMain = GameObject.FindObjectOfType<PLPUIController>();
         if (pageMain == null)
@@ -272,11 +275,14 @@ public class PageConfirm : MonoBehaviour
 
     /// <summary>
     /// Time is restored before waiting because WaitForSeconds counts scaled time: with timeScale
-    /// still 0 the wait would never finish and the page would never be destroyed. The hide
-    /// animation gets 0.3 s, then the whole page object is destroyed.
+    /// still 0 the wait would never finish and the page would never be destroyed. A hiding page is
+    /// no longer reused, so a page shown meanwhile is a new one. The hide animation gets 0.3 s,
+    /// then the whole page object is destroyed.
     /// </summary>
     IEnumerator hideMe()
     {
+        if (pageObj == transform)
+            pageObj = null;
 
         if (timescale >= 0f)
         {

@@ -81,6 +81,9 @@ public class BattleTests
         Assert.Equal(M.battleField.field[1, 3].transform.position, Pet.transform.position);
         Game.Play("mouse Sproutling", "press", "mouse " + Tile + "1_3", "frames 5", "release");   // back onto its own cell
         Assert.Equal(new[] { Pet.gameObject }, M.battleField.field[1, 3].objs);
+        Game.Play("mouse Sproutling", "press", "mouse battleSceneContainer/BattleCanvas/PanelBattle_StartMenu(Clone)/Camera/button", "frames 5", "release");   // over no cell
+        Assert.Equal(new[] { Pet.gameObject }, M.battleField.field[1, 3].objs);
+        Assert.True(Pet.enabled);
         Assert.Empty(Game.Errors());
     }
 
@@ -200,7 +203,12 @@ public class BattleTests
         e.battleUnitData.ResCap = new List<int> { -1 };   // any roll wins
         PetsRound();
         Game.Play("send " + Role + " CaptureStart", "mouse " + At(e), "press", "release");
-        Game.Wait(1.5f);
+        // The quit confirm, answered no near the roll's end: the egg's notice comes while it hides.
+        Game.Wait(0.85f);
+        Game.Play("send battleSceneContainer/BattleCanvas/PanelBattle_ButtonSetting(Clone) ResetBattle");
+        PageConfirm.instance.ClickNo();
+        Game.Wait(0.65f);
+        Assert.NotNull(Game.Find("battleSceneContainer/BattleCanvas/Page_Confirm_CapturePet(Clone)"));
         Assert.Equal(1, Game.PlayerData.itemData.Single(i => i.Id == 27000000).Num);
         PLPItemData egg = Game.PlayerData.itemData.Single(i => i.Id == e.battleUnitData.Egg);
         Assert.Equal(new[] { 1, e.Id, e.Level }, egg.Attr);
