@@ -6,6 +6,7 @@
  * splitter. Cost, buff and parameter columns go through PLPTools instead.
  */
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class BattleSkillData {
@@ -133,12 +134,12 @@ public class BattleSkillData {
         int i = 0;
         int num = str.IndexOf(",", i);
         while (num > 0) {
-            list.Add(float.Parse(str.Substring(i, num - i)));
+            list.Add(float.Parse(str.Substring(i, num - i), CultureInfo.InvariantCulture));
             i = num + 1;
             num = str.IndexOf(",", i);
         }
         if (i < str.Length) {
-            list.Add(float.Parse(str.Substring(i, str.Length - i)));
+            list.Add(float.Parse(str.Substring(i, str.Length - i), CultureInfo.InvariantCulture));
         }
         return list;
     }

@@ -918,7 +918,7 @@ public class ExplorSceneManager : MonoBehaviour
             LoadFloorEnemyData(esdatas);
         }
         //坟墓
-        if (PLPGameContainer.Instance.plpPlayerData.itemGraveData.Count > 0 && PLPGameContainer.Instance.bestfloor.Contains(floorInfo) && PLPGameContainer.Instance.plpPlayerData.graveFloor == floorInfo.floorIndex)
+        if (PLPGameContainer.Instance.plpPlayerData.itemGraveData.Count > 0 && PLPGameContainer.Instance.bestfloor.Contains(floorInfo) && PLPGameContainer.Instance.plpPlayerData.graveExplorId == PLPGameContainer.Instance.pLPExploAreaData.Id && PLPGameContainer.Instance.plpPlayerData.graveFloor == floorInfo.floorIndex)
         {
             GameObject o = PLPResources.PLPToolObj("point_grave");
             List<float> pos = PLPGameContainer.Instance.plpPlayerData.gravePosition;
@@ -1701,9 +1701,9 @@ public class ExplorSceneManager : MonoBehaviour
                 break;
             }
         }
-        // A new empty list replaces the grave, so InitMisc's grave check sees a count of zero on
-        // the next floor load.
-        PLPGameContainer.Instance.plpPlayerData.itemGraveData = new List<PLPItemData>();
+        // Moved items leave the grave; what did not fit stays there, and InitMisc's grave check
+        // sees a count of zero on the next floor load only once all are taken.
+        PLPGameContainer.Instance.plpPlayerData.itemGraveData.RemoveAll(PLPGameContainer.Instance.plpPlayerData.itemData.Contains);
     }
     #endregion
 

@@ -6,6 +6,7 @@
  */
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// 篝火
@@ -48,7 +49,7 @@ public class ExplorTrap_Bonfire : ExplorTrap_Base
         }
         if (trapData.trapParam != string.Empty)
         {
-            float pVal = (float.Parse(trapData.trapParam));
+            float pVal = (float.Parse(trapData.trapParam, CultureInfo.InvariantCulture));
             float ret = ExplorSceneManager.Instance.explorTimer - pVal;
             if (ret > durTime)
             {
@@ -79,7 +80,7 @@ public class ExplorTrap_Bonfire : ExplorTrap_Base
             }
             else
             {
-                float pVal = (float.Parse(data.trapParam));
+                float pVal = (float.Parse(data.trapParam, CultureInfo.InvariantCulture));
                 float ret = tempVal - pVal;
                 if (ret > data.trapData.Duration)
                 {

@@ -7,6 +7,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 public class PLPExploAreaData
@@ -137,8 +138,8 @@ public class PLPExploAreaData
                 var enemypoint = new PLPExplorEnemyPointEntity();
                 enemypoint.sceneIndex = int.Parse(splitItem[0]);
                 enemypoint.enemyId = int.Parse(arr[0]);
-                enemypoint.babyRate = float.Parse(arr[1]);
-                enemypoint.bornRate = float.Parse(arr[2]);
+                enemypoint.babyRate = float.Parse(arr[1], CultureInfo.InvariantCulture);
+                enemypoint.bornRate = float.Parse(arr[2], CultureInfo.InvariantCulture);
 
                 list.Add(enemypoint);
             }

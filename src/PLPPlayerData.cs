@@ -36,6 +36,8 @@ public class PLPPlayerDataEntity
 
     public int graveFloor = -1;
 
+    public int graveExplorId = -1;
+
     public List<int> goodLog;
 
     public List<int> petLog;
@@ -80,6 +82,8 @@ public class PLPPlayerDataEntity
         teamAmount = data.teamAmount;
 
         graveFloor = data.graveFloor;
+
+        graveExplorId = data.graveExplorId;
 
         gravePosition = data.gravePosition;
 
@@ -688,6 +692,8 @@ public class PLPPlayerData : MonoBehaviour
         gravePosition = data.gravePosition;
 
         graveFloor = data.graveFloor;
+
+        graveExplorId = data.graveExplorId;
 
         goodLog = data.goodLog;
 

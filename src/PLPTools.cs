@@ -11,6 +11,7 @@ using UnityEngine;
 
 
 using System.Collections.Generic;
+using System.Globalization;
 
 
 public class PLPTools : MonoBehaviour {
@@ -77,7 +78,7 @@ public class PLPTools : MonoBehaviour {
                 name = "宠物蛋";
                 break;
             case 3://"武器"
-                name = "木";
+                name = "武器";
                 break;
             case 4://"食材"
                 name = "食材";
@@ -157,14 +158,14 @@ public class PLPTools : MonoBehaviour {
 
         while (j > 0)
         {
-            lis.Add(float.Parse(str.Substring(i, j - i)));
+            lis.Add(float.Parse(str.Substring(i, j - i), CultureInfo.InvariantCulture));
             i = j + 1;
 
             j = str.IndexOf(",", i);
         }
         if (i < str.Length)
         {
-            lis.Add(float.Parse(str.Substring(i, str.Length - i)));
+            lis.Add(float.Parse(str.Substring(i, str.Length - i), CultureInfo.InvariantCulture));
         }
         return lis;
 
@@ -382,7 +383,7 @@ public class PLPTools : MonoBehaviour {
                 str += ",";
             }
 
-            str += string.Empty + lis[i];
+            str += lis[i].ToString(CultureInfo.InvariantCulture);
 
         }
 
@@ -513,10 +514,10 @@ public class PLPTools : MonoBehaviour {
 
             totalachance += newenemylist[i].bornRate;
         }
-        // The draw is an integer from 0 up to the truncated total, inclusive. With matching
-        // weights 30 and 70 the running totals are 30 and 100, so draws 0–29 pick the first and
-        // 30–99 the second.
-        int ran = Random.Range(0, (int)totalachance + 1);
+        // The draw is an integer from 0 up to the total rounded up, exclusive, so it always falls
+        // below the total. With matching weights 30 and 70 the running totals are 30 and 100, so
+        // draws 0–29 pick the first and 30–99 the second.
+        int ran = Random.Range(0, Mathf.CeilToInt(totalachance));
 
         totalachance = 0;
         for (int i = 0; i < newenemylist.Count; i++)
@@ -531,8 +532,8 @@ public class PLPTools : MonoBehaviour {
             }
         }
 
-        // Reached when the draw equals the total (100 in the example) or no entry matches the
-        // scene; the result is then 0 whatever that entry's sceneIndex is.
+        // Reached when no entry matches the scene; the result is then 0 whatever that entry's
+        // sceneIndex is.
         return index;
     }
 
@@ -554,7 +555,7 @@ public class PLPTools : MonoBehaviour {
 
             totalachance += enemylist[i].bornRate;
         }
-        int ran = Random.Range(0, (int)totalachance + 1);
+        int ran = Random.Range(0, Mathf.CeilToInt(totalachance));
 
         totalachance = 0;
         for (int i = 0; i < enemylist.Count; i++)
@@ -689,7 +690,7 @@ public class PLPTools : MonoBehaviour {
                 {
                     fontLengh = 0;
                     str = str.Insert(i, "\n");
-                    i = i + 2;
+                    i = i + 1;
                 }
             }
         }

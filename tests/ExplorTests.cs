@@ -384,8 +384,10 @@ public class ExplorTests
         Yes();   // the message's ok: to the world map
         Game.Until(() => M == null, 10f);
 
+        Enter(MossyWoods, data: data);   // another area's floor 1 has no grave
+        Assert.Null(Game.Find("point_grave(Clone)"));
         m = Enter(EmberCave, data: data);
-        Assert.NotNull(m.graveGo);
+        Assert.Same(Game.Find("point_grave(Clone)"), m.graveGo);
         Assert.True((m.graveGo.transform.position - new Vector3(4, 0, 6)).magnitude < 0.05f);
         Assert.Equal(3, Game.PlayerData.itemGraveData.Count);
         Assert.Empty(Errors());
@@ -502,7 +504,7 @@ public class ExplorTests
         bag.ItemIconClick(bag.itemGrid.GetChild(0).gameObject);
         bag.DelItem(null);
         Yes();
-        Game.Frames(3);
+        Game.Wait(0.4f);   // the page hides before the next one opens
         Assert.Equal(0, Count(27020001));
         bag.SortBag();
         Game.Frames(3);
@@ -553,6 +555,12 @@ public class ExplorTests
         for (int i = 0; i < 3000; i++) if (area.EnemyList[PLPTools.CreateEnemyRandomIndex(1, area.EnemyList, rain)].enemyId == 12200001) puddle++;
         Assert.All(area.EnemyList.Where(e => e.enemyId == 12200001), e => Assert.Equal(20f, e.bornRate));
         Assert.InRange(puddle / 3000f, 0.28f, 0.39f);    // 40 of 120, against 20 of 100 in sunshine
+        // Every draw for a floor's scene lands on that scene's entries, the last of them included.
+        for (int i = 0; i < 3000; i++)
+        {
+            Assert.Equal(3, area.EnemyList[PLPTools.CreateEnemyRandomIndex(3, area.EnemyList)].sceneIndex);
+            Assert.Equal(3, area.EnemyList[PLPTools.CreateEnemyRandomIndex(3, area.EnemyList, rain)].sceneIndex);
+        }
         Assert.Empty(Errors());
     }
 }

@@ -1,6 +1,7 @@
 // The rules that the game's rewritten pieces carry (PLPPlayerData, PLPPetData),
 // on the shipped tables of a started game.
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -82,5 +83,24 @@ public class RulesTests
         p.teamIndex = 1;
         p.RemoveTeamBattle(p.petsBattle[1]);
         Assert.Equal(0, p.teamIndex);                            // an emptied current team gives way to one with a pet
+    }
+
+    /// <summary>On a device whose culture writes decimals with a comma, the tables' decimals and
+    /// the float lists still read as written.</summary>
+    [Fact]
+    public void DecimalsReadTheSameUnderACommaCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Game.Boot();
+            Assert.Equal(new List<float> { 0.4f }, PLPVersionContainer.Instance.GetBattleSkillDataById(10000001).DamageTime);
+            Assert.Equal(new List<float> { 1.5f, 2f }, PLPTools.str2float(PLPTools.float2str(new List<float> { 1.5f, 2f })));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
