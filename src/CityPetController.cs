@@ -283,11 +283,16 @@ public class CityPetController : MonoBehaviour
         {
             GameObject uitemp = new GameObject();
             uitemp.name = "UITemp";
+            // A RectTransform stretched over the canvas, as the tip pages that share UITemp need.
+            RectTransform rect = uitemp.AddComponent<RectTransform>();
             uitemp.transform.SetParent(rootui);
             uitemp.transform.localPosition = Vector3.zero;
             uitemp.transform.localScale = Vector3.one;
             uitemp.transform.localRotation = Quaternion.identity;
             uitemp.transform.SetSiblingIndex(0);
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+            rect.sizeDelta = Vector2.zero;
         }
         temp.SetParent(rootui.FindChild("UITemp"));
 

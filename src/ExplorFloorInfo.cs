@@ -503,12 +503,12 @@ public class PLPGameSaveData : MonoBehaviour
             return;
         }
         playerdata = Newtonsoft.Json.JsonConvert.DeserializeObject<PLPPlayerDataEntity>(PLPResources.GetText("playerdata.txt"));
-        PLPGameContainer.Instance.plpPlayerData.Init(playerdata);
 
         if (PLPGameContainer.Instance.plpPlayerData == null)
         {
             return;
         }
+        PLPGameContainer.Instance.plpPlayerData.Init(playerdata);
 
         // Each log entry is a list of strings whose third element is passed to IsNextDay. When the
         // first entry gets true, the whole log is replaced with an empty list.

@@ -42,11 +42,16 @@ public class PageClickTip : MonoBehaviour {
 		if(parent.FindChild("UITemp") ==null){
 			GameObject go=new GameObject();
 			go.name="UITemp";
+			// A RectTransform stretched over the parent, so a page stretched over UITemp fills it.
+			RectTransform rect=go.AddComponent<RectTransform>();
 			go.transform.SetParent(parent);
 			go.transform.localPosition=Vector3.zero;
 			go.transform.localScale=Vector3.one;
 			go.transform.localRotation=Quaternion.identity;
 			go.transform.SetSiblingIndex(0);
+			rect.anchorMin=Vector2.zero;
+			rect.anchorMax=Vector2.one;
+			rect.sizeDelta=Vector2.zero;
 		}
 		// Uses the "Page_ClickTip_Edit" page in place of "Page_ClickTip"; the other steps match
 		// ShowClickTip.
@@ -88,11 +93,16 @@ public class PageClickTip : MonoBehaviour {
 		if(parent.FindChild("UITemp") ==null){
 			GameObject go=new GameObject();
 			go.name="UITemp";
+			// A RectTransform stretched over the parent, so a page stretched over UITemp fills it.
+			RectTransform rect=go.AddComponent<RectTransform>();
 			go.transform.SetParent(parent);
 			go.transform.localPosition=Vector3.zero;
 			go.transform.localScale=Vector3.one;
 			go.transform.localRotation=Quaternion.identity;
 			go.transform.SetSiblingIndex(0);
+			rect.anchorMin=Vector2.zero;
+			rect.anchorMax=Vector2.one;
+			rect.sizeDelta=Vector2.zero;
 		}
 		pageObj = PLPResources.PLPUIObj("Page_ClickTip");
 		pageObj.SetParent (parent.FindChild ("UITemp"));
@@ -161,11 +171,16 @@ public class PageClickTip : MonoBehaviour {
 		if(parent.FindChild("UITemp") ==null){
 			GameObject go=new GameObject();
 			go.name="UITemp";
+			// A RectTransform stretched over the parent, so a page stretched over UITemp fills it.
+			RectTransform rect=go.AddComponent<RectTransform>();
 			go.transform.SetParent(parent);
 			go.transform.localPosition=Vector3.zero;
 			go.transform.localScale=Vector3.one;
 			go.transform.localRotation=Quaternion.identity;
 			go.transform.SetSiblingIndex(0);
+			rect.anchorMin=Vector2.zero;
+			rect.anchorMax=Vector2.one;
+			rect.sizeDelta=Vector2.zero;
 		}
 		pageObj = PLPResources.PLPUIObj("Page_ClickTip");
 		pageObj.SetParent (parent.FindChild ("UITemp"));
@@ -205,11 +220,16 @@ public class PageClickTip : MonoBehaviour {
 		if(parent.FindChild("UITemp") ==null){
 			GameObject go=new GameObject();
 			go.name="UITemp";
+			// A RectTransform stretched over the parent, so a page stretched over UITemp fills it.
+			RectTransform rect=go.AddComponent<RectTransform>();
 			go.transform.SetParent(parent);
 			go.transform.localPosition=Vector3.zero;
 			go.transform.localScale=Vector3.one;
 			go.transform.localRotation=Quaternion.identity;
 			go.transform.SetSiblingIndex(0);
+			rect.anchorMin=Vector2.zero;
+			rect.anchorMax=Vector2.one;
+			rect.sizeDelta=Vector2.zero;
 		}
 		pageObj = PLPResources.PLPUIObj("Page_ClickTip");
 		pageObj.SetParent (parent.FindChild ("UITemp"));

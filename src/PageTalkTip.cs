@@ -37,11 +37,16 @@ public class PageTalkTip : MonoBehaviour
         {
             GameObject go = new GameObject();
             go.name = "UITemp";
+            // A RectTransform stretched over the parent, so a page stretched over UITemp fills it.
+            RectTransform rect = go.AddComponent<RectTransform>();
             go.transform.SetParent(uiContainer);
             go.transform.localPosition = Vector3.zero;
             go.transform.localScale = Vector3.one;
             go.transform.localRotation = Quaternion.identity;
             go.transform.SetSiblingIndex(0);
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+            rect.sizeDelta = Vector2.zero;
         }
 
         // A new tip is loaded on every call; nothing is reused or removed here.
@@ -79,11 +84,16 @@ public class PageTalkTip : MonoBehaviour
         {
             GameObject go = new GameObject();
             go.name = "UITemp";
+            // A RectTransform stretched over the parent, so a page stretched over UITemp fills it.
+            RectTransform rect = go.AddComponent<RectTransform>();
             go.transform.SetParent(uiContainer);
             go.transform.localPosition = Vector3.zero;
             go.transform.localScale = Vector3.one;
             go.transform.localRotation = Quaternion.identity;
             go.transform.SetSiblingIndex(0);
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+            rect.sizeDelta = Vector2.zero;
         }
 
         pageObj = PLPResources.PLPUIObj("Page_TalkTip");
