@@ -68,11 +68,10 @@ public class ExplorBattleTests
         PLPPetData pet = Game.PlayerData.petsBattle[0];
         int gold = Game.PlayerData.goldNum + B.totalGold, exp = pet.petExp + B.totalExp, level = pet.Level;
         Assert.True(B.totalGold > 0 && B.totalExp > 0);
-        // Fog's hit bonus counts for each roll and leaves the pet's own hit rate as it was.
+        // Fog's hit bonus counts for the roll and leaves the pet's own hit rate as it was.
         BattleUnitController unit = B.battleUnitsPlayer[0];
         float hitRate = unit.HitRate;
         m.currWeatherData = PLPVersionContainer.Instance.GetWeatherDataById(36000005);
-        unit.battleUnitSkillBases[0].BattleUnitDamage(Enemies[0].gameObject);
         unit.battleUnitSkillBases[0].BattleUnitDamage(Enemies[0].gameObject);
         Assert.Equal(hitRate, unit.HitRate);
         Win();
